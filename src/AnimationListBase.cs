@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class AnimationListBase : MonoBehaviour
+{
+    [HideInInspector]
+    public SpineAnimationsController actions;
+
+    virtual public SpineAnimationsController Init()
+    {
+        return null;
+    }
+}

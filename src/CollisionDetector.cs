@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class CollisionDetector : MonoBehaviour
+{
+	public ToyBase toy;
+	public BedBehaviour bed;
+	public BasketballCannon basketballCannon;
+
+	private void OnTriggerStay(Collider other)
+	{
+		if (basketballCannon != null)
+		{
+			basketballCannon.OnTriggerEnter(other);
+		}
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (basketballCannon != null)
+		{
+			basketballCannon.OnTriggerEnter(other);
+		}
+	}
+
+	private void OnCollisionEnter(Collision collision)
+	{
+		if (toy != null && toy.toy_type != ToyType.Bath && toy.toy_type != ToyType.Toilet)
+		{
+			toy.OnCollisionEnter(collision);
+			return;
+		}
+		if (bed != null)
+		{
+			AnimalAI component = collision.gameObject.GetComponent<AnimalAI>();
+			if (component != null && component.GetSleepMeter() == 0f)
+			{
+				bed.OnCollisionEnter(collision);
+			}
+		}
+	}
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+
+public class FenrefenStringsTemplate
+{
+	public string key;
+	public string text;
+
+	public static List<FenrefenStringsTemplate> Lis(params object[] keys)
+	{
+		FenrefenStringsTemplate.Dic();
+		string text = "";
+		foreach (object obj in keys)
+		{
+			text = text + obj.ToString() + ":";
+		}
+		List<FenrefenStringsTemplate> list = new List<FenrefenStringsTemplate>();
+		foreach (KeyValuePair<string, FenrefenStringsTemplate> keyValuePair in FenrefenStringsTemplate.msData)
+		{
+			if ((keyValuePair.Key.ToString() + ":").StartsWith(text))
+			{
+				list.Add(keyValuePair.Value);
+			}
+		}
+		return list;
+	}
+
+	public static Dictionary<string, FenrefenStringsTemplate> Dic()
+	{
+		if (!FenrefenStringsTemplate.msIsInit)
+		{
+			FenrefenStringsTemplate.msIsInit = true;
+			if (TORVILOR.IScriptableObjectReader<TORVILOR.SettingReader, TORVILOR.SettingAsset>.ScriptableObject.Language.ToString().ToLower() == "chinese")
+			{
+				FenrefenStringsTemplate fenrefenStringsTemplate = new FenrefenStringsTemplate();
+				fenrefenStringsTemplate.key = "tip:nonetwork01";
+				fenrefenStringsTemplate.text = "没有网络，请连接网络后重试！";
+				FenrefenStringsTemplate.msData.Add(fenrefenStringsTemplate.key, fenrefenStringsTemplate);
+			}
+			else
+			{
+				FenrefenStringsTemplate fenrefenStringsTemplate = new FenrefenStringsTemplate();
+				fenrefenStringsTemplate.key = "tip:nonetwork01";
+				fenrefenStringsTemplate.text = "No internet connection. Please check your internet connection and try again!";
+				FenrefenStringsTemplate.msData.Add(fenrefenStringsTemplate.key, fenrefenStringsTemplate);
+			}
+		}
+		return FenrefenStringsTemplate.msData;
+	}
+
+	public static FenrefenStringsTemplate Tem(params object[] keys)
+	{
+		FenrefenStringsTemplate.Dic();
+		string text = keys[0].ToString();
+		if (keys.Length > 1)
+		{
+			for (int i = 1; i < keys.Length; i++)
+			{
+				text = text + ":" + keys[i].ToString();
+			}
+		}
+		FenrefenStringsTemplate result;
+		if (FenrefenStringsTemplate.msData.TryGetValue(text, out result))
+		{
+			return result;
+		}
+		return null;
+	}
+
+	protected static Dictionary<string, FenrefenStringsTemplate> msData = new Dictionary<string, FenrefenStringsTemplate>();
+	protected static bool msIsInit = false;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FootballLevel : MonoBehaviour
+{
+    public Player player;
+}

@@ -1,0 +1,40 @@
+/*
+ * Each frame, moves this element down by the banner ad's height while a visible ad was last placed
+ * away from the bottom; otherwise it restores the position saved in Awake.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GlobalMessageAdapt : MonoBehaviour
+{
+    RectTransform Rect;
+    Vector2 anchorPos;
+
+    void Awake()
+    {
+        Rect = gameObject.GetComponent<RectTransform>();
+        anchorPos = Rect.anchoredPosition;
+    }
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        Vector2 widthin = Common.GetAdsRealSize();
+        if (widthin.y == 0 || Common.s_lastAdPos == Common.AdsPosition.Bottom || !Common.IsAdsReallyVisible())
+        {
+            Rect.anchoredPosition = anchorPos;
+        }
+        else
+        {
+            CanvasScaler ca = gameObject.GetComponentInParent<CanvasScaler>();
+            // Converts the ad height from screen pixels to canvas reference units: 150 px on a
+            // 1920 px screen with a 1334 reference height gives about 104.
+            float height = (widthin.y / Screen.height) * ca.referenceResolution.y;
+            Rect.anchoredPosition = anchorPos - new Vector2(0, height);
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using System;
+using UnityEngine;
+
+public class JumperObstacle : MonoBehaviour
+{
+	private void Start()
+	{
+		if (this.meshRenderer)
+		{
+			Material material = this.meshRenderer.material;
+			material.SetFloat("_windSpeed", UnityEngine.Random.Range(10f, 20f));
+			material.SetFloat("_Curves", UnityEngine.Random.Range(2f, 3.2f));
+		}
+		this.cosTime = 0f;
+		int num = UnityEngine.Random.Range(0, 2);
+		if (num == 0)
+		{
+			this.direction = Direction.Left;
+		}
+		else
+		{
+			this.direction = Direction.Right;
+		}
+		this.rotationSpeed = UnityEngine.Random.Range(0.5f, 1.5f);
+		float num2 = JumperControllerV2.instance.leftObstacleSpawn;
+		float num3 = JumperControllerV2.instance.rightObstacleSpawn;
+		float d;
+		switch (this.moveSpeed)
+		{
+		case JumperMoveSpeeds.Slow:
+			d = this.slowSpeed;
+			break;
+		case JumperMoveSpeeds.Normal:
+			d = this.normalSpeed;
+			break;
+		case JumperMoveSpeeds.Fast:
+			d = this.fastSpeed;
+			break;
+		default:
+			d = this.normalSpeed;
+			break;
+		}
+		Vector3 amount;
+		if (base.transform.position.x > 0f)
+		{
+			amount = new Vector3(num2 * 2f, 0f, 0f);
+		}
+		else
+		{
+			amount = new Vector3(num3 * 2f, 0f, 0f);
+			base.transform.localScale = new Vector3(-base.transform.localScale.x, base.transform.localScale.y);
+		}
+		iTween.MoveBy(base.gameObject, iTween.Hash(new object[]
+		{
+			"amount",
+			amount,
+			"speed",
+			d,
+			"easetype",
+			iTween.EaseType.easeInSine,
+			"looptype",
+			iTween.LoopType.pingPong,
+			"oncomplete",
+			"FlipObject"
+		}));
+	}
+
+	private void Update()
+	{
+		switch (this.obstacleType)
+		{
+		case JumperObstacleType.Balloon:
+			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + Mathf.Cos(this.cosTime) * 0.0075f, base.transform.position.z);
+			this.cosTime += Time.deltaTime;
+			break;
+		case JumperObstacleType.Meteor:
+			switch (this.direction)
+			{
+			case Direction.Right:
+				this.pivot.transform.Rotate(Vector3.forward, this.rotationSpeed);
+				break;
+			case Direction.Left:
+				this.pivot.transform.Rotate(Vector3.back, this.rotationSpeed);
+				break;
+			}
+			break;
+		}
+	}
+
+	private void FlipObject()
+	{
+		base.transform.localScale = new Vector3(-base.transform.localScale.x, base.transform.localScale.y);
+	}
+
+	public GameObject particlePrefab;
+
+	public JumperMoveSpeeds moveSpeed = JumperMoveSpeeds.Normal;
+
+	private float fastSpeed = 5.5f;
+
+	private float normalSpeed = 5f;
+
+	private float slowSpeed = 4f;
+
+	private float rotationSpeed = 1f;
+
+	public JumperObstacleType obstacleType;
+
+	public MeshRenderer meshRenderer;
+
+	public GameObject pivot;
+
+	private float cosTime;
+
+	private Direction direction;
+}

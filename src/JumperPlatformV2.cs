@@ -1,0 +1,55 @@
+using UnityEngine;
+using System;
+
+public class JumperPlatformV2 : MonoBehaviour
+{
+    public bool isFake;
+    public bool isBroken;
+    public bool isCorrectPath;
+    public bool hasAnimal = false;
+    public bool isCollapsing = false;
+
+    public GameObject coin;
+    public GameObject gift;
+
+    private void Start()
+    {
+        if ((this.isBroken || this.isFake) || this.isCorrectPath) return;
+        Transform transform = this.transform.GetChild(0);
+        FixedJoint2D component = transform.GetComponent<FixedJoint2D>();
+        if (component != null) GameObject.Destroy(component);
+        transform.tag = "Untagged";
+        transform.GetComponent<Collider2D>().isTrigger = true;
+        Rigidbody2D orAddComponent = transform.GetOrAddComponent<Rigidbody2D>();
+        orAddComponent.gravityScale = 0.001f;
+        orAddComponent.angularDrag = 0.1f;
+        if (UnityEngine.Random.value > 0.5f)
+        {
+            orAddComponent.AddTorque(this.GetRandom(), ForceMode2D.Impulse);
+        }
+        else
+        {
+            orAddComponent.AddTorque(-this.GetRandom(), ForceMode2D.Impulse);
+        }
+    }
+
+    private float GetRandom()
+    {
+        return UnityEngine.Random.Range(0.1f, 0.4f);
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.transform.CompareTag("Player") && this.coin != null)
+        {
+            JumperControllerV2.instance.AddCoin();
+            Destroy(this.coin);
+            this.coin = null;
+        }
+        if (collision.transform.CompareTag("Coin"))
+        {
+            JumperControllerV2.instance.AddCoin();
+            Destroy(collision.gameObject);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using CalneNor;
+
+public class NavBtn : MonoBehaviour
+{
+    DorvaraTouch touch;
+    public float speed;
+
+    void Update()
+    {
+        if (touch != null)
+        {
+            World.instance.camMovement.MovePosition(speed * Time.deltaTime);
+            if (touch.touch.phase == TouchPhase.Ended)
+                touch = null;
+        }
+    }
+
+    public void OnTouch(DorvaraTouch _touch)
+    {
+        touch = _touch;
+    }
+}

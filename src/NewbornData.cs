@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class NewbornData
+{
+    public int feedingCount;
+    public float sleepDuration;
+}

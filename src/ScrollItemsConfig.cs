@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class ScrollItemsConfig
+{
+	public string key;
+	public bool isAtlas;
+	public bool isPutGuest;
+	public int dragoutType;
+    public string modelName;
+	public float IconScale;
+	public string IconPosition;
+	public string iconPath;
+    public bool IsDiyIcon;
+    public string IconName;
+    public string IconChanged;
+    public string IconDrag;
+    public string contentFile;
+    public string getTypeValue;
+    public int getType;
+    public string IsUsedNow;
+    public int EffectCount;
+    protected static Dictionary<string, ScrollItemsConfig> msData;
+    public static List<ScrollItemsConfig> Lis(params object[] keys)
+		{
+			Dic();
+			string str="";
+			foreach( object obj in keys ){
+				str=str+obj.ToString()+":";
+			}
+			List<ScrollItemsConfig> result=new List<ScrollItemsConfig>();
+			foreach(KeyValuePair<string,ScrollItemsConfig> kv in msData)
+			{
+				if( (((System.Object)kv.Key).ToString()+":").StartsWith(str) ){
+					result.Add( kv.Value );
+				}
+
+			}
+			return result;
+
+		}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Sound {
+	public string name;
+	public AudioClip[] clips;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class TrashList
+{
+    public List<TrashData> list = new List<TrashData>();
+}
