@@ -67,7 +67,7 @@ namespace UnityEngine.StandIn
 
         public static void RegisterScene(int index, string name, Action build) => scenes[index] = (name, build);
         internal static bool TryScene(int index, out (string name, Action build) scene) => scenes.TryGetValue(index, out scene);
-        internal static int SceneIndex(string name)
+        public static int SceneIndex(string name)
         {
             foreach (var s in scenes) if (s.Value.name == name) return s.Key;
             return -1;

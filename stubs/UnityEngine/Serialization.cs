@@ -15,6 +15,11 @@ namespace UnityEngine.StandIn
 {
     public static class Serialization
     {
+        /// A new instance as Unity's serializer makes one: by the parameterless constructor where there is one.
+        internal static object New(Type t) =>
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
         /// The fields Unity serializes on a type (declared ones and inherited ones).
@@ -62,7 +67,7 @@ namespace UnityEngine.StandIn
                 foreach (var x in list) copy.Add(Copy(x, et, map));
                 return copy;
             }
-            var obj = type.IsValueType ? value : Activator.CreateInstance(type, true);
+            var obj = type.IsValueType ? value : New(type);
             if (type.IsValueType && type.Namespace == "UnityEngine") return value;
             foreach (var f in Fields(type)) f.SetValue(obj, Copy(f.GetValue(value), f.FieldType, map));
             return obj;
@@ -110,7 +115,7 @@ namespace UnityEngine.StandIn
                 if (v != null) foreach (var x in (IEnumerable)v) { if (!first) sb.Append(','); first = false; WriteValue(sb, x, et); }
                 sb.Append(']');
             }
-            else if (v == null) WriteObject(sb, Activator.CreateInstance(t, true), t);
+            else if (v == null) WriteObject(sb, New(t), t);
             else WriteObject(sb, v, t);
         }
 
@@ -118,7 +123,7 @@ namespace UnityEngine.StandIn
         {
             if (string.IsNullOrEmpty(json)) return into ?? null;
             using var doc = JsonDocument.Parse(json);
-            var obj = into ?? Activator.CreateInstance(type, true);
+            var obj = into ?? New(type);
             Fill(obj, type, doc.RootElement);
             return obj;
         }
@@ -145,7 +150,7 @@ namespace UnityEngine.StandIn
                 foreach (var x in items) l.Add(x);
                 return l;
             }
-            var obj = current ?? Activator.CreateInstance(t, true);
+            var obj = current ?? New(t);
             if (e.ValueKind == JsonValueKind.Object) Fill(obj, t, e);
             return obj;
         }

@@ -1,0 +1,89 @@
+// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag NAME TARGET, show [NAME], prefs,
+// scene NAME, quit. The start reads them from standard input; the tests send the same lines.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class Commands
+{
+    /// Runs one command; false when the game should end.
+    public static bool Run(string line, TextWriter output)
+    {
+        var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+        string arg = parts.Length > 1 ? string.Join(" ", parts.Skip(1)) : null;
+        switch (parts[0])
+        {
+            case "wait": Engine.RunSeconds(Number(parts[1])); break;
+            case "frames": Engine.RunFrames((int)Number(parts[1])); break;
+            case "show": Show(arg, output); break;
+            case "prefs": Prefs(output); break;
+            case "scene":
+                if (!SceneBuilders.Load(arg)) output.WriteLine("no scene " + arg);
+                break;
+            case "quit": return false;
+            default: output.WriteLine("unknown command: " + line); break;
+        }
+        return true;
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    // ----- show -----
+
+    public static void Show(string name, TextWriter output)
+    {
+        if (name == null)
+            foreach (var go in Engine.AllGameObjects().Where(g => g.transform.parent == null && g.activeInHierarchy)) ShowTree(go.transform, 0, output);
+        else
+        {
+            var go = GameObject.Find(name);
+            if (go == null) output.WriteLine("no active object " + name);
+            else ShowTree(go.transform, 0, output);
+        }
+    }
+
+    static void ShowTree(Transform t, int depth, TextWriter output)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        output.WriteLine(new string(' ', depth * 2) + t.gameObject.name + Describe(t.gameObject));
+        foreach (Transform child in t) ShowTree(child, depth + 1, output);
+    }
+
+    /// Texts, sprite names and state of an object's components, read by name so that any stand-in shows.
+    static string Describe(GameObject go)
+    {
+        var bits = new System.Collections.Generic.List<string>();
+        foreach (var c in go.GetComponents<Component>())
+        {
+            if (c is Transform) continue;
+            string s = c.GetType().Name;
+            if (c is Behaviour b && !b.enabled) s += " (off)";
+            foreach (var member in new[] { "text", "sprite", "isOn", "value", "fillAmount" })
+            {
+                var p = c.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
+                if (p == null || p.GetIndexParameters().Length > 0) continue;
+                object v;
+                try { v = p.GetValue(c); } catch { continue; }
+                if (v is UnityEngine.Object o) v = o ? o.name : null;
+                if (v != null) s += " " + member + "=" + (v is string str ? "\"" + str + "\"" : Convert.ToString(v, CultureInfo.InvariantCulture));
+            }
+            bits.Add(s);
+        }
+        return bits.Count == 0 ? "" : " [" + string.Join(", ", bits) + "]";
+    }
+
+    // ----- prefs -----
+
+    static void Prefs(TextWriter output)
+    {
+        var file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+        PlayerPrefs.Save();
+        output.WriteLine(File.Exists(file) ? File.ReadAllText(file) : "{}");
+    }
+}

@@ -1,0 +1,22 @@
+// Registers one builder per scene of the game's `enum Scenes`, then the mini-games that have no entry there.
+using UnityEngine.StandIn;
+
+public static partial class SceneBuilders
+{
+    static readonly string[] names = { "CalneNorIntro", "Game", "Jumper", "Drawing", "Basketball", "PostCard", "Football", "Torvilor" };
+
+    public static void Register()
+    {
+        Engine.RegisterScene(0, names[0], Intro.Build);
+    }
+
+    /// The start's `scene NAME`: loads a registered scene by name at the end of the frame.
+    public static bool Load(string name)
+    {
+        int index = Engine.SceneIndex(name);
+        if (index < 0) return false;
+        UnityEngine.SceneManagement.SceneManager.LoadScene(index);
+        Engine.RunFrames(1);
+        return true;
+    }
+}

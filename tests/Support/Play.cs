@@ -1,0 +1,42 @@
+// Starts each test from a fresh world: the game's statics as at launch, no objects, an empty data folder.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine.StandIn;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    public static string DataDir { get; private set; }
+
+    /// A new launch: fresh engine and game statics; the data folder is kept when given (a restart).
+    public static void Launch(string dataDir = null)
+    {
+        DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Engine.echoLog = false;
+        ResetStatics(Assembly.Load("Game"));
+        Engine.Reset(DataDir);
+        SceneBuilders.Register();
+    }
+
+    /// Re-runs the static initialisers of the game's classes, as a new process would.
+    static void ResetStatics(Assembly game)
+    {
+        foreach (var t in game.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    /// Runs the player's commands, as typed at the start.
+    public static string Do(params string[] lines)
+    {
+        var output = new StringWriter();
+        foreach (var line in lines) Commands.Run(line, output);
+        return output.ToString();
+    }
+}
