@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class JumperObstacle : MonoBehaviour
+public partial class JumperObstacle : MonoBehaviour
 {
 	private void Start()
 	{

@@ -1,13 +1,7 @@
 using UnityEngine;
 
-public class JumperPlatformV2 : MonoBehaviour
+public partial class JumperPlatformV2 : MonoBehaviour
 {
-	private void Start()
-	{
-		this.isPartBroken = new bool[this.brokenParts.Length];
-		this.collapseTimeStart = this.collapseTime;
-	}
-
 	private void Update()
 	{
 		if (this.isCollapsing && this.hasAnimal)

@@ -1,19 +1,12 @@
 using UnityEngine;
 using System;
 
-public class JumperPlatformV2 : MonoBehaviour
+public partial class JumperPlatformV2 : MonoBehaviour
 {
-    public bool isFake;
-    public bool isBroken;
-    public bool isCorrectPath;
-    public bool hasAnimal = false;
-    public bool isCollapsing = false;
-
-    public GameObject coin;
-    public GameObject gift;
-
     private void Start()
     {
+        this.isPartBroken = new bool[this.brokenParts.Length];
+        this.collapseTimeStart = this.collapseTime;
         if ((this.isBroken || this.isFake) || this.isCorrectPath) return;
         Transform transform = this.transform.GetChild(0);
         FixedJoint2D component = transform.GetComponent<FixedJoint2D>();

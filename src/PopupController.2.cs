@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Spine.Unity;
 using Spine;
 
-public class PopupController : MonoBehaviour
+public partial class PopupController : MonoBehaviour
 {
 	public PostcardController postcardGame;
 	public float smoothTime = 0.2f;
@@ -138,6 +138,7 @@ public class PopupController : MonoBehaviour
 			highscore.text = _data.highscore.ToString();
 		if (coinsCollected != null)
 			coinsCollected.text = _data.coinsCollected.ToString();
+		this.jumperScore.text = _data.score.ToString();
 	}
 
 	public void ShowAd(string _adLocation)

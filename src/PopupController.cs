@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
-public class PopupController : MonoBehaviour
+public partial class PopupController : MonoBehaviour
 {
     public Text jumperScore;
     public bool clickSuccessful = false;
@@ -11,10 +11,5 @@ public class PopupController : MonoBehaviour
     protected void Awake()
     {
         WJUtils.ShowBanner();
-    }
-
-    public void InitPopupData(RewardData rewardData)
-    {
-        this.jumperScore.text = rewardData.score.ToString();
     }
 }

@@ -20,7 +20,6 @@ public partial class ScrollItemsConfig
     public int getType;
     public string IsUsedNow;
     public int EffectCount;
-    protected static Dictionary<string, ScrollItemsConfig> msData;
     public static List<ScrollItemsConfig> Lis(params object[] keys)
 		{
 			Dic();
