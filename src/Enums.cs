@@ -426,16 +426,6 @@ public enum JumperObstacleType
 	Meteor
 }
 
-public enum JumperState
-{
-	GAMEPLAY,
-    WIN,
-    FAILED,
-    WATCH_AD_TO_CONTINUE,
-    GAMEOVER,
-    EXIT
-}
-
 public enum LerpPositionState
 {
 	Delay,

@@ -1,13 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum ItemState
-{
-    None,
-    Dragging,
-    Returning,
-}
-
 public class ItemBehaviour : MonoBehaviour
 {
     public ItemState state;

@@ -107,7 +107,7 @@ public class NewItemNotification : MonoBehaviour
                 {
                     state = NotificationState.CanBeEnabled;
 
-                    if (notificationType== NotificationType.Shop)
+                    if (notificationType== NotificationType.NewShopItem)
                     {
                         World.instance.shopController.CanPurchaseNewEgg();
                     }
@@ -122,17 +122,4 @@ public class NewItemNotification : MonoBehaviour
                 break;
         }
     }
-}
-
-public enum NotificationState
-{
-    Enabled, 
-    Disabled,
-    CanBeEnabled
-}
-
-public enum NotificationType
-{
-    Shop,
-    Games
 }

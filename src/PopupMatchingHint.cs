@@ -319,8 +319,3 @@ public class PopupMatchingHint : PopupBase
         }
     }
 }
-
-public enum PopupType
-{
-    Hint, OptionalHint
-}
