@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class CoinsBar : MonoBehaviour
 {
-	public Button addCoinsButton;
+	public UnityEngine.UI.Button addCoinsButton;
 	public LerpColor lerpColor;
 	public LerpScale lerpScale;
 	public Text text;

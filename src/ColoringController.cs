@@ -26,7 +26,7 @@ public class ColoringController : MonoBehaviour
     public Transform colors;
     public GameObject prefabColor;
     public GameObject goBrush, goBucket, goEraser;
-    public Button btnBrush, btnBucket, btnEraser;
+    public UnityEngine.UI.Button btnBrush, btnBucket, btnEraser;
 
     public GameObject brushMark, bucketMark, eraserMark;
     public bool isBucket, isEraser;

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 public class GameListGame : MonoBehaviour
 {
-    public Button mainButton;
+    public UnityEngine.UI.Button mainButton;
     public Image backgroundImage;
     public Image gameImage;
     public LerpScale inactiveScaleFeedback;

@@ -10,7 +10,7 @@ public class Hats
 	public HatType type;
 	public Sprite sprite;
 	public Text price;
-	public Button buyButton;
+	public UnityEngine.UI.Button buyButton;
 	public LerpScale lerpScale;
 	public int priceCoins;
 	public bool adLocked;

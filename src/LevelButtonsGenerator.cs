@@ -27,7 +27,7 @@ public class LevelButtonsGenerator : MonoBehaviour
 
             GameObject newLevel = Instantiate(level, level.transform.position, Quaternion.identity, transform);
 
-            newLevel.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(()=> SetLevelToPlay(levels[index]));
+            newLevel.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(()=> SetLevelToPlay(levels[index]));
             newLevel.transform.GetChild(0).GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "Level: "+ levels[index].Substring(0, levels[index].Length - 7);
             
 
@@ -37,7 +37,7 @@ public class LevelButtonsGenerator : MonoBehaviour
         
         //Generate main level
         level.transform.GetChild(0).GetChild(0).gameObject.GetComponent<TextMeshProUGUI>().text = "Level: " + levels[0].Substring(0, levels[0].Length - 7);
-        level.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => SetLevelToPlay(levels[0]));
+        level.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => SetLevelToPlay(levels[0]));
     }
 
     public void SetLevelToPlay(string _id)

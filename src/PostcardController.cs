@@ -56,7 +56,7 @@ public class PostcardController : MonoBehaviour
     public GameObject homeButton;
     public GameObject backButton;
 
-    public Button[] btnsPets;
+    public UnityEngine.UI.Button[] btnsPets;
 
     public int adStickerIndex;
 

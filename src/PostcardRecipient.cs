@@ -8,7 +8,7 @@ using UnityEngine.Events;
 
 public class PostcardRecipient : MonoBehaviour
 {
-    public Button button;
+    public UnityEngine.UI.Button button;
     public int id;
     public Image img;
     public Sprite spriteAdult;

@@ -10,7 +10,7 @@ public class PostcardSticker : MonoBehaviour
 {
     public int index;
     public Image img;
-    public Button btn;
+    public UnityEngine.UI.Button btn;
     public GameObject adLock;
     private float clickTime = 0.2f;
 

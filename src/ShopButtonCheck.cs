@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class ShopButtonCheck : MonoBehaviour
 {
-    public Button claimButton;
+    public UnityEngine.UI.Button claimButton;
     public int id;
 
     void OnEnable()

@@ -11,7 +11,7 @@ public class ShopItemData
     [HideInInspector]
     public Text priceField;
     [HideInInspector]
-    public Button priceButton;
+    public UnityEngine.UI.Button priceButton;
 
     public GameObject uiGO;
     public SpawnData spawnData;
@@ -44,7 +44,7 @@ public class ShopItemData
         if (canPurchase && !owned)
         {
 
-            priceButton = uiGO.transform.GetChild(uiGO.transform.childCount - 1).GetComponent<Button>();
+            priceButton = uiGO.transform.GetChild(uiGO.transform.childCount - 1).GetComponent<UnityEngine.UI.Button>();
 
 
             LerpScale priceScaler = priceButton.GetComponent<LerpScale>();
@@ -75,7 +75,7 @@ public class ShopItemData
         else // SETTING OWNED PARAMETERS : set for a chance for player to buy an item on accident deleting BUY price canvas : finished
         {
 
-            priceButton = uiGO.transform.GetChild(uiGO.transform.childCount - 1).GetComponent<Button>();
+            priceButton = uiGO.transform.GetChild(uiGO.transform.childCount - 1).GetComponent<UnityEngine.UI.Button>();
             if (priceButton != null)
                 priceButton.gameObject.SetActive(false);
 

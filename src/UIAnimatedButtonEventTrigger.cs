@@ -9,7 +9,7 @@ public class UIAnimatedButtonEventTrigger : EventTrigger {
 	{
         // If it has Button component - press the component button
 		base.OnPointerClick (eventData);
-		Button btn = transform.parent.GetComponent<Button>();
+		UnityEngine.UI.Button btn = transform.parent.GetComponent<UnityEngine.UI.Button>();
 		if (btn != null) btn.onClick.Invoke();
         // If it has Toggle component - toggle switch
         Toggle toggle = transform.parent.GetComponent<Toggle>();
