@@ -137,7 +137,7 @@ public class AnimalAI : MonoBehaviour
         if (state == AIState.Active)
         {
             var toilet = ItemsDisplay.instance.GetToiletItem();
-            if (toilet.gameObject.activeSelf && toilet.status == ToiletStatus.IsEmpty)
+            if (toilet.gameObject.activeSelf && toilet.status == ToiletStatus.Ready)
             {
                 behaviour.SetDestination(toilet.startPoint.position);
                 toilet.incommingAnimal = behaviour;

@@ -107,7 +107,7 @@ public class Ball : MonoBehaviour, IPositioner
 
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-        if (FootballController.instance.gameState == GameState.Play)
+        if (FootballController.instance.gameState == FootballGameState.Playing)
         {
             if (collision.tag == "Obstacle")
             {

@@ -39,7 +39,7 @@ public class CollisionBase : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(detectionType == DetectionType.Enter)
+        if(detectionType == DetectionType.Entry)
         {
             // Setting a collider from enter detection
             TrySetActiveCollider(collision);

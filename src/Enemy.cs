@@ -183,7 +183,7 @@ public class Enemy : MonoBehaviour, IPositioner
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.tag == "Ball" && FootballController.instance.gameState == GameState.Play)
+        if(collision.tag == "Ball" && FootballController.instance.gameState == FootballGameState.Playing)
 		{
             FootballController.instance.EndGame(false);
 
@@ -224,7 +224,7 @@ public class Enemy : MonoBehaviour, IPositioner
 				{
                     float delta = moveSpeed * Time.deltaTime;
 
-                    if (Ball.instance.taken || FootballController.instance.gameState != GameState.Play)
+                    if (Ball.instance.taken || FootballController.instance.gameState != FootballGameState.Playing)
                     {
                         CheckForJump();
                         transform.position = Vector3.MoveTowards(transform.position, new Vector3(-20, transform.position.y, transform.position.z), delta);
@@ -394,7 +394,7 @@ public class Enemy : MonoBehaviour, IPositioner
 
             if (Ball.instance != null)
             {
-                if (!Ball.instance.taken && FootballController.instance.gameState == GameState.Play)
+                if (!Ball.instance.taken && FootballController.instance.gameState == FootballGameState.Playing)
                 {
                     if (type == FootballEnemyType.Follower)
                     {

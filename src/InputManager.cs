@@ -31,7 +31,7 @@ public class InputManager : MonoBehaviour
 
     void ManageTouches()
     {
-        if (gameType == GameType.GoldenPath)
+        if (gameType == GameType.MainMap)
         {
             if (World.instance.popupActive || World.instance.uiGamesList.activeInHierarchy || World.instance.selectedShop.activeInHierarchy || World.instance.machineSchemePopup.gameObject.activeInHierarchy)
                 return;

@@ -119,7 +119,7 @@ public class ShopItemData
 
         
 
-        if (spawnData.spawnType == SpawnType.ANIMAL)
+        if (spawnData.spawnType == SpawnType.Animal)
              SavedData.SetInt(spawnData.animalType.ToString(), 0);
 
         SoundController.instance.PlaySound(Sounds.Buy);

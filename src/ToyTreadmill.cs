@@ -134,7 +134,7 @@ public class ToyTreadmill : ToyBase
 		this.equipedTimer += Time.deltaTime;
 		if (this.equipedTimer >= this.timeInToy)
 		{
-			if (this.equipType == EquipType.Idle)
+			if (this.equipType == EquipType.Auto)
 			{
 				this.canRemove = true;
 			}
@@ -190,7 +190,7 @@ public class ToyTreadmill : ToyBase
 		base.OnTouch(_touch);
 		if (this.state == ToyState.Equipped)
 		{
-			if (this.equipType == EquipType.Idle)
+			if (this.equipType == EquipType.Auto)
 			{
 				this.clickCounter = 0;
 				this.isMaxSpeed = false;

@@ -63,7 +63,7 @@ public class ToyXylophone : ToyBase
 			return;
 		}
 		base.OnTouch(_touch);
-		if (this.equipType == EquipType.Idle)
+		if (this.equipType == EquipType.Auto)
 		{
 			this.equipType = EquipType.Force;
 			this.EndEquip();

@@ -585,7 +585,7 @@ public class World : MonoBehaviour {
             pos.z = 1.5f;
         }
 
-        if (type == GiftboxType.CoinGift)
+        if (type == GiftboxType.Coins)
         {
             SavedData.SetInt("CoinGiftActive", 1);
             pos.z = -0.5f;
@@ -595,7 +595,7 @@ public class World : MonoBehaviour {
         pos.y = GetYFromZ(pos.z);
 
         GameObject giftbox = GameObject.Instantiate(prefabGiftCoins, pos, Quaternion.identity, gameParent);
-        GiftData giftData = new GiftData(pos.x, pos.z, (byte)type, (byte)((type == GiftboxType.CoinGift) ? 10 : 0), giftId);
+        GiftData giftData = new GiftData(pos.x, pos.z, (byte)type, (byte)((type == GiftboxType.Coins) ? 10 : 0), giftId);
         
         listGifts.list.Add(giftData);
         SaveGifts();
@@ -623,7 +623,7 @@ public class World : MonoBehaviour {
 
         Vector3 pos = Vector3.zero;
         pos.x = gameCamera.transform.position.x;
-        if(spawnData.spawnType == SpawnType.Egg)
+        if(spawnData.spawnType == SpawnType.Animal)
         {
             if(_specialSpawn)
             {
@@ -646,7 +646,7 @@ public class World : MonoBehaviour {
         GameObject go = GameObject.Instantiate(spawnData.prefab, pos, Quaternion.identity, gameParent);
         switch(spawnData.spawnType)
         {
-            case SpawnType.Egg:
+            case SpawnType.Animal:
                 AnimalData animalData=new AnimalData();
                 animalData.Init(spawnData.animalType, AnimalLifeTypes.Egg);
                 if (_specialSpawn)
@@ -1033,7 +1033,7 @@ public class World : MonoBehaviour {
 					pos.y = GetYFromZ(pos.z);
 
 					//Special condition: Christmas spawn here
-					if(SavedData.GetInt("ChristmasGiftCollected", 0) == 1 && i2 == (int)AnimalTypes.GiftCat)
+					if(SavedData.GetInt("ChristmasGiftCollected", 0) == 1 && i2 == (int)AnimalTypes.unicat)
 					{
 						pos.z = 3;
 						pos.y = GetYFromZ(pos.z);
@@ -1269,7 +1269,7 @@ public class World : MonoBehaviour {
         {
             if (gameParent.GetChild(i).GetComponent<Giftbox>() != null)
             {
-                if (gameParent.GetChild(i).GetComponent<Giftbox>().type == GiftboxType.CoinGift)
+                if (gameParent.GetChild(i).GetComponent<Giftbox>().type == GiftboxType.Coins)
                 {
                     if (SavedData.GetInt("CoinGiftActive", 0) != 1)
                     {

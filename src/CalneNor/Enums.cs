@@ -242,7 +242,8 @@ public enum Sounds
     ToiletPoop2,
     BathWashing,
     ToyBoxPickup,
-    ToyBoxDrop
+    ToyBoxDrop,
+    FootballBallApproach
 }
 
 public enum ToyState { Empty, Equipping, Equipped, Removing, Removed }
