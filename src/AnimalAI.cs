@@ -208,10 +208,10 @@ public class AnimalAI : MonoBehaviour
             switch (_popupType)
             {
                 case AIInteractionType.Food:
-                    behaviour.mindBubble.Show(MindBubbleType.CakeBubble);
+                    behaviour.mindBubble.Show((int)MindBubbleState.AdultEat);
                     break;
                 case AIInteractionType.Sleep:
-                    behaviour.mindBubble.Show(MindBubbleType.SleepBubble);
+                    behaviour.mindBubble.Show((int)MindBubbleState.Sleepy);
                     break;
             }
         }

@@ -243,7 +243,7 @@ public class AnimalBehaviour : MonoBehaviour
     {
         SetState(AnimalState.Eating);
         animalAI.IncreaseMeter(AIInteractionType.Food);
-        mindBubble.Show(MindBubble.BubbleType.Eating);
+        mindBubble.Show((int)MindBubbleState.AdultEat);
     }
 
     public void PlaySound(Sounds sound)
@@ -683,7 +683,7 @@ public class AnimalBehaviour : MonoBehaviour
                     || state != AnimalState.PhysicsTakeOver
                     || state != AnimalState.Sleeping)
                 {
-                    mindBubble.Show(MindBubble.BubbleType.Hungry);
+                    mindBubble.Show((int)MindBubbleState.BabyEat);
                     babyHungerTimer = 0f;
                     babyHungerTime = UnityEngine.Random.Range(minBabyEatTime, maxBabyEatTime);
                 }
@@ -1010,7 +1010,7 @@ public class AnimalBehaviour : MonoBehaviour
                 {
                     if (babyFeedCounter >= babyFeedCount)
                     {
-                        mindBubble.Show(MindBubble.BubbleType.Heart, 0f, false);
+                        mindBubble.Show((int)MindBubbleState.Heart, 0f, false);
                     }
                 }
                 else
@@ -1123,7 +1123,7 @@ public class AnimalBehaviour : MonoBehaviour
                     SavedData.SetInt("babyFeedCounter" + animalData.id, babyFeedCounter);
                 }
                 adultHungerTimer = 0f;
-                mindBubble.Show(MindBubble.BubbleType.Eating);
+                mindBubble.Show((int)MindBubbleState.AdultEat);
                 animController.ResetTrack(animList.TrackEmotion);
                 animController.ResetTrack(animList.TrackMovement);
                 PlayAnimation(animList.EatStart);
