@@ -13,7 +13,8 @@ public partial class JumperPlatformV2 : MonoBehaviour
         if (component != null) GameObject.Destroy(component);
         transform.tag = "Untagged";
         transform.GetComponent<Collider2D>().isTrigger = true;
-        Rigidbody2D orAddComponent = transform.GetOrAddComponent<Rigidbody2D>();
+        Rigidbody2D orAddComponent = transform.GetComponent<Rigidbody2D>();
+        if (orAddComponent == null) orAddComponent = transform.gameObject.AddComponent<Rigidbody2D>();
         orAddComponent.gravityScale = 0.001f;
         orAddComponent.angularDrag = 0.1f;
         if (UnityEngine.Random.value > 0.5f)

@@ -532,11 +532,11 @@ public class P001Scene : MonoBehaviour
                 };
                 if (curState == ModelState.Fish)
                 {
-                    m_curModel_m.playAnimation(showArray[WJUtils.RandomInt(showArray.Length)]);
+                    m_curModel_m.playAnimation(showArray[WJUtils.RandomInt(showArray.Length)], false);
                 }
                 else
                 {
-                    m_curModel.playAnimation(showArray[WJUtils.RandomInt(showArray.Length)]);
+                    m_curModel.playAnimation(showArray[WJUtils.RandomInt(showArray.Length)], false);
                 }
 				PlayVoice();
                 ZJCommon.PlaySoundEffect("P001:008");
@@ -663,7 +663,7 @@ public class P001Scene : MonoBehaviour
     void OnFinishLoading()
     {
         var time = m_scroll.show();
-        var time2 = m_scroll.playCategoryScrollBarDemoAction(time, "P001_Fenrefen");
+        var time2 = m_scroll.playCategoryScrollBarDemoAction(time, "P001_Fenrefen", -1f); // outside 0..1: no move back
         GameUtils.DelayToInvokeDo(()=> {
             m_scroll.clickedCategoryByKey("p001_tail");
         }, time2);

@@ -154,7 +154,7 @@ public class ScrollBaseLayer : MonoBehaviour
         m_itemsBar = WJUtils.FindGameObjectByNameInAllChildren(m_uiLayer, "c001");
         DataManagerShortcuts.SaveUserData(m_itemsBar.gameObject, "position", m_itemsBar.transform.position);
 
-        m_itemsBar.saveCurrentPropertys();
+        GameUtils.saveCurrentPropertys(m_itemsBar);
 
         m_shrinkBtn = WJUtils.FindGameObjectByNameInAllChildren(m_uiLayer, "close");
 
@@ -786,7 +786,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
         m_clickedCategoryItemIcon = icon;
 
-        sender.gameObject.playBounceAction(1f, false);
+        GameUtils.playBounceAction(sender.gameObject, 1f, false);
 
         if (icon.isSelected())
         {
@@ -878,7 +878,7 @@ public class ScrollBaseLayer : MonoBehaviour
     {
         m_clickedItemIcon = icon;
 
-        sender.gameObject.playBounceAction(1f, false);
+        GameUtils.playBounceAction(sender.gameObject, 1f, false);
 
         int userTag = icon.getUserTag();
 

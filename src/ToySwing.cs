@@ -84,7 +84,7 @@ public class ToySwing : ToyBase {
                     currentPos = touch.pos;
                     Vector2 direction = lastPos - currentPos;
                     var offset = swingSeat.transform.position - swingSeat.transform.up * 2.5f;
-                    rb.AddForceAtPosition((Vector2)-(direction * force), (Vector2)offset, ForceMode2D.Impulse);
+                    rb.AddForceAtPosition(-(direction * force), (Vector2)offset, ForceMode2D.Impulse);
                 }
 
                 touch = null;

@@ -1979,7 +1979,7 @@ null
 		ToyBase toy = _collidable.toy;
 		if (toy != null)
 		{
-			toy.EquipToy(_animal, unequippableMode: false);
+			toy.EquipToy(_animal, selfEquipped: false);
 			return true;
 		}
 
@@ -2006,7 +2006,7 @@ null
         ToyBase toy = _touachable.toy;
         if (toy != null)
         {
-			toy.EquipToy(_animal, unequippableMode: false);
+			toy.EquipToy(_animal, selfEquipped: false);
         }
         BedBehaviour bed = _touachable.bed;
         if (bed != null)

@@ -129,6 +129,21 @@ public class ZJCommon
     }
 
     /// <summary>
+    /// As PlaySoundEffect(soundKey), but with the given delay in place of the template's.
+    /// </summary>
+    public static int PlaySoundEffect(string soundKey, float delay)
+    {
+        SoundTemplate st;
+        if (SoundTemplate.Dic().TryGetValue(soundKey, out st) == false)
+        {
+            Debug.LogWarning("not found SoundEffect key:" + soundKey);
+            return -1;
+        }
+
+        return PlaySoundEffect(soundKey, delay, st.IsLoop, st.Volume, false, st);
+    }
+
+    /// <summary>
     /// Holds only the most recent id per sound key, so stop, pause, resume and is-playing calls by
     /// key reach the last instance started, not earlier overlapping ones.
     /// </summary>
