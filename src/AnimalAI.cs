@@ -137,7 +137,7 @@ public class AnimalAI : MonoBehaviour
         if (state == AIState.Active)
         {
             var toilet = ItemsDisplay.instance.GetToiletItem();
-            if (toilet.gameObject.activeSelf && toilet.status == ToiletStatus.IsEmpty)
+            if (toilet.gameObject.activeSelf && toilet.status == ToiletStatus.Ready)
             {
                 behaviour.SetDestination(toilet.startPoint.position);
                 toilet.incommingAnimal = behaviour;
@@ -208,10 +208,10 @@ public class AnimalAI : MonoBehaviour
             switch (_popupType)
             {
                 case AIInteractionType.Food:
-                    behaviour.mindBubble.Show(MindBubbleType.CakeBubble);
+                    behaviour.mindBubble.Show((int)MindBubbleState.AdultEat);
                     break;
                 case AIInteractionType.Sleep:
-                    behaviour.mindBubble.Show(MindBubbleType.SleepBubble);
+                    behaviour.mindBubble.Show((int)MindBubbleState.Sleepy);
                     break;
             }
         }
