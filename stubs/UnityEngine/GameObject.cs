@@ -52,8 +52,14 @@ namespace UnityEngine
 
         internal void SetActiveRaw(bool value) => m_IsActive = value;
 
-        internal void ReplaceTransform(Transform t)
+        /// Adding a RectTransform replaces the Transform, keeping its place in the hierarchy.
+        void ToRectTransform()
         {
+            var old = m_Transform;
+            var t = new RectTransform { m_GameObject = this, m_Parent = old.m_Parent, m_LocalPosition = old.m_LocalPosition, m_LocalRotation = old.m_LocalRotation, m_LocalScale = old.m_LocalScale };
+            t.children.AddRange(old.children);
+            foreach (var c in old.children) c.m_Parent = t;
+            if (old.m_Parent != null) old.m_Parent.children[old.m_Parent.children.IndexOf(old)] = t;
             components[0] = t;
             m_Transform = t;
         }
@@ -63,6 +69,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform) && !(transform is RectTransform)) ToRectTransform();
             if (type == typeof(RectTransform) || type == typeof(Transform)) return transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })

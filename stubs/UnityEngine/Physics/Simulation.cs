@@ -63,12 +63,29 @@ namespace UnityEngine.StandIn
             Pairs(list2, true, found);
             var list3 = Live3D().Select(c => (Component)c).ToList();
             Pairs(list3, false, found);
+            foreach (var c in found) if (!c.is2D && !c.trigger) Rest(c);
 
             var previous = new Dictionary<(int, int, bool), Contact>(contacts);
             contacts.Clear();
             foreach (var c in found) contacts[KeyOf(c)] = c;
             foreach (var c in found) Send(c, previous.ContainsKey(KeyOf(c)) ? "Stay" : "Enter");
             foreach (var c in previous.Values) if (!contacts.ContainsKey(KeyOf(c))) Send(c, "Exit");
+        }
+
+        /// A dynamic 3D body that sinks into a static collider (a floor, a wall) is put back on its surface and
+        /// loses its speed into it, without bouncing.
+        static void Rest(Contact c)
+        {
+            bool aMoves = Dynamic(c.bodyA) && c.bodyB is null, bMoves = Dynamic(c.bodyB) && c.bodyA is null;
+            if (!aMoves && !bMoves) return;
+            var body = (Rigidbody)(aMoves ? c.bodyA : c.bodyB);
+            Shape3D self = (Shape3D)(aMoves ? c.shapeA : c.shapeB), other = (Shape3D)(aMoves ? c.shapeB : c.shapeA);
+            var n = Shape3D.Normal(self, other);
+            bool axis = Mathf.Abs(n.x) + Mathf.Abs(n.y) + Mathf.Abs(n.z) < 1.01f;
+            float depth = !axis ? 0f : n.x + n.y + n.z > 0 ? Vector3.Dot(other.max - self.min, n) : Vector3.Dot(self.max - other.min, -n);
+            if (depth > 0f) body.transform.position += n * depth;
+            float into = Vector3.Dot(body.velocity, n);
+            if (into < 0f) body.velocity -= n * into;
         }
 
         static (int, int, bool) KeyOf(Contact c)
