@@ -75,6 +75,7 @@ namespace UnityEngine
                 foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             var c = (Component)Activator.CreateInstance(type, true);
+            Serialization.FillNulls(c);
             c.gameObject = this;
             components.Add(c);
             Engine.ComponentAdded(c);

@@ -47,6 +47,27 @@ namespace UnityEngine.StandIn
             return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
+        /// Gives serialized fields left null a value, as Unity's serializer does when it makes a component:
+        /// an empty string, array or list, or a new [Serializable] object.
+        internal static void FillNulls(object obj, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (var f in Fields(obj.GetType()))
+            {
+                var t = f.FieldType;
+                if (typeof(Object).IsAssignableFrom(t) || t.IsPrimitive || t.IsEnum) continue;
+                var v = f.GetValue(obj);
+                if (v == null)
+                {
+                    if (t == typeof(string)) v = "";
+                    else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                    else v = New(t);
+                    if (!t.IsValueType) f.SetValue(obj, v);
+                }
+                if (!t.IsValueType && v != null && !(v is string) && !(v is IList)) FillNulls(v, depth + 1);
+            }
+        }
+
         /// Copies a serialized value; Object references found in `map` are replaced by their clones.
         internal static object Copy(object value, Type type, Dictionary<Object, Object> map)
         {
@@ -179,8 +200,11 @@ namespace UnityEngine.StandIn
                 root.name = srcGo.name + "(Clone)";
                 foreach (var (from, to) in pairs)
                     if (!(from is Transform))
+                    {
                         foreach (var f in Serialization.Fields(from.GetType()))
                             f.SetValue(to, Serialization.Copy(f.GetValue(from), f.FieldType, map));
+                        Serialization.FillNulls(to);
+                    }
                 var rt = root.transform;
                 if (parent != null) rt.SetParent(parent, false);
                 if (position.HasValue) { rt.position = position.Value; rt.rotation = rotation.Value; }
