@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Canvas, CanvasGroup, RenderMode and RectTransformUtility: a root screen-space canvas is
 // laid out over the screen (world position = screen pixel for an overlay canvas); draws nothing.
-using UnityEngine.StandIn;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -13,6 +12,7 @@ namespace UnityEngine
     /// without one it is an overlay. A WorldSpace canvas keeps its transform and is seen through its worldCamera
     /// (else Camera.main). The layout is done on Awake/OnEnable, each LateUpdate, and when renderMode,
     /// worldCamera or a CanvasScaler setting changes.
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         [SerializeField] RenderMode m_RenderMode;
@@ -57,7 +57,7 @@ namespace UnityEngine
         internal void LayOut()
         {
             if (gameObject == null || renderMode == RenderMode.WorldSpace || !isRootCanvas) return;
-            var rt = RectTransforms.Ensure(gameObject);
+            var rt = (RectTransform)transform;
             float s = scaleFactor;
             rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0.5f, 0.5f);
             rt.sizeDelta = new Vector2(Screen.width / s, Screen.height / s);
@@ -138,25 +138,5 @@ namespace UnityEngine
 
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) =>
             cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : new Vector2(worldPoint.x, worldPoint.y);
-    }
-}
-
-namespace UnityEngine.StandIn
-{
-    public static class RectTransforms
-    {
-        /// The object's RectTransform, replacing a plain Transform (keeping parent, children, position, rotation
-        /// and scale) as Unity does when a UI component is added.
-        public static RectTransform Ensure(GameObject go)
-        {
-            if (go.transform is RectTransform rt) return rt;
-            var old = go.transform;
-            rt = new RectTransform { m_GameObject = go, m_Parent = old.m_Parent, m_LocalPosition = old.m_LocalPosition, m_LocalRotation = old.m_LocalRotation, m_LocalScale = old.m_LocalScale };
-            if (old.m_Parent != null) old.m_Parent.children[old.m_Parent.children.IndexOf(old)] = rt;
-            foreach (var c in old.children) { c.m_Parent = rt; rt.children.Add(c); }
-            go.ReplaceTransform(rt);
-            old.destroyed = true;
-            return rt;
-        }
     }
 }

@@ -1,10 +1,10 @@
 // Stand-in for UnityEngine.UI.Graphic, MaskableGraphic, Image and Text (keep color, raycastTarget, sprite,
 // fillAmount and text; draw nothing).
 using UnityEngine.EventSystems;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
@@ -12,11 +12,9 @@ namespace UnityEngine.UI
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public RectTransform rectTransform => RectTransforms.Ensure(gameObject);
+        public RectTransform rectTransform => (RectTransform)transform;
         /// The nearest Canvas above (or on) this object.
         public Canvas canvas => GetComponentInParent<Canvas>();
-
-        protected override void Awake() => RectTransforms.Ensure(gameObject);
     }
 
     public abstract class MaskableGraphic : Graphic { }

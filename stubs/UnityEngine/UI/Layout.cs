@@ -1,10 +1,10 @@
 // Stand-in for UnityEngine.UI.CanvasScaler (the canvas's scale factor), LayoutGroup and GridLayoutGroup (places
 // active children in cells from the upper left, row by row, each LateUpdate).
 using UnityEngine.EventSystems;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
@@ -39,10 +39,10 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
-        protected RectTransform rectTransform => RectTransforms.Ensure(gameObject);
-        protected override void Awake() => RectTransforms.Ensure(gameObject);
+        protected RectTransform rectTransform => (RectTransform)transform;
         protected override void OnEnable() => SetLayout();
         protected virtual void LateUpdate() => SetLayout();
         protected abstract void SetLayout();

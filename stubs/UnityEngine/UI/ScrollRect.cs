@@ -3,10 +3,10 @@
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
@@ -36,9 +36,8 @@ namespace UnityEngine.UI
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public Vector2 velocity { get => velocity_; set => velocity_ = value; }
 
-        internal RectTransform ViewRect => m_Viewport != null ? m_Viewport : RectTransforms.Ensure(gameObject);
+        internal RectTransform ViewRect => m_Viewport != null ? m_Viewport : (RectTransform)transform;
 
-        protected override void Awake() => RectTransforms.Ensure(gameObject);
         protected override void OnEnable()
         {
             m_HorizontalScrollbar?.onValueChanged.AddListener(SetHorizontal);

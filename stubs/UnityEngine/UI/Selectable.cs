@@ -3,7 +3,6 @@
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.StandIn;
 
 namespace UnityEngine.UI
 {
@@ -28,6 +27,7 @@ namespace UnityEngine.UI
         };
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
@@ -39,8 +39,6 @@ namespace UnityEngine.UI
 
         /// Interactable, and no enabled CanvasGroup above forbids it.
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.Allows(transform, g => g.interactable);
-
-        protected override void Awake() => RectTransforms.Ensure(gameObject);
 
         public virtual void OnPointerDown(PointerEventData eventData) => isPointerDown = true;
         public virtual void OnPointerUp(PointerEventData eventData) => isPointerDown = false;
