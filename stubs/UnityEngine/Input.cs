@@ -63,8 +63,6 @@ namespace UnityEngine.StandIn
         }
         /// Steps not yet reported by Input.
         public static int Queued => queue.Count;
-        public static bool IsDown => held;
-        public static Vector2 Position => position;
 
         /// The screen point of an object: a UI object's rect centre (through its canvas), else its position through Camera.main.
         public static Vector2 ScreenPointOf(GameObject go)

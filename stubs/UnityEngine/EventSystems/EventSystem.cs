@@ -10,7 +10,8 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> systems = new List<EventSystem>();
-        public static EventSystem current => systems.Count > 0 ? systems[systems.Count - 1] : null;
+        /// The first enabled event system; only it handles the pointer.
+        public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         [SerializeField] int m_DragThreshold = 10;
         public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
