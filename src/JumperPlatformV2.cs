@@ -1,26 +1,20 @@
 using UnityEngine;
 using System;
 
-public class JumperPlatformV2 : MonoBehaviour
+public partial class JumperPlatformV2 : MonoBehaviour
 {
-    public bool isFake;
-    public bool isBroken;
-    public bool isCorrectPath;
-    public bool hasAnimal = false;
-    public bool isCollapsing = false;
-
-    public GameObject coin;
-    public GameObject gift;
-
     private void Start()
     {
+        this.isPartBroken = new bool[this.brokenParts.Length];
+        this.collapseTimeStart = this.collapseTime;
         if ((this.isBroken || this.isFake) || this.isCorrectPath) return;
         Transform transform = this.transform.GetChild(0);
         FixedJoint2D component = transform.GetComponent<FixedJoint2D>();
         if (component != null) GameObject.Destroy(component);
         transform.tag = "Untagged";
         transform.GetComponent<Collider2D>().isTrigger = true;
-        Rigidbody2D orAddComponent = transform.GetOrAddComponent<Rigidbody2D>();
+        Rigidbody2D orAddComponent = transform.GetComponent<Rigidbody2D>();
+        if (orAddComponent == null) orAddComponent = transform.gameObject.AddComponent<Rigidbody2D>();
         orAddComponent.gravityScale = 0.001f;
         orAddComponent.angularDrag = 0.1f;
         if (UnityEngine.Random.value > 0.5f)
