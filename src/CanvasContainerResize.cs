@@ -3,7 +3,6 @@
  * anchored y positions, with 0 counted in both bounds.
  */
 using UnityEngine;
-using ContainerCore;
 using UnityEngine.UI;
 
 public class CanvasContainerResize : MonoBehaviour

@@ -1,12 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LBLib;
-using LBLib.MonoDialogBox;
-using LBLib.MonoRollingImageText;
 using DG.Tweening;
 using CalneNor;
-using LIBII;
-using LBLib.LBEventBus;
+using TORVILOR;
 using UnityEngine.Profiling;
 
 public class Common

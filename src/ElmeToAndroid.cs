@@ -1,6 +1,4 @@
 using UnityEngine;
-using Container;
-using Tayr;
 
 public class ElmeToAndroid : InterfaceNativeBridge
 {

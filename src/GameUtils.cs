@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LBLibraryUnityContainerCore.ContainerCoreMain.Runtime.I18N;
-using LBLibraryUnityContainerCore.ContainerCoreMain.Runtime.Utils;
 using System;
 using System.Collections.Generic;
 using Spine.Unity;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalneNor;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using LBLibraryUnity;
 
 // Deriving the Purchaser class from IStoreListener enables it to receive messages from Unity Purchasing.
 public class Purchaser : MonoBehaviour, IStoreListener
