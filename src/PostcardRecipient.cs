@@ -5,6 +5,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using CalneNor;
 
 public class PostcardRecipient : MonoBehaviour
 {

@@ -4,6 +4,7 @@
  * claimed, for example 8 of 10.
  */
 using UnityEngine;
+using CalneNor;
 
 public class RoomItemNotification : MonoBehaviour
 {

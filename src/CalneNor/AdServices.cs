@@ -1,0 +1,30 @@
+/*
+ * The state of the game's ads as a whole. Setting RemoveAds, as the unlock-all and no-ads purchases
+ * do, tells the native bridge that ads are removed, so no banner or interstitial is shown again.
+ */
+namespace CalneNor
+{
+    public static class AdServices
+    {
+        public enum AdState
+        {
+            Enabled,
+            RemoveAds,
+        }
+
+        private static AdState m_state = AdState.Enabled;
+
+        public static AdState state
+        {
+            get { return m_state; }
+            set
+            {
+                m_state = value;
+                if (value == AdState.RemoveAds)
+                {
+                    WJUtils.SetAdsRemoved(true);
+                }
+            }
+        }
+    }
+}
