@@ -9,7 +9,7 @@ using CalneNor;
 
 public class PostcardRecipient : MonoBehaviour
 {
-    public Button button;
+    public UnityEngine.UI.Button button;
     public int id;
     public Image img;
     public Sprite spriteAdult;
