@@ -21,6 +21,14 @@ public static class Commands
         {
             case "wait": Engine.RunSeconds(Number(parts[1])); break;
             case "frames": Engine.RunFrames((int)Number(parts[1])); break;
+            case "tap":
+                if (Point(parts.Skip(1).ToArray(), output) is Vector2 at) { Pointer.Tap(at); Settle(); }
+                break;
+            case "drag":
+                var from = Point(parts.Skip(1).Take(1).ToArray(), output);
+                var to = from == null ? null : Point(parts.Skip(2).ToArray(), output);
+                if (to != null) { Pointer.Drag(from.Value, to.Value); Settle(); }
+                break;
             case "show": Show(arg, output); break;
             case "prefs": Prefs(output); break;
             case "scene":
@@ -33,6 +41,19 @@ public static class Commands
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// A screen point: `X Y`, or the named active object's point (a UI rect's centre, a world object through the camera).
+    static Vector2? Point(string[] words, TextWriter output)
+    {
+        if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+            && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y)) return new Vector2(x, y);
+        var go = words.Length == 0 ? null : GameObject.Find(string.Join(" ", words));
+        if (go == null) { output.WriteLine("no active object " + string.Join(" ", words)); return null; }
+        return Pointer.ScreenPointOf(go);
+    }
+
+    /// Plays the queued presses and moves, and one frame more for the release to take effect.
+    static void Settle() => Engine.RunFrames(Pointer.Queued + 1);
 
     // ----- show -----
 

@@ -44,6 +44,8 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
+    public enum SystemLanguage { Chinese = 6, English = 10, Unknown = 42 }
+
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
