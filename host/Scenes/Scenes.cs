@@ -8,6 +8,7 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Engine.RegisterScene(0, names[0], Intro.Build);
+        Engine.RegisterScene(1, names[1], Game.Build);
     }
 
     /// The start's `scene NAME`: loads a registered scene by name at the end of the frame.
