@@ -96,4 +96,19 @@ public static class Build
     public static Sprite Sprite(string name) => Resources.Load<Sprite>(name);
     public static AudioClip Clip(string name) => Resources.Load<AudioClip>(name);
     public static T Asset<T>(string name) where T : Object => Resources.Load<T>(name);
+
+    /// The scene's SoundController: a one-shot source, a sound prefab (AudioSource + SoundSource) and a blank clip
+    /// for every `Sounds` value, in the enum's order as the controller indexes them.
+    public static SoundController Sounds()
+    {
+        var sc = Go<SoundController>("SoundController");
+        sc.source = sc.gameObject.AddComponent<AudioSource>();
+        var sound = Go<AudioSource>("Sound");
+        sound.gameObject.AddComponent<SoundSource>().source = sound;
+        sc.prefabSound = Prefab(sound.gameObject);
+        var names = System.Enum.GetNames(typeof(Sounds));
+        sc.sounds = new Sound[names.Length];
+        for (int i = 0; i < names.Length; i++) sc.sounds[i] = new Sound { name = names[i], clips = new[] { Clip(names[i]) } };
+        return sc;
+    }
 }

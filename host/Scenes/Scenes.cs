@@ -9,6 +9,9 @@ public static partial class SceneBuilders
     {
         Engine.RegisterScene(0, names[0], Intro.Build);
         Engine.RegisterScene(1, names[1], Game.Build);
+        Engine.RegisterScene(2, names[2], Jumper.Build);
+        Engine.RegisterScene(3, names[3], Drawing.Build);
+        Engine.RegisterScene(5, names[5], PostCard.Build);
     }
 
     /// The start's `scene NAME`: loads a registered scene by name at the end of the frame.
