@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using CalneNor;
 using TORVILOR;
-using UnityEngine.Profiling;
 
 public class Common
 {

@@ -1,7 +1,6 @@
 using AssetBundleBrowser.AssetBundlePacker;
 using System;
 using System.Collections.Generic;
-using CalneNor.Script.Game.Constant;
 using UnityEngine;
 
 public class DeerCSUtils

@@ -8,7 +8,6 @@ using UnityEngine;
 using Spine;
 using Spine.Unity;
 using DG.Tweening;
-using UnityEngine.SocialPlatforms;
 
 public class ModelBase : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using CalneNor.Data;
 
 public class P001Scene : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Xft;
 
 public class ToyAnimationEventBase : MonoBehaviour
 {

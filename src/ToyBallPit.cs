@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine;
 using Spine.Unity;
-using UnityEngine.Video;
 
 public class ToyBallPit : ToyBase
 {
