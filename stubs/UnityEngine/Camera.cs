@@ -75,12 +75,14 @@ namespace UnityEngine
         {
             if (rendering) return;
             rendering = true;
+            var active = RenderTexture.active;
+            if (targetTexture != null) RenderTexture.active = targetTexture;
             try
             {
                 Notify("OnPreRender");
                 Notify("OnPostRender");
             }
-            finally { rendering = false; }
+            finally { rendering = false; RenderTexture.active = active; }
         }
 
         void Notify(string message)
