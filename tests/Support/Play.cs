@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine.StandIn;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -28,8 +29,18 @@ public static class Play
             if (t.ContainsGenericParameters) continue;
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
+            if (t.TypeInitializer != null) RunInitializer(t);
         }
+    }
+
+    /// Runs a class's static initialiser again (reflection's Invoke skips one that has already run).
+    static void RunInitializer(Type t)
+    {
+        var method = new DynamicMethod("init " + t.Name, null, Type.EmptyTypes, t.Module, true);
+        var il = method.GetILGenerator();
+        il.Emit(OpCodes.Call, t.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        method.Invoke(null, null);
     }
 
     /// Runs the player's commands, as typed at the start.
