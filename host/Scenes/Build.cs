@@ -96,4 +96,15 @@ public static class Build
     public static Sprite Sprite(string name) => Resources.Load<Sprite>(name);
     public static AudioClip Clip(string name) => Resources.Load<AudioClip>(name);
     public static T Asset<T>(string name) where T : Object => Resources.Load<T>(name);
+
+    /// A scene's SoundController: an AudioSource and one blank clip for each value of the game's `Sounds`.
+    public static SoundController SoundController()
+    {
+        var sc = Go<SoundController>("SoundController");
+        sc.source = sc.gameObject.AddComponent<AudioSource>();
+        var names = System.Enum.GetNames(typeof(Sounds));
+        sc.sounds = new Sound[names.Length];
+        for (int i = 0; i < names.Length; i++) sc.sounds[i] = new Sound { name = names[i], clips = new[] { Clip(names[i]) } };
+        return sc;
+    }
 }

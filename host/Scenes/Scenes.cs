@@ -9,6 +9,10 @@ public static partial class SceneBuilders
     {
         Engine.RegisterScene(0, names[0], Intro.Build);
         Engine.RegisterScene(1, names[1], Game.Build);
+        Engine.RegisterScene(6, names[6], Football.Build);
+        Engine.RegisterScene(8, "Sequence", SequenceScene.Build);
+        Engine.RegisterScene(9, "Space", Space.Build);
+        Engine.RegisterScene(10, "Mountain", Mountain.Build);
     }
 
     /// The start's `scene NAME`: loads a registered scene by name at the end of the frame.

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics: colliders with world shapes (box, circle, polygon, edge), Rigidbody2D moved by
 // velocity, gravity and forces in the physics step (StandIn/Simulation.cs), joints that only keep their fields, and
-// the Physics2D queries (overlap, raycast) against the colliders' shapes. No collision response.
+// the Physics2D queries (overlap, raycast) against the colliders' shapes. A round dynamic body rests on static
+// colliders (StandIn/Simulation.cs); no other collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -348,10 +349,35 @@ namespace UnityEngine.StandIn
         public static Vector2 Normal(Shape2D self, Shape2D other)
         {
             if (self.circle && other.circle && self.c != other.c) return (self.c - other.c).normalized;
+            if (self.circle != other.circle) return self.circle ? Push(self, other).n : -Push(other, self).n;
             float ox = Mathf.Min(self.max.x, other.max.x) - Mathf.Max(self.min.x, other.min.x);
             float oy = Mathf.Min(self.max.y, other.max.y) - Mathf.Max(self.min.y, other.min.y);
             Vector2 d = (self.min + self.max) / 2 - (other.min + other.max) / 2;
             return ox < oy ? new Vector2(d.x >= 0 ? 1 : -1, 0) : new Vector2(0, d.y >= 0 ? 1 : -1);
+        }
+        /// What puts `round` (a circle) just outside `other`: the normal from the other's nearest surface towards
+        /// the circle's centre, and the depth to move along it.
+        public static (Vector2 n, float depth) Push(Shape2D round, Shape2D other)
+        {
+            Vector2 nearest = other.c;
+            if (!other.circle)
+            {
+                float best = float.MaxValue;
+                foreach (var (a, b) in other.Edges())
+                {
+                    var ab = b - a;
+                    float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(round.c - a, ab) / ab.sqrMagnitude) : 0f;
+                    var p = a + ab * t;
+                    float d = (round.c - p).sqrMagnitude;
+                    if (d < best) { best = d; nearest = p; }
+                }
+            }
+            var away = round.c - nearest;
+            float dist = away.magnitude;
+            if (dist == 0f) return (Vector2.up, round.r);
+            var n = away / dist;
+            if (other.circle) return (n, round.r + other.r - dist);
+            return other.Contains(round.c) ? (-n, round.r + dist) : (n, round.r - dist);
         }
         public static Vector2 Point(Shape2D a, Shape2D b) =>
             (new Vector2(Mathf.Max(a.min.x, b.min.x), Mathf.Max(a.min.y, b.min.y)) + new Vector2(Mathf.Min(a.max.x, b.max.x), Mathf.Min(a.max.y, b.max.y))) / 2;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics step: once a frame, after FixedUpdate, moves the rigidbodies, then finds the pairs
 // of overlapping colliders (2D with 2D, 3D with 3D) and sends OnTrigger/OnCollision Enter, Stay and Exit as Unity
-// would between those bodies. Plain O(n^2) pair tests; no collision response.
+// would between those bodies. Plain O(n^2) pair tests; dynamic bodies rest on static colliders (3D: any; 2D: round
+// bodies), no other collision response.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -64,6 +65,7 @@ namespace UnityEngine.StandIn
             var list3 = Live3D().Select(c => (Component)c).ToList();
             Pairs(list3, false, found);
             foreach (var c in found) if (!c.is2D && !c.trigger) Rest(c);
+            foreach (var c in found) if (c.is2D && !c.trigger) Rest2D(c);
 
             var previous = new Dictionary<(int, int, bool), Contact>(contacts);
             contacts.Clear();
@@ -85,6 +87,21 @@ namespace UnityEngine.StandIn
             float depth = !axis ? 0f : n.x + n.y + n.z > 0 ? Vector3.Dot(other.max - self.min, n) : Vector3.Dot(self.max - other.min, -n);
             if (depth > 0f) body.transform.position += n * depth;
             float into = Vector3.Dot(body.velocity, n);
+            if (into < 0f) body.velocity -= n * into;
+        }
+
+        /// A dynamic 2D body with a circle collider that sinks into a static collider (a slope, the ground) is put
+        /// back on its surface and loses its speed into it, without bouncing; along the surface it keeps its speed.
+        static void Rest2D(Contact c)
+        {
+            bool aMoves = Dynamic(c.bodyA) && c.bodyB is null, bMoves = Dynamic(c.bodyB) && c.bodyA is null;
+            if (!aMoves && !bMoves) return;
+            var self = (Shape2D)(aMoves ? c.shapeA : c.shapeB);
+            if (!self.circle) return;
+            var (n, depth) = Shape2D.Push(self, (Shape2D)(aMoves ? c.shapeB : c.shapeA));
+            var body = (Rigidbody2D)(aMoves ? c.bodyA : c.bodyB);
+            if (depth > 0f) body.transform.position += (Vector3)(n * depth);
+            float into = Vector2.Dot(body.velocity, n);
             if (into < 0f) body.velocity -= n * into;
         }
 
