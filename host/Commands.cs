@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
+using Pointer = UnityEngine.StandIn.Pointer;
 
 public static class Commands
 {

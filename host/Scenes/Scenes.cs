@@ -9,6 +9,7 @@ public static partial class SceneBuilders
     {
         Engine.RegisterScene(0, names[0], Intro.Build);
         Engine.RegisterScene(1, names[1], Game.Build);
+        Engine.RegisterScene(7, names[7], Torvilor.Build);
     }
 
     /// The start's `scene NAME`: loads a registered scene by name at the end of the frame.
