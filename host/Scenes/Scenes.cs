@@ -10,6 +10,7 @@ public static partial class SceneBuilders
         Engine.RegisterScene(0, names[0], Intro.Build);
         Engine.RegisterScene(1, names[1], Game.Build);
         Engine.RegisterScene(6, names[6], Football.Build);
+        Engine.RegisterScene(7, names[7], Torvilor.Build);
         Engine.RegisterScene(8, "Sequence", SequenceScene.Build);
         Engine.RegisterScene(9, "Space", Space.Build);
         Engine.RegisterScene(10, "Mountain", Mountain.Build);
