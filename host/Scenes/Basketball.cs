@@ -3,7 +3,7 @@
 // Layout (world units, orthographic size 5, 16:9): ground top at y = -4, cannon pivot at (-6, -3.5), basket at
 // (5, 1) in the middle; a 45-degree shot into it is the cannon's aim with the finger one unit above and right of
 // the pivot.
-using System;
+using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -40,7 +40,7 @@ public static partial class SceneBuilders
         public static void Build()
         {
             Music();
-            Sound();
+            B.SoundController();
             var cam = B.Camera("Main Camera", new Vector3(0f, 0f, -10f), 5f);
 
             var canvas = B.Canvas("Canvas");
@@ -83,7 +83,7 @@ public static partial class SceneBuilders
             var confettiMain = confetti.main;
             confettiMain.playOnAwake = false;
             confettiMain.loop = false;
-            win.particles = new System.Collections.Generic.List<ParticleSystem> { confetti };
+            win.particles = new List<ParticleSystem> { confetti };
             game.winParticles = win;
 
             Stage();
@@ -103,16 +103,6 @@ public static partial class SceneBuilders
             music.basketballOther = new[] { B.Clip("BasketballOther1"), B.Clip("BasketballOther2") };
             music.football = new[] { B.Clip("Football1"), B.Clip("Football2"), B.Clip("Football3") };
             music.jumper = B.Clip("JumperTheme");
-        }
-
-        /// One blank clip for each value of the game's Sounds, indexed by it.
-        static void Sound()
-        {
-            var sound = B.Go<SoundController>("SoundController");
-            sound.source = sound.gameObject.AddComponent<AudioSource>();
-            var names = Enum.GetNames(typeof(Sounds));
-            sound.sounds = new global::Sound[names.Length];
-            for (int i = 0; i < names.Length; i++) sound.sounds[i] = new global::Sound { name = names[i], clips = new[] { B.Clip(names[i]) } };
         }
 
         /// Top of the screen: the back button, the trophy progress bar and the coins bar.
@@ -277,7 +267,7 @@ public static partial class SceneBuilders
             var fur = B.Asset<PhysicMaterial>("Animal");
 
             var parent = B.Go("Animals").transform;
-            game.animals = new System.Collections.Generic.List<BasketballAnimal>();
+            game.animals = new List<BasketballAnimal>();
             for (int i = 0; i < 3; i++)
             {
                 var animal = B.Go<BasketballAnimal>("Animal" + (i + 1), parent, new Vector3(-12f - i * 1.8f, -3.5f, 0f));
