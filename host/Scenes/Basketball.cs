@@ -1,8 +1,8 @@
 // Scene 4, Basketball: BasketballGameController with the cannon, the moving basket and its coin layouts, three
 // animals, the trophy progress bar, the coins bar and the popups (continue, continue with purchase, win, lose).
 // Layout (world units, orthographic size 5, 16:9): ground top at y = -4, cannon pivot at (-6, -3.5), basket at
-// (5, 1) in the middle; a 45-degree shot into it is the cannon's aim with the finger one unit above and right of
-// the pivot.
+// (5, 1) in the middle. A finger held one unit right of and two above the pivot drops an animal through the middle
+// basket clear of both rims; a flatter shot strikes the near rim, straight up misses.
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
@@ -195,7 +195,7 @@ public static partial class SceneBuilders
             var cannon = B.Go<BasketballCannon>("BasketballCannon");
             cannon.pivot = B.Go("pivot", cannon.transform, new Vector3(-6f, -3.5f, 0f)).transform;
             cannon.snapPosition = B.Go("snapPosition", cannon.pivot, new Vector3(0f, 1f, 0f)).transform;
-            cannon.shootForce = 12.6f;   // with mass 1, the speed that carries a 45-degree shot into the middle basket
+            cannon.shootForce = 12.6f;   // with mass 1: the speed that carries a shot to the basket across the screen
             cannon.smoothTime = 0.1f;
 
             var trigger = Box("Cannon", null, new Vector3(-6f, -2.5f, 0f), new Vector3(1.5f, 1.5f, 4f), true);
