@@ -1,5 +1,9 @@
-// Scene 0, CalneNorIntro: the splash.
+// Scene 0, CalneNorIntro: the splash. ApplicationScene (a WJApplication) starts the SDK layer and, after its timed
+// progress bar on "Canvas", loads "Game" by itself. CalneNor.CalneNor and MTUtils make themselves when first asked;
+// AdServices is a static class; ElmeTo is read only by CalneNorWrapper, which nothing in src makes, so the splash
+// holds no ad objects.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
@@ -7,7 +11,21 @@ public static partial class SceneBuilders
     {
         public static void Build()
         {
-            new GameObject("Main Camera") { tag = "MainCamera" };
+            global::Build.Camera("Main Camera", new Vector3(0, 0, -10), 5);
+
+            // ApplicationScene destroys these three of its own object's components when it leaves.
+            var app = new GameObject("Application");
+            app.AddComponent<WJSound2D>();
+            app.AddComponent<AudioSource>();
+            app.AddComponent<AudioListener>();
+            app.AddComponent<ApplicationScene>();
+
+            // Found by name in ApplicationScene.InitPress.
+            var canvas = global::Build.Canvas("Canvas");
+            var launch = canvas.gameObject.AddComponent<LaunchSceneScript>();
+            var bar = global::Build.Image("ProgressBar", canvas.transform, new Vector2(0, -400), new Vector2(1200, 40));
+            bar.fillAmount = 0;
+            launch.progressBar = bar;
         }
     }
 }
