@@ -97,9 +97,9 @@ public static class Build
     public static AudioClip Clip(string name) => Resources.Load<AudioClip>(name);
     public static T Asset<T>(string name) where T : Object => Resources.Load<T>(name);
 
-    /// The scene's SoundController: a one-shot source, a sound prefab (AudioSource + SoundSource) and a blank clip
-    /// for every `Sounds` value, in the enum's order as the controller indexes them.
-    public static SoundController Sounds()
+    /// A scene's SoundController: an AudioSource, a sound prefab (AudioSource + SoundSource, for looped and
+    /// placed sounds) and one blank clip for each value of the game's `Sounds`.
+    public static SoundController SoundController()
     {
         var sc = Go<SoundController>("SoundController");
         sc.source = sc.gameObject.AddComponent<AudioSource>();

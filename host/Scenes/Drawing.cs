@@ -19,7 +19,7 @@ public static partial class SceneBuilders
 
         public static void Build()
         {
-            Make.Sounds();
+            Make.SoundController();
             var cc = new GameObject("ColoringController").AddComponent<ColoringController>();
             cc.drawSize = 20f;  // plain value: brush size in texture pixels
             cc.colorsList = colors;

@@ -12,7 +12,7 @@ public static partial class SceneBuilders
     {
         public static void Build()
         {
-            Make.Sounds();
+            Make.SoundController();
             var jc = new GameObject("JumperController").AddComponent<JumperControllerV2>();
             // gridHeight - 4 rows are made at the start and the score is gridTotalIndex - 7: 10 rows start it at 0.
             jc.gridHeight = 10;

@@ -20,7 +20,7 @@ public static partial class SceneBuilders
 
         public static void Build()
         {
-            Make.Sounds();
+            Make.SoundController();
             var pc = new GameObject("PostcardController").AddComponent<PostcardController>();
 
             // The main camera holds PostcardSave; on its pre-render after Done it renders the draw camera's texture.
