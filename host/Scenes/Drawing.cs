@@ -13,9 +13,10 @@ public static partial class SceneBuilders
         static readonly bool[] locks = { false, false, false, true, true, true };
         static readonly Color[] colors =
         {
-            Color.red, new Color(1f, 0.5f, 0f), Color.yellow, Color.green, new Color(0f, 0.5f, 0f), Color.cyan,
-            Color.blue, new Color(0.5f, 0f, 1f), Color.magenta, new Color(0.6f, 0.3f, 0.1f), Color.gray, Color.black,
+            C(1f, 0f, 0f), C(1f, 0.5f, 0f), C(1f, 0.92f, 0.016f), C(0f, 1f, 0f), C(0f, 0.5f, 0f), C(0f, 1f, 1f),
+            C(0f, 0f, 1f), C(0.5f, 0f, 1f), C(1f, 0f, 1f), C(0.6f, 0.3f, 0.1f), C(0.5f, 0.5f, 0.5f), C(0f, 0f, 0f),
         };
+        static Color C(float r, float g, float b) => new Color(r, g, b, 1f);
 
         public static void Build()
         {
@@ -54,7 +55,7 @@ public static partial class SceneBuilders
                 var area = picture.AddComponent<PictureDrawArea>();
                 area.drawAreaCollider = picture.AddComponent<PolygonCollider2D>();
                 area.drawAreaCollider.points = new[] { new Vector2(-2f, -1.5f), new Vector2(2f, -1.5f), new Vector2(2f, 1.5f), new Vector2(-2f, 1.5f) };
-                Make.Go<SpriteRenderer>("Outline", picture.transform).sprite = Make.Sprite("Picture" + i);
+                Make.Go("Outline", picture.transform);
                 cc.pictureCanvases[i] = Part("DrawCanvas", picture.transform, Vector3.zero, canvasTexture, false);
                 var parts = Make.Go("Parts", picture.transform);
                 for (int p = 0; p < 4; p++)
@@ -90,8 +91,8 @@ public static partial class SceneBuilders
             for (int i = 0; i < locks.Length; i++)
             {
                 var button = Make.Button("PictureButton" + i, selection, new Vector2(-500f + 500f * (i % 3), i < 3 ? 200f : -200f), new Vector2(400f, 300f));
-                Make.Image("Thumb", button.transform, Vector2.zero, new Vector2(360f, 260f), "Picture" + i).raycastTarget = false;
-                Make.Image("Frame", button.transform, Vector2.zero, new Vector2(400f, 300f)).raycastTarget = false;
+                Make.Ui("Thumb", button.transform);
+                Make.Ui("Frame", button.transform);
                 Make.Image("Lock", button.transform, new Vector2(150f, -100f), new Vector2(100f, 100f)).gameObject.SetActive(locks[i]);
                 cc.pictureButtons[i] = button;
             }

@@ -34,7 +34,7 @@ public static partial class SceneBuilders
             jc.gameCamera = cam;
             var jumperCam = cam.gameObject.AddComponent<JumperCamera>();
             jumperCam.mainCam = cam;
-            jumperCam.groundObj = Sprite("Ground", null, new Vector3(0f, -1f, 0f)).transform;
+            jumperCam.groundObj = Make.Go("Ground", null, new Vector3(0f, -1f, 0f)).transform;
             jc.transformSky = Make.Go("Sky", cam.transform, new Vector3(0f, 0f, 30f)).transform;
             jc.matSky = Make.Asset<Material>("JumperSky");
             jc.skyGradient = new Gradient();
@@ -64,9 +64,7 @@ public static partial class SceneBuilders
                 Platform("PlatformFake", fake: true),
             };
             jc.prefabCoin = Make.Prefab(Make.Go<JumperCoinV2>("Coin").gameObject);
-            Sprite("CoinSprite", jc.prefabCoin.transform, Vector3.zero);
             jc.prefabGiftBox = Make.Prefab(Make.Go<JumperEffectV2>("GiftBox").gameObject);
-            Sprite("GiftBoxSprite", jc.prefabGiftBox.transform, Vector3.zero);
             jc.prefabFXGiftBox = Make.Prefab(Make.Go("FXGiftBox"));
             var checkpoint = Make.Go("Checkpoint");
             Make.Go<TextMesh>("CheckpointLabel", checkpoint.transform);
@@ -83,17 +81,10 @@ public static partial class SceneBuilders
             // Parallax background: one chunk of two layers (plain distances).
             var chunk = Make.Go<BackgroundChunk>("BackgroundChunk");
             chunk.layers = new[] { new BackgroundLayer { distance = 0.5f, distanceFromCam = 25f }, new BackgroundLayer { distance = 0.8f, distanceFromCam = 30f } };
-            Sprite("BackgroundFar", chunk.transform, Vector3.zero);
-            Sprite("BackgroundNear", chunk.transform, Vector3.zero);
+            Make.Go("BackgroundFar", chunk.transform);
+            Make.Go("BackgroundNear", chunk.transform);
 
             Ui(jc);
-        }
-
-        static GameObject Sprite(string name, Transform parent, Vector3 at)
-        {
-            var sr = Make.Go<SpriteRenderer>(name, parent, at);
-            sr.sprite = Make.Sprite(name);
-            return sr.gameObject;
         }
 
         static GameObject Platform(string name, bool fake = false, bool broken = false, bool collapsing = false)
@@ -103,18 +94,16 @@ public static partial class SceneBuilders
             p.isFake = fake;
             p.isBroken = broken;
             p.isCollapsing = collapsing;
-            // Child 0 is the piece that JumperPlatformV2.Start sets drifting off side platforms (trigger + body). The
-            // stand-in has no layer matrix, so its small collider sits at the platform's end, out of the animal's path.
-            var piece = Sprite(name + "Piece", go.transform, new Vector3(1.2f, -0.5f, 0f));
-            piece.AddComponent<CircleCollider2D>().radius = 0.3f;
-            p.spriteRend = Sprite(name + "Sprite", go.transform, Vector3.zero).GetComponent<SpriteRenderer>();
+            // Child 0: the piece that JumperPlatformV2.Start sets drifting off side platforms (trigger + body). Its
+            // collider is off: the animal's trigger is for obstacles only, which Unity's layer matrix would ensure.
+            Make.Go<BoxCollider2D>(name + "Piece", go.transform).enabled = false;
             if (collapsing)
             {
                 p.collapseTime = 1.5f;  // plain value: seconds an animal may stand on it
                 p.brokenParts = new Rigidbody2D[3];
                 for (int i = 0; i < 3; i++)
                 {
-                    p.brokenParts[i] = Sprite(name + "Part" + i, go.transform, new Vector3(i - 1f, 0f, 0f)).AddComponent<Rigidbody2D>();
+                    p.brokenParts[i] = Make.Go<Rigidbody2D>(name + "Part" + i, go.transform, new Vector3(i - 1f, 0f, 0f));
                     p.brokenParts[i].isKinematic = true;
                 }
             }
@@ -127,7 +116,7 @@ public static partial class SceneBuilders
             var o = go.AddComponent<JumperObstacle>();
             o.obstacleType = type;
             o.particlePrefab = poof;
-            o.pivot = Sprite(name + "Pivot", go.transform, Vector3.zero);
+            o.pivot = Make.Go(name + "Pivot", go.transform);
             var hit = go.AddComponent<CircleCollider2D>();
             hit.isTrigger = true;
             hit.radius = 1f;
