@@ -48,6 +48,6 @@ public class BasketballTests
         Play.Do("tap LoseHome", "wait 1");
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         // Leaving a mini-game, MTUtils.SettlePlayTime prints the session's time at error level; any other is a fault.
-        Assert.Empty(Engine.errors.Where(e => !e.StartsWith("curTime = ")));
+        Assert.Empty(Engine.errors);
     }
 }

@@ -113,7 +113,7 @@ namespace UnityEngine
                 if (pt == null) Engine.Send(c, e.functionName); else Engine.Send(c, e.functionName, new[] { arg });
             }
             if (!received)
-                Debug.LogError("'" + gameObject.name + "' AnimationEvent '" + e.functionName + "' on animation '" + clip.name + "' has no receiver! Are you missing a component?");
+                Engine.Fault("'" + gameObject.name + "' AnimationEvent '" + e.functionName + "' on animation '" + clip.name + "' has no receiver! Are you missing a component?");
         }
     }
 }

@@ -44,6 +44,7 @@ namespace UnityEngine.StandIn
         /// Everything the game logs: (type, message). The start prints it; tests read it.
         public static event Action<LogType, string> Logged;
         public static bool echoLog = true;
+        /// The faults seen since the last Reset (see Fault).
         public static readonly List<string> errors = new List<string>();
 
         // ----- the world -----
@@ -212,12 +213,19 @@ namespace UnityEngine.StandIn
 
         public static void LogException(Exception ex)
         {
-            Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + string.Join("\n", (ex.StackTrace ?? "").Split('\n').Take(8)));
+            Fault(ex.GetType().Name + ": " + ex.Message + "\n" + string.Join("\n", (ex.StackTrace ?? "").Split('\n').Take(8)));
+        }
+
+        /// A fault the engine sees (an exception in a script, a message that can't be sent...): logged as an
+        /// error and kept in `errors`. The game's own Debug.LogError lines are logged only.
+        public static void Fault(string message)
+        {
+            errors.Add(message);
+            Write(LogType.Error, message);
         }
 
         internal static void Write(LogType type, string message)
         {
-            if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
             Logged?.Invoke(type, message);
             if (echoLog) Console.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
         }
@@ -271,7 +279,7 @@ namespace UnityEngine.StandIn
         {
             int index = pendingScene;
             pendingScene = -1;
-            if (!scenes.TryGetValue(index, out var scene)) { Debug.LogError("Scene " + index + " couldn't be loaded: no builder is registered."); return; }
+            if (!scenes.TryGetValue(index, out var scene)) { Engine.Fault("Scene " + index + " couldn't be loaded: no builder is registered."); return; }
             var old = SceneManager.GetActiveScene();
             SceneManager.RaiseUnloaded(old);
             foreach (var go in roots.ToArray()) if (!go.keepOnLoad) DestroyNow(go);
@@ -363,7 +371,7 @@ namespace UnityEngine.StandIn
             if (e == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Engine.Fault("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var r = new Routine { owner = owner, root = e, handle = new Coroutine() };
@@ -443,7 +451,7 @@ namespace UnityEngine.StandIn
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat)
         {
-            if (Messages.Find(owner.GetType(), method) == null) { Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called."); return; }
+            if (Messages.Find(owner.GetType(), method) == null) { Engine.Fault("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called."); return; }
             invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + Mathf.Max(0f, delay), repeat = repeat });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));

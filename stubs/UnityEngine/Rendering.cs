@@ -98,7 +98,7 @@ namespace UnityEngine
             {
                 value ??= new int[0];
                 foreach (int i in value)
-                    if (i < 0 || i >= m_Vertices.Length) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return; }
+                    if (i < 0 || i >= m_Vertices.Length) { Engine.Fault("Failed setting triangles. Some indices are referencing out of bounds vertices."); return; }
                 m_Triangles = (int[])value.Clone();
                 RecalculateBounds(); // Unity recalculates the bounds when triangles are assigned
             }

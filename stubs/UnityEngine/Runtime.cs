@@ -213,7 +213,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             int i = Engine.SceneIndex(sceneName);
-            if (i < 0) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+            if (i < 0) Engine.Fault("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
             else Engine.RequestScene(i);
         }
 

@@ -21,7 +21,7 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] args)
     {
-        if (args.Length % 2 != 0) { Debug.LogError("Tween Error: Hash requires an even number of arguments!"); return null; }
+        if (args.Length % 2 != 0) { Engine.Fault("Tween Error: Hash requires an even number of arguments!"); return null; }
         var h = new Hashtable(args.Length / 2);
         for (int i = 0; i < args.Length; i += 2) h[args[i]] = args[i + 1];
         return h;

@@ -29,7 +29,7 @@ namespace UnityEngine.Events
         {
             if (target == null) return;
             var m = Messages.Find(target.GetType(), methodName);
-            if (m == null) { Debug.LogError("UnityEvent: " + target.GetType().Name + " has no method " + methodName); return; }
+            if (m == null) { Engine.Fault("UnityEvent: " + target.GetType().Name + " has no method " + methodName); return; }
             var ps = m.GetParameters();
             object[] args = null;
             if (ps.Length == 1)
