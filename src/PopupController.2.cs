@@ -439,6 +439,7 @@ public partial class PopupController : MonoBehaviour
 				{
 					machine.timer.targetTime = machine.timer.targetTime.AddMinutes(-15);
 				}
+				Close();
 				Destroy(gameObject);
 				break;
 			case Popups.BonusCoins:
