@@ -1010,7 +1010,7 @@ public class AnimalBehaviour : MonoBehaviour
                 {
                     if (babyFeedCounter >= babyFeedCount)
                     {
-                        mindBubble.Show((int)MindBubbleState.Heart, 0f, false);
+                        mindBubble.Show((int)MindBubbleState.Growup, 0f, false);
                     }
                 }
                 else

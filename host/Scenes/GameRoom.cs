@@ -50,6 +50,7 @@ public static partial class SceneBuilders
             BuildClothesRack();
             BuildPaintings();
             BuildNpc();
+            BuildTrophies();
             Data();
             // A partial method without a body is compiled away: no Ui means GameUi.cs is absent.
             if (typeof(Game).GetMethod("Ui", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) == null) UiMinimum();
@@ -529,6 +530,18 @@ public static partial class SceneBuilders
             }).ToArray();
         }
 
+        static void BuildTrophies()
+        {
+            world.trophies = B.Go<Trophies>("Trophies");
+            world.trophies.shelf = B.Go("Shelf", world.trophies.transform);
+            world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
+            world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
+            world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
+            world.footballTrophies.shirtNumber = B.Ui("ShirtNumber", gameCanvas.transform).gameObject.AddComponent<TextMeshProUGUI>();
+            world.footballTrophies.shirtNumber.raycastTarget = false;
+            world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+        }
+
         // ----- the NPC -----
 
         static void BuildNpc()
@@ -611,15 +624,6 @@ public static partial class SceneBuilders
             world.gamesManager = Part("GamesManager").AddComponent<GamesManager>();
             world.gamesManager.gamesNotification = Notification("GamesNotification");
             world.gamesManager.shopNotification = world.shopController.newItemNotification;
-
-            world.trophies = B.Go<Trophies>("Trophies");
-            world.trophies.shelf = B.Go("Shelf", world.trophies.transform);
-            world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
-            world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
-            world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
-            world.footballTrophies.shirtNumber = Part("ShirtNumber").AddComponent<TextMeshProUGUI>();
-            world.footballTrophies.shirtNumber.raycastTarget = false;
-            world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
 
             var bar = B.Image("CoinsBar", gameCanvas.transform, new Vector2(700, 460), new Vector2(300, 90)).gameObject.AddComponent<CoinsBar>();
             bar.text = B.Text("Value", bar.transform, "0");

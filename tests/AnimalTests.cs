@@ -1,0 +1,212 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using CalneNor;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class AnimalTests
+{
+    /// Saved progress: a grown animal of `type` with egg number `id`, standing at x, as World.LoadData reads it.
+    static void Adult(string type, int id, float x = 0, int life = 3)
+    {
+        SavedData.SetInt(type, life);
+        SavedData.SetInt(type + "Number", id);
+        SavedData.SetString(type + "x", x.ToString("0.00", CultureInfo.InvariantCulture));
+        SavedData.SetInt("animalId " + id + "_first_time_appear", 1);
+        SavedData.SetInt("AnimalId", Math.Max(SavedData.GetInt("AnimalId"), id + 1));
+        SavedData.SetInt("GamesUnlocked", 1);
+        SavedData.SetInt("tutorialMode", 1);
+    }
+
+    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 1");
+
+    static AnimalBehaviour Animal(string type) => World.instance.animals.First(a => a.animalData.type.ToString() == type);
+
+    static BedBehaviour Bed => World.instance.bedBehaviours[0];
+
+    static string Bubble(MindBubble bubble) => bubble.IsShowing() ? bubble.iconPlaceholder.sprite.name : "none";
+
+    /// Runs frames until the condition holds, at most `seconds` of game time.
+    static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds / 0.02f && !done(); i++) Engine.Frame();
+        Assert.True(done(), "not within " + seconds + " s");
+    }
+
+    // J06
+    [Fact]
+    public void A_dragged_animal_is_thrown_lands_and_walks_and_one_dropped_on_the_bed_lies_down_in_it()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        EnterRoom();
+        var cat = Animal("cat");
+
+        Play.Do("drag Animal(Clone) 700 900");
+        Assert.Equal(AnimalState.GetBackUp, cat.state);
+        Assert.InRange(cat.rb.velocity.magnitude, 1f, cat.maxThrowVelocity + 0.01f);
+        Play.Do("wait 4");
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.True(cat.isGrounded);
+
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        Assert.Equal(AnimalState.InBed, cat.state);
+        Assert.Equal(AnimalBedState.Equipped, cat.animalBedState);
+        Assert.Same(cat, Bed.animals[0]);
+        Assert.True(Bed.animalPositions[0].position == cat.transform.position);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J09
+    [Fact]
+    public void Dragging_the_food_box_onto_an_adult_feeds_it()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catHungerValue", 0.1);
+        EnterRoom();
+        var cat = Animal("cat");
+        var box = World.instance.uiFoodBox;
+
+        Play.Do("drag FoodBox Animal(Clone)");
+        Assert.Equal(AnimalState.Eating, cat.state);
+        Assert.Equal(0.5f, cat.GetAIComponent().GetHungerMeter(), 2);
+        Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
+        Play.Do("wait 1");
+        Assert.Equal(ItemState.None, box.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J11
+    [Fact]
+    public void The_milk_bottle_raises_the_first_newborn_and_a_tap_grows_it_into_an_adult_with_its_gifts()
+    {
+        Play.Launch();
+        EnterRoom();
+        Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 4");
+        var baby = World.instance.babyAnimals.Single();
+        Assert.Equal("Newborn", SavedData.GetString("babyType0"));
+        Assert.Equal(AnimalBabyStatus.Hungry, baby.status);
+        Assert.True(World.instance.uiMilkBottle.img.enabled);
+
+        Play.Do("drag MilkBottle AnimalBaby(Clone)");
+        Assert.Equal(AnimalBabyStatus.Eat, baby.status);
+        Assert.Equal(1, SavedData.GetInt("feedToGrowCounter0"));
+        // A new player's first newborn (tutorial) needs one meal: 6 s eating, 2 s finishing, then it can grow.
+        Play.Do("wait 8.5");
+        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState0"));
+        Assert.Equal("BubbleGrowup", Bubble(baby.mindBubble));
+
+        Play.Do("tap AnimalBaby(Clone)", "wait 1");
+        var cat = Animal("cat");
+        Assert.Equal(AnimalLifeTypes.Adult, cat.animalData.lifeType);
+        Assert.Empty(World.instance.babyAnimals);
+        Assert.Equal(3, SavedData.GetInt("cat"));
+        Assert.Equal(1, SavedData.GetInt("GamesUnlocked"));
+        Assert.True(World.instance.TorvilorBox.activeSelf);
+        Assert.Equal(1, SavedData.GetInt("Item_TorvilorBox_showed"));
+        Assert.Equal(1, SavedData.GetInt("FirstGiftCoins"));
+        Assert.Contains(World.instance.listGifts.list, g => g.type == (int)GiftboxType.Coins);
+        Assert.False(World.instance.uiMilkBottle.img.enabled);
+        // The grown adult keeps its meters under its own type, as the next launch reads them.
+        Play.Do("wait 5");
+        Assert.True(SavedData.HasKey("catHungerValue"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J12
+    [Fact]
+    public void A_saved_baby_animal_fed_three_times_grows_into_an_adult_when_tapped_under_its_grow_bubble()
+    {
+        Play.Launch();
+        Adult("cat", 0, 0, (int)AnimalLifeTypes.Baby);
+        SavedData.SetInt("babyFeedCounter0", 2);
+        EnterRoom();
+        var cat = Animal("cat");
+        Assert.Equal(0.8f, cat.transform.localScale.x, 3);
+
+        Play.Do("drag FoodBox Animal(Clone)");
+        Assert.Equal(AnimalState.Eating, cat.state);
+        Assert.Equal(3, SavedData.GetInt("babyFeedCounter0"));
+        Until(() => cat.state != AnimalState.Eating, 10);
+        Assert.Equal("BubbleGrowup", Bubble(cat.mindBubble));
+
+        Play.Do("tap Animal(Clone)", "wait 2.5");
+        Assert.Equal(1f, cat.transform.localScale.x, 3);
+        Assert.Equal(AnimalLifeTypes.Adult, cat.animalData.lifeType);
+        Assert.Equal(3, SavedData.GetInt("cat"));
+        Assert.Equal(1, SavedData.GetInt("GamesUnlocked"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J08
+    [Fact]
+    public void Meters_fall_offline_and_with_play_show_their_bubbles_and_a_tired_animal_walks_to_bed()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catHungerValue", 0.4);
+        SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-1500).ToString());
+        EnterRoom();
+        var cat = Animal("cat");
+        var ai = cat.GetAIComponent();
+        // Offline a meter loses 1/3000 a minute: 1500 minutes take 0.5.
+        Assert.Equal(0f, ai.GetHungerMeter());
+        Assert.Equal(0.5f, ai.GetSleepMeter(), 3);
+        Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
+        // Awake it loses 1/60 a minute, counted every 5 s.
+        Play.Do("wait 60");
+        Assert.Equal(0.5f - 1 / 60f, ai.GetSleepMeter(), 3);
+        Assert.Equal(ai.GetSleepMeter(), (float)SavedData.GetDouble("catSleepValue"), 5);
+
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catSleepValue", 0.001);
+        EnterRoom();
+        cat = Animal("cat");
+        Play.Do("wait 5");
+        Assert.Equal(0f, cat.GetAIComponent().GetSleepMeter());
+        Assert.Equal("BubbleSleepy", Bubble(cat.mindBubble));
+        Assert.Equal(new Vector2(Bed.transform.position.x, Bed.transform.position.z), cat.destination);
+        Until(() => cat.animalBedState == AnimalBedState.Equipped, 40);
+        Assert.Same(cat, Bed.animals[0]);
+        Assert.Empty(Engine.errors);
+    }
+
+    /// Saved progress: an egg of `type` with egg number `id` at x, not yet counting.
+    static void Egg(string type, int id, float x)
+    {
+        SavedData.SetInt(type, (int)AnimalLifeTypes.Egg);
+        SavedData.SetInt(type + "Number", id);
+        SavedData.SetString(type + "x", x.ToString("0.00", CultureInfo.InvariantCulture));
+        SavedData.SetInt("AnimalId", Math.Max(SavedData.GetInt("AnimalId"), id + 1));
+    }
+
+    // J10
+    [Fact]
+    public void An_egg_counts_down_the_video_skips_twenty_minutes_and_taps_then_crack_it_into_a_newborn()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        Egg("puppy", 1, 3);
+        EnterRoom();
+        var egg = World.instance.babyAnimals.Single();
+        // The second egg hatches in 300 s, counted from the saved start.
+        var start = DateTime.Parse(SavedData.GetString("EggStart1"));
+        Assert.Equal(300, (DateTime.Parse(SavedData.GetString("Egg1")) - start).TotalSeconds);
+        Assert.Matches("(05:00|04:5[0-9])$", egg.timer.timerText.text);
+
+        Play.Do("tap AnimalBaby(Clone)", "wait 0.5", "tap ButtonWatch", "wait 2");
+        Assert.Equal(20, SavedData.GetDouble("EggSkipMinutes1"));
+        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState1"));
+        Assert.Null(GameObject.Find("PopupAdSkipEggHatching(Clone)"));
+
+        Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.5");
+        Assert.Equal(3, SavedData.GetInt("tapToHatchCounter1"));
+        Assert.Equal("Newborn", SavedData.GetString("babyType1"));
+        Assert.Equal(1, SavedData.GetInt("puppy"));
+        Assert.Empty(Engine.errors);
+    }
+}
