@@ -50,9 +50,8 @@ public static partial class SceneBuilders
             BuildClothesRack();
             BuildPaintings();
             BuildNpc();
+            BuildTrophies();
             Data();
-            // A partial method without a body is compiled away: no Ui means GameUi.cs is absent.
-            if (typeof(Game).GetMethod("Ui", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) == null) UiMinimum();
         }
 
         static void RoomGeometry()
@@ -556,77 +555,18 @@ public static partial class SceneBuilders
             world.TorvilorBox = box;
         }
 
-        // ----- the least of the UI the room needs to start, made only while GameUi.cs is absent -----
+        // ----- trophies: the basketball shelf and the football shirt -----
 
-        static void UiMinimum()
+        static void BuildTrophies()
         {
-            var canvas = B.Canvas("UiMinimum", 10);
-            world.canvas = canvas;
-            world.imgFade = B.Image("Fade", canvas.transform, default, new Vector2(1920, 1080));
-            world.imgFade.raycastTarget = false;
-            world._uiContainer = B.Ui("Container", canvas.transform).gameObject;
-            GameObject Part(string name, bool active = true)
-            {
-                var go = B.Ui(name, canvas.transform).gameObject;
-                go.SetActive(active);
-                return go;
-            }
-            world.restorePurchase = Part("RestorePurchase");
-            world.noAdsButton = Part("NoAds");
-            world.moreExciting = Part("MoreExciting");
-            world.contactUs = Part("ContactUs");
-            world.healthNotice = Part("HealthNotice");
-            world.fiveStarRate = Part("FiveStarRate", false);
-            world.moreGameButton = Part("MoreGames");
-            world.uiGames = Part("Games");
-            world.uiGamesList = Part("GamesList", false);
-            world.uiShop = Part("Shop", false);
-            world.uiGame = Part("GameUi", false);
-            world.uiMenu = Part("Menu");
-            B.Button("Play", world.uiMenu.transform, Vector2.zero, new Vector2(300, 300), world, "StartGame");
-            world.toggleMusic = B.Toggle("Music", canvas.transform, new Vector2(-860, 440), new Vector2(80, 80));
-            world.toggleSFX = B.Toggle("SFX", canvas.transform, new Vector2(-760, 440), new Vector2(80, 80));
-            world.machineSchemePopup = Part("MatchingScheme", false).AddComponent<PopupMatchingScheme>();
-
-            // ShopController.SetLayout moves items 4, 7, 8 and 10, so there are eleven.
-            world.shopItems = Enumerable.Range(0, 11).Select(i =>
-            {
-                var slot = B.Ui("ShopItem" + i, world.uiShop.transform);
-                B.Image("Egg", B.Ui("Frame", slot).transform);
-                return new ShopItemData { name = "Item" + i, uiGO = slot.gameObject, egg = B.Sprite("Egg" + i), spawnData = new SpawnData() };
-            }).ToArray();
-            NewItemNotification Notification(string name)
-            {
-                var n = Part(name).AddComponent<NewItemNotification>();
-                n.lerpScale = n.gameObject.AddComponent<LerpScale>();
-                n.placeholder = B.Image("Icon", n.transform);
-                n.placeholder.raycastTarget = false;
-                n.objGroup = n.placeholder.gameObject;
-                return n;
-            }
-            world.shopController = Part("ShopController").AddComponent<ShopController>();
-            world.shopController.specialSmolsie = Part("Special");
-            world.shopController.specialSmolsieIAP = Part("SpecialIAP");
-            world.shopController.newItemNotification = Notification("ShopNotification");
-            world.gamesManager = Part("GamesManager").AddComponent<GamesManager>();
-            world.gamesManager.gamesNotification = Notification("GamesNotification");
-            world.gamesManager.shopNotification = world.shopController.newItemNotification;
-
             world.trophies = B.Go<Trophies>("Trophies");
             world.trophies.shelf = B.Go("Shelf", world.trophies.transform);
             world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
             world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
-            world.footballTrophies.shirtNumber = Part("ShirtNumber").AddComponent<TextMeshProUGUI>();
+            world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
             world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
-
-            var bar = B.Image("CoinsBar", gameCanvas.transform, new Vector2(700, 460), new Vector2(300, 90)).gameObject.AddComponent<CoinsBar>();
-            bar.text = B.Text("Value", bar.transform, "0");
-            bar.addCoinsButton = B.Button("AddCoins", bar.transform, new Vector2(180, 0), new Vector2(80, 80));
-            bar.lerpColor = bar.gameObject.AddComponent<LerpColor>();
-            bar.lerpScale = bar.gameObject.AddComponent<LerpScale>();
-            world._coinsBar = bar;
         }
 
         // ----- data -----
