@@ -23,10 +23,12 @@ public class BasketballTests
     [Fact]
     public void A_basket_pays_coins_and_missing_every_animal_offers_the_continue_then_back_leads_to_the_room()
     {
+        // From the room: an adult puppy unlocks Basketball in the games list.
         Play.Launch();
-        // TODO room route: once the room (scene 1) is in main, start there instead: set the game's lock animal adult
-        // (SavedData) before it loads, then tap the games list and the Basketball entry.
-        Play.Do("scene Basketball", "wait 1");
+        SavedData.SetInt("puppy", 3);
+        SavedData.SetInt("GamesUnlocked", 1);
+        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameBasketball", "wait 3");
+        Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
         var game = BasketballGameController.instance;
         Assert.Equal(0, SavedData.GetInt("Coins"));
 
@@ -47,7 +49,6 @@ public class BasketballTests
         Assert.True(game.losePopUp.gameObject.activeSelf);
         Play.Do("tap LoseHome", "wait 1");
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-        // Leaving a mini-game, MTUtils.SettlePlayTime prints the session's time at error level; any other is a fault.
         Assert.Empty(Engine.errors);
     }
 }

@@ -11,7 +11,8 @@ public static class Play
 {
     public static string DataDir { get; private set; }
 
-    /// A new launch: fresh engine and game statics; the data folder is kept when given (a restart).
+    /// A new launch, as the start makes it: fresh engine and game statics, scene 0 loaded; the data folder is
+    /// kept when given (a restart).
     public static void Launch(string dataDir = null)
     {
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -19,6 +20,7 @@ public static class Play
         ResetStatics(Assembly.Load("Game"));
         Engine.Reset(DataDir);
         SceneBuilders.Register();
+        Engine.LoadSceneNow(0);
     }
 
     /// Re-runs the static initialisers of the game's classes, as a new process would.
