@@ -100,6 +100,7 @@ public static class Commands
             if (c is Transform) continue;
             string s = c.GetType().Name;
             if (c is Behaviour b && !b.enabled) s += " (off)";
+            if (c is Renderer r && !r.enabled) s += " (off)";
             foreach (var member in new[] { "text", "sprite", "isOn", "value", "fillAmount" })
             {
                 var p = c.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);

@@ -8,6 +8,7 @@
  * animals array doubles as the list of occupied seats.
  */
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class BedBehaviour : MonoBehaviour
@@ -33,8 +34,10 @@ public class BedBehaviour : MonoBehaviour
     /// </summary>
     private float smoothAngleVelocity = 0;
 
-    void Start()
+    IEnumerator Start()
     {
+        // The room's animals are made when the player enters the room, so the seats wait for that.
+        yield return new WaitUntil(() => World.inGame);
         for (int i = 0; i < timers.Length; i++)
         {
             // A seat counts as occupied in the save only while this flag is 1; FinalizeEquip sets
@@ -60,7 +63,7 @@ public class BedBehaviour : MonoBehaviour
 
                     if (animal == null)
                     {
-                        return;
+                        yield break;
                     }
 
                     animal.selfSleep = CalneNor.SavedData.GetInt("BedSeat" + i + "Self" + bedType, 0) == 1;

@@ -209,4 +209,46 @@ public class AnimalTests
         Assert.Equal(1, SavedData.GetInt("puppy"));
         Assert.Empty(Engine.errors);
     }
+
+    // J13
+    [Fact]
+    public void An_animal_dropped_on_the_bed_sleeps_for_the_seat_time_lies_there_again_after_a_restart_and_jumps_out_rested()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catSleepValue", 0.3);
+        EnterRoom();
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        Assert.Equal(AnimalBedState.Equipped, Animal("cat").animalBedState);
+        Assert.Equal(1, SavedData.GetInt("BedSeat0Active0"));
+        Assert.Equal(0, SavedData.GetInt("BedSeat0Animal0"));
+        // One animal in the room: 1 s rounds up to a 10 s seat.
+        var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
+        Assert.Equal(10, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
+        Assert.True(Bed.timers[0].showing);
+        Assert.False(Bed.hoverFeedback.canHover);
+
+        // Restarted with the seat's end a few seconds ahead, the cat lies in its seat again.
+        var end = DateTime.Now.AddSeconds(3);
+        SavedData.SetString("BedSeat00", end.ToString());
+        SavedData.Save();
+        Play.Launch(Play.DataDir);
+        EnterRoom();
+        var cat = Animal("cat");
+        Assert.Equal(AnimalState.InBed, cat.state);
+        Assert.Same(cat, Bed.animals[0]);
+        Assert.True(Bed.animalPositions[0].position == cat.transform.position);
+        Assert.True(Bed.timers[0].showing);
+
+        while (DateTime.Now <= end) System.Threading.Thread.Sleep(50);
+        Play.Do("wait 4");
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.Same(World.instance.gameParent, cat.transform.parent);
+        Assert.Null(Bed.animals[0]);
+        Assert.Equal(0, SavedData.GetInt("BedSeat0Active0"));
+        Assert.False(Bed.timers[0].showing);
+        Assert.Equal(0.7f, cat.GetAIComponent().GetSleepMeter(), 2);
+        Assert.Same(Bed.gameObject, cat.coolDownTimer.timerObject);
+        Assert.Empty(Engine.errors);
+    }
 }

@@ -479,6 +479,8 @@ public static partial class SceneBuilders
             var holder = B.Go("Timers", go.transform);
             bed.timers = new[] { Countdown(holder.transform, 2.4f, false), Countdown(holder.transform, 2.4f, false) };
             bed.timers[1].transform.localPosition += Vector3.right * 1.3f;
+            // Hidden until a seat is taken: the bed shows a seat's timer only while an animal sleeps there.
+            foreach (var timer in bed.timers) timer.Hide();
 
             // Drops and hovers hit the bed's 2D collider; walking animals bump into its 3D one.
             var hover = go.AddComponent<HoverFeedback>();
