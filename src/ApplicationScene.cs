@@ -74,6 +74,7 @@ public class ApplicationScene : WJApplication
 		DeerCSUtils.GetCurrentABType();
 
 		TORVILOR.RenveVanHelper.Init("YOUR_APP_ID", "YOUR_APP_SECRET");
+		CalneNor.AdServices.Init();
 
 		GameObject tappyFps = GameObject.Find("FPS Counter");
         if (tappyFps) {

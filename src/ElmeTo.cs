@@ -5,7 +5,7 @@ using CalneNor.Ads;
 
 public class ElmeTo : MonoBehaviour {
 
-	private static ElmeToAndroid elmeTo = new ElmeToAndroid();
+	private static InterfaceNativeBridge elmeTo = Application.platform == RuntimePlatform.Android ? new ElmeToAndroid() : new ElmeToDummy();
 	private static bool is_initialized = false;
 	public static ElmeTo instance = null;
 

@@ -483,6 +483,7 @@ public static partial class SceneBuilders
             prefabs[(int)Popups.WatchAdGetCoins] = WatchAdGetCoins();
             prefabs[(int)Popups.AdSkipEggHatching] = AdSkipEggHatching();
             prefabs[(int)Popups.AdToSkipMatching] = AdToSkipMatching();
+            prefabs[(int)Popups.BonusCoins] = BonusCoins();
             world.prefabsPopup = prefabs;
             world.watchAdGetCoinsPopupPurchasePrefabs = WatchAdGetCoinsPurchase();
             world.watchAdToSpeedupPopupPurchasePrefabs = AdSkipEggHatchingPurchase();
@@ -516,6 +517,15 @@ public static partial class SceneBuilders
         {
             var popup = UiPopup("PopupAdToSkipMatching", null, Popups.AdToSkipMatching);
             WatchAndClose(popup);
+            return B.Prefab(popup.gameObject);
+        }
+
+        /// Opened by no code in src (World.CreatePopup can): the panel's first child shows the reward; the button pays it.
+        static GameObject BonusCoins()
+        {
+            var popup = UiPopup("PopupBonusCoins", null, Popups.BonusCoins);
+            UiLabel("BonusText", popup.transform.GetChild(0), "", new Vector2(0, 100), new Vector2(400, 100));
+            UiButton("ButtonBonus", popup.transform, new Vector2(0, -200), new Vector2(300, 120), popup, "ButtonPress");
             return B.Prefab(popup.gameObject);
         }
 

@@ -1,7 +1,7 @@
 // Scene 0, CalneNorIntro: the splash. ApplicationScene (a WJApplication) starts the SDK layer and, after its timed
-// progress bar on "Canvas", loads "Game" by itself. CalneNor.CalneNor and MTUtils make themselves when first asked;
-// AdServices is a static class; ElmeTo is read only by CalneNorWrapper, which nothing in src makes, so the splash
-// holds no ad objects.
+// progress bar on "Canvas", loads "Game" by itself. CalneNor.CalneNor and MTUtils make themselves when first asked.
+// The ad SDK's receiving object ElmeToEvents (an ElmeTo, kept across scenes) wakes before ApplicationScene, whose
+// start has AdServices make CalneNorWrapper, which reads ElmeTo.instance. AnalyticsWrapper keeps itself across scenes.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +12,9 @@ public static partial class SceneBuilders
         public static void Build()
         {
             global::Build.Camera("Main Camera", new Vector3(0, 0, -10), 5);
+
+            new GameObject("ElmeToEvents").AddComponent<ElmeTo>();
+            new GameObject("AnalyticsWrapper").AddComponent<AnalyticsWrapper>();
 
             // ApplicationScene destroys these three of its own object's components when it leaves.
             var app = new GameObject("Application");
