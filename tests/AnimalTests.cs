@@ -251,4 +251,48 @@ public class AnimalTests
         Assert.Same(Bed.gameObject, cat.coolDownTimer.timerObject);
         Assert.Empty(Engine.errors);
     }
+
+    // J07
+    [Fact]
+    public void Animals_wander_the_room_talk_when_they_meet_and_leave_trash_in_time()
+    {
+        Play.Launch();
+        Adult("cat", 0, -2.5f);
+        Adult("puppy", 1, 2.5f);
+        EnterRoom();
+        var cat = Animal("cat");
+        var puppy = Animal("puppy");
+        bool walked = false, waited = false;
+        for (int i = 0; i < 600; i++)
+        {
+            Engine.Frame();
+            waited |= cat.state == AnimalState.Waiting;
+            if (cat.state != AnimalState.Walking) continue;
+            walked = true;
+            Assert.InRange(cat.destination.x, -World.instance.roomWidthLeft + 2, World.instance.roomWidthRight - 2);
+            Assert.InRange(cat.destination.y, 0.4f, 3);
+        }
+        Assert.True(walked && waited);
+
+        // Walking toward each other on one line (angle 0), they meet halfway and hold a dialog, then walk on. They
+        // start in stride (from rest an animal picks a new way while slower than 0.1 u/s) and far enough apart that
+        // the 10 s in which an animal ignores others after a dialog have passed.
+        cat.transform.position = new Vector3(-4.5f, 0, 1.5f);
+        puppy.transform.position = new Vector3(4.5f, 0, 1.5f);
+        cat.SetDestination(puppy.transform.position);
+        puppy.SetDestination(cat.transform.position);
+        cat.rb.velocity = Vector3.right * 0.3f;
+        puppy.rb.velocity = Vector3.left * 0.3f;
+        Until(() => cat.state == AnimalState.Talking, 30);
+        Assert.Equal(AnimalState.Talking, puppy.state);
+        Assert.NotNull(cat.dialog);
+        Until(() => cat.state != AnimalState.Talking && puppy.state != AnimalState.Talking, 30);
+
+        // Waiting with its trash timer (60-120 s here) run out, an animal leaves trash, which is saved.
+        Until(() => World.instance.listTrash.list.Count > 0, 150);
+        var trash = World.instance.listTrash.list[0];
+        Assert.Contains(World.instance.gameParent.Cast<Transform>(), t => t.GetComponent<Touchable>()?.trashData == trash);
+        Assert.Contains("\"type\":" + trash.type, SavedData.GetJSON("TrashList"));
+        Assert.Empty(Engine.errors);
+    }
 }
