@@ -295,4 +295,159 @@ public class AnimalTests
         Assert.Contains("\"type\":" + trash.type, SavedData.GetJSON("TrashList"));
         Assert.Empty(Engine.errors);
     }
+
+    // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
+    // the game was closed is freed at load.
+    [Fact]
+    public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()
+    {
+        Play.Launch();
+        string[] types = { "cat", "puppy", "bunny", "cow" };
+        for (int i = 0; i < types.Length; i++) Adult(types[i], i, -3 + 2 * i);
+        SavedData.SetInt("BedSeat1Active0", 1);
+        SavedData.SetInt("BedSeat1Animal0", 3);
+        SavedData.SetString("BedSeat10", DateTime.Now.AddSeconds(-5).ToString());
+        EnterRoom();
+        var cow = Animal("cow");
+        Assert.NotEqual(AnimalState.InBed, cow.state);
+        Assert.Equal(0, SavedData.GetInt("BedSeat1Active0"));
+        Assert.Same(Bed.gameObject, cow.coolDownTimer.timerObject);
+
+        // Four animals: 16 s rounds up to 20 s.
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
+        Assert.Equal(20, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
+        Assert.Empty(Engine.errors);
+    }
+
+    static void Tap(Component c)
+    {
+        var at = Pointer.ScreenPointOf(c.gameObject);
+        Play.Do(FormattableString.Invariant($"tap {at.x} {at.y}"), "wait 0.5");
+    }
+
+    static AnimalBabyBehaviour Baby(string type) => World.instance.babyAnimals.First(b => b.animalData.type.ToString() == type);
+
+    // J10: an egg that ran out while the game was closed hatches at load; with 67 minutes or more left the video
+    // skips 30% of the rest; in A/B group D the popup also sells the egg, and the unpaid answer leaves it counting.
+    [Fact]
+    public void A_saved_egg_past_its_end_hatches_at_load_a_long_wait_loses_30_percent_and_buying_the_egg_answers_unpaid()
+    {
+        Play.Launch();
+        Adult("cat", 0, -6);
+        Egg("puppy", 3, -2);
+        SavedData.SetInt("EggHatching3", 1);
+        SavedData.SetString("EggStart3", DateTime.Now.AddMinutes(-26).ToString());
+        SavedData.SetString("Egg3", DateTime.Now.AddMinutes(-1).ToString());
+        Egg("bunny", 6, 2);
+        EnterRoom();
+        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState3"));
+        Assert.False(Baby("puppy").timer.showing);
+
+        // The seventh egg hatches in 4800 s: the video takes 0.3 x 80 minutes.
+        Tap(Baby("bunny"));
+        Play.Do("tap ButtonWatch", "wait 2");
+        Assert.InRange(SavedData.GetDouble("EggSkipMinutes6"), 23.9, 24);
+        Assert.False(Baby("bunny").timer.IsDone());
+
+        var old = Environment.GetEnvironmentVariable("GAME_CHANNEL");
+        Environment.SetEnvironmentVariable("GAME_CHANNEL", "TOUTIAO");
+        try
+        {
+            PlayerPrefs.SetInt("Smolsies_ABConfVersion204", (int)DeerCSUtils.ABConfVersionType.DType);
+            PlayerPrefs.Save();
+            Play.Launch(Play.DataDir);
+            EnterRoom();
+            Assert.InRange(Baby("bunny").timer.skipMinutes, 23.9, 24);
+            Tap(Baby("bunny"));
+            Assert.NotNull(GameObject.Find("PopupAdSkipEggHatchingPurchase(Clone)"));
+            Play.Do("tap ButtonBuyOne", "wait 1");
+            Assert.InRange(SavedData.GetDouble("EggSkipMinutes6"), 23.9, 24);
+            Assert.False(Baby("bunny").timer.IsDone());
+            Assert.Equal(0, SavedData.GetInt(StoreTemplate.Tem("Egg6").IapId));
+        }
+        finally { Environment.SetEnvironmentVariable("GAME_CHANNEL", old); }
+        Assert.Empty(Engine.errors);
+    }
+
+    // J11: after the tutorial a newborn eats (6 s), finishes (2 s) and sleeps (30 s here) between meals and takes the
+    // bottle only while hungry; holding the bottle 0.5 s over its bubble feeds it too; after its last meal it can grow.
+    [Fact]
+    public void A_newborn_sleeps_between_meals_takes_the_bottle_only_when_hungry_and_can_grow_after_its_meals()
+    {
+        Play.Launch();
+        Adult("cat", 0, -4);
+        Egg("puppy", 1, 2);
+        SavedData.SetInt("puppy", (int)AnimalLifeTypes.Newborn);
+        SavedData.SetString("babyType1", "Newborn");
+        SavedData.SetInt("babyState1", (int)AnimalBabyState.CanInteract);
+        SavedData.SetInt("babyStatus1", (int)AnimalBabyStatus.Hungry);
+        SavedData.SetInt("Tutorial_show_milk_bottle", 1);
+        EnterRoom();
+        var baby = Baby("puppy");
+        Assert.Equal("BubbleBabyEat", Bubble(baby.mindBubble));
+
+        Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 8.5");
+        Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
+        Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 1");
+        Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
+        Assert.Equal(1, SavedData.GetInt("feedToGrowCounter1"));
+        Play.Do("wait 29");
+        Assert.Equal(AnimalBabyStatus.Hungry, baby.status);
+
+        Pointer.Press(Pointer.ScreenPointOf(World.instance.uiMilkBottle.gameObject));
+        Pointer.Move(Pointer.ScreenPointOf(baby.mindBubble.gameObject));
+        Engine.RunSeconds(0.7f);
+        Assert.Equal(AnimalBabyStatus.Eat, baby.status);
+        Pointer.Release();
+        Play.Do("wait 8.5");
+        Assert.Equal(2, SavedData.GetInt("feedToGrowCounter1"));
+        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState1"));
+        Assert.Equal("BubbleGrowup", Bubble(baby.mindBubble));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J07: every third meal ends in a poop.
+    [Fact]
+    public void Every_third_meal_ends_in_a_poop()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        EnterRoom();
+        var cat = Animal("cat");
+        for (int meal = 1; meal <= 3; meal++)
+        {
+            Assert.Empty(World.instance.listTrash.list);
+            Until(() => cat.AbleToEat(), 10);
+            Play.Do("drag FoodBox Animal(Clone)");
+            Assert.Equal(AnimalState.Eating, cat.state);
+            Until(() => cat.state != AnimalState.Eating, 10);
+        }
+        Assert.Equal(0, World.instance.listTrash.list.Single().type);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J08: time spent in a mini-game counts as awake time (1/60 a minute); asleep in bed only the food meter falls.
+    [Fact]
+    public void Mini_game_time_counts_as_awake_time_and_asleep_only_the_food_meter_falls()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetInt("catOfflineLoadHappened", 1);
+        SavedData.SetInt("MiniGameTimePending", 1);
+        SavedData.SetString("catMiniGameStart", DateTime.Now.AddMinutes(-30).ToString());
+        EnterRoom();
+        var ai = Animal("cat").GetAIComponent();
+        Assert.Equal(0.5f, ai.GetHungerMeter(), 2);
+        Assert.Equal(0.5f, ai.GetSleepMeter(), 2);
+        Assert.Equal(0, SavedData.GetInt("MiniGameTimePending"));
+
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        Assert.Equal(AnimalState.InBed, Animal("cat").state);
+        float food = ai.GetHungerMeter(), sleep = ai.GetSleepMeter();
+        Play.Do("wait 30");
+        Assert.Equal(food - 0.5f / 60, ai.GetHungerMeter(), 3);
+        Assert.Equal(sleep, ai.GetSleepMeter());
+        Assert.Empty(Engine.errors);
+    }
 }
