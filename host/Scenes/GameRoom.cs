@@ -328,8 +328,9 @@ public static partial class SceneBuilders
             animal.mindBubble = Bubble(go.transform, 2);
             animal.mindBubble.animal = animal;
             animal.hat = B.Go("Hat", go.transform, new Vector3(0, 1.4f, 0));
+            // Active: ShowHat sets the hat mesh's material first (GetComponentInChildren finds active objects only),
+            // then SetActive(true).
             B.Go<MeshRenderer>("HatMesh", animal.hat.transform);
-            animal.hat.SetActive(false);
             animal.matPostcard = B.Asset<Material>("Postcard");
             animal.unicornStars = Particles("UnicornStars", go.transform, true).gameObject;
             animal.unicornStars.SetActive(false);
@@ -517,7 +518,8 @@ public static partial class SceneBuilders
 
         static void BuildPaintings()
         {
-            float[] xs = { -6, -2, 2, 6 };
+            // One frame per picture of the Drawing scene (Picture<i>.png; World.newPainting indexes this array).
+            float[] xs = { -10, -6, -2, 2, 6, 10 };
             world.paintings = xs.Select((x, i) =>
             {
                 var painting = B.Go<Painting>("Painting" + i, null, new Vector3(x, 3.4f, 6));
