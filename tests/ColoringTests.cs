@@ -14,7 +14,6 @@ public class ColoringTests
         Play.Launch();
         SavedData.SetInt("cat", 3);
         SavedData.SetInt("GamesUnlocked", 1);
-        Engine.LoadSceneNow(0);
         Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameDrawing", "wait 2");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         return ColoringController.instance;

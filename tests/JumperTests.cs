@@ -16,7 +16,6 @@ public class JumperTests
         SavedData.SetInt("GamesUnlocked", 1);
         SavedData.SetJSON("GiftList", "{\"list\":[]}");
         SavedData.SetInt("JumperPlatforms", jumperPlatforms);
-        Engine.LoadSceneNow(0);
         Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameJumper", "wait 2");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         return JumperControllerV2.instance;

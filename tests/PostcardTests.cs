@@ -16,7 +16,6 @@ public class PostcardTests
         SavedData.SetInt("elephant", 3);
         SavedData.SetInt("GamesUnlocked", 1);
         SavedData.SetInt("Coins", coins);
-        Engine.LoadSceneNow(0);
         Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GamePostcard", "wait 2");
         Assert.Equal(5, SceneManager.GetActiveScene().buildIndex);
         return PostcardController.instance;
