@@ -173,7 +173,7 @@ public class SequenceController : MonoBehaviour
             SavedData.SetJSON("GiftList", objectJson);
 
             SavedData.SetInt("ToyGiftIndex", SavedData.GetInt("ToyGiftIndex", 0) + 1);
-            SavedData.SetInt("MinigameLevel", SavedData.GetInt("MinigameLevel", -1) + 1);
+            SavedData.SetInt("MinigameLevel", SavedData.GetInt("MinigameLevel", 0) + 1);
 
             giftCollected = true;
         }
