@@ -6,11 +6,15 @@ using Pointer = UnityEngine.StandIn.Pointer;
 
 public class MountainTests
 {
+    /// The hills are random: the timings below were read from the hills this seed lays.
+    const int Seed = 12345;
+
     // J66
     [Fact]
     public void The_runner_runs_and_a_held_dive_into_flat_ground_ends_the_run_then_a_tap_loads_the_splash()
     {
         Play.Launch();
+        Random.InitState(Seed);
         Play.Do("scene Mountain", "wait 10");
         var runner = Object.FindObjectOfType<PlayerController>();
         Assert.True(int.Parse(MountainGenerator.instance.textScore.text) > 50);
@@ -33,6 +37,7 @@ public class MountainTests
     public void Slow_head_on_landings_do_not_end_the_run_and_new_slopes_move_the_world_back_keeping_the_score()
     {
         Play.Launch();
+        Random.InitState(Seed);
         Play.Do("scene Mountain", "wait 3");
         var runner = Object.FindObjectOfType<PlayerController>();
         var mountain = MountainGenerator.instance;

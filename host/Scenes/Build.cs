@@ -111,4 +111,20 @@ public static class Build
         for (int i = 0; i < names.Length; i++) sc.sounds[i] = new Sound { name = names[i], clips = new[] { Clip(names[i]) } };
         return sc;
     }
+
+    /// The football shirts of the Football scene's win popup and of the room's trophy, by the ids FootballTrophies'
+    /// country table names (up to 15): blank sprites "Shirt<id>", every signature spot at the shirt's centre (art).
+    public static FootballTrophyData[] FootballShirts(int signatures)
+    {
+        var shirts = new FootballTrophyData[16];
+        for (int i = 0; i < shirts.Length; i++)
+        {
+            shirts[i] = ScriptableObject.CreateInstance<FootballTrophyData>();
+            shirts[i].name = "Shirt" + i;
+            shirts[i].rewardSprite = Sprite("Shirt" + i);
+            shirts[i].signatureDatas = new CustomSignatureData[signatures];
+            for (int j = 0; j < signatures; j++) shirts[i].signatureDatas[j] = new CustomSignatureData(Vector3.zero, Color.black);
+        }
+        return shirts;
+    }
 }

@@ -119,17 +119,7 @@ public static partial class SceneBuilders
             for (int i = 0; i < holder.signatures.Length; i++)
                 holder.signatures[i] = B.Image("Signature" + (i + 1), holder.transform, Vector2.zero, new Vector2(60f, 30f)).gameObject.AddComponent<SignatureData>();
             trophies.signatureHolder = holder;
-            // Shirts: the country table in FootballTrophies names ids up to 15. Signature spots are art: all at the centre.
-            trophies.footballTrophyData = new FootballTrophyData[16];
-            for (int i = 0; i < trophies.footballTrophyData.Length; i++)
-            {
-                var data = ScriptableObject.CreateInstance<FootballTrophyData>();
-                data.name = "Shirt" + i;
-                data.rewardSprite = B.Sprite("Shirt" + i);
-                data.signatureDatas = new CustomSignatureData[holder.signatures.Length];
-                for (int j = 0; j < data.signatureDatas.Length; j++) data.signatureDatas[j] = new CustomSignatureData(Vector3.zero, Color.black);
-                trophies.footballTrophyData[i] = data;
-            }
+            trophies.footballTrophyData = B.FootballShirts(holder.signatures.Length);
             B.Button("ShirtPrevious", popup.transform, new Vector2(-350f, 50f), new Vector2(150f, 150f), trophies, "SelectPrevious");
             B.Button("ShirtNext", popup.transform, new Vector2(350f, 50f), new Vector2(150f, 150f), trophies, "SelectNext");
             B.Button("ShirtSelect", popup.transform, new Vector2(0f, -280f), new Vector2(300f, 120f), trophies, "SetTrophySelection");

@@ -566,7 +566,12 @@ public static partial class SceneBuilders
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
             world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
-            world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            var holder = world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            // One signature a win, as many as on the Football scene's shirt; the shirts are the same.
+            holder.signatures = new SignatureData[11];
+            for (int i = 0; i < holder.signatures.Length; i++)
+                holder.signatures[i] = B.Go<SpriteRenderer>("Signature" + (i + 1), holder.transform).gameObject.AddComponent<SignatureData>();
+            world.footballTrophies.footballTrophyData = B.FootballShirts(holder.signatures.Length);
         }
 
         // ----- data -----
