@@ -24,8 +24,9 @@ public class DressUpTests
     public void The_mermaid_is_dressed_by_tap_drag_and_video_through_both_bars_and_the_room_keeps_the_dress()
     {
         Play.Launch();
-        SavedData.SetInt("Item_TorvilorBox_claimed", 1);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 2", "tap fenrefen_m", "wait 6");
+        // An adult cat brings the fairy's box; claiming it brings the fairy, whom a tap follows to her dress-up.
+        SavedData.SetInt("cat", 3);
+        Play.Do("wait 4", "tap ButtonPlay", "wait 3", "tap TorvilorBox", "wait 3", "tap fenrefen_m", "wait 6");
         Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
         var model = ModelIn("fenrefen_m");
 
