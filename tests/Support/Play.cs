@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine.StandIn;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -10,7 +11,8 @@ public static class Play
 {
     public static string DataDir { get; private set; }
 
-    /// A new launch: fresh engine and game statics; the data folder is kept when given (a restart).
+    /// A new launch, as the start makes it: fresh engine and game statics, scene 0 loaded; the data folder is
+    /// kept when given (a restart).
     public static void Launch(string dataDir = null)
     {
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -18,6 +20,7 @@ public static class Play
         ResetStatics(Assembly.Load("Game"));
         Engine.Reset(DataDir);
         SceneBuilders.Register();
+        Engine.LoadSceneNow(0);
     }
 
     /// Re-runs the static initialisers of the game's classes, as a new process would.
@@ -28,8 +31,18 @@ public static class Play
             if (t.ContainsGenericParameters) continue;
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
+            if (t.TypeInitializer != null) RunInitializer(t);
         }
+    }
+
+    /// Runs a class's static initialiser again (reflection's Invoke skips one that has already run).
+    static void RunInitializer(Type t)
+    {
+        var method = new DynamicMethod("init " + t.Name, null, Type.EmptyTypes, t.Module, true);
+        var il = method.GetILGenerator();
+        il.Emit(OpCodes.Call, t.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        method.Invoke(null, null);
     }
 
     /// Runs the player's commands, as typed at the start.
