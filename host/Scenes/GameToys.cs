@@ -21,10 +21,10 @@ public static partial class SceneBuilders
             public static void Build()
             {
                 // Gifts unlock them in this order (GetNextItemInLine). Along the room they stand 6 apart, clear of
-                // the bed (x -5) and the clothes rack (x 9); the treadmill leftmost, as it throws its rider to the
+                // the bed (x -5) and the clothes rack (x -8); the treadmill leftmost, as it throws its rider to the
                 // left; the ball, the owl and the box between the others.
                 Item(Ball("Ball", 2, 1.5f));
-                Item(Toilet(-10));
+                Item(Toilet(-11));
                 Item(Trampoline(5));
                 Item(Slide(-16));
                 Item(Plane(14));
@@ -53,10 +53,13 @@ public static partial class SceneBuilders
 
             // ----- shared shapes -----
 
+            /// A 2D collider that taps, drops and hovers find. A trigger: an animal sliding on 2D physics does not
+            /// rest on it.
             static BoxCollider2D Rect(GameObject go, float width, float height)
             {
                 var c = go.AddComponent<BoxCollider2D>();
                 c.size = new Vector2(width, height);
+                c.isTrigger = true;
                 return c;
             }
 
@@ -253,10 +256,14 @@ public static partial class SceneBuilders
             static GameObject Slide(float x)
             {
                 var slide = Toy<ToySlide>("Slide", x, 3, 2.6f, ToyType.Slide, new Vector3(-1, 0.9f, -0.1f));
-                // Where the sliding animal (on 2D physics) lands and leaves the slide.
-                var ground = B.Go("Ground", slide.transform, new Vector3(0, -1.4f, -0.1f));
+                // On 2D physics the animal slides down the chute, from the snap to the floor past the slide's
+                // foot, where it meets the ground and leaves the slide.
+                var chute = B.Go("Chute", slide.transform);
+                chute.layer = IgnoreRaycast;
+                chute.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-1.6f, 1), new Vector2(2.6f, -1.2f), new Vector2(-1.6f, -1.2f) };
+                var ground = B.Go("Ground", slide.transform, new Vector3(3.2f, -1.4f, -0.1f));
                 ground.layer = IgnoreRaycast;
-                Rect(ground, 5, 0.2f);
+                ground.AddComponent<BoxCollider2D>().size = new Vector2(2, 0.2f);
                 ground.AddComponent<Ground2D>();
                 return slide.gameObject;
             }
@@ -383,6 +390,7 @@ public static partial class SceneBuilders
                 toy.fakeAnimal = fake;
                 fake.myCollider = fake.gameObject.AddComponent<CircleCollider2D>();
                 ((CircleCollider2D)fake.myCollider).radius = 0.5f;
+                fake.myCollider.isTrigger = true; // as Rect's
                 fake.myCollider.offset = new Vector2(0, 0.6f);
                 fake.spineObj = Skeleton(name + "Player", fake.transform, ("play_left", 1), ("play_center", 1), ("play_right", 1), ("play_idle", 1));
                 fake.animsRef = new[] { Ref(fake.spineObj, "play_left"), Ref(fake.spineObj, "play_center"), Ref(fake.spineObj, "play_right") };
@@ -452,7 +460,6 @@ public static partial class SceneBuilders
                 sponge.origin = origin;
                 sponge.bath = bath;
                 var area = Rect(sponge.gameObject, 0.6f, 0.4f);
-                area.isTrigger = true;
                 sponge.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
                 Touch(sponge.gameObject, TouchableTypes.BathSponge, area).bathSponge = sponge;
                 sponge.spongeParticles = Particles("SpongeFoam", sponge.transform, Vector3.zero, true);
@@ -475,6 +482,7 @@ public static partial class SceneBuilders
                 sphere.radius = radius;
                 var circle = go.AddComponent<CircleCollider2D>();
                 circle.radius = radius;
+                circle.isTrigger = true; // as Rect's
                 var touch = Touch(go, type, circle);
                 return (go, rb, sphere, touch, B.Go<ScaleByZ>("Visual", go.transform).transform);
             }
