@@ -90,14 +90,6 @@ public static partial class SceneBuilders
 
             itemsDisplay = B.Go<ItemsDisplay>("ItemsDisplay");
             itemsDisplay.gameObject.AddComponent<ItemSystemMigrator>();
-            // AIManager and the animals ask ItemsDisplay for the toilet; while GameToys.cs is absent a hidden one
-            // stands in (no toilet countdown runs for a hidden toilet).
-            if (typeof(Game).GetMethod("Toys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) == null)
-            {
-                itemsDisplay.toiletObject = B.Go<ToyToilet>("Toilet");
-                itemsDisplay.toiletObject.gameObject.SetActive(false);
-            }
-
             var sound = B.Go<SoundController>("SoundController");
             sound.source = sound.gameObject.AddComponent<AudioSource>();
             var soundPrefab = B.Go<AudioSource>("Sound");
