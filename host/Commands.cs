@@ -1,4 +1,4 @@
-// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag NAME TARGET, show [NAME], prefs,
+// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag FROM TO (each NAME or X Y), key KEY, show [NAME], prefs,
 // scene NAME, quit. The start reads them from standard input; the tests send the same lines.
 using System;
 using System.Collections;
@@ -26,9 +26,14 @@ public static class Commands
                 if (Point(parts.Skip(1).ToArray(), output) is Vector2 at) { Pointer.Tap(at); Settle(); }
                 break;
             case "drag":
-                var from = Point(parts.Skip(1).Take(1).ToArray(), output);
-                var to = from == null ? null : Point(parts.Skip(2).ToArray(), output);
+                int n = parts.Length > 2 && IsNumber(parts[1]) && IsNumber(parts[2]) ? 2 : 1;
+                var from = Point(parts.Skip(1).Take(n).ToArray(), output);
+                var to = from == null ? null : Point(parts.Skip(1 + n).ToArray(), output);
                 if (to != null) { Pointer.Drag(from.Value, to.Value); Settle(); }
+                break;
+            case "key":
+                if (Enum.TryParse<KeyCode>(arg, out var key)) { Keys.Press(key); Engine.RunFrames(Keys.Queued + 1); }
+                else output.WriteLine("no key " + arg);
                 break;
             case "show": Show(arg, output); break;
             case "prefs": Prefs(output); break;
@@ -42,6 +47,7 @@ public static class Commands
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static bool IsNumber(string s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
 
     /// A screen point: `X Y`, or the named active object's point (a UI rect's centre, a world object through the camera).
     static Vector2? Point(string[] words, TextWriter output)
