@@ -257,6 +257,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
 
                     AnimalBehaviour adult = GameObject.Instantiate(World.instance.prefabAnimal, transform.position, Quaternion.identity, World.instance.gameParent).GetComponent<AnimalBehaviour>();
                     animalData.lifeType = AnimalLifeTypes.Adult;
+                    adult.initAs = animalData.type;
                     adult.Init(animalData);
                     adult.InitStart();
 

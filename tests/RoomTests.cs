@@ -18,7 +18,7 @@ public class RoomTests
     }
 
     /// From the start into the room, as a new or returning player.
-    static void EnterRoom() => Play.Do("wait 4", "tap Play", "wait 1");
+    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 1");
 
     /// Cracks the first egg, feeds the newborn once (tutorial) and taps it into an adult cat; its coin gift appears.
     static void GrowTheCat() => Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6",
@@ -57,6 +57,19 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void A_returning_player_gets_no_new_egg_and_no_tutorial()
+    {
+        Launch();
+        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
+        SavedData.SetInt("tutorialMode", 1);
+        EnterRoom();
+        Assert.Null(Object.FindObjectOfType<AnimalBabyBehaviour>());
+        Assert.Single(World.instance.animals);
+        Assert.False(World.tutorialMode);
+        Assert.Empty(Engine.errors);
+    }
+
     // J03
     [Fact]
     public void Starting_again_restores_the_cat_coins_trash_and_gift_and_an_hour_away_makes_trash_up_to_the_cap()
@@ -71,6 +84,8 @@ public class RoomTests
         Assert.Equal(1, SavedData.GetInt("Coins"));
         var gifts = Gifts();
         Assert.Contains((byte)GiftboxType.Coins, gifts);
+        float food = Object.FindObjectOfType<AnimalAI>().GetHungerMeter();
+        Assert.InRange(food, 0.5f, 0.99f);
 
         Engine.Quit();
         SavedData.SetString("LastTime", System.DateTime.Now.AddHours(-1).ToString());
@@ -81,6 +96,8 @@ public class RoomTests
         Assert.Equal(AnimalTypes.cat, cat.animalData.type);
         Assert.Equal(AnimalLifeTypes.Adult, cat.animalData.lifeType);
         Assert.Equal("1", World.coinsBar.text.text);
+        // The hunger meter goes on from where it was, less an hour away (1/50 an hour).
+        Assert.Equal(food - 0.02f, cat.GetComponent<AnimalAI>().GetHungerMeter(), 2);
         Assert.Equal(gifts, Gifts());
         // One animal away an hour: floor(3600 / 300) new pieces, up to 5 with what lay there.
         Assert.InRange(trash, 1, 4);
@@ -141,13 +158,20 @@ public class RoomTests
 
     // J05
     [Fact]
-    public void The_back_key_calls_the_native_exit()
+    public void The_back_key_calls_the_native_exit_and_leaving_the_room_saves_and_shows_the_menu()
     {
         Launch();
         EnterRoom();
         Play.Do("key Escape");
         Assert.Contains("WJUtils.CallAction_Void 16 \"\"", log);
+        Play.Do("tap AnimalBaby(Clone)", "tap ButtonBack", "wait 2");
+        Assert.True(World.instance.uiMenu.activeSelf);
+        Assert.False(World.inGame);
+        Assert.Null(Object.FindObjectOfType<AnimalBabyBehaviour>());
         Assert.Empty(Engine.errors);
+        // Started again without quitting: the egg's first crack was saved on leaving.
+        Play.Launch(Play.DataDir);
+        Assert.Equal(1, SavedData.GetInt("tapToHatchCounter0"));
     }
 
     // J53
@@ -197,6 +221,26 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void The_notification_is_for_the_egg_that_hatches_first_and_none_goes_out_without_a_counting_egg()
+    {
+        Launch();
+        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
+        SavedData.SetInt("elephant", (int)AnimalLifeTypes.Egg); // third egg: 600 s, listed first
+        SavedData.SetInt("elephantNumber", 2);
+        SavedData.SetInt("puppy", (int)AnimalLifeTypes.Egg);    // second egg: 300 s
+        SavedData.SetInt("puppyNumber", 1);
+        SavedData.SetInt("AnimalId", 3);
+        EnterRoom();
+        Engine.Quit();
+        Assert.InRange(Assert.Single(LocalNotification.Scheduled).delay.TotalSeconds, 290, 300);
+
+        Launch();
+        EnterRoom(); // the first egg hatches at once
+        Engine.Quit();
+        Assert.Empty(LocalNotification.Scheduled);
+    }
+
     // J57
     [Fact]
     public void The_npc_comes_from_its_box_stays_where_dragged_opens_its_scene_and_draws_the_camera_back_to_it()
@@ -227,5 +271,140 @@ public class RoomTests
         var cam = Camera.main;
         Assert.Equal(-World.instance.roomWidthLeft + cam.orthographicSize * cam.aspect, cam.transform.position.x, 2);
         Assert.Empty(Engine.errors);
+    }
+
+    // J49
+    [Fact]
+    public void In_the_games_list_a_game_without_its_adult_shakes_and_one_with_it_starts()
+    {
+        Launch();
+        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult); // Jumper's animal; Basketball wants a puppy
+        SavedData.SetInt("GamesUnlocked", 1);
+        EnterRoom();
+        Play.Do("tap ButtonGames", "wait 1", "tap GameBasketball", "frames 5");
+        Assert.NotEqual(Vector3.one, GameObject.Find("GameBasketball").transform.localScale);
+        Assert.True(GameObject.Find("GameBasketball").GetComponent<GameListGame>().gameLock.activeSelf);
+        Play.Do("wait 1", "tap GameJumper", "wait 2");
+        Assert.Equal("Jumper", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SavedData.GetInt("Jumper_isPlayed"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J50
+    [Fact]
+    public void For_parents_opens_the_bridges_parent_dialog_with_the_apps_id_and_page()
+    {
+        Launch();
+        Play.Do("wait 4", "tap ButtonParents");
+        Assert.Contains("WJUtils.ShowForParentDialog com.example.app.smolsiesmycutepethouse.free https://www.publisher.example/", log);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J51
+    [Fact]
+    public void The_privacy_popup_opens_its_page_in_the_players_language_and_closes()
+    {
+        Launch();
+        Play.Do("wait 4", "tap ButtonPrivacy", "wait 1", "tap ButtonPrivacyLink");
+        Assert.Contains("WJUtils.OpenURL https://www.publisher.example/privacy_policy.html", log);
+        System.Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Chinese");
+        try { Play.Do("tap ButtonPrivacyLink"); }
+        finally { System.Environment.SetEnvironmentVariable("GAME_LANGUAGE", null); }
+        Assert.Contains("WJUtils.OpenURL https://www.publisher.example/privacy_policy_zh.html", log);
+        Play.Do("tap ButtonPrivacyOk", "wait 1");
+        Assert.Null(GameObject.Find("PrivacyPolicyPopup"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J52
+    [Fact]
+    public void Music_and_sounds_turned_off_mute_the_mixer_and_stay_off_after_a_restart()
+    {
+        Launch();
+        Play.Do("wait 4", "tap ToggleMusic", "tap ToggleSFX", "tap ToggleSFX");
+        Assert.Equal((-80f, 0f), Mixer());
+        Assert.Equal(0, PlayerPrefs.GetInt("Music"));
+        Engine.Quit();
+        Play.Launch(Play.DataDir);
+        Play.Do("wait 4");
+        Assert.False(World.instance.toggleMusic.isOn);
+        Assert.True(World.instance.toggleSFX.isOn);
+        Assert.Equal(-80f, Mixer().music);
+        Assert.Empty(Engine.errors);
+    }
+
+    static (float music, float sfx) Mixer()
+    {
+        World.instance.mixer.GetFloat("MusicVolume", out float music);
+        World.instance.mixer.GetFloat("SFXVolume", out float sfx);
+        return (music, sfx);
+    }
+
+    // J54
+    [Fact]
+    public void Rating_gives_30_coins_once_and_youtube_opens_the_channel()
+    {
+        Launch();
+        Play.Do("wait 4", "tap ButtonYoutube");
+        Assert.Contains("Application.OpenURL https://www.youtube.com/c/ExampleStudioChannel", log);
+        EnterRoom();
+        Play.Do("tap FiveStarRate", "wait 2");
+        Assert.Contains("Application.OpenURL market://details?id=com.example.app.smolsiesmycutepethouse.free", log);
+        Assert.Equal(30, SavedData.GetInt("Coins"));
+        Assert.Null(GameObject.Find("FiveStarRate"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void The_channel_picks_the_menu_buttons_oppo_more_exciting_vivo_contact_us_huawei_no_health_notice()
+    {
+        string Channel(string channel, params string[] taps)
+        {
+            System.Environment.SetEnvironmentVariable("GAME_CHANNEL", channel);
+            try
+            {
+                Launch();
+                Play.Do("wait 4");
+                Play.Do(taps);
+                return string.Join(",", new[] { "ButtonMoreExciting", "ButtonContactUs", "HealthNotice" }.Where(n => GameObject.Find(n) != null));
+            }
+            finally { System.Environment.SetEnvironmentVariable("GAME_CHANNEL", null); }
+        }
+        Assert.Equal("HealthNotice", Channel(null));
+        Assert.Equal("ButtonContactUs,HealthNotice", Channel("VIVO", "tap ButtonContactUs"));
+        Assert.Contains(log, l => l.StartsWith("WJUtils.ShowMessageBox "));
+        Assert.Equal("", Channel("HUAWEI"));
+        Assert.Equal("ButtonMoreExciting", Channel("OPPO", "tap ButtonPlay", "wait 1")); // in the room
+        Play.Do("tap ButtonMoreExciting");
+        Assert.Contains("WJUtils.CallAction_Void 7000 \"\"", log);
+    }
+
+    // J56
+    [Fact]
+    public void An_empty_password_opens_debug_mode_whose_console_pages_open_and_close()
+    {
+        Launch();
+        Play.Do("wait 4", "tap ButtonDebugCheck");
+        Assert.Null(GameObject.Find("DebugPass"));
+        Play.Do("tap ButtonConsoleAds");
+        Assert.NotNull(GameObject.Find("DebugConsole_ContentAds"));
+        Play.Do("tap ButtonConsoleLogs");
+        Assert.Null(GameObject.Find("DebugConsole_ContentAds"));
+        Play.Do("tap ButtonConsoleAds", "tap ButtonConsoleMinimize");
+        Assert.Null(GameObject.Find("DebugConsole_ContentAds"));
+        Play.Do("tap ButtonDebugClose");
+        Assert.Null(GameObject.Find("DebugTools"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void A_wrong_password_hides_the_field_and_keeps_debug_mode_shut()
+    {
+        Launch();
+        Play.Do("wait 4");
+        World.instance.debugPass.text = "1234";
+        Play.Do("tap ButtonDebugCheck");
+        Assert.Null(GameObject.Find("DebugPass"));
+        Assert.Null(GameObject.Find("DebugTools"));
     }
 }

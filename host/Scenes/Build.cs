@@ -72,6 +72,7 @@ public static class Build
     {
         var image = Image(name, parent, at, size);
         var toggle = image.gameObject.AddComponent<Toggle>();
+        toggle.isOn = true; // on, as Unity's UI menu makes a toggle (set before the listener: no call)
         if (target != null) toggle.onValueChanged.AddPersistentListener(target, method);
         return toggle;
     }

@@ -222,6 +222,13 @@ public static partial class SceneBuilders
             UiButton("ButtonDebugExit", tools, new Vector2(-200, 0), new Vector2(160, 100), world, "DebugExit");
             UiButton("ButtonClearData", tools, new Vector2(0, 0), new Vector2(160, 100), world, "ClearData");
             UiButton("ButtonDebugClose", tools, new Vector2(200, 0), new Vector2(160, 100), world, "DebugMode", false);
+            // The debug console (found by these names): its navigation buttons switch its pages; only the ads page is one.
+            var console = B.Ui("DebugConsole_Console", tools, new Vector2(0, 250), new Vector2(900, 300)).gameObject.AddComponent<DebugConsole_Console>();
+            B.Ui("DebugConsole_ContentAds", console.transform, new Vector2(0, 40), new Vector2(900, 220)).gameObject.AddComponent<DebugConsole_ContentAds>();
+            var nav = B.Ui("DebugConsole_Navigation", console.transform, new Vector2(0, -120), new Vector2(900, 60)).gameObject.AddComponent<DebugConsole_Navigation>();
+            UiButton("ButtonConsoleMinimize", nav.transform, new Vector2(-300, 0), new Vector2(160, 60), nav, "ButtonClickMinimize");
+            UiButton("ButtonConsoleAds", nav.transform, new Vector2(0, 0), new Vector2(160, 60), nav, "ShowAdContent");
+            UiButton("ButtonConsoleLogs", nav.transform, new Vector2(300, 0), new Vector2(160, 60), nav, "ShowLogsContent");
             tools.gameObject.SetActive(false);
             world.debugObj = tools.gameObject;
         }
