@@ -90,14 +90,6 @@ public static partial class SceneBuilders
 
             itemsDisplay = B.Go<ItemsDisplay>("ItemsDisplay");
             itemsDisplay.gameObject.AddComponent<ItemSystemMigrator>();
-            // AIManager and the animals ask ItemsDisplay for the toilet; while GameToys.cs is absent a hidden one
-            // stands in (no toilet countdown runs for a hidden toilet).
-            if (typeof(Game).GetMethod("Toys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) == null)
-            {
-                itemsDisplay.toiletObject = B.Go<ToyToilet>("Toilet");
-                itemsDisplay.toiletObject.gameObject.SetActive(false);
-            }
-
             var sound = B.Go<SoundController>("SoundController");
             sound.source = sound.gameObject.AddComponent<AudioSource>();
             var soundPrefab = B.Go<AudioSource>("Sound");
@@ -570,7 +562,12 @@ public static partial class SceneBuilders
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
             world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
-            world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            var holder = world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            // One signature a win, as many as on the Football scene's shirt; the shirts are the same.
+            holder.signatures = new SignatureData[11];
+            for (int i = 0; i < holder.signatures.Length; i++)
+                holder.signatures[i] = B.Go<SpriteRenderer>("Signature" + (i + 1), holder.transform).gameObject.AddComponent<SignatureData>();
+            world.footballTrophies.footballTrophyData = B.FootballShirts(holder.signatures.Length);
         }
 
         // ----- data -----
