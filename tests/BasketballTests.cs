@@ -25,9 +25,7 @@ public class BasketballTests
     {
         // From the room: an adult puppy unlocks Basketball in the games list.
         Play.Launch();
-        SavedData.SetInt("puppy", 3);
-        SavedData.SetInt("GamesUnlocked", 1);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameBasketball", "wait 3");
+        Play.OpenGame("puppy", "GameBasketball");
         Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
         var game = BasketballGameController.instance;
         Assert.Equal(0, SavedData.GetInt("Coins"));

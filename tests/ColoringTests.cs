@@ -12,9 +12,7 @@ public class ColoringTests
     static ColoringController Enter()
     {
         Play.Launch();
-        SavedData.SetInt("cat", 3);
-        SavedData.SetInt("GamesUnlocked", 1);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameDrawing", "wait 2");
+        Play.OpenGame("cat", "GameDrawing");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
         return ColoringController.instance;
     }

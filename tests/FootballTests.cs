@@ -10,9 +10,7 @@ public class FootballTests
     /// Football from the room's games list, which an adult cow unlocks.
     static FootballController FromTheRoom()
     {
-        SavedData.SetInt("cow", 3);
-        SavedData.SetInt("GamesUnlocked", 1);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameFootball", "wait 3");
+        Play.OpenGame("cow", "GameFootball");
         Assert.Equal(6, SceneManager.GetActiveScene().buildIndex);
         return FootballController.instance;
     }

@@ -12,11 +12,9 @@ public class JumperTests
     static JumperControllerV2 Enter(int jumperPlatforms = 0)
     {
         Play.Launch();
-        SavedData.SetInt("cat", 3);
-        SavedData.SetInt("GamesUnlocked", 1);
         SavedData.SetJSON("GiftList", "{\"list\":[]}");
         SavedData.SetInt("JumperPlatforms", jumperPlatforms);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GameJumper", "wait 2");
+        Play.OpenGame("cat", "GameJumper");
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         return JumperControllerV2.instance;
     }

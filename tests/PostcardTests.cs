@@ -13,10 +13,8 @@ public class PostcardTests
     static PostcardController Enter(int coins)
     {
         Play.Launch();
-        SavedData.SetInt("elephant", 3);
-        SavedData.SetInt("GamesUnlocked", 1);
         SavedData.SetInt("Coins", coins);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 1", "tap ButtonGames", "wait 1", "tap GamePostcard", "wait 2");
+        Play.OpenGame("elephant", "GamePostcard");
         Assert.Equal(5, SceneManager.GetActiveScene().buildIndex);
         return PostcardController.instance;
     }

@@ -7,18 +7,9 @@ using Xunit;
 
 public class RoomTests
 {
-    /// What the game logged since the test's launch.
-    static readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
-    static RoomTests() => Engine.Logged += (type, message) => log.Add(message);
-
-    static void Launch()
-    {
-        Play.Launch();
-        log.Clear();
-    }
-
-    /// From the start into the room, as a new or returning player.
-    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 1");
+    static void Launch() => Play.Launch();
+    static void EnterRoom() => Play.EnterRoom();
+    static System.Collections.Generic.List<string> log => Play.Log;
 
     /// Cracks the first egg, feeds the newborn once (tutorial) and taps it into an adult cat; its coin gift appears.
     static void GrowTheCat() => Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6",

@@ -12,18 +12,11 @@ using Xunit;
 
 public class ShopTests
 {
-    static readonly List<string> log = new List<string>();
-    static ShopTests() => Engine.Logged += (type, message) => log.Add(message);
+    static void Launch(string dataDir = null) => Play.Launch(dataDir);
 
-    static void Launch(string dataDir = null)
-    {
-        log.Clear();
-        Play.Launch(dataDir);
-    }
+    static bool Logged(string text) => Play.Log.Any(line => line.Contains(text));
 
-    static bool Logged(string text) => log.Any(line => line.Contains(text));
-
-    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 1");
+    static void EnterRoom() => Play.EnterRoom();
 
     static bool Active(string name) => GameObject.Find(name) != null;
 
@@ -214,7 +207,7 @@ public class ShopTests
 
         Play.Do("tap ButtonGames", "wait 1", "tap GameDrawing", "wait 3");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
-        log.Clear();
+        Play.Log.Clear();
         Play.Do("tap BtnBack", "wait 3");
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.True(Logged("WJUtils.ShowChartboost ChartboostLocationStart"));
@@ -270,7 +263,7 @@ public class ShopTests
         Play.Do("wait 4");
         Assert.False(Logged("Played for 5 minutes"));
         Play.Do("wait 2");
-        Assert.Single(log, line => line == "GoogleAnalytics.TrackEvent Played for 5 minutes");
+        Assert.Single(Play.Log, line => line == "GoogleAnalytics.TrackEvent Played for 5 minutes");
         Assert.InRange(SavedData.total_play_time, 300.9, 301.1);
 
         SavedData.SetInt("cat", 3);
