@@ -20,8 +20,6 @@ public class AnimalTests
         SavedData.SetInt("tutorialMode", 1);
     }
 
-    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 1");
-
     static AnimalBehaviour Animal(string type) => World.instance.animals.First(a => a.animalData.type.ToString() == type);
 
     static BedBehaviour Bed => World.instance.bedBehaviours[0];
@@ -37,11 +35,12 @@ public class AnimalTests
 
     // J06
     [Fact]
-    public void A_dragged_animal_is_thrown_lands_and_walks_and_one_dropped_on_the_bed_lies_down_in_it()
+    public void A_dragged_animal_is_thrown_lands_and_walks_and_one_dropped_on_a_toy_or_the_bed_goes_in()
     {
         Play.Launch();
         Adult("cat", 0);
-        EnterRoom();
+        SavedData.SetInt("Item_Trampoline_claimed", 1);
+        Play.EnterRoom();
         var cat = Animal("cat");
 
         Play.Do("drag Animal(Clone) 700 900");
@@ -50,6 +49,12 @@ public class AnimalTests
         Play.Do("wait 4");
         Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
         Assert.True(cat.isGrounded);
+
+        Play.Do("drag Animal(Clone) Trampoline", "wait 1");
+        var trampoline = GameObject.Find("Trampoline").GetComponent<ToyBase>();
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Same(cat, trampoline.animal);
+        Until(() => trampoline.state == ToyState.Empty && cat.state != AnimalState.InToy, 15);
 
         Play.Do("drag Animal(Clone) Bed", "wait 2");
         Assert.Equal(AnimalState.InBed, cat.state);
@@ -66,7 +71,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0);
         SavedData.SetDouble("catHungerValue", 0.1);
-        EnterRoom();
+        Play.EnterRoom();
         var cat = Animal("cat");
         var box = World.instance.uiFoodBox;
 
@@ -84,7 +89,7 @@ public class AnimalTests
     public void The_milk_bottle_raises_the_first_newborn_and_a_tap_grows_it_into_an_adult_with_its_gifts()
     {
         Play.Launch();
-        EnterRoom();
+        Play.EnterRoom();
         Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 4");
         var baby = World.instance.babyAnimals.Single();
         Assert.Equal("Newborn", SavedData.GetString("babyType0"));
@@ -108,6 +113,9 @@ public class AnimalTests
         Assert.True(World.instance.TorvilorBox.activeSelf);
         Assert.Equal(1, SavedData.GetInt("Item_TorvilorBox_showed"));
         Assert.Equal(1, SavedData.GetInt("FirstGiftCoins"));
+        // The first adult brings two toys in gift boxes (the first two room items) and the fairy's box; the first
+        // growth brings a coins gift.
+        Assert.Equal(new[] { "Ball", "Toilet" }, World.instance.listGifts.list.Where(g => g.type == (int)GiftboxType.ItemLevel).Select(g => g.giftName));
         Assert.Contains(World.instance.listGifts.list, g => g.type == (int)GiftboxType.Coins);
         Assert.False(World.instance.uiMilkBottle.img.enabled);
         // The grown adult keeps its meters under its own type, as the next launch reads them.
@@ -123,7 +131,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0, 0, (int)AnimalLifeTypes.Baby);
         SavedData.SetInt("babyFeedCounter0", 2);
-        EnterRoom();
+        Play.EnterRoom();
         var cat = Animal("cat");
         Assert.Equal(0.8f, cat.transform.localScale.x, 3);
 
@@ -149,7 +157,7 @@ public class AnimalTests
         Adult("cat", 0);
         SavedData.SetDouble("catHungerValue", 0.4);
         SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-1500).ToString());
-        EnterRoom();
+        Play.EnterRoom();
         var cat = Animal("cat");
         var ai = cat.GetAIComponent();
         // Offline a meter loses 1/3000 a minute: 1500 minutes take 0.5.
@@ -164,7 +172,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0);
         SavedData.SetDouble("catSleepValue", 0.001);
-        EnterRoom();
+        Play.EnterRoom();
         cat = Animal("cat");
         Play.Do("wait 5");
         Assert.Equal(0f, cat.GetAIComponent().GetSleepMeter());
@@ -191,7 +199,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0);
         Egg("puppy", 1, 3);
-        EnterRoom();
+        Play.EnterRoom();
         var egg = World.instance.babyAnimals.Single();
         // The second egg hatches in 300 s, counted from the saved start.
         var start = DateTime.Parse(SavedData.GetString("EggStart1"));
@@ -217,7 +225,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0);
         SavedData.SetDouble("catSleepValue", 0.3);
-        EnterRoom();
+        Play.EnterRoom();
         Play.Do("drag Animal(Clone) Bed", "wait 2");
         Assert.Equal(AnimalBedState.Equipped, Animal("cat").animalBedState);
         Assert.Equal(1, SavedData.GetInt("BedSeat0Active0"));
@@ -233,7 +241,7 @@ public class AnimalTests
         SavedData.SetString("BedSeat00", end.ToString());
         SavedData.Save();
         Play.Launch(Play.DataDir);
-        EnterRoom();
+        Play.EnterRoom();
         var cat = Animal("cat");
         Assert.Equal(AnimalState.InBed, cat.state);
         Assert.Same(cat, Bed.animals[0]);
@@ -254,12 +262,13 @@ public class AnimalTests
 
     // J07
     [Fact]
-    public void Animals_wander_the_room_talk_when_they_meet_and_leave_trash_in_time()
+    public void Animals_wander_go_to_a_thrown_ball_talk_when_they_meet_and_leave_trash_in_time()
     {
         Play.Launch();
         Adult("cat", 0, -2.5f);
         Adult("puppy", 1, 2.5f);
-        EnterRoom();
+        SavedData.SetInt("Item_Ball_claimed", 1);
+        Play.EnterRoom();
         var cat = Animal("cat");
         var puppy = Animal("puppy");
         bool walked = false, waited = false;
@@ -273,6 +282,15 @@ public class AnimalTests
             Assert.InRange(cat.destination.y, 0.4f, 3);
         }
         Assert.True(walked && waited);
+
+        // A ball thrown near an animal draws it for 5 s.
+        var at = Pointer.ScreenPointOf(cat.gameObject);
+        Play.Do(FormattableString.Invariant($"drag Ball {at.x + 100} {at.y + 100}"));
+        var ball = World.instance.ball;
+        Until(() => cat.interestedInBall, 3);
+        Assert.True(Vector2.Distance(new Vector2(ball.transform.position.x, ball.transform.position.z), cat.destination) < 0.1f);
+        Play.Do("wait 5");
+        Assert.False(cat.interestedInBall);
 
         // Walking toward each other on one line (angle 0), they meet halfway and hold a dialog, then walk on. They
         // start in stride (from rest an animal picks a new way while slower than 0.1 u/s) and far enough apart that
@@ -307,7 +325,7 @@ public class AnimalTests
         SavedData.SetInt("BedSeat1Active0", 1);
         SavedData.SetInt("BedSeat1Animal0", 3);
         SavedData.SetString("BedSeat10", DateTime.Now.AddSeconds(-5).ToString());
-        EnterRoom();
+        Play.EnterRoom();
         var cow = Animal("cow");
         Assert.NotEqual(AnimalState.InBed, cow.state);
         Assert.Equal(0, SavedData.GetInt("BedSeat1Active0"));
@@ -340,7 +358,7 @@ public class AnimalTests
         SavedData.SetString("EggStart3", DateTime.Now.AddMinutes(-26).ToString());
         SavedData.SetString("Egg3", DateTime.Now.AddMinutes(-1).ToString());
         Egg("bunny", 6, 2);
-        EnterRoom();
+        Play.EnterRoom();
         Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState3"));
         Assert.False(Baby("puppy").timer.showing);
 
@@ -357,7 +375,7 @@ public class AnimalTests
             PlayerPrefs.SetInt("Smolsies_ABConfVersion204", (int)DeerCSUtils.ABConfVersionType.DType);
             PlayerPrefs.Save();
             Play.Launch(Play.DataDir);
-            EnterRoom();
+            Play.EnterRoom();
             Assert.InRange(Baby("bunny").timer.skipMinutes, 23.9, 24);
             Tap(Baby("bunny"));
             Assert.NotNull(GameObject.Find("PopupAdSkipEggHatchingPurchase(Clone)"));
@@ -383,7 +401,7 @@ public class AnimalTests
         SavedData.SetInt("babyState1", (int)AnimalBabyState.CanInteract);
         SavedData.SetInt("babyStatus1", (int)AnimalBabyStatus.Hungry);
         SavedData.SetInt("Tutorial_show_milk_bottle", 1);
-        EnterRoom();
+        Play.EnterRoom();
         var baby = Baby("puppy");
         Assert.Equal("BubbleBabyEat", Bubble(baby.mindBubble));
 
@@ -413,7 +431,7 @@ public class AnimalTests
     {
         Play.Launch();
         Adult("cat", 0);
-        EnterRoom();
+        Play.EnterRoom();
         var cat = Animal("cat");
         for (int meal = 1; meal <= 3; meal++)
         {
@@ -436,7 +454,7 @@ public class AnimalTests
         SavedData.SetInt("catOfflineLoadHappened", 1);
         SavedData.SetInt("MiniGameTimePending", 1);
         SavedData.SetString("catMiniGameStart", DateTime.Now.AddMinutes(-30).ToString());
-        EnterRoom();
+        Play.EnterRoom();
         var ai = Animal("cat").GetAIComponent();
         Assert.Equal(0.5f, ai.GetHungerMeter(), 2);
         Assert.Equal(0.5f, ai.GetSleepMeter(), 2);
@@ -448,6 +466,119 @@ public class AnimalTests
         Play.Do("wait 30");
         Assert.Equal(food - 0.5f / 60, ai.GetHungerMeter(), 3);
         Assert.Equal(sleep, ai.GetSleepMeter());
+        Assert.Empty(Engine.errors);
+    }
+
+    // J14
+    [Fact]
+    public void The_toilet_door_opens_and_closes_on_a_tap_an_animal_dropped_on_it_uses_it_and_the_button_flushes()
+    {
+        Play.Launch();
+        Adult("cat", 0, -6);
+        SavedData.SetInt("Item_Toilet_claimed", 1);
+        SavedData.SetDouble("catHungerValue", 0.9);
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        var toilet = ItemsDisplay.instance.GetToiletItem();
+        Play.Do("drag 500 600 1500 600", "wait 1");
+
+        Play.Do("tap Toilet", "wait 1");
+        Assert.Equal(DoorStatus.Open, toilet.doorStatus);
+        Assert.Equal(1, SavedData.GetInt("ToiletDoor"));
+        Play.Do("tap Toilet", "wait 1");
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
+        Assert.Equal(0, SavedData.GetInt("ToiletDoor"));
+
+        // Dropped on the toilet, the cat goes in behind the door, comes out 5 s later a meal lighter, and says so.
+        Play.Do("drag Animal(Clone) Toilet", "wait 4");
+        Assert.Equal(ToiletStatus.InUse, toilet.status);
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Same(cat, toilet.animal);
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
+        Until(() => toilet.status == ToiletStatus.Ready, 15);
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.Equal(0.5f, cat.GetAIComponent().GetHungerMeter(), 2);
+        Assert.Equal("BubbleHappy", Bubble(cat.mindBubble));
+        Play.Do("wait 2");
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
+
+        var water = toilet.waterSplashParticles[0];
+        Play.Do("tap FlushButton");
+        Assert.True(water.isPlaying);
+        Play.Do("wait 3");
+        Assert.False(water.isPlaying);
+        Play.Do("tap FlushButton");
+        Assert.True(water.isPlaying);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J08: when the toilet countdown runs out, the animal with the fullest food meter walks to the toilet and uses it.
+    [Fact]
+    public void When_the_toilet_countdown_runs_out_the_fullest_animal_walks_to_the_toilet()
+    {
+        Play.Launch();
+        Adult("cat", 0, -7);
+        Adult("puppy", 1, -5);
+        SavedData.SetDouble("catHungerValue", 0.3);
+        SavedData.SetDouble("puppyHungerValue", 0.9);
+        SavedData.SetInt("Item_Toilet_claimed", 1);
+        SavedData.SetDouble("ToiletTimeout", 1);
+        Play.EnterRoom();
+        var toilet = ItemsDisplay.instance.GetToiletItem();
+        Until(() => toilet.status == ToiletStatus.InUse, 90);
+        Assert.Same(Animal("puppy"), toilet.animal);
+        Until(() => toilet.status == ToiletStatus.Ready, 20);
+        Assert.Contains(Animal("puppy").state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.Empty(Engine.errors);
+    }
+
+    /// How far the bath's foam has grown on the animal (0 to 2.5 s of its animation).
+    static float Foam(ToyBath bath) => (float)typeof(ToyBath).GetField("bubbleTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bath);
+
+    // J15
+    [Fact]
+    public void In_the_bath_the_sponge_lathers_the_animal_taps_make_it_happy_and_jump_and_the_shower_rinses_it()
+    {
+        Play.Launch();
+        Adult("cat", 0, -17);
+        SavedData.SetInt("Item_Bath_claimed", 1);
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        var bath = World.instance.toys.Select(t => t.GetComponent<ToyBath>()).First(t => t != null);
+        Play.Do("drag 200 600 1700 600", "drag 500 600 1300 600", "wait 1");
+        Play.Do("drag Animal(Clone) Bath", "wait 3");
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Same(cat, bath.animal);
+        Assert.True(bath.sponge.gameObject.activeSelf);
+
+        Pointer.Press(Pointer.ScreenPointOf(bath.sponge.gameObject));
+        Pointer.Move(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.5f));
+        Engine.RunSeconds(2);
+        Pointer.Release();
+        Play.Do("wait 0.5");
+        Assert.Same(cat.transform, bath.sponge.skeleton.transform.parent);
+        Assert.InRange(Foam(bath), 0.5f, 0.7f);
+
+        // A tap runs the shower (the cat is happy where it sits), which rinses the foam off.
+        var seat = bath.toySnapPosition.position;
+        Play.Do("tap Bath", "wait 0.5");
+        Assert.True(bath.showerParticles.isEmitting);
+        Assert.True(seat == cat.transform.position);
+        Play.Do("wait 3");
+        Assert.Equal(0, Foam(bath));
+
+        // The next tap: the cat jumps up out of the water and splashes back in.
+        Play.Do("tap Bath", "wait 0.3");
+        Assert.True(cat.transform.position.y > seat.y + 0.2f);
+        Play.Do("wait 0.6");
+        Assert.True(seat == cat.transform.position);
+        Assert.True(bath.splashParticles[0].isPlaying);
+
+        // Left alone it climbs out and tells how it liked it.
+        Until(() => bath.animal == null, 15);
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.False(bath.sponge.gameObject.activeSelf);
+        Assert.Equal("BubbleHeart", Bubble(cat.mindBubble));
         Assert.Empty(Engine.errors);
     }
 }
