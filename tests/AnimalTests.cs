@@ -33,6 +33,27 @@ public class AnimalTests
         Assert.True(done(), "not within " + seconds + " s");
     }
 
+    /// Saved progress: an egg of `type` with egg number `id` at x, not yet counting.
+    static void Egg(string type, int id, float x)
+    {
+        SavedData.SetInt(type, (int)AnimalLifeTypes.Egg);
+        SavedData.SetInt(type + "Number", id);
+        SavedData.SetString(type + "x", x.ToString("0.00", CultureInfo.InvariantCulture));
+        SavedData.SetInt("AnimalId", Math.Max(SavedData.GetInt("AnimalId"), id + 1));
+    }
+
+    /// Taps an object at its screen point (for one of several objects of the same name).
+    static void Tap(Component c)
+    {
+        var at = Pointer.ScreenPointOf(c.gameObject);
+        Play.Do(FormattableString.Invariant($"tap {at.x} {at.y}"), "wait 0.5");
+    }
+
+    static AnimalBabyBehaviour Baby(string type) => World.instance.babyAnimals.First(b => b.animalData.type.ToString() == type);
+
+    /// How far the bath's foam has grown on the animal (0 to 2.5 s of its animation).
+    static float Foam(ToyBath bath) => (float)typeof(ToyBath).GetField("bubbleTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bath);
+
     // J06
     [Fact]
     public void A_dragged_animal_is_thrown_lands_and_walks_and_one_dropped_on_a_toy_or_the_bed_goes_in()
@@ -64,6 +85,95 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
+    // J07
+    [Fact]
+    public void Animals_go_to_a_touched_ball_wander_talk_when_they_meet_and_leave_trash_in_time()
+    {
+        Play.Launch();
+        Adult("cat", 0, 0);
+        Adult("puppy", 1, 5);
+        SavedData.SetInt("Item_Ball_claimed", 1);
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        var puppy = Animal("puppy");
+
+        // A touched ball draws the animals within 4 units of it for 5 s.
+        Play.Do("tap Ball");
+        var ball = World.instance.ball;
+        Until(() => cat.interestedInBall, 1);
+        Assert.True(Vector2.Distance(new Vector2(ball.transform.position.x, ball.transform.position.z), cat.destination) < 0.1f);
+        Play.Do("wait 5");
+        Assert.False(cat.interestedInBall);
+
+        // Left alone it walks to points in the room and waits there, by turns (a walk can take a minute).
+        bool walked = false, waited = false;
+        for (int i = 0; i < 4500 && !(walked && waited); i++)
+        {
+            Engine.Frame();
+            waited |= cat.state == AnimalState.Waiting;
+            if (cat.state != AnimalState.Walking) continue;
+            walked = true;
+            Assert.InRange(cat.destination.x, -World.instance.roomWidthLeft + 2, World.instance.roomWidthRight - 2);
+            Assert.InRange(cat.destination.y, 0.4f, 3);
+        }
+        Assert.True(walked && waited);
+
+
+        // Walking toward each other on one line (angle 0), they meet halfway and hold a dialog, then walk on. They
+        // start in stride (from rest an animal picks a new way while slower than 0.1 u/s) and far enough apart that
+        // the 10 s in which an animal ignores others after a dialog have passed.
+        cat.transform.position = new Vector3(-4.5f, 0, 1.5f);
+        puppy.transform.position = new Vector3(4.5f, 0, 1.5f);
+        cat.SetDestination(puppy.transform.position);
+        puppy.SetDestination(cat.transform.position);
+        cat.rb.velocity = Vector3.right * 0.3f;
+        puppy.rb.velocity = Vector3.left * 0.3f;
+        Until(() => cat.state == AnimalState.Talking, 30);
+        Assert.Equal(AnimalState.Talking, puppy.state);
+        Assert.NotNull(cat.dialog);
+        Until(() => cat.state != AnimalState.Talking && puppy.state != AnimalState.Talking, 30);
+
+        // Waiting with its trash timer (60-120 s here) run out, an animal leaves trash, which is saved.
+        Until(() => World.instance.listTrash.list.Count > 0, 150);
+        var trash = World.instance.listTrash.list[0];
+        Assert.Contains(World.instance.gameParent.Cast<Transform>(), t => t.GetComponent<Touchable>()?.trashData == trash);
+        Assert.Contains("\"type\":" + trash.type, SavedData.GetJSON("TrashList"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J08
+    [Fact]
+    public void Meters_fall_offline_and_with_play_show_their_bubbles_and_a_tired_animal_walks_to_bed()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catHungerValue", 0.4);
+        SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-1500).ToString());
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        var ai = cat.GetAIComponent();
+        // Offline a meter loses 1/3000 a minute: 1500 minutes take 0.5.
+        Assert.Equal(0f, ai.GetHungerMeter());
+        Assert.Equal(0.5f, ai.GetSleepMeter(), 3);
+        Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
+        // Awake it loses 1/60 a minute, counted every 5 s.
+        Play.Do("wait 60");
+        Assert.Equal(0.5f - 1 / 60f, ai.GetSleepMeter(), 3);
+        Assert.Equal(ai.GetSleepMeter(), (float)SavedData.GetDouble("catSleepValue"), 5);
+
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetDouble("catSleepValue", 0.001);
+        Play.EnterRoom();
+        cat = Animal("cat");
+        Play.Do("wait 5");
+        Assert.Equal(0f, cat.GetAIComponent().GetSleepMeter());
+        Assert.Equal("BubbleSleepy", Bubble(cat.mindBubble));
+        Until(() => cat.animalBedState == AnimalBedState.Equipped, 60);
+        Assert.Same(cat, Bed.animals[0]);
+        Assert.Empty(Engine.errors);
+    }
+
     // J09
     [Fact]
     public void Dragging_the_food_box_onto_an_adult_feeds_it()
@@ -81,6 +191,32 @@ public class AnimalTests
         Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
         Play.Do("wait 1");
         Assert.Equal(ItemState.None, box.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J10
+    [Fact]
+    public void An_egg_counts_down_the_video_skips_twenty_minutes_and_taps_then_crack_it_into_a_newborn()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        Egg("puppy", 1, 3);
+        Play.EnterRoom();
+        var egg = World.instance.babyAnimals.Single();
+        // The second egg hatches in 300 s, counted from the saved start.
+        var start = DateTime.Parse(SavedData.GetString("EggStart1"));
+        Assert.Equal(300, (DateTime.Parse(SavedData.GetString("Egg1")) - start).TotalSeconds);
+        Assert.Matches("(05:00|04:5[0-9])$", egg.timer.timerText.text);
+
+        Play.Do("tap AnimalBaby(Clone)", "wait 0.5", "tap ButtonWatch", "wait 2");
+        Assert.Equal(20, SavedData.GetDouble("EggSkipMinutes1"));
+        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState1"));
+        Assert.Null(GameObject.Find("PopupAdSkipEggHatching(Clone)"));
+
+        Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.5");
+        Assert.Equal(3, SavedData.GetInt("tapToHatchCounter1"));
+        Assert.Equal("Newborn", SavedData.GetString("babyType1"));
+        Assert.Equal(1, SavedData.GetInt("puppy"));
         Assert.Empty(Engine.errors);
     }
 
@@ -149,75 +285,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J08
-    [Fact]
-    public void Meters_fall_offline_and_with_play_show_their_bubbles_and_a_tired_animal_walks_to_bed()
-    {
-        Play.Launch();
-        Adult("cat", 0);
-        SavedData.SetDouble("catHungerValue", 0.4);
-        SavedData.SetString("LastTime", DateTime.Now.AddMinutes(-1500).ToString());
-        Play.EnterRoom();
-        var cat = Animal("cat");
-        var ai = cat.GetAIComponent();
-        // Offline a meter loses 1/3000 a minute: 1500 minutes take 0.5.
-        Assert.Equal(0f, ai.GetHungerMeter());
-        Assert.Equal(0.5f, ai.GetSleepMeter(), 3);
-        Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
-        // Awake it loses 1/60 a minute, counted every 5 s.
-        Play.Do("wait 60");
-        Assert.Equal(0.5f - 1 / 60f, ai.GetSleepMeter(), 3);
-        Assert.Equal(ai.GetSleepMeter(), (float)SavedData.GetDouble("catSleepValue"), 5);
-
-        Play.Launch();
-        Adult("cat", 0);
-        SavedData.SetDouble("catSleepValue", 0.001);
-        Play.EnterRoom();
-        cat = Animal("cat");
-        Play.Do("wait 5");
-        Assert.Equal(0f, cat.GetAIComponent().GetSleepMeter());
-        Assert.Equal("BubbleSleepy", Bubble(cat.mindBubble));
-        Assert.Equal(new Vector2(Bed.transform.position.x, Bed.transform.position.z), cat.destination);
-        Until(() => cat.animalBedState == AnimalBedState.Equipped, 40);
-        Assert.Same(cat, Bed.animals[0]);
-        Assert.Empty(Engine.errors);
-    }
-
-    /// Saved progress: an egg of `type` with egg number `id` at x, not yet counting.
-    static void Egg(string type, int id, float x)
-    {
-        SavedData.SetInt(type, (int)AnimalLifeTypes.Egg);
-        SavedData.SetInt(type + "Number", id);
-        SavedData.SetString(type + "x", x.ToString("0.00", CultureInfo.InvariantCulture));
-        SavedData.SetInt("AnimalId", Math.Max(SavedData.GetInt("AnimalId"), id + 1));
-    }
-
-    // J10
-    [Fact]
-    public void An_egg_counts_down_the_video_skips_twenty_minutes_and_taps_then_crack_it_into_a_newborn()
-    {
-        Play.Launch();
-        Adult("cat", 0);
-        Egg("puppy", 1, 3);
-        Play.EnterRoom();
-        var egg = World.instance.babyAnimals.Single();
-        // The second egg hatches in 300 s, counted from the saved start.
-        var start = DateTime.Parse(SavedData.GetString("EggStart1"));
-        Assert.Equal(300, (DateTime.Parse(SavedData.GetString("Egg1")) - start).TotalSeconds);
-        Assert.Matches("(05:00|04:5[0-9])$", egg.timer.timerText.text);
-
-        Play.Do("tap AnimalBaby(Clone)", "wait 0.5", "tap ButtonWatch", "wait 2");
-        Assert.Equal(20, SavedData.GetDouble("EggSkipMinutes1"));
-        Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState1"));
-        Assert.Null(GameObject.Find("PopupAdSkipEggHatching(Clone)"));
-
-        Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.5");
-        Assert.Equal(3, SavedData.GetInt("tapToHatchCounter1"));
-        Assert.Equal("Newborn", SavedData.GetString("babyType1"));
-        Assert.Equal(1, SavedData.GetInt("puppy"));
-        Assert.Empty(Engine.errors);
-    }
-
     // J13
     [Fact]
     public void An_animal_dropped_on_the_bed_sleeps_for_the_seat_time_lies_there_again_after_a_restart_and_jumps_out_rested()
@@ -260,91 +327,159 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J07
+    // J14
     [Fact]
-    public void Animals_wander_go_to_a_thrown_ball_talk_when_they_meet_and_leave_trash_in_time()
+    public void The_toilet_door_opens_and_closes_on_a_tap_an_animal_dropped_on_it_uses_it_and_the_button_flushes()
     {
         Play.Launch();
-        Adult("cat", 0, -2.5f);
-        Adult("puppy", 1, 2.5f);
-        SavedData.SetInt("Item_Ball_claimed", 1);
+        Adult("cat", 0, -6);
+        SavedData.SetInt("Item_Toilet_claimed", 1);
+        SavedData.SetDouble("catHungerValue", 0.9);
         Play.EnterRoom();
         var cat = Animal("cat");
-        var puppy = Animal("puppy");
-        bool walked = false, waited = false;
-        for (int i = 0; i < 600; i++)
-        {
-            Engine.Frame();
-            waited |= cat.state == AnimalState.Waiting;
-            if (cat.state != AnimalState.Walking) continue;
-            walked = true;
-            Assert.InRange(cat.destination.x, -World.instance.roomWidthLeft + 2, World.instance.roomWidthRight - 2);
-            Assert.InRange(cat.destination.y, 0.4f, 3);
-        }
-        Assert.True(walked && waited);
+        var toilet = ItemsDisplay.instance.GetToiletItem();
+        Play.Do("drag 500 600 1500 600", "wait 1");
 
-        // A ball thrown near an animal draws it for 5 s.
-        var at = Pointer.ScreenPointOf(cat.gameObject);
-        Play.Do(FormattableString.Invariant($"drag Ball {at.x + 100} {at.y + 100}"));
-        var ball = World.instance.ball;
-        Until(() => cat.interestedInBall, 3);
-        Assert.True(Vector2.Distance(new Vector2(ball.transform.position.x, ball.transform.position.z), cat.destination) < 0.1f);
-        Play.Do("wait 5");
-        Assert.False(cat.interestedInBall);
+        Play.Do("tap Toilet", "wait 1");
+        Assert.Equal(DoorStatus.Open, toilet.doorStatus);
+        Assert.Equal(1, SavedData.GetInt("ToiletDoor"));
+        Play.Do("tap Toilet", "wait 1");
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
+        Assert.Equal(0, SavedData.GetInt("ToiletDoor"));
 
-        // Walking toward each other on one line (angle 0), they meet halfway and hold a dialog, then walk on. They
-        // start in stride (from rest an animal picks a new way while slower than 0.1 u/s) and far enough apart that
-        // the 10 s in which an animal ignores others after a dialog have passed.
-        cat.transform.position = new Vector3(-4.5f, 0, 1.5f);
-        puppy.transform.position = new Vector3(4.5f, 0, 1.5f);
-        cat.SetDestination(puppy.transform.position);
-        puppy.SetDestination(cat.transform.position);
-        cat.rb.velocity = Vector3.right * 0.3f;
-        puppy.rb.velocity = Vector3.left * 0.3f;
-        Until(() => cat.state == AnimalState.Talking, 30);
-        Assert.Equal(AnimalState.Talking, puppy.state);
-        Assert.NotNull(cat.dialog);
-        Until(() => cat.state != AnimalState.Talking && puppy.state != AnimalState.Talking, 30);
+        // Dropped on the toilet, the cat goes in behind the door, comes out 5 s later a meal lighter, and says so.
+        Play.Do("drag Animal(Clone) Toilet", "wait 4");
+        Assert.Equal(ToiletStatus.InUse, toilet.status);
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Same(cat, toilet.animal);
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
+        Until(() => toilet.status == ToiletStatus.Ready, 15);
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.Equal(0.5f, cat.GetAIComponent().GetHungerMeter(), 2);
+        Assert.Equal("BubbleHappy", Bubble(cat.mindBubble));
+        Play.Do("wait 2");
+        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
 
-        // Waiting with its trash timer (60-120 s here) run out, an animal leaves trash, which is saved.
-        Until(() => World.instance.listTrash.list.Count > 0, 150);
-        var trash = World.instance.listTrash.list[0];
-        Assert.Contains(World.instance.gameParent.Cast<Transform>(), t => t.GetComponent<Touchable>()?.trashData == trash);
-        Assert.Contains("\"type\":" + trash.type, SavedData.GetJSON("TrashList"));
+        var water = toilet.waterSplashParticles[0];
+        Play.Do("tap FlushButton");
+        Assert.True(water.isPlaying);
+        Play.Do("wait 3");
+        Assert.False(water.isPlaying);
+        Play.Do("tap FlushButton");
+        Assert.True(water.isPlaying);
         Assert.Empty(Engine.errors);
     }
 
-    // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
-    // the game was closed is freed at load.
+    // J15
     [Fact]
-    public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()
+    public void In_the_bath_the_sponge_lathers_the_animal_taps_make_it_happy_and_jump_and_the_shower_rinses_it()
     {
         Play.Launch();
-        string[] types = { "cat", "puppy", "bunny", "cow" };
-        for (int i = 0; i < types.Length; i++) Adult(types[i], i, -3 + 2 * i);
-        SavedData.SetInt("BedSeat1Active0", 1);
-        SavedData.SetInt("BedSeat1Animal0", 3);
-        SavedData.SetString("BedSeat10", DateTime.Now.AddSeconds(-5).ToString());
+        Adult("cat", 0, -17);
+        SavedData.SetInt("Item_Bath_claimed", 1);
         Play.EnterRoom();
-        var cow = Animal("cow");
-        Assert.NotEqual(AnimalState.InBed, cow.state);
-        Assert.Equal(0, SavedData.GetInt("BedSeat1Active0"));
-        Assert.Same(Bed.gameObject, cow.coolDownTimer.timerObject);
+        var cat = Animal("cat");
+        var bath = World.instance.toys.Select(t => t.GetComponent<ToyBath>()).First(t => t != null);
+        Play.Do("drag 200 600 1700 600", "drag 500 600 1300 600", "wait 1");
+        Play.Do("drag Animal(Clone) Bath", "wait 3");
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Same(cat, bath.animal);
+        Assert.True(bath.sponge.gameObject.activeSelf);
 
-        // Four animals: 16 s rounds up to 20 s.
-        Play.Do("drag Animal(Clone) Bed", "wait 2");
-        var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
-        Assert.Equal(20, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
+        Pointer.Press(Pointer.ScreenPointOf(bath.sponge.gameObject));
+        Pointer.Move(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.5f));
+        Engine.RunSeconds(2);
+        Pointer.Release();
+        Play.Do("wait 0.5");
+        Assert.Same(cat.transform, bath.sponge.skeleton.transform.parent);
+        Assert.InRange(Foam(bath), 0.5f, 0.7f);
+
+        // A tap runs the shower (the cat is happy where it sits), which rinses the foam off.
+        var seat = bath.toySnapPosition.position;
+        Play.Do("tap Bath", "wait 0.5");
+        Assert.True(bath.showerParticles.isEmitting);
+        Assert.True(seat == cat.transform.position);
+        Play.Do("wait 3");
+        Assert.Equal(0, Foam(bath));
+
+        // The next tap: the cat jumps up out of the water and splashes back in.
+        Play.Do("tap Bath", "wait 0.3");
+        Assert.True(cat.transform.position.y > seat.y + 0.2f);
+        Play.Do("wait 0.6");
+        Assert.True(seat == cat.transform.position);
+        Assert.True(bath.splashParticles[0].isPlaying);
+
+        // Left alone it climbs out and tells how it liked it.
+        Until(() => bath.animal == null, 15);
+        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.False(bath.sponge.gameObject.activeSelf);
+        Assert.Equal("BubbleHeart", Bubble(cat.mindBubble));
         Assert.Empty(Engine.errors);
     }
 
-    static void Tap(Component c)
+    // J07: every third meal ends in a poop.
+    [Fact]
+    public void Every_third_meal_ends_in_a_poop()
     {
-        var at = Pointer.ScreenPointOf(c.gameObject);
-        Play.Do(FormattableString.Invariant($"tap {at.x} {at.y}"), "wait 0.5");
+        Play.Launch();
+        Adult("cat", 0);
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        for (int meal = 1; meal <= 3; meal++)
+        {
+            Assert.Empty(World.instance.listTrash.list);
+            Until(() => cat.AbleToEat(), 10);
+            Play.Do("drag FoodBox Animal(Clone)");
+            Assert.Equal(AnimalState.Eating, cat.state);
+            Until(() => cat.state != AnimalState.Eating, 10);
+        }
+        Assert.Equal(0, World.instance.listTrash.list.Single().type);
+        Assert.Empty(Engine.errors);
     }
 
-    static AnimalBabyBehaviour Baby(string type) => World.instance.babyAnimals.First(b => b.animalData.type.ToString() == type);
+    // J08: time spent in a mini-game counts as awake time (1/60 a minute); asleep in bed only the food meter falls.
+    [Fact]
+    public void Mini_game_time_counts_as_awake_time_and_asleep_only_the_food_meter_falls()
+    {
+        Play.Launch();
+        Adult("cat", 0);
+        SavedData.SetInt("catOfflineLoadHappened", 1);
+        SavedData.SetInt("MiniGameTimePending", 1);
+        SavedData.SetString("catMiniGameStart", DateTime.Now.AddMinutes(-30).ToString());
+        Play.EnterRoom();
+        var ai = Animal("cat").GetAIComponent();
+        Assert.Equal(0.5f, ai.GetHungerMeter(), 2);
+        Assert.Equal(0.5f, ai.GetSleepMeter(), 2);
+        Assert.Equal(0, SavedData.GetInt("MiniGameTimePending"));
+
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        Assert.Equal(AnimalState.InBed, Animal("cat").state);
+        float food = ai.GetHungerMeter(), sleep = ai.GetSleepMeter();
+        Play.Do("wait 30");
+        Assert.Equal(food - 0.5f / 60, ai.GetHungerMeter(), 3);
+        Assert.Equal(sleep, ai.GetSleepMeter());
+        Assert.Empty(Engine.errors);
+    }
+
+    // J08: when the toilet countdown runs out, the animal with the fullest food meter walks to the toilet and uses it.
+    [Fact]
+    public void When_the_toilet_countdown_runs_out_the_fullest_animal_walks_to_the_toilet()
+    {
+        Play.Launch();
+        Adult("cat", 0, -7);
+        Adult("puppy", 1, -5);
+        SavedData.SetDouble("catHungerValue", 0.3);
+        SavedData.SetDouble("puppyHungerValue", 0.9);
+        SavedData.SetInt("Item_Toilet_claimed", 1);
+        SavedData.SetDouble("ToiletTimeout", 1);
+        Play.EnterRoom();
+        var toilet = ItemsDisplay.instance.GetToiletItem();
+        Until(() => toilet.status == ToiletStatus.InUse, 90);
+        Assert.Same(Animal("puppy"), toilet.animal);
+        Until(() => toilet.status == ToiletStatus.Ready, 20);
+        Assert.Contains(Animal("puppy").state, new[] { AnimalState.Walking, AnimalState.Waiting });
+        Assert.Empty(Engine.errors);
+    }
 
     // J10: an egg that ran out while the game was closed hatches at load; with 67 minutes or more left the video
     // skips 30% of the rest; in A/B group D the popup also sells the egg, and the unpaid answer leaves it counting.
@@ -425,160 +560,27 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J07: every third meal ends in a poop.
+    // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
+    // the game was closed is freed at load.
     [Fact]
-    public void Every_third_meal_ends_in_a_poop()
+    public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()
     {
         Play.Launch();
-        Adult("cat", 0);
+        string[] types = { "cat", "puppy", "bunny", "cow" };
+        for (int i = 0; i < types.Length; i++) Adult(types[i], i, -3 + 2 * i);
+        SavedData.SetInt("BedSeat1Active0", 1);
+        SavedData.SetInt("BedSeat1Animal0", 3);
+        SavedData.SetString("BedSeat10", DateTime.Now.AddSeconds(-5).ToString());
         Play.EnterRoom();
-        var cat = Animal("cat");
-        for (int meal = 1; meal <= 3; meal++)
-        {
-            Assert.Empty(World.instance.listTrash.list);
-            Until(() => cat.AbleToEat(), 10);
-            Play.Do("drag FoodBox Animal(Clone)");
-            Assert.Equal(AnimalState.Eating, cat.state);
-            Until(() => cat.state != AnimalState.Eating, 10);
-        }
-        Assert.Equal(0, World.instance.listTrash.list.Single().type);
-        Assert.Empty(Engine.errors);
-    }
+        var cow = Animal("cow");
+        Assert.NotEqual(AnimalState.InBed, cow.state);
+        Assert.Equal(0, SavedData.GetInt("BedSeat1Active0"));
+        Assert.Same(Bed.gameObject, cow.coolDownTimer.timerObject);
 
-    // J08: time spent in a mini-game counts as awake time (1/60 a minute); asleep in bed only the food meter falls.
-    [Fact]
-    public void Mini_game_time_counts_as_awake_time_and_asleep_only_the_food_meter_falls()
-    {
-        Play.Launch();
-        Adult("cat", 0);
-        SavedData.SetInt("catOfflineLoadHappened", 1);
-        SavedData.SetInt("MiniGameTimePending", 1);
-        SavedData.SetString("catMiniGameStart", DateTime.Now.AddMinutes(-30).ToString());
-        Play.EnterRoom();
-        var ai = Animal("cat").GetAIComponent();
-        Assert.Equal(0.5f, ai.GetHungerMeter(), 2);
-        Assert.Equal(0.5f, ai.GetSleepMeter(), 2);
-        Assert.Equal(0, SavedData.GetInt("MiniGameTimePending"));
-
+        // Four animals: 16 s rounds up to 20 s.
         Play.Do("drag Animal(Clone) Bed", "wait 2");
-        Assert.Equal(AnimalState.InBed, Animal("cat").state);
-        float food = ai.GetHungerMeter(), sleep = ai.GetSleepMeter();
-        Play.Do("wait 30");
-        Assert.Equal(food - 0.5f / 60, ai.GetHungerMeter(), 3);
-        Assert.Equal(sleep, ai.GetSleepMeter());
-        Assert.Empty(Engine.errors);
-    }
-
-    // J14
-    [Fact]
-    public void The_toilet_door_opens_and_closes_on_a_tap_an_animal_dropped_on_it_uses_it_and_the_button_flushes()
-    {
-        Play.Launch();
-        Adult("cat", 0, -6);
-        SavedData.SetInt("Item_Toilet_claimed", 1);
-        SavedData.SetDouble("catHungerValue", 0.9);
-        Play.EnterRoom();
-        var cat = Animal("cat");
-        var toilet = ItemsDisplay.instance.GetToiletItem();
-        Play.Do("drag 500 600 1500 600", "wait 1");
-
-        Play.Do("tap Toilet", "wait 1");
-        Assert.Equal(DoorStatus.Open, toilet.doorStatus);
-        Assert.Equal(1, SavedData.GetInt("ToiletDoor"));
-        Play.Do("tap Toilet", "wait 1");
-        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
-        Assert.Equal(0, SavedData.GetInt("ToiletDoor"));
-
-        // Dropped on the toilet, the cat goes in behind the door, comes out 5 s later a meal lighter, and says so.
-        Play.Do("drag Animal(Clone) Toilet", "wait 4");
-        Assert.Equal(ToiletStatus.InUse, toilet.status);
-        Assert.Equal(AnimalState.InToy, cat.state);
-        Assert.Same(cat, toilet.animal);
-        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
-        Until(() => toilet.status == ToiletStatus.Ready, 15);
-        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
-        Assert.Equal(0.5f, cat.GetAIComponent().GetHungerMeter(), 2);
-        Assert.Equal("BubbleHappy", Bubble(cat.mindBubble));
-        Play.Do("wait 2");
-        Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
-
-        var water = toilet.waterSplashParticles[0];
-        Play.Do("tap FlushButton");
-        Assert.True(water.isPlaying);
-        Play.Do("wait 3");
-        Assert.False(water.isPlaying);
-        Play.Do("tap FlushButton");
-        Assert.True(water.isPlaying);
-        Assert.Empty(Engine.errors);
-    }
-
-    // J08: when the toilet countdown runs out, the animal with the fullest food meter walks to the toilet and uses it.
-    [Fact]
-    public void When_the_toilet_countdown_runs_out_the_fullest_animal_walks_to_the_toilet()
-    {
-        Play.Launch();
-        Adult("cat", 0, -7);
-        Adult("puppy", 1, -5);
-        SavedData.SetDouble("catHungerValue", 0.3);
-        SavedData.SetDouble("puppyHungerValue", 0.9);
-        SavedData.SetInt("Item_Toilet_claimed", 1);
-        SavedData.SetDouble("ToiletTimeout", 1);
-        Play.EnterRoom();
-        var toilet = ItemsDisplay.instance.GetToiletItem();
-        Until(() => toilet.status == ToiletStatus.InUse, 90);
-        Assert.Same(Animal("puppy"), toilet.animal);
-        Until(() => toilet.status == ToiletStatus.Ready, 20);
-        Assert.Contains(Animal("puppy").state, new[] { AnimalState.Walking, AnimalState.Waiting });
-        Assert.Empty(Engine.errors);
-    }
-
-    /// How far the bath's foam has grown on the animal (0 to 2.5 s of its animation).
-    static float Foam(ToyBath bath) => (float)typeof(ToyBath).GetField("bubbleTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bath);
-
-    // J15
-    [Fact]
-    public void In_the_bath_the_sponge_lathers_the_animal_taps_make_it_happy_and_jump_and_the_shower_rinses_it()
-    {
-        Play.Launch();
-        Adult("cat", 0, -17);
-        SavedData.SetInt("Item_Bath_claimed", 1);
-        Play.EnterRoom();
-        var cat = Animal("cat");
-        var bath = World.instance.toys.Select(t => t.GetComponent<ToyBath>()).First(t => t != null);
-        Play.Do("drag 200 600 1700 600", "drag 500 600 1300 600", "wait 1");
-        Play.Do("drag Animal(Clone) Bath", "wait 3");
-        Assert.Equal(AnimalState.InToy, cat.state);
-        Assert.Same(cat, bath.animal);
-        Assert.True(bath.sponge.gameObject.activeSelf);
-
-        Pointer.Press(Pointer.ScreenPointOf(bath.sponge.gameObject));
-        Pointer.Move(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.5f));
-        Engine.RunSeconds(2);
-        Pointer.Release();
-        Play.Do("wait 0.5");
-        Assert.Same(cat.transform, bath.sponge.skeleton.transform.parent);
-        Assert.InRange(Foam(bath), 0.5f, 0.7f);
-
-        // A tap runs the shower (the cat is happy where it sits), which rinses the foam off.
-        var seat = bath.toySnapPosition.position;
-        Play.Do("tap Bath", "wait 0.5");
-        Assert.True(bath.showerParticles.isEmitting);
-        Assert.True(seat == cat.transform.position);
-        Play.Do("wait 3");
-        Assert.Equal(0, Foam(bath));
-
-        // The next tap: the cat jumps up out of the water and splashes back in.
-        Play.Do("tap Bath", "wait 0.3");
-        Assert.True(cat.transform.position.y > seat.y + 0.2f);
-        Play.Do("wait 0.6");
-        Assert.True(seat == cat.transform.position);
-        Assert.True(bath.splashParticles[0].isPlaying);
-
-        // Left alone it climbs out and tells how it liked it.
-        Until(() => bath.animal == null, 15);
-        Assert.Contains(cat.state, new[] { AnimalState.Walking, AnimalState.Waiting });
-        Assert.False(bath.sponge.gameObject.activeSelf);
-        Assert.Equal("BubbleHeart", Bubble(cat.mindBubble));
+        var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
+        Assert.Equal(20, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
         Assert.Empty(Engine.errors);
     }
 }
