@@ -2,6 +2,7 @@
 // scene NAME, quit. The start reads them from standard input; the tests send the same lines.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -43,15 +44,28 @@ public static class Commands
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// A screen point: `X Y`, or the named active object's point (a UI rect's centre, a world object through the camera).
+    /// A screen point: `X Y`, or the named active object's point (a UI rect's centre, a world object through the camera);
+    /// `NAME#N` names the Nth object of that name that `show` lists.
     static Vector2? Point(string[] words, TextWriter output)
     {
         if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
             && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y)) return new Vector2(x, y);
-        var go = words.Length == 0 ? null : GameObject.Find(string.Join(" ", words));
+        var go = words.Length == 0 ? null : Find(string.Join(" ", words));
         if (go == null) { output.WriteLine("no active object " + string.Join(" ", words)); return null; }
         return Pointer.ScreenPointOf(go);
     }
+
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+        name = name.Substring(0, hash);
+        return Engine.AllGameObjects().Where(g => g.transform.parent == null).SelectMany(g => Shown(g.transform))
+            .Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
+    }
+
+    static IEnumerable<GameObject> Shown(Transform t) => t.gameObject.activeInHierarchy
+        ? t.Cast<Transform>().SelectMany(Shown).Prepend(t.gameObject) : Enumerable.Empty<GameObject>();
 
     /// Plays the queued presses and moves, and one frame more for the release to take effect.
     static void Settle() => Engine.RunFrames(Pointer.Queued + 1);
@@ -64,7 +78,7 @@ public static class Commands
             foreach (var go in Engine.AllGameObjects().Where(g => g.transform.parent == null && g.activeInHierarchy)) ShowTree(go.transform, 0, output);
         else
         {
-            var go = GameObject.Find(name);
+            var go = Find(name);
             if (go == null) output.WriteLine("no active object " + name);
             else ShowTree(go.transform, 0, output);
         }

@@ -19,6 +19,7 @@ public static class Play
         ResetStatics(Assembly.Load("Game"));
         Engine.Reset(DataDir);
         SceneBuilders.Register();
+        Engine.LoadSceneNow(0);
     }
 
     /// Re-runs the static initialisers of the game's classes, as a new process would.
