@@ -97,11 +97,15 @@ public static class Build
     public static AudioClip Clip(string name) => Resources.Load<AudioClip>(name);
     public static T Asset<T>(string name) where T : Object => Resources.Load<T>(name);
 
-    /// A scene's SoundController: an AudioSource and one blank clip for each value of the game's `Sounds`.
+    /// A scene's SoundController: an AudioSource, a sound prefab (AudioSource + SoundSource, for looped and
+    /// placed sounds) and one blank clip for each value of the game's `Sounds`.
     public static SoundController SoundController()
     {
         var sc = Go<SoundController>("SoundController");
         sc.source = sc.gameObject.AddComponent<AudioSource>();
+        var sound = Go<AudioSource>("Sound");
+        sound.gameObject.AddComponent<SoundSource>().source = sound;
+        sc.prefabSound = Prefab(sound.gameObject);
         var names = System.Enum.GetNames(typeof(Sounds));
         sc.sounds = new Sound[names.Length];
         for (int i = 0; i < names.Length; i++) sc.sounds[i] = new Sound { name = names[i], clips = new[] { Clip(names[i]) } };
