@@ -1,6 +1,7 @@
 // Scene 1, Game, the room part: World and its non-UI fields, the game camera, input, the room (floor, walls,
 // parents), the managers (AI, hints, coins, sounds, music, matching scheme, items display), the animal, egg, trash,
-// gift, coin and FX prefabs, the food box and milk bottle, the bed, the clothes rack, the paintings and the NPC.
+// gift, coin and FX prefabs, the food box and milk bottle, the bed, the clothes rack, the paintings, the NPC, the
+// trophies and a decoration.
 using System;
 using System.Linq;
 using Spine.Unity;
@@ -51,6 +52,7 @@ public static partial class SceneBuilders
             BuildPaintings();
             BuildNpc();
             BuildTrophies();
+            BuildDecoration();
             Data();
         }
 
@@ -559,14 +561,40 @@ public static partial class SceneBuilders
 
         static void BuildTrophies()
         {
-            world.trophies = B.Go<Trophies>("Trophies");
+            // The basketball shelf, left of the paintings: a trophy for each of the basketball game's five levels.
+            world.trophies = B.Go<Trophies>("Trophies", null, new Vector3(-12, 3, 6));
             world.trophies.shelf = B.Go("Shelf", world.trophies.transform);
+            world.trophies.trophies = Enumerable.Range(0, 5).Select(i =>
+                B.Go<SpriteRenderer>("Trophy" + (i + 1), world.trophies.transform, new Vector3(i - 2, 0.5f, -0.1f)).gameObject).ToArray();
+
+            // The football shirt, right of the paintings: its number and a signature a win (a team's eleven, as in the
+            // football scene).
             world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
             world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
             world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
-            world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            var holder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            holder.signatures = Enumerable.Range(1, 11).Select(i =>
+                B.Go<SpriteRenderer>("Signature" + i, holder.transform).gameObject.AddComponent<SignatureData>()).ToArray();
+            world.footballTrophies.signatureHolder = holder;
+            // Shirts by SavedData "ActiveFootballReward", as in the football scene: ids up to 15, signature spots at the centre.
+            world.footballTrophies.footballTrophyData = Enumerable.Range(0, 16).Select(i =>
+            {
+                var data = ScriptableObject.CreateInstance<FootballTrophyData>();
+                data.name = "Shirt" + i;
+                data.rewardSprite = B.Sprite("Shirt" + i);
+                data.signatureDatas = holder.signatures.Select(_ => new CustomSignatureData(Vector3.zero, Color.black)).ToArray();
+                return data;
+            }).ToArray();
+        }
+
+        /// A potted plant the player drags along the floor; Decoration removes it if it stands outside the room.
+        static void BuildDecoration()
+        {
+            var go = B.Go("Plant", world.decorateParent, new Vector3(-2.5f, world.GetYFromZ(1), 1));
+            Touch(go, TouchableTypes.DecorateObject, Box(go, 1, 1.6f, 0.7f)).decorateObject = go.AddComponent<DecorateObject>();
+            go.AddComponent<Decoration>();
         }
 
         // ----- data -----
