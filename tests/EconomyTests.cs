@@ -5,13 +5,9 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class EconomyTests
 {
-    readonly ITestOutputHelper log;
-    public EconomyTests(ITestOutputHelper log) { this.log = log; }
-
     static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 2");
 
     /// An adult of `type` in the saved progress, standing at x on the floor.
@@ -22,6 +18,7 @@ public class EconomyTests
         SavedData.SetString(type + "x", x.ToString("0.00"));
         SavedData.SetString(type + "z", "1.00");
         SavedData.SetInt("AnimalId", id + 1);
+        SavedData.SetInt("animalId " + id + "_first_time_appear", 1);
     }
 
     static void SavedRewardCoin(int id, float x, float z)
@@ -246,6 +243,32 @@ public class EconomyTests
         Assert.Equal(3, SavedData.GetInt("cheetahNumber"));
         Assert.Equal(1, SavedData.GetInt("MatchingCount"));
         Assert.Contains(World.instance.babyAnimals, b => b.animalData.type == AnimalTypes.cheetah);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J39: the matching rule
+    [Fact]
+    public void A_pair_matches_in_either_order_but_not_once_its_kind_is_owned()
+    {
+        Play.Launch();
+        SavedAdult(AnimalTypes.cat, 0, -6);
+        SavedAdult(AnimalTypes.puppy, 1, 6);
+        SavedData.SetInt("MatchingMachineUnlocked", 1);
+        SavedData.SetInt("MatchingMachine", 1);
+        EnterRoom();
+        var machine = World.instance.machine;
+
+        // The scheme's pair is cat and puppy; the other way round makes a cheetah egg all the same.
+        Play.Do("drag Animal(Clone)#2 pod1_snap", "wait 1", "drag Animal(Clone)#1 pod2_snap", "wait 1");
+        Assert.Equal(MachineResults.Correct, machine.result);
+        Play.Do("tap ButtonMachineStart", "wait 3");
+        Assert.Equal(0, SavedData.GetInt("cheetah", -1));
+
+        // With a cheetah in the room the same pair makes nothing.
+        Play.Do("drag Animal(Clone)#2 pod1_snap", "wait 1", "drag Animal(Clone)#1 pod2_snap", "wait 1");
+        Assert.Equal(MachineResults.Wrong, machine.result);
+        Play.Do("tap ButtonMachineStart", "wait 3");
+        Assert.Equal(1, SavedData.GetInt("MatchingCount"));
         Assert.Empty(Engine.errors);
     }
 
