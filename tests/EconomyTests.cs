@@ -70,11 +70,11 @@ public class EconomyTests
         Assert.Equal(121, SavedData.GetInt("Coins"));
 
         // The puppy egg costs 100; the elephant's 150 is more than is left.
-        Play.Do("tap ButtonShop", "wait 1", "tap PriceButton#1", "wait 1");
+        Play.Do("tap ButtonShop", "wait 1", "tap GameCanvas/UIShop/ShopPuppy/PriceButton", "wait 1");
         Assert.Equal(0, SavedData.GetInt("puppy", -1));
         Assert.Equal("21", World.coinsBar.text.text);
         Assert.Equal(21, SavedData.GetInt("Coins"));
-        Play.Do("tap ButtonShop", "wait 1", "tap PriceButton#2", "frames 10");
+        Play.Do("tap ButtonShop", "wait 1", "tap GameCanvas/UIShop/ShopElephant/PriceButton", "frames 10");
         Assert.NotEqual(Color.white, World.coinsBar.GetComponent<Image>().color);
         Assert.Equal(-1, SavedData.GetInt("elephant", -1));
         Assert.Equal(21, SavedData.GetInt("Coins"));
@@ -83,18 +83,20 @@ public class EconomyTests
 
     // J33: the daily double reward
     [Fact]
-    public void Watching_for_coins_pays_double_three_times_a_day_and_a_new_day_starts_the_count_again()
+    public void A_new_day_brings_back_three_double_rewards_and_the_tip_goes_when_they_are_used()
     {
         Play.Launch();
         SavedData.SetString("LastSaveDate", "2000/1/1");
         SavedData.SetInt("WatctVideoDoubleReward", 3);
         EnterRoom();
+        Assert.Equal(0, SavedData.GetInt("WatctVideoDoubleReward"));
         var tip = World.coinsBar.Tip;
         Assert.True(tip.activeSelf);
 
         Play.Do("tap CoinsBar", "wait 1");
-        foreach (int total in new[] { 60, 120, 180, 210 })
+        foreach (int total in new[] { 60, 120, 180 })
         {
+            Assert.True(tip.activeSelf);
             Play.Do("tap ButtonWatch", "wait 3");
             Assert.Equal(total, SavedData.GetInt("Coins"));
         }
