@@ -1,5 +1,6 @@
 // The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag NAME TARGET, show [NAME], prefs,
-// scene NAME, quit. The start reads them from standard input; the tests send the same lines.
+// scene NAME, quit; NAME#N is the Nth object of that name that show lists. The start reads them from standard input;
+// the tests send the same lines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
