@@ -254,7 +254,7 @@ public class AnimalBehaviour : MonoBehaviour
 
     public void ShowHat()
     {
-        hat.GetComponentInChildren<MeshRenderer>(true).sharedMaterial = hatMaterial;
+        hat.GetComponentInChildren<MeshRenderer>().sharedMaterial = hatMaterial;
         hat.SetActive(true);
     }
 

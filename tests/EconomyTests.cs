@@ -169,7 +169,7 @@ public class EconomyTests
         EnterRoom();
 
         var paintings = World.instance.paintings;
-        Assert.True(paintings[0] == null && paintings[2] == null && paintings[3] == null);
+        Assert.Equal(new[] { 1 }, Enumerable.Range(0, paintings.Length).Where(i => paintings[i] != null));
         Assert.Equal(300, paintings[1].rend.material.mainTexture.width);
         Assert.Equal(new Vector3(3, 2, 1), paintings[1].rend.transform.localScale);
         Assert.Equal(4, Object.FindObjectsOfType<CoinReward>().Length);
