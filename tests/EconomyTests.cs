@@ -8,7 +8,12 @@ using Xunit;
 
 public class EconomyTests
 {
-    static void EnterRoom() => Play.Do("wait 4", "tap ButtonPlay", "wait 2");
+    /// Into the room, and a second more for what comes late (the last saved gift, a painting's coins).
+    static void EnterRoom()
+    {
+        Play.EnterRoom();
+        Play.Do("wait 1");
+    }
 
     /// An adult of `type` in the saved progress, standing at x on the floor.
     static void SavedAdult(AnimalTypes type, int id, float x)
@@ -130,6 +135,52 @@ public class EconomyTests
         var back = Object.FindObjectsOfType<CoinReward>().OrderBy(c => c.id).ToArray();
         Assert.Equal(coins.Select(c => c.worldPos.x), back.Select(c => c.transform.parent.position.x));
         Assert.All(back, c => Assert.Equal(TouchableTypes.Trash, c.GetComponent<Touchable>().type));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J35
+    [Fact]
+    public void Each_gift_kind_gives_what_it_says_when_tapped_and_leaves_the_saved_list()
+    {
+        Play.Launch();
+        // An item gift as a mini-game's checkpoint leaves it (no place, no name), the clothes rack's, the machine's
+        // and a coin gift.
+        SavedData.SetJSON("GiftList", "{\"list\":[" +
+            "{\"x\":0,\"z\":0,\"type\":1,\"coinAmount\":0,\"giftName\":\"\"}," +
+            "{\"x\":-4,\"z\":1.5,\"type\":3,\"coinAmount\":0,\"giftName\":\"\"}," +
+            "{\"x\":4.5,\"z\":1.5,\"type\":2,\"coinAmount\":0,\"giftName\":\"\"}," +
+            "{\"x\":-1.5,\"z\":-0.5,\"type\":0,\"coinAmount\":10,\"giftName\":\"\"}]}");
+        EnterRoom();
+        var ball = GameObject.Find("Ball");
+        Assert.Null(ball);
+
+        Play.Do("tap Giftbox(Clone)", "wait 1", "tap Giftbox(Clone)", "wait 1", "tap Giftbox(Clone)", "wait 1", "tap Giftbox(Clone)", "wait 1");
+        Assert.Equal(1, SavedData.GetInt("Item_Ball_claimed"));
+        Assert.NotNull(GameObject.Find("Ball"));
+        Assert.Equal(1, SavedData.GetInt("ClothesRackOwned"));
+        Assert.True(World.instance.ClothesRack.activeSelf);
+        Assert.Equal(1, SavedData.GetInt("MatchingMachine"));
+        Assert.NotNull(World.instance.machine);
+        Assert.Equal(5, Object.FindObjectsOfType<CoinReward>().Length);
+        Assert.Null(GameObject.Find("Giftbox(Clone)"));
+        Assert.Equal("{\"list\":[]}", SavedData.GetJSON("GiftList"));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J35: which item an item gift brings
+    [Fact]
+    public void Item_gifts_bring_the_locked_items_in_line_skipping_those_already_claimed()
+    {
+        Play.Launch();
+        SavedData.SetInt("Item_Ball_claimed", 1);
+        const string itemGift = "{\"x\":0,\"z\":0,\"type\":1,\"coinAmount\":0,\"giftName\":\"\"}";
+        SavedData.SetJSON("GiftList", "{\"list\":[" + itemGift + "," + itemGift + "]}");
+        EnterRoom();
+
+        var gifts = World.instance.listGifts.list;
+        Assert.Equal(new[] { "Toilet", "Trampoline" }, gifts.Select(g => g.giftName));
+        float X(string item) => ItemsDisplay.instance.roomItems.Single(r => r.name == item).item.transform.position.x;
+        Assert.Equal(new[] { X("Toilet"), X("Trampoline") }, gifts.Select(g => g.go.transform.position.x));
         Assert.Empty(Engine.errors);
     }
 

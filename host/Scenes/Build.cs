@@ -72,6 +72,7 @@ public static class Build
     {
         var image = Image(name, parent, at, size);
         var toggle = image.gameObject.AddComponent<Toggle>();
+        toggle.isOn = true; // on, as Unity's UI menu makes a toggle (set before the listener: no call)
         if (target != null) toggle.onValueChanged.AddPersistentListener(target, method);
         return toggle;
     }
@@ -110,5 +111,21 @@ public static class Build
         sc.sounds = new Sound[names.Length];
         for (int i = 0; i < names.Length; i++) sc.sounds[i] = new Sound { name = names[i], clips = new[] { Clip(names[i]) } };
         return sc;
+    }
+
+    /// The football shirts of the Football scene's win popup and of the room's trophy, by the ids FootballTrophies'
+    /// country table names (up to 15): blank sprites "Shirt<id>", every signature spot at the shirt's centre (art).
+    public static FootballTrophyData[] FootballShirts(int signatures)
+    {
+        var shirts = new FootballTrophyData[16];
+        for (int i = 0; i < shirts.Length; i++)
+        {
+            shirts[i] = ScriptableObject.CreateInstance<FootballTrophyData>();
+            shirts[i].name = "Shirt" + i;
+            shirts[i].rewardSprite = Sprite("Shirt" + i);
+            shirts[i].signatureDatas = new CustomSignatureData[signatures];
+            for (int j = 0; j < signatures; j++) shirts[i].signatureDatas[j] = new CustomSignatureData(Vector3.zero, Color.black);
+        }
+        return shirts;
     }
 }

@@ -92,14 +92,6 @@ public static partial class SceneBuilders
 
             itemsDisplay = B.Go<ItemsDisplay>("ItemsDisplay");
             itemsDisplay.gameObject.AddComponent<ItemSystemMigrator>();
-            // AIManager and the animals ask ItemsDisplay for the toilet; while GameToys.cs is absent a hidden one
-            // stands in (no toilet countdown runs for a hidden toilet).
-            if (typeof(Game).GetMethod("Toys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static) == null)
-            {
-                itemsDisplay.toiletObject = B.Go<ToyToilet>("Toilet");
-                itemsDisplay.toiletObject.gameObject.SetActive(false);
-            }
-
             var sound = B.Go<SoundController>("SoundController");
             sound.source = sound.gameObject.AddComponent<AudioSource>();
             var soundPrefab = B.Go<AudioSource>("Sound");
@@ -569,26 +561,18 @@ public static partial class SceneBuilders
             world.trophies.trophies = Enumerable.Range(0, 5).Select(i =>
                 B.Go<SpriteRenderer>("Trophy" + (i + 1), world.trophies.transform, new Vector3(i - 2, 0.5f, -0.1f)).gameObject).ToArray();
 
-            // The football shirt, right of the paintings: its number and a signature a win (a team's eleven, as in the
-            // football scene).
+            // The football shirt, right of the paintings.
             world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
             world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
             world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
-            var holder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
-            holder.signatures = Enumerable.Range(1, 11).Select(i =>
-                B.Go<SpriteRenderer>("Signature" + i, holder.transform).gameObject.AddComponent<SignatureData>()).ToArray();
-            world.footballTrophies.signatureHolder = holder;
-            // Shirts by SavedData "ActiveFootballReward", as in the football scene: ids up to 15, signature spots at the centre.
-            world.footballTrophies.footballTrophyData = Enumerable.Range(0, 16).Select(i =>
-            {
-                var data = ScriptableObject.CreateInstance<FootballTrophyData>();
-                data.name = "Shirt" + i;
-                data.rewardSprite = B.Sprite("Shirt" + i);
-                data.signatureDatas = holder.signatures.Select(_ => new CustomSignatureData(Vector3.zero, Color.black)).ToArray();
-                return data;
-            }).ToArray();
+            var holder = world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
+            // One signature a win, as many as on the Football scene's shirt; the shirts are the same.
+            holder.signatures = new SignatureData[11];
+            for (int i = 0; i < holder.signatures.Length; i++)
+                holder.signatures[i] = B.Go<SpriteRenderer>("Signature" + (i + 1), holder.transform).gameObject.AddComponent<SignatureData>();
+            world.footballTrophies.footballTrophyData = B.FootballShirts(holder.signatures.Length);
         }
 
         /// A potted plant the player drags along the floor; Decoration removes it if it stands outside the room.
