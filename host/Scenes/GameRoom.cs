@@ -578,7 +578,7 @@ public static partial class SceneBuilders
         /// A potted plant the player drags along the floor; Decoration removes it if it stands outside the room.
         static void BuildDecoration()
         {
-            var go = B.Go("Plant", world.decorateParent, new Vector3(-2.5f, world.GetYFromZ(1), 1));
+            var go = B.Go("Plant", world.decorateParent, new Vector3(-1, world.GetYFromZ(1.8f), 1.8f));
             Touch(go, TouchableTypes.DecorateObject, Box(go, 1, 1.6f, 0.7f)).decorateObject = go.AddComponent<DecorateObject>();
             go.AddComponent<Decoration>();
         }
