@@ -1,0 +1,62 @@
+using System.Linq;
+using CalneNor;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class ToyTests
+{
+    /// From a save with an adult cat and the given toys claimed, into the room.
+    static AnimalBehaviour Room(params string[] toys)
+    {
+        Play.Launch();
+        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
+        SavedData.SetInt("tutorialMode", 1);
+        foreach (var t in toys) SavedData.SetInt("Item_" + t + "_claimed", 1);
+        Play.Do("wait 4", "tap ButtonPlay", "wait 6");
+        return Object.FindObjectOfType<AnimalBehaviour>();
+    }
+
+    /// Brings the camera to the toy and drops the animal on it.
+    static T DropOn<T>(string toy) where T : Component
+    {
+        var go = GameObject.Find(toy);
+        World.instance.camMovement.MovePosition(go.transform.position.x - Camera.main.transform.position.x);
+        var cat = Object.FindObjectOfType<AnimalBehaviour>();
+        Play.Do("wait 1", $"drag {At(cat.transform.position + Vector3.up * 0.6f)} {At(go.transform.position)}");
+        return go.GetComponent<T>();
+    }
+
+    /// A world point's screen point, as the command line takes it.
+    static string At(Vector3 p)
+    {
+        var s = Camera.main.WorldToScreenPoint(p);
+        return ((int)s.x) + " " + ((int)s.y);
+    }
+
+    /// Plays frame by frame until the condition holds (at most the given seconds); false if it never does.
+    static bool Until(System.Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 50; i++) { if (done()) return true; Play.Do("frames 1"); }
+        return done();
+    }
+
+    // J16
+    [Fact]
+    public void An_animal_dropped_on_a_toy_plays_leaves_after_its_time_and_the_toy_cools_down()
+    {
+        var cat = Room("Trampoline");
+        var toy = DropOn<ToyBase>("Trampoline");
+        Play.Do("wait 0.2");
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Assert.Equal(ToyState.Equipping, toy.state);
+        Play.Do("wait 2");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 10));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.False(cat.coolDownTimer.IsCoolDownCompleteForObject(toy.gameObject));
+        Play.Do("wait 2.6");
+        Assert.True(cat.coolDownTimer.IsCoolDownCompleteForObject(toy.gameObject));
+        Assert.Empty(Engine.errors);
+    }
+}
