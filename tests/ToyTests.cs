@@ -59,4 +59,36 @@ public class ToyTests
         Assert.True(cat.coolDownTimer.IsCoolDownCompleteForObject(toy.gameObject));
         Assert.Empty(Engine.errors);
     }
+
+    // J27
+    [Fact]
+    public void The_trampoline_bounces_the_animal_and_a_tap_queues_a_flip()
+    {
+        var cat = Room("Trampoline");
+        var toy = DropOn<ToyTrampoline>("Trampoline");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("tap Animal(Clone)");
+        Assert.True(Until(() => Mathf.Abs(Mathf.DeltaAngle(cat.transform.eulerAngles.z, 0)) > 30, 2));
+        Assert.True(Until(() => toy.state == ToyState.Empty, 10));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J28
+    [Fact]
+    public void Tapping_the_treadmill_animal_raises_the_speed_and_the_fifth_tap_throws_it_off()
+    {
+        var cat = Room("Treadmill");
+        var toy = DropOn<ToyTreadmill>("Treadmill");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        for (int i = 1; i <= 4; i++) Play.Do("tap Animal(Clone)", "wait 0.3");
+        Assert.Equal(4, toy.clickCounter);
+        Assert.NotNull(GameObject.Find("TreadmillSmoke(Clone)"));
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Play.Do("tap Animal(Clone)", "wait 0.2");
+        Assert.Equal(ToyState.Empty, toy.state);
+        Assert.Equal(AnimalState.PhysicsTakeOver, cat.state);
+        Assert.True(Until(() => cat.state == AnimalState.Walking, 10));
+        Assert.Empty(Engine.errors);
+    }
 }
