@@ -6,11 +6,13 @@ using Xunit;
 
 public class ToyTests
 {
-    /// From a save with an adult cat and the given toys claimed, into the room.
-    static AnimalBehaviour Room(params string[] toys)
+    /// From a save with an adult cat at x and the given toys claimed, into the room.
+    static AnimalBehaviour Room(float x, params string[] toys)
     {
         Play.Launch();
         SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
+        SavedData.SetString("catx", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        SavedData.SetString("catz", "1");
         SavedData.SetInt("tutorialMode", 1);
         foreach (var t in toys) SavedData.SetInt("Item_" + t + "_claimed", 1);
         Play.Do("wait 4", "tap ButtonPlay", "wait 6");
@@ -45,7 +47,7 @@ public class ToyTests
     [Fact]
     public void An_animal_dropped_on_a_toy_plays_leaves_after_its_time_and_the_toy_cools_down()
     {
-        var cat = Room("Trampoline");
+        var cat = Room(3, "Trampoline");
         var toy = DropOn<ToyBase>("Trampoline");
         Play.Do("wait 0.2");
         Assert.Equal(AnimalState.InToy, cat.state);
@@ -64,7 +66,7 @@ public class ToyTests
     [Fact]
     public void The_trampoline_bounces_the_animal_and_a_tap_queues_a_flip()
     {
-        var cat = Room("Trampoline");
+        var cat = Room(3, "Trampoline");
         var toy = DropOn<ToyTrampoline>("Trampoline");
         Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
         Play.Do("tap Animal(Clone)");
@@ -76,12 +78,14 @@ public class ToyTests
 
     // J28
     [Fact]
-    public void Tapping_the_treadmill_animal_raises_the_speed_and_the_fifth_tap_throws_it_off()
+    public void Tapping_the_treadmill_animal_raises_the_speed_and_the_tap_at_top_speed_throws_it_off()
     {
-        var cat = Room("Treadmill");
+        var cat = Room(-51, "Treadmill");
         var toy = DropOn<ToyTreadmill>("Treadmill");
         Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
-        for (int i = 1; i <= 4; i++) Play.Do("tap Animal(Clone)", "wait 0.3");
+        // A dropped animal starts it at the first speed; three taps raise it to the top, the next throws the animal off.
+        Assert.Equal(1, toy.clickCounter);
+        for (int i = 1; i <= 3; i++) Play.Do("tap Animal(Clone)", "wait 0.3");
         Assert.Equal(4, toy.clickCounter);
         Assert.NotNull(GameObject.Find("TreadmillSmoke(Clone)"));
         Assert.Equal(ToyState.Equipped, toy.state);
