@@ -95,4 +95,22 @@ public class ToyTests
         Assert.True(Until(() => cat.state == AnimalState.Walking, 10));
         Assert.Empty(Engine.errors);
     }
+
+    // J20
+    [Fact]
+    public void Dragging_on_the_cannon_aims_it_and_the_release_shoots_the_animal()
+    {
+        var cat = Room(24, "Cannon");
+        var toy = DropOn<ToyCannon>("Cannon");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("wait 6");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        var from = cat.transform.position + Vector3.up * 0.6f;
+        Play.Do($"drag {At(from)} {At(from + new Vector3(-4, 3, 0))}");
+        Assert.Equal(AnimalState.MidAir, cat.state);
+        Assert.True(cat.rb.velocity.x < -1 && cat.rb.velocity.y > 1);
+        Play.Do("wait 0.1");
+        Assert.Equal(ToyState.Empty, toy.state);
+        Assert.Empty(Engine.errors);
+    }
 }
