@@ -113,4 +113,24 @@ public class ToyTests
         Assert.Equal(ToyState.Empty, toy.state);
         Assert.Empty(Engine.errors);
     }
+
+    // J17
+    [Fact]
+    public void The_ball_and_the_owl_are_thrown_and_the_ball_draws_the_animal_for_five_seconds()
+    {
+        var cat = Room(0, "Ball", "Owl");
+        var ball = Object.FindObjectOfType<ToyBall>();
+        Play.Do($"drag Ball {At(new Vector3(-2, 2, 1.5f))}");
+        Assert.True(ball.interestTimer > 4.5f);
+        Assert.True(Until(() => cat.interestedInBall, 1));
+        Assert.True(ball.transform.position.x < 0);
+        Assert.True(Until(() => ball.interestTimer <= 0, 5.5f));
+        Play.Do("frames 2");
+        Assert.False(cat.interestedInBall);
+        var owl = Object.FindObjectOfType<ToyOwl>();
+        World.instance.camMovement.MovePosition(owl.transform.position.x - Camera.main.transform.position.x);
+        Play.Do("wait 0.5", $"drag Owl {At(owl.transform.position + new Vector3(3, 2, 0))}", "wait 2");
+        Assert.True(owl.transform.position.x > -12);
+        Assert.Empty(Engine.errors);
+    }
 }
