@@ -133,4 +133,31 @@ public class ToyTests
         Assert.True(owl.transform.position.x > -12);
         Assert.Empty(Engine.errors);
     }
+
+    // J21
+    [Fact]
+    public void The_plane_flies_a_dropped_animal_for_ten_seconds()
+    {
+        var cat = Room(12, "Plane");
+        var toy = DropOn<ToyPlane>("Plane");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Assert.True(toy.fxNote1.isPlaying);
+        Play.Do("wait 9");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J25
+    [Fact]
+    public void The_slide_takes_the_animal_down_to_the_ground()
+    {
+        var cat = Room(-14, "Slide");
+        var toy = DropOn<ToySlide>("Slide");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
 }
