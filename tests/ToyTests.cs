@@ -160,4 +160,38 @@ public class ToyTests
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Empty(Engine.errors);
     }
+
+    // J19
+    [Fact]
+    public void The_ball_pit_fills_with_balls_and_a_tap_makes_the_animal_jump()
+    {
+        var cat = Room(-32, "BallPit");
+        var toy = DropOn<ToyBallPit>("BallPit");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Assert.Equal(16, Object.FindObjectsOfType<Transform>().Count(t => t.name == "PitBall(Clone)"));
+        Play.Do("wait 1.2");
+        Assert.Null(GameObject.Find("BallCover"));
+        Play.Do("wait 3");
+        Play.Do("tap Animal(Clone)");
+        Assert.True(Until(() => cat.transform.position.y > 1.2f, 2));
+        Play.Do("wait 3");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J22
+    [Fact]
+    public void The_rocking_horse_rocks_for_five_seconds_and_a_tap_starts_them_again()
+    {
+        var cat = Room(18, "RockingHorse");
+        var toy = DropOn<ToyRockingHorse>("RockingHorse");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("wait 4", "tap Animal(Clone)", "wait 4");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 3));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
 }
