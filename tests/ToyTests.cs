@@ -194,4 +194,23 @@ public class ToyTests
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Empty(Engine.errors);
     }
+
+    // J29
+    [Theory]
+    [InlineData("Xylophone", -45, "Note5", "XylophoneNote5")]
+    [InlineData("Drums", 36, "Note3", "DrumsNote3")]
+    public void An_instrument_plays_the_tapped_notes_and_the_animal_leaves_five_seconds_after_the_last(string name, float x, string note, string clip)
+    {
+        var cat = Room(x, name);
+        var toy = DropOn<ToyXylophone>(name);
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Assert.NotNull(GameObject.Find("FakeAnimal"));
+        Play.Do("wait 4", "tap " + note);
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip != null && a.clip.name == clip);
+        Play.Do("wait 4");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
 }
