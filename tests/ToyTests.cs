@@ -213,4 +213,24 @@ public class ToyTests
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Empty(Engine.errors);
     }
+
+    // J31
+    [Fact]
+    public void The_speaker_plays_its_easter_egg_tracks_on_the_tenth_and_hundredth_tap()
+    {
+        Room(0, "Speaker");
+        var speaker = Object.FindObjectOfType<ItemSpeaker>();
+        World.instance.camMovement.MovePosition(speaker.transform.position.x - Camera.main.transform.position.x);
+        Play.Do("wait 0.5");
+        var music = MusicController.instance.sourceMusic;
+        for (int i = 1; i <= 9; i++) Play.Do("tap Speaker");
+        Assert.NotEqual("BasketballOther1", music.clip?.name);
+        Play.Do("tap Speaker");
+        Assert.Equal("BasketballOther1", music.clip.name);
+        Assert.True(music.isPlaying);
+        for (int i = 11; i <= 100; i++) Play.Do("tap Speaker");
+        Assert.Equal(100, speaker.touchCount);
+        Assert.Equal("BasketballOther2", music.clip.name);
+        Assert.Empty(Engine.errors);
+    }
 }
