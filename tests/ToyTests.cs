@@ -233,4 +233,24 @@ public class ToyTests
         Assert.Equal("BasketballOther2", music.clip.name);
         Assert.Empty(Engine.errors);
     }
+
+    // J18
+    [Fact]
+    public void The_box_dropped_on_a_walking_animal_rides_its_head_for_five_seconds_then_falls()
+    {
+        var cat = Room(12.2f, "ToyBox");
+        var box = Object.FindObjectOfType<ToyBox>();
+        World.instance.camMovement.MovePosition(box.transform.position.x - Camera.main.transform.position.x);
+        Assert.True(Until(() => cat.state == AnimalState.Walking, 5));
+        Play.Do($"drag ToyBox {At(new Vector3(cat.transform.position.x - 0.3f, 1.6f, 1.5f))}");
+        Assert.True(Until(() => box.animal == cat && box.rb.isKinematic, 2));
+        Play.Do("wait 1");
+        Assert.True(box.transform.position.y > cat.transform.position.y + 0.5f);
+        Play.Do($"tap {At(box.transform.position)}");
+        Assert.True(cat.runForce > cat.moveForce);
+        Play.Do("wait 4.5");
+        Assert.False(box.rb.isKinematic);
+        Assert.False(cat.coolDownTimer.IsCoolDownCompleteForObject(box.gameObject));
+        Assert.Empty(Engine.errors);
+    }
 }
