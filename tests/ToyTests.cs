@@ -253,4 +253,18 @@ public class ToyTests
         Assert.False(cat.coolDownTimer.IsCoolDownCompleteForObject(box.gameObject));
         Assert.Empty(Engine.errors);
     }
+
+    // J24
+    [Fact]
+    public void The_skate_rides_five_cycles_then_the_animal_gets_off()
+    {
+        var cat = Room(-26, "Skate");
+        var toy = DropOn<ToySkate>("Skate");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("wait 8");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 6));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
 }
