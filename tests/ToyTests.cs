@@ -13,19 +13,21 @@ public class ToyTests
         SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
         SavedData.SetString("catx", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
         SavedData.SetString("catz", "1");
+        SavedData.SetInt("bunny", toys.Contains("Seesaw") ? (int)AnimalLifeTypes.Adult : 0);
+        SavedData.SetString("bunnyx", (x + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
         SavedData.SetInt("tutorialMode", 1);
         foreach (var t in toys) SavedData.SetInt("Item_" + t + "_claimed", 1);
         Play.Do("wait 4", "tap ButtonPlay", "wait 6");
         return Object.FindObjectOfType<AnimalBehaviour>();
     }
 
-    /// Brings the camera to the toy and drops the animal on it.
-    static T DropOn<T>(string toy) where T : Component
+    /// Brings the camera to the toy and drops the animal (the first one if none is given) on it.
+    static T DropOn<T>(string toy, AnimalBehaviour animal = null) where T : Component
     {
         var go = GameObject.Find(toy);
         World.instance.camMovement.MovePosition(go.transform.position.x - Camera.main.transform.position.x);
-        var cat = Object.FindObjectOfType<AnimalBehaviour>();
-        Play.Do("wait 1", $"drag {At(cat.transform.position + Vector3.up * 0.6f)} {At(go.transform.position)}");
+        animal = animal ?? Object.FindObjectOfType<AnimalBehaviour>();
+        Play.Do("wait 1", $"drag {At(animal.transform.position + Vector3.up * 0.6f)} {At(go.transform.position)}");
         return go.GetComponent<T>();
     }
 
@@ -264,6 +266,38 @@ public class ToyTests
         Play.Do("wait 8");
         Assert.Equal(ToyState.Equipped, toy.state);
         Assert.True(Until(() => toy.state == ToyState.Empty, 6));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J23
+    [Fact]
+    public void The_seesaw_takes_two_animals_that_rock_and_leave()
+    {
+        Room(-42, "Seesaw");
+        var cat = World.instance.animals.First(a => a.animalData.type == AnimalTypes.cat);
+        var bunny = World.instance.animals.First(a => a.animalData.type == AnimalTypes.bunny);
+        var left = DropOn<ToySeesawBase>("SeatLeft", cat);
+        Assert.True(Until(() => left.state == ToyState.Equipped, 3));
+        var right = DropOn<ToySeesawBase>("SeatRight", bunny);
+        Assert.True(Until(() => right.state == ToyState.Equipped, 3));
+        var pivot = left.seesaw.pivotTransform;
+        Assert.True(Until(() => Mathf.Abs(Mathf.DeltaAngle(pivot.eulerAngles.z, 0)) > 5, 3));
+        Assert.True(Until(() => left.state == ToyState.Empty && right.state == ToyState.Empty, 12));
+        Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J26
+    [Fact]
+    public void The_swing_swings_for_five_seconds_and_a_tap_starts_them_again()
+    {
+        var cat = Room(30, "Swing");
+        var toy = DropOn<ToySwing>("Swing");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("wait 4", "tap Animal(Clone)", "wait 4");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Empty(Engine.errors);
     }
