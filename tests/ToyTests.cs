@@ -13,21 +13,30 @@ public class ToyTests
         SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
         SavedData.SetString("catx", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
         SavedData.SetString("catz", "1");
-        SavedData.SetInt("bunny", toys.Contains("Seesaw") ? (int)AnimalLifeTypes.Adult : 0);
-        SavedData.SetString("bunnyx", (x + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        if (toys.Contains("Seesaw"))
+        {
+            SavedData.SetInt("bunny", (int)AnimalLifeTypes.Adult);
+            SavedData.SetString("bunnyx", (x + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
         SavedData.SetInt("tutorialMode", 1);
         foreach (var t in toys) SavedData.SetInt("Item_" + t + "_claimed", 1);
+        if (toys.Contains("ClothesRack"))
+        {
+            // The cat wears a hat made in the postcard game; the rack is owned.
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Play.DataDir, "Hatcat.png"), new Texture2D(2, 2).EncodeToPNG());
+            SavedData.SetInt("ClothesRackOwned", 1);
+        }
         Play.Do("wait 4", "tap ButtonPlay", "wait 6");
         return Object.FindObjectOfType<AnimalBehaviour>();
     }
 
     /// Brings the camera to the toy and drops the animal (the first one if none is given) on it.
-    static T DropOn<T>(string toy, AnimalBehaviour animal = null) where T : Component
+    static T DropOn<T>(string toy, AnimalBehaviour animal = null, float up = 0) where T : Component
     {
         var go = GameObject.Find(toy);
         World.instance.camMovement.MovePosition(go.transform.position.x - Camera.main.transform.position.x);
         animal = animal ?? Object.FindObjectOfType<AnimalBehaviour>();
-        Play.Do("wait 1", $"drag {At(animal.transform.position + Vector3.up * 0.6f)} {At(go.transform.position)}");
+        Play.Do("wait 1", $"drag {At(animal.transform.position + Vector3.up * 0.6f)} {At(go.transform.position + Vector3.up * up)}");
         return go.GetComponent<T>();
     }
 
@@ -299,6 +308,25 @@ public class ToyTests
         Assert.Equal(ToyState.Equipped, toy.state);
         Assert.True(Until(() => toy.state == ToyState.Empty, 4));
         Assert.Equal(AnimalState.Walking, cat.state);
+        Assert.Empty(Engine.errors);
+    }
+
+    // J30
+    [Fact]
+    public void The_clothes_rack_takes_the_hat_of_a_dropped_animal_and_pays_a_coin()
+    {
+        var cat = Room(-6.5f, "ClothesRack");
+        Assert.NotNull(cat.hatMaterial);
+        Assert.Null(GameObject.Find("CoinPickup"));
+        var rack = DropOn<ToyClothesRack>("ClothesRack", up: 1.1f);
+        Assert.Null(cat.hatMaterial);
+        Assert.False(cat.hat.activeSelf);
+        Play.Do("wait 1");
+        Assert.True(rack.hat.gameObject.activeSelf);
+        Play.Do("wait 1.5");
+        Assert.False(rack.hat.gameObject.activeSelf);
+        Assert.NotNull(GameObject.Find("CoinPickup"));
+        Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Play.DataDir, "Hatcat.png")));
         Assert.Empty(Engine.errors);
     }
 }
