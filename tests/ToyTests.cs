@@ -208,8 +208,8 @@ public class ToyTests
 
     // J29
     [Theory]
-    [InlineData("Xylophone", -45, "Note5", "XylophoneNote5")]
-    [InlineData("Drums", 36, "Note3", "DrumsNote3")]
+    [InlineData("Xylophone", -42, "Note5", "XylophoneNote5")]
+    [InlineData("Drums", 33, "Note3", "DrumsNote3")]
     public void An_instrument_plays_the_tapped_notes_and_the_animal_leaves_five_seconds_after_the_last(string name, float x, string note, string clip)
     {
         var cat = Room(x, name);
@@ -327,6 +327,22 @@ public class ToyTests
         Assert.False(rack.hat.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("CoinPickup"));
         Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Play.DataDir, "Hatcat.png")));
+        Assert.Empty(Engine.errors);
+    }
+
+    // J16, J21
+    [Fact]
+    public void An_animal_walking_into_the_plane_jumps_on_by_itself_for_five_seconds()
+    {
+        var cat = Room(15.8f, "Plane");
+        var toy = Object.FindObjectOfType<ToyPlane>();
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 8));
+        Assert.Equal(EquipType.Auto, toy.equipType);
+        Assert.Equal(5, toy.timeInToy);
+        Assert.Equal(AnimalState.InToy, cat.state);
+        Play.Do("wait 4.5");
+        Assert.Equal(ToyState.Equipped, toy.state);
+        Assert.True(Until(() => toy.state == ToyState.Empty, 5));
         Assert.Empty(Engine.errors);
     }
 }

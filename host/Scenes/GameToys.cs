@@ -156,7 +156,7 @@ public static partial class SceneBuilders
                 toy.toy_type = type;
                 toy.smoothTime = 0.1f; // a plain value: the animal's tilt settles in about a tenth of a second
                 var body = go.AddComponent<BoxCollider>();
-                body.size = new Vector3(width, height, 1);
+                body.size = new Vector3(width, height, 4); // deep enough to reach the band where animals walk (z ~1), so they bump in
                 toy.myCollider = body;
                 Touch(go, TouchableTypes.Toy, Rect(go, width, height)).toy = toy;
                 var look = B.Go<ScaleByZ>("Visual", go.transform);
