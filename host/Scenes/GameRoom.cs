@@ -1,6 +1,7 @@
 // Scene 1, Game, the room part: World and its non-UI fields, the game camera, input, the room (floor, walls,
 // parents), the managers (AI, hints, coins, sounds, music, matching scheme, items display), the animal, egg, trash,
-// gift, coin and FX prefabs, the food box and milk bottle, the bed, the clothes rack, the paintings and the NPC.
+// gift, coin and FX prefabs, the food box and milk bottle, the bed, the clothes rack, the paintings, the NPC, the
+// trophies and a decoration.
 using System;
 using System.Linq;
 using Spine.Unity;
@@ -51,6 +52,7 @@ public static partial class SceneBuilders
             BuildPaintings();
             BuildNpc();
             BuildTrophies();
+            BuildDecoration();
             Data();
         }
 
@@ -555,8 +557,13 @@ public static partial class SceneBuilders
 
         static void BuildTrophies()
         {
-            world.trophies = B.Go<Trophies>("Trophies");
+            // The basketball shelf, left of the paintings: a trophy for each of the basketball game's five levels.
+            world.trophies = B.Go<Trophies>("Trophies", null, new Vector3(-12, 3, 6));
             world.trophies.shelf = B.Go("Shelf", world.trophies.transform);
+            world.trophies.trophies = Enumerable.Range(0, 5).Select(i =>
+                B.Go<SpriteRenderer>("Trophy" + (i + 1), world.trophies.transform, new Vector3(i - 2, 0.5f, -0.1f)).gameObject).ToArray();
+
+            // The football shirt, right of the paintings.
             world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
             world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
@@ -568,6 +575,14 @@ public static partial class SceneBuilders
             for (int i = 0; i < holder.signatures.Length; i++)
                 holder.signatures[i] = B.Go<SpriteRenderer>("Signature" + (i + 1), holder.transform).gameObject.AddComponent<SignatureData>();
             world.footballTrophies.footballTrophyData = B.FootballShirts(holder.signatures.Length);
+        }
+
+        /// A potted plant the player drags along the floor; Decoration removes it if it stands outside the room.
+        static void BuildDecoration()
+        {
+            var go = B.Go("Plant", world.decorateParent, new Vector3(-1, world.GetYFromZ(1.8f), 1.8f));
+            Touch(go, TouchableTypes.DecorateObject, Box(go, 1, 1.6f, 0.7f)).decorateObject = go.AddComponent<DecorateObject>();
+            go.AddComponent<Decoration>();
         }
 
         // ----- data -----
