@@ -133,23 +133,15 @@ public static partial class SceneBuilders
             return sprites;
         }
 
-        static PopupController Popup(Transform canvas, string name, Popups type)
-        {
-            var popup = B.Image(name, canvas, Vector2.zero, new Vector2(1000f, 700f)).gameObject.AddComponent<PopupController>();
-            popup.popupType = type;
-            popup.gameObject.SetActive(false);
-            return popup;
-        }
-
         static void AllPopups(Transform canvas, BasketballGameController game)
         {
-            var watch = Popup(canvas, "WatchAdPopUp", Popups.WatchAdToContinue);
+            var watch = B.Popup(canvas, "WatchAdPopUp", Popups.WatchAdToContinue);
             B.Button("WatchAd", watch.transform, new Vector2(0f, -150f), new Vector2(360f, 140f), game, "ShowAd");
             B.Button("NoThanks", watch.transform, new Vector2(420f, 270f), new Vector2(120f, 120f), game, "UserHideWatchAddPopUp");
             game.watchAdPopUp = watch;
 
             // InitPurchaseRevive reads the panel's five children: 0, 2 and 3 go when the revive is bought, 4 comes.
-            var purchase = Popup(canvas, "WatchAdPopUpPurchase", Popups.WatchAdToContinuePurchase);
+            var purchase = B.Popup(canvas, "WatchAdPopUpPurchase", Popups.WatchAdToContinuePurchase);
             var panel = B.Ui("Panel", purchase.transform, Vector2.zero, new Vector2(1000f, 700f));
             B.Button("WatchAd", panel, new Vector2(-200f, -150f), new Vector2(300f, 140f), game, "ShowAd");
             B.Button("NoThanks", panel, new Vector2(420f, 270f), new Vector2(120f, 120f), game, "UserHideWatchAddPopUp");
@@ -158,7 +150,7 @@ public static partial class SceneBuilders
             B.Button("Revive", panel, new Vector2(0f, -150f), new Vector2(300f, 140f), purchase, "GetReviveForever");
             game.watchAdPopUpPurchase = purchase;
 
-            var winPopup = Popup(canvas, "WinPopUp", Popups.Win);
+            var winPopup = B.Popup(canvas, "WinPopUp", Popups.Win);
             var trophy = B.Ui<TrophyForPopUp>("Trophy", winPopup.transform, new Vector2(0f, 80f), new Vector2(300f, 300f));
             trophy.trophies = Trophies();
             trophy.trophy = trophy.gameObject.AddComponent<Image>();
@@ -166,7 +158,7 @@ public static partial class SceneBuilders
             B.Button("WinRetry", winPopup.transform, new Vector2(200f, -250f), new Vector2(200f, 140f), game, "Restart");
             game.winPopUp = winPopup;
 
-            var lose = Popup(canvas, "LosePopUp", Popups.Lose);
+            var lose = B.Popup(canvas, "LosePopUp", Popups.Lose);
             B.Button("LoseHome", lose.transform, new Vector2(-200f, -150f), new Vector2(200f, 140f), game, "Back");
             B.Button("LoseRetry", lose.transform, new Vector2(200f, -150f), new Vector2(200f, 140f), game, "Restart");
             game.losePopUp = lose;

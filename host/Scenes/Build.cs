@@ -77,6 +77,15 @@ public static class Build
         return toggle;
     }
 
+    /// A popup panel on `canvas`, hidden until the game shows it.
+    public static PopupController Popup(Transform canvas, string name, Popups type, float width = 1000f)
+    {
+        var popup = Image(name, canvas, Vector2.zero, new Vector2(width, 700f)).gameObject.AddComponent<PopupController>();
+        popup.popupType = type;
+        popup.gameObject.SetActive(false);
+        return popup;
+    }
+
     /// The scene's event system: turns the player's pointer into UI events.
     public static EventSystem EventSystem() => new GameObject("EventSystem").AddComponent<EventSystem>();
 

@@ -74,10 +74,10 @@ public static partial class SceneBuilders
             home.gameObject.SetActive(false); // shown with the win popup
             controller.homeButton = home.gameObject;
             controller.winPopUp = WinPopup(canvas, controller);
-            controller.losePopUp = Popup(canvas, "LosePopup", Popups.Lose);
+            controller.losePopUp = B.Popup(canvas, "LosePopup", Popups.Lose);
             B.Button("Retry", controller.losePopUp.transform, new Vector2(-150f, -200f), new Vector2(200f, 200f), controller, "Reload");
             B.Button("LoseHome", controller.losePopUp.transform, new Vector2(150f, -200f), new Vector2(200f, 200f), controller, "BackToMenu");
-            controller.watchAdToContinuePopUp = Popup(canvas, "ContinuePopup", Popups.WatchAdToContinue);
+            controller.watchAdToContinuePopUp = B.Popup(canvas, "ContinuePopup", Popups.WatchAdToContinue);
             B.Button("WatchAd", controller.watchAdToContinuePopUp.transform, new Vector2(0f, -100f), new Vector2(300f, 150f), controller, "TryShowRewardedAd");
             B.Button("NoThanks", controller.watchAdToContinuePopUp.transform, new Vector2(0f, -280f), new Vector2(200f, 100f), controller, "HideShowAdPanel");
             controller.watchAdToContinuePopUpPurchase = PurchasePopup(canvas, controller);
@@ -99,18 +99,10 @@ public static partial class SceneBuilders
             music.jumper = B.Clip("Jumper");
         }
 
-        static PopupController Popup(Transform canvas, string name, Popups type)
-        {
-            var popup = B.Image(name, canvas, Vector2.zero, new Vector2(1000f, 700f)).gameObject.AddComponent<PopupController>();
-            popup.popupType = type;
-            popup.gameObject.SetActive(false);
-            return popup;
-        }
-
         /// The win popup: the shirt (FootballTrophies in the canvas), its number and signatures, and the choice buttons.
         static PopupController WinPopup(Transform canvas, FootballController controller)
         {
-            var popup = Popup(canvas, "WinPopup", Popups.Win);
+            var popup = B.Popup(canvas, "WinPopup", Popups.Win);
             var trophies = popup.gameObject.AddComponent<FootballTrophies>();
             trophies.shirtImg = B.Image("Shirt", popup.transform, new Vector2(0f, 50f), new Vector2(400f, 400f));
             trophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", trophies.shirtImg.transform, Vector2.zero, new Vector2(200f, 120f));
@@ -131,7 +123,7 @@ public static partial class SceneBuilders
         /// first child by index (0, 2, 3: watch an ad and buy; 4: revive when bought; 1 stays).
         static PopupController PurchasePopup(Transform canvas, FootballController controller)
         {
-            var popup = Popup(canvas, "ContinuePopupPurchase", Popups.WatchAdToContinuePurchase);
+            var popup = B.Popup(canvas, "ContinuePopupPurchase", Popups.WatchAdToContinuePurchase);
             var panel = B.Ui("Panel", popup.transform, Vector2.zero, new Vector2(1000f, 700f));
             B.Button("PurchaseWatchAd", panel, new Vector2(-200f, -100f), new Vector2(300f, 150f), controller, "TryShowRewardedAd");
             B.Button("PurchaseNoThanks", panel, new Vector2(0f, -280f), new Vector2(200f, 100f), controller, "HideShowAdPanel");

@@ -63,14 +63,6 @@ public static partial class SceneBuilders
                 return c;
             }
 
-            static Touchable Touch(GameObject go, TouchableTypes type, Collider2D collider)
-            {
-                var t = go.AddComponent<Touchable>();
-                t.type = type;
-                t.myCollider = collider;
-                return t;
-            }
-
             /// A collider that only detects: a trigger on layer 2, so that no tap or drop lands on it.
             static T Sensor<T>(string name, Transform parent, Vector3 at) where T : Collider2D
             {

@@ -154,12 +154,12 @@ public static partial class SceneBuilders
             jc.rectAnimal = Marker("ProgressAnimal", jc.rectProgress);
             jc.rectGiftBox = Marker("ProgressGift", jc.rectProgress);
 
-            jc.watchAdPopUp = Popup("WatchAdPopup", ui, Popups.WatchAdToContinue);
+            jc.watchAdPopUp = Make.Popup(ui, "WatchAdPopup", Popups.WatchAdToContinue, 900f);
             Make.Button("BtnContinueAd", jc.watchAdPopUp.transform, new Vector2(0f, -150f), new Vector2(360f, 140f), jc, "ShowAd");
             Make.Button("BtnContinueClose", jc.watchAdPopUp.transform, new Vector2(380f, 280f), new Vector2(120f, 120f), jc, "UserHideWatchAddPopUp");
 
             // The AB-test variant: InitPurchaseRevive shows children 0, 2, 3 of its panel, or only 4 once Revive is bought.
-            jc.watchAdPopUpPurchase = Popup("WatchAdPopupPurchase", ui, Popups.WatchAdToContinuePurchase);
+            jc.watchAdPopUpPurchase = Make.Popup(ui, "WatchAdPopupPurchase", Popups.WatchAdToContinuePurchase, 900f);
             var panel = Make.Ui("RevivePanel", jc.watchAdPopUpPurchase.transform, Vector2.zero, new Vector2(900f, 700f));
             Make.Button("BtnReviveAd", panel, new Vector2(-200f, -150f), new Vector2(300f, 140f), jc, "ShowAd");
             Make.Button("BtnReviveClose", panel, new Vector2(380f, 280f), new Vector2(120f, 120f), jc, "UserHideWatchAddPopUp");
@@ -185,19 +185,10 @@ public static partial class SceneBuilders
             return rt;
         }
 
-        static PopupController Popup(string name, Transform parent, Popups type)
-        {
-            var image = Make.Image(name, parent, Vector2.zero, new Vector2(900f, 700f));
-            var popup = image.gameObject.AddComponent<PopupController>();
-            popup.popupType = type;
-            image.gameObject.SetActive(false);
-            return popup;
-        }
-
         /// Win or lose: the reward data (PopupController) and the result panel (JumperGameOverV2); home and retry.
         static PopupController GameOver(string name, Transform parent, Popups type, JumperControllerV2 jc)
         {
-            var popup = Popup(name, parent, type);
+            var popup = Make.Popup(parent, name, type, 900f);
             var panel = Make.Ui(name + "Panel", popup.transform, Vector2.zero, new Vector2(900f, 700f)).gameObject.AddComponent<JumperGameOverV2>();
             panel.textScore = popup.jumperScore = Make.Text(name + "Score", panel.transform, "", new Vector2(0f, 150f), new Vector2(400f, 100f));
             panel.textBestScore = Make.Text(name + "Best", panel.transform, "", new Vector2(0f, 50f), new Vector2(400f, 80f));
