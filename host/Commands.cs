@@ -87,7 +87,12 @@ public static class Commands
         {
             var go = Find(name);
             if (go == null) output.WriteLine("no active object " + name);
-            else ShowTree(go.transform, 0, output);
+            else
+            {
+                var at = Pointer.ScreenPointOf(go);
+                output.WriteLine($"at {(int)at.x} {(int)at.y}");
+                ShowTree(go.transform, 0, output);
+            }
         }
     }
 
@@ -98,7 +103,7 @@ public static class Commands
         foreach (Transform child in t) ShowTree(child, depth + 1, output);
     }
 
-    /// Texts, sprite names and state of an object's components, read by name so that any stand-in shows.
+    /// Texts, sprite names, Spine animations and state of an object's components, read by name so that any stand-in shows.
     static string Describe(GameObject go)
     {
         var bits = new System.Collections.Generic.List<string>();
@@ -117,6 +122,8 @@ public static class Commands
                 if (v is UnityEngine.Object o) v = o ? o.name : null;
                 if (v != null) s += " " + member + "=" + (v is string str ? "\"" + str + "\"" : Convert.ToString(v, CultureInfo.InvariantCulture));
             }
+            if (c is Spine.Unity.SkeletonAnimation spine && spine.AnimationState is Spine.AnimationState state)
+                s += " playing=" + string.Join("+", Enumerable.Range(0, 8).Select(state.GetCurrent).Where(e => e != null));
             bits.Add(s);
         }
         return bits.Count == 0 ? "" : " [" + string.Join(", ", bits) + "]";

@@ -73,6 +73,40 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
+    // J16: ToyBase's shared rules
+    [Fact]
+    public void A_ridden_toy_takes_no_second_animal_shows_a_tap_and_its_rider_does_not_come_back_before_the_cooldown()
+    {
+        Play.Launch();
+        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
+        SavedData.SetString("catx", "3");
+        SavedData.SetInt("bunny", (int)AnimalLifeTypes.Adult);
+        SavedData.SetString("bunnyx", "1");
+        SavedData.SetInt("tutorialMode", 1);
+        SavedData.SetInt("Item_Trampoline_claimed", 1);
+        Play.Do("wait 4", "tap ButtonPlay", "wait 6");
+        var cat = World.instance.animals.First(a => a.animalData.type == AnimalTypes.cat);
+        var bunny = World.instance.animals.First(a => a.animalData.type == AnimalTypes.bunny);
+        var toy = DropOn<ToyBase>("Trampoline", cat);
+        Assert.Equal(AnimalState.InToy, cat.state);
+        DropOn<ToyBase>("Trampoline", bunny);
+        Assert.NotEqual(AnimalState.InToy, bunny.state);
+        Assert.Same(cat, toy.animal);
+        Play.Do($"drag {At(bunny.transform.position + Vector3.up * 0.6f)} {At(new Vector3(-3, 1, 1.5f))}");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do("tap Trampoline");
+        Assert.NotNull(GameObject.Find("ToyInteractFX(Clone)"));
+        // Bumping into the toy it left, it doesn't get on while it cools down, and does after.
+        Assert.True(Until(() => toy.state == ToyState.Empty, 10));
+        var side = new Vector3(toy.transform.position.x - ((BoxCollider)toy.myCollider).size.x / 2 - 0.3f, 0, 1.5f);
+        cat.transform.position = side;
+        Assert.False(Until(() => cat.state == AnimalState.InToy, 0.5f));
+        Play.Do("wait 2");
+        cat.transform.position = side;
+        Assert.True(Until(() => cat.state == AnimalState.InToy, 0.5f));
+        Assert.Empty(Engine.errors);
+    }
+
     // J27
     [Fact]
     public void The_trampoline_bounces_the_animal_and_a_tap_queues_a_flip()
@@ -127,14 +161,15 @@ public class ToyTests
 
     // J17
     [Fact]
-    public void The_ball_and_the_owl_are_thrown_and_the_ball_draws_the_animal_for_five_seconds()
+    public void The_ball_and_the_owl_are_thrown_and_the_ball_draws_the_animal_to_kick_it_for_five_seconds()
     {
         var cat = Room(0, "Ball", "Owl");
         var ball = Object.FindObjectOfType<ToyBall>();
-        Play.Do($"drag Ball {At(new Vector3(-2, 2, 1.5f))}");
+        // A short throw towards the cat: the cat goes for the ball and kicks it up.
+        Play.Do($"drag Ball {At(ball.transform.position + new Vector3(-0.8f, 0, 0))}");
         Assert.True(ball.interestTimer > 4.5f);
         Assert.True(Until(() => cat.interestedInBall, 1));
-        Assert.True(ball.transform.position.x < 0);
+        Assert.True(Until(() => ball.rb.velocity.y > 0.2f, 3));
         Assert.True(Until(() => ball.interestTimer <= 0, 5.5f));
         Play.Do("frames 2");
         Assert.False(cat.interestedInBall);
@@ -304,6 +339,9 @@ public class ToyTests
         var cat = Room(30, "Swing");
         var toy = DropOn<ToySwing>("Swing");
         Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        // The seat swings on its hinge, and passing a side plays that side's sound.
+        Assert.True(Until(() => Object.FindObjectsOfType<AudioSource>().Any(a => a.isPlaying && a.clip?.name == "ToySwingLeft"), 3));
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(toy.rb.rotation, 0)) > 5);
         Play.Do("wait 4", "tap Animal(Clone)", "wait 4");
         Assert.Equal(ToyState.Equipped, toy.state);
         Assert.True(Until(() => toy.state == ToyState.Empty, 4));

@@ -295,10 +295,9 @@ public static partial class SceneBuilders
                 swing.swingSeat = B.Go("SwingSeat", swing.transform, new Vector3(0, 1.5f, 0));
                 swing.toySnapPosition.SetParent(swing.swingSeat.transform, false);
                 swing.toySnapPosition.localPosition = new Vector3(0, -2.5f, -0.1f);
-                // The stand-in's 2D physics solves no hinge joint: a dynamic seat would fall, so it stays kinematic
-                // and forces do not move it.
+                // The seat hangs from a hinge at its top.
                 swing.rb = swing.swingSeat.AddComponent<Rigidbody2D>();
-                swing.rb.isKinematic = true;
+                swing.swingSeat.AddComponent<HingeJoint2D>();
                 swing.force = 1; // a plain value
                 swing.triggerEntryDetector = Sides(swing.swingSeat.transform, new Vector3(0, -2.7f, 0.1f), swing.transform, -1.2f, 0.45f);
                 return swing.gameObject;

@@ -36,7 +36,7 @@ namespace Spine
 
         public float TimeScale { get; set; } = 1f;
 
-        internal TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
+        public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => SetAnimation(trackIndex, Find(animationName), loop);
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)

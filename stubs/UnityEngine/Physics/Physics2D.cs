@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics: colliders with world shapes (box, circle, polygon, edge), Rigidbody2D moved by
-// velocity, gravity and forces in the physics step (StandIn/Simulation.cs), joints that only keep their fields, and
-// the Physics2D queries (overlap, raycast) against the colliders' shapes. A round dynamic body rests on static
+// velocity, gravity and forces in the physics step (StandIn/Simulation.cs), joints that keep their fields (a hinge
+// turns its body: Rigidbody2D.Step), and the Physics2D queries (overlap, raycast) against the colliders' shapes. A round dynamic body rests on static
 // colliders (StandIn/Simulation.cs); no other collision response.
 using System;
 using System.Collections.Generic;
@@ -134,6 +134,14 @@ namespace UnityEngine
                 m_AngularVelocity += m_Torque / Inertia * Mathf.Rad2Deg * dt;
                 m_Velocity *= 1f / (1f + m_LinearDrag * dt);
                 m_AngularVelocity *= 1f / (1f + m_AngularDrag * dt);
+                if (GetComponent<HingeJoint2D>() is HingeJoint2D hinge && hinge.enabled)
+                {
+                    // Hinged at its own position: the push on its centre of mass (gravity, forces) turns it about the
+                    // hinge, as a pendulum, and it keeps its place.
+                    Vector2 r = (Vector2)transform.TransformPoint(m_CenterOfMass) - (Vector2)transform.position;
+                    if (r.sqrMagnitude > 0f) m_AngularVelocity += (r.x * m_Velocity.y - r.y * m_Velocity.x) / r.sqrMagnitude * Mathf.Rad2Deg;
+                    m_Velocity = Vector2.zero;
+                }
             }
             m_Force = Vector2.zero;
             m_Torque = 0f;
@@ -142,9 +150,11 @@ namespace UnityEngine
         }
     }
 
-    // Joints keep their place in the object; the stand-in solves no joint.
+    // Joints keep their place in the object; the stand-in solves only a hinge at the body's own position, fixed in
+    // the world (see Rigidbody2D.Step).
     public class Joint2D : Behaviour { }
     public class AnchoredJoint2D : Joint2D { }
+    public class HingeJoint2D : AnchoredJoint2D { }
     public class FixedJoint2D : AnchoredJoint2D { }
     public class SpringJoint2D : AnchoredJoint2D { }
 
