@@ -1,5 +1,5 @@
-// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag FROM TO (each NAME or X Y), key KEY, show [NAME], prefs,
-// scene NAME, quit; NAME#N is the Nth object of that name that show lists. The start reads them from standard input;
+// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag FROM TO (each NAME or X Y), drop FROM TO, key KEY,
+// show [NAME], prefs, scene NAME, quit; NAME#N is the Nth object of that name that show lists. The start reads them from standard input;
 // the tests send the same lines.
 using System;
 using System.Collections;
@@ -28,10 +28,11 @@ public static class Commands
                 if (Point(parts.Skip(1).ToArray(), output) is Vector2 at) { Pointer.Tap(at); Settle(); }
                 break;
             case "drag":
+            case "drop":
                 int n = parts.Length > 2 && IsNumber(parts[1]) && IsNumber(parts[2]) ? 2 : 1;
                 var from = Point(parts.Skip(1).Take(n).ToArray(), output);
                 var to = from == null ? null : Point(parts.Skip(1 + n).ToArray(), output);
-                if (to != null) { Pointer.Drag(from.Value, to.Value); Settle(); }
+                if (to != null) { Pointer.Drag(from.Value, to.Value, hold: parts[0] == "drop" ? 10 : 0); Settle(); }
                 break;
             case "key":
                 if (Enum.TryParse<KeyCode>(arg, out var key)) { Keys.Press(key); Engine.RunFrames(Keys.Queued + 1); }
@@ -103,7 +104,7 @@ public static class Commands
         foreach (Transform child in t) ShowTree(child, depth + 1, output);
     }
 
-    /// Texts, sprite names, Spine animations and state of an object's components, read by name so that any stand-in shows.
+    /// Texts, sprite names, clips, Spine animations and state of an object's components, read by name so that any stand-in shows.
     static string Describe(GameObject go)
     {
         var bits = new System.Collections.Generic.List<string>();
@@ -113,7 +114,7 @@ public static class Commands
             string s = c.GetType().Name;
             if (c is Behaviour b && !b.enabled) s += " (off)";
             if (c is Renderer r && !r.enabled) s += " (off)";
-            foreach (var member in new[] { "text", "sprite", "isOn", "value", "fillAmount" })
+            foreach (var member in new[] { "text", "sprite", "isOn", "value", "fillAmount", "clip", "isPlaying" })
             {
                 var p = c.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
                 if (p == null || p.GetIndexParameters().Length > 0) continue;

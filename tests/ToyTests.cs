@@ -302,14 +302,18 @@ public class ToyTests
 
     // J24
     [Fact]
-    public void The_skate_rides_five_cycles_then_the_animal_gets_off()
+    public void The_skate_rides_five_cycles_a_tap_plays_a_trick_then_the_animal_gets_off()
     {
         var cat = Room(-26, "Skate");
         var toy = DropOn<ToySkate>("Skate");
         Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
-        Play.Do("wait 8");
+        // A tap picks a trick, which plays and resets the choice.
+        Play.Do("tap Animal(Clone)");
+        Assert.NotEqual(0, toy.currentTrick);
+        Assert.True(Until(() => toy.currentTrick == 0, 2));
+        Play.Do("wait 6");
         Assert.Equal(ToyState.Equipped, toy.state);
-        Assert.True(Until(() => toy.state == ToyState.Empty, 6));
+        Assert.True(Until(() => toy.state == ToyState.Empty, 10));
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Empty(Engine.errors);
     }

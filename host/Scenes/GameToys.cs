@@ -212,6 +212,9 @@ public static partial class SceneBuilders
                 return treadmill.gameObject;
             }
 
+            static AnimationClip Trick(string name) =>
+                Clip(name, 1, false, (0, "BeginInAirAnim", 0), (0.8f, "EndInAirAnim", 0), (1, "ResetTrickNumber", 0));
+
             static GameObject Skate(float x)
             {
                 var skate = Toy<ToySkate>("Skate", x, 2, 1.2f, ToyType.Skate, new Vector3(0, -0.2f, -0.1f));
@@ -226,13 +229,19 @@ public static partial class SceneBuilders
                 skate.spineObject = board;
                 skate.skateboard = board.transform;
                 // "skate_begin" rides to the left, then to the right, and counts a cycle every 2 s; "skate_end"
-                // ends the ride, after which the animal leaves. (The stand-in Animator has no transitions: the
-                // trick that "trickNum" picks is not played.)
+                // ends the ride, after which the animal leaves.
                 skate.animator = Animate(board,
                     Clip("skate_idle", 1),
                     Clip("skate_begin", 2, true, (0, "ChangeWheelDirection", -1), (1, "ChangeWheelDirection", 1), (2, "IdleCycleCompleted", 0)),
                     Clip("skate_end", 1, false, (1, "EndAnimationCompleted", 0)));
-                skate.tricks = new[] { Clip("skate_trick0", 1), Clip("skate_trick1", 1), Clip("skate_trick2", 1) };
+                // A tap sets "trickNum" to 1 or 2: the ride jumps into that trick, and back when the trick resets it.
+                skate.tricks = new[] { Clip("skate_trick0", 1), Trick("skate_trick1"), Trick("skate_trick2") };
+                skate.animator.states.AddRange(skate.tricks);
+                for (int i = 1; i < skate.tricks.Length; i++)
+                {
+                    skate.animator.transitions.Add(new Animator.Transition { from = "skate_begin", parameter = "trickNum", value = i, to = skate.tricks[i].name });
+                    skate.animator.transitions.Add(new Animator.Transition { from = skate.tricks[i].name, parameter = "trickNum", value = 0, to = "skate_begin" });
+                }
                 return skate.gameObject;
             }
 

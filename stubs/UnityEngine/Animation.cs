@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator, AnimationClip and AnimationEvent: an Animator plays one named state at a time on
-// game time, and a state's clip events call their functions on the Animator's object; nothing is animated.
+// game time, moves between states on integer parameters, and a state's clip events call their functions on the
+// Animator's object; nothing is animated.
 using System;
 using System.Collections.Generic;
 using UnityEngine.StandIn;
@@ -33,10 +34,16 @@ namespace UnityEngine
     /// The states are the clips in `states` (stand-in data a builder fills, in place of a controller): Play(name)
     /// plays the clip of that name; a name with no clip plays a 1 s state without events. When the Animator is
     /// enabled it enters its default state, the first of `states`, and disabling it leaves the state, as in Unity.
+    /// Each frame it first takes the first of `transitions` that leaves its state with its parameter's value.
     public class Animator : Behaviour
     {
         [SerializeField] List<AnimationClip> m_States = new List<AnimationClip>();
+        [SerializeField] List<Transition> m_Transitions = new List<Transition>();
         [SerializeField] float m_Speed = 1f;
+
+        /// The controller's move from one state to another while an integer parameter has a value.
+        [Serializable]
+        public sealed class Transition { public string from, parameter, to; public int value; }
 
         // runtime only
         string stateName;
@@ -47,6 +54,7 @@ namespace UnityEngine
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public List<AnimationClip> states => m_States;
+        public List<Transition> transitions => m_Transitions;
         public float speed { get => m_Speed; set => m_Speed = value; }
 
         float Length => state == null ? 1f : Mathf.Max(0f, state.length);
@@ -77,6 +85,8 @@ namespace UnityEngine
         void Update()
         {
             if (stateName == null) return;
+            var move = m_Transitions.Find(t => t.from == stateName && integers.TryGetValue(t.parameter, out int v) && v == t.value);
+            if (move != null) Play(move.to, 0, 0f);
             float from = stateTime, to = stateTime + Time.deltaTime * m_Speed, len = Length;
             bool first = atStart;
             atStart = false;

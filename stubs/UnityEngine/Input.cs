@@ -54,11 +54,12 @@ namespace UnityEngine.StandIn
         public static void Release() => queue.Enqueue((Kind.Release, default));
         /// Press and release: two frames.
         public static void Tap(Vector2 screen) { Press(screen); Release(); }
-        /// Press at `from`, move to `to` in `steps` frames, release.
-        public static void Drag(Vector2 from, Vector2 to, int steps = 10)
+        /// Press at `from`, move to `to` in `steps` frames, rest there `hold` frames, release.
+        public static void Drag(Vector2 from, Vector2 to, int steps = 10, int hold = 0)
         {
             Press(from);
             for (int i = 1; i <= steps; i++) Move(from + (to - from) * ((float)i / steps));
+            for (int i = 0; i < hold; i++) Move(to);
             Release();
         }
         /// Steps not yet reported by Input.
