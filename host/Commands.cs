@@ -1,6 +1,6 @@
-// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag FROM TO (each NAME or X Y), drop FROM TO, key KEY,
-// show [NAME], prefs, scene NAME, quit; NAME#N is the Nth object of that name that show lists. The start reads them from standard input;
-// the tests send the same lines.
+// The player's commands, one a line: wait S, frames N, tap NAME|X Y, drag FROM TO (each NAME or X Y), drop FROM TO,
+// key KEY, show [NAME], prefs, scene NAME, quit; NAME#N is the Nth object of that name that show lists. The start
+// reads them from standard input; the tests send the same lines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,7 +104,8 @@ public static class Commands
         foreach (Transform child in t) ShowTree(child, depth + 1, output);
     }
 
-    /// Texts, sprite names, clips, Spine animations and state of an object's components, read by name so that any stand-in shows.
+    /// Texts, sprite names, clips, Spine animations and state of an object's components, read by name so that any
+    /// stand-in shows.
     static string Describe(GameObject go)
     {
         var bits = new System.Collections.Generic.List<string>();

@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics: colliders with world shapes (box, circle, polygon, edge), Rigidbody2D moved by
 // velocity, gravity and forces in the physics step (StandIn/Simulation.cs), joints that keep their fields (a hinge
-// turns its body: Rigidbody2D.Step), and the Physics2D queries (overlap, raycast) against the colliders' shapes. A round dynamic body rests on static
-// colliders (StandIn/Simulation.cs); no other collision response.
+// turns its body: Rigidbody2D.Step), and the Physics2D queries (overlap, raycast) against the colliders' shapes.
+// A round dynamic body rests on static colliders (StandIn/Simulation.cs); no other collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
