@@ -6,17 +6,20 @@ using Xunit;
 
 public class ToyTests
 {
-    /// From a save with an adult cat at x and the given toys claimed, into the room.
-    static AnimalBehaviour Room(float x, params string[] toys)
+    /// From a save with an adult cat at x and the given toys claimed, into the room (the seesaw adds a bunny).
+    static AnimalBehaviour Room(float x, params string[] toys) => Room(x, toys.Contains("Seesaw") ? x + 1 : null, toys);
+
+    /// The same, with an adult bunny at bunnyX when one is given.
+    static AnimalBehaviour Room(float x, float? bunnyX, params string[] toys)
     {
         Play.Launch();
         SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
         SavedData.SetString("catx", x.ToString(System.Globalization.CultureInfo.InvariantCulture));
         SavedData.SetString("catz", "1");
-        if (toys.Contains("Seesaw"))
+        if (bunnyX is float b)
         {
             SavedData.SetInt("bunny", (int)AnimalLifeTypes.Adult);
-            SavedData.SetString("bunnyx", (x + 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            SavedData.SetString("bunnyx", b.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
         SavedData.SetInt("tutorialMode", 1);
         foreach (var t in toys) SavedData.SetInt("Item_" + t + "_claimed", 1);
@@ -77,14 +80,7 @@ public class ToyTests
     [Fact]
     public void A_ridden_toy_takes_no_second_animal_shows_a_tap_and_its_rider_does_not_come_back_before_the_cooldown()
     {
-        Play.Launch();
-        SavedData.SetInt("cat", (int)AnimalLifeTypes.Adult);
-        SavedData.SetString("catx", "3");
-        SavedData.SetInt("bunny", (int)AnimalLifeTypes.Adult);
-        SavedData.SetString("bunnyx", "1");
-        SavedData.SetInt("tutorialMode", 1);
-        SavedData.SetInt("Item_Trampoline_claimed", 1);
-        Play.Do("wait 4", "tap ButtonPlay", "wait 6");
+        Room(3, 1, "Trampoline");
         var cat = World.instance.animals.First(a => a.animalData.type == AnimalTypes.cat);
         var bunny = World.instance.animals.First(a => a.animalData.type == AnimalTypes.bunny);
         var toy = DropOn<ToyBase>("Trampoline", cat);
