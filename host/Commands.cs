@@ -104,8 +104,8 @@ public static class Commands
         foreach (Transform child in t) ShowTree(child, depth + 1, output);
     }
 
-    /// Texts, sprite names, clips, Spine animations and state of an object's components, read by name so that any
-    /// stand-in shows.
+    /// Texts, sprite names, clips, Spine animations, Animator states and state of an object's components, read by name
+    /// so that any stand-in shows.
     static string Describe(GameObject go)
     {
         var bits = new System.Collections.Generic.List<string>();
@@ -126,6 +126,7 @@ public static class Commands
             }
             if (c is Spine.Unity.SkeletonAnimation spine && spine.AnimationState is Spine.AnimationState state)
                 s += " playing=" + string.Join("+", Enumerable.Range(0, 8).Select(state.GetCurrent).Where(e => e != null));
+            if (c is Animator animator && animator.stateName != null) s += " state=\"" + animator.stateName + "\"";
             bits.Add(s);
         }
         return bits.Count == 0 ? "" : " [" + string.Join(", ", bits) + "]";

@@ -3,7 +3,7 @@ using UnityEngine;
 using CalneNor;
 
 public class AnalyticsWrapper : MonoBehaviour {
-	private AnalyticsWrapper instance;
+	private static AnalyticsWrapper instance;
 
 	private const int MINUTES_TRACK_INTERVAL = 5;
 	private int last_minutes_tracked;

@@ -259,7 +259,10 @@ public class EconomyTests
         SavedData.SetInt("ScrollToFootballTrophy", 1);
         Play.Do("tap ButtonBack", "wait 2", "tap ButtonPlay", "wait 2");
         Assert.InRange(Camera.main.transform.position.x, shirt.transform.position.x - 8, shirt.transform.position.x + 8);
-        Assert.Equal("3", World.instance.footballTrophies.shirtNumber.text);
+        shirt = World.instance.footballTrophies;
+        Assert.Equal("3", shirt.shirtNumber.text);
+        Play.Do("drag 400 300 1400 300", "wait 1"); // the number scrolls with the shirt
+        Assert.Equal(Pointer.ScreenPointOf(shirt.shirtSprite.gameObject).x, Pointer.ScreenPointOf(shirt.shirtNumber.gameObject).x, 1);
         Assert.Equal(5, Object.FindObjectsOfType<CoinReward>().Length);
         Assert.Equal(0, SavedData.GetInt("ScrollToFootballTrophy"));
         Assert.Empty(Engine.errors);

@@ -31,6 +31,8 @@ public class MountainTests
         Assert.Empty(Engine.errors);
         Play.Do("tap 960 540", "frames 1");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Play.Do("frames 2"); // the splash's analytics object keeps the first one alone
+        Assert.Single(Object.FindObjectsOfType<AnalyticsWrapper>());
     }
 
     [Fact]

@@ -175,6 +175,7 @@ public class RoomTests
         Assert.Equal(HintManState.None, HintManager.instance.state);
         Play.Do("wait 3.6");
         Assert.Equal(HintManState.Show, HintManager.instance.state);
+        Assert.Contains("Animator state=\"HintTap\"", Play.Do("show Hint"));
         Play.Do("wait 4");
         Assert.Equal(HintManState.None, HintManager.instance.state);
         Assert.Empty(Engine.errors);
@@ -312,7 +313,9 @@ public class RoomTests
     public void Music_and_sounds_turned_off_mute_the_mixer_and_stay_off_after_a_restart()
     {
         Launch();
-        Play.Do("wait 4", "tap ToggleMusic", "tap ToggleSFX", "tap ToggleSFX");
+        Play.Do("wait 6");
+        Assert.True(MusicController.instance.sourceMusic.isPlaying); // the 1 s theme loops
+        Play.Do("tap ToggleMusic", "tap ToggleSFX", "tap ToggleSFX");
         Assert.Equal((-80f, 0f), Mixer());
         Assert.Equal(0, PlayerPrefs.GetInt("Music"));
         Engine.Quit();

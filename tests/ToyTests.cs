@@ -193,13 +193,18 @@ public class ToyTests
 
     // J25
     [Fact]
-    public void The_slide_takes_the_animal_down_to_the_ground()
+    public void The_slide_takes_the_animal_down_to_the_ground_past_the_last_rider()
     {
-        var cat = Room(-14, "Slide");
+        var cat = Room(-14, -10, "Slide");
         var toy = DropOn<ToySlide>("Slide");
         Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
         Assert.True(Until(() => toy.state == ToyState.Empty, 4));
         Assert.Equal(AnimalState.Walking, cat.state);
+        // A second rider slides down while the first is put back at the slide's foot.
+        DropOn<ToySlide>("Slide", Object.FindObjectsOfType<AnimalBehaviour>().First(a => a != cat));
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Play.Do($"drop {At(cat.transform.position + Vector3.up * 0.6f)} {At(toy.transform.position + new Vector3(2.5f, -1, 0))}");
+        Assert.True(Until(() => toy.state == ToyState.Empty, 3));
         Assert.Empty(Engine.errors);
     }
 

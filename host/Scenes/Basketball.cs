@@ -98,6 +98,7 @@ public static partial class SceneBuilders
         {
             var music = B.Go<MusicController>("MusicController");
             music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
+            music.sourceMusic.loop = true;
             music.tracks = new[] { B.Clip("MainTheme") };
             music.basketball = new[] { B.Clip("Basketball1"), B.Clip("Basketball2") };
             music.basketballOther = new[] { B.Clip("BasketballOther1"), B.Clip("BasketballOther2") };

@@ -92,6 +92,7 @@ public static partial class SceneBuilders
         {
             var music = B.Go<MusicController>("Music");
             music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
+            music.sourceMusic.loop = true;
             music.tracks = new[] { B.Clip("MainTheme") };
             music.football = new[] { B.Clip("Football") };
             music.basketball = new[] { B.Clip("Basketball") };

@@ -102,6 +102,7 @@ public static partial class SceneBuilders
 
             var music = B.Go<MusicController>("MusicController");
             music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
+            music.sourceMusic.loop = true;
             music.tracks = new[] { B.Clip("MainTheme") };
             music.jumper = B.Clip("JumperTheme");
             music.basketball = new[] { B.Clip("Basketball1"), B.Clip("Basketball2") };
@@ -302,6 +303,7 @@ public static partial class SceneBuilders
             animal.myCollider.radius = 0.6f;
             animal.myCollider.sharedMaterial = animal.pMat;
             animal.touchableCollider = Circle(go, 0.7f, 0.5f);
+            animal.touchableCollider.isTrigger = true; // as the toys' touch shapes: touches find it, bodies pass it
             Touch(go, TouchableTypes.Animal, animal.touchableCollider).animalBehaviour = animal;
             animal.source = go.AddComponent<AudioSource>();
             animal.coolDownTimer = go.AddComponent<CoolDownTimer>();
@@ -567,7 +569,10 @@ public static partial class SceneBuilders
             world.footballTrophies = B.Go<FootballTrophies>("FootballTrophies", null, new Vector3(12, 3, 6));
             world.footballTrophies.trophyBase = B.Go("Base", world.footballTrophies.transform);
             world.footballTrophies.shirtSprite = B.Go<SpriteRenderer>("Shirt", world.footballTrophies.transform);
-            world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", gameCanvas.transform);
+            var shirtCanvas = B.Ui("ShirtCanvas", world.footballTrophies.transform).gameObject.AddComponent<Canvas>();
+            shirtCanvas.renderMode = RenderMode.WorldSpace; // the number is printed on the shirt and scrolls with it
+            shirtCanvas.transform.localScale = Vector3.one * 0.01f; // a plain value: 100 canvas units a world unit
+            world.footballTrophies.shirtNumber = B.Ui<TextMeshProUGUI>("ShirtNumber", shirtCanvas.transform);
             world.footballTrophies.shirtNumber.raycastTarget = false;
             var holder = world.footballTrophies.signatureHolder = B.Go<SignatureHolder>("Signatures", world.footballTrophies.transform);
             // One signature a win, as many as on the Football scene's shirt; the shirts are the same.

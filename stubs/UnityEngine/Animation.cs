@@ -46,7 +46,6 @@ namespace UnityEngine
         public sealed class Transition { public string from, parameter, to; public int value; }
 
         // runtime only
-        string stateName;
         AnimationClip state;
         float stateTime;   // seconds into the state, counting every loop
         bool atStart;      // events at the state's start time have not fired yet
@@ -54,6 +53,8 @@ namespace UnityEngine
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 
         public List<AnimationClip> states => m_States;
+        /// The state playing now, by name (null while disabled).
+        public string stateName { get; private set; }
         public List<Transition> transitions => m_Transitions;
         public float speed { get => m_Speed; set => m_Speed = value; }
 
