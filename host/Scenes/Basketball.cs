@@ -39,7 +39,7 @@ public static partial class SceneBuilders
 
         public static void Build()
         {
-            Music();
+            B.MusicController();
             B.SoundController();
             var cam = B.Camera("Main Camera", new Vector3(0f, 0f, -10f), 5f);
 
@@ -90,20 +90,6 @@ public static partial class SceneBuilders
             Cannon(game);
             Basket(game);
             Animals(game);
-        }
-
-        /// The music player every scene carries: made first, so that the room's (kept across scenes) or this one is
-        /// there before the controller's Start asks for the basketball tracks; a second copy removes itself.
-        static void Music()
-        {
-            var music = B.Go<MusicController>("MusicController");
-            music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
-            music.sourceMusic.loop = true;
-            music.tracks = new[] { B.Clip("MainTheme") };
-            music.basketball = new[] { B.Clip("Basketball1"), B.Clip("Basketball2") };
-            music.basketballOther = new[] { B.Clip("BasketballOther1"), B.Clip("BasketballOther2") };
-            music.football = new[] { B.Clip("Football1"), B.Clip("Football2"), B.Clip("Football3") };
-            music.jumper = B.Clip("JumperTheme");
         }
 
         /// Top of the screen: the back button, the trophy progress bar and the coins bar.

@@ -122,6 +122,21 @@ public static class Build
         return sc;
     }
 
+    /// The looping music player every scene carries: made first, so that the room's (kept across scenes) or this
+    /// one is there before a controller's Start asks for its tracks; a second copy removes itself.
+    public static MusicController MusicController()
+    {
+        var music = Go<MusicController>("MusicController");
+        music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
+        music.sourceMusic.loop = true;
+        music.tracks = new[] { Clip("MainTheme") };
+        music.jumper = Clip("JumperTheme");
+        music.basketball = new[] { Clip("Basketball1"), Clip("Basketball2") };
+        music.basketballOther = new[] { Clip("BasketballOther1"), Clip("BasketballOther2") };
+        music.football = new[] { Clip("Football1"), Clip("Football2"), Clip("Football3") };
+        return music;
+    }
+
     /// The football shirts of the Football scene's win popup and of the room's trophy, by the ids FootballTrophies'
     /// country table names (up to 15): blank sprites "Shirt<id>", every signature spot at the shirt's centre (art).
     public static FootballTrophyData[] FootballShirts(int signatures)

@@ -39,7 +39,7 @@ public static partial class SceneBuilders
 
         public static void Build()
         {
-            FootballMusic();
+            B.MusicController();
             B.SoundController();
             var cam = B.Camera("Main Camera", new Vector3(10f, 0f, -10f), 10f); // 10 units ahead of the first teammate
             var footballCamera = cam.gameObject.AddComponent<FootballCamera>();
@@ -85,19 +85,6 @@ public static partial class SceneBuilders
             controller.imgFade = B.Image("Fade", canvas, Vector2.zero, new Vector2(1920f, 1080f));
             controller.imgFade.color = new Color(0f, 0f, 0f, 0f);
             controller.imgFade.raycastTarget = false;
-        }
-
-        /// The persistent music player that the scene carries, as every scene does (a second copy removes itself).
-        static void FootballMusic()
-        {
-            var music = B.Go<MusicController>("Music");
-            music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
-            music.sourceMusic.loop = true;
-            music.tracks = new[] { B.Clip("MainTheme") };
-            music.football = new[] { B.Clip("Football") };
-            music.basketball = new[] { B.Clip("Basketball") };
-            music.basketballOther = new[] { B.Clip("BasketballOther01"), B.Clip("BasketballOther02") };
-            music.jumper = B.Clip("Jumper");
         }
 
         /// The win popup: the shirt (FootballTrophies in the canvas), its number and signatures, and the choice buttons.

@@ -92,23 +92,8 @@ public static partial class SceneBuilders
 
             itemsDisplay = B.Go<ItemsDisplay>("ItemsDisplay");
             itemsDisplay.gameObject.AddComponent<ItemSystemMigrator>();
-            var sound = B.Go<SoundController>("SoundController");
-            sound.source = sound.gameObject.AddComponent<AudioSource>();
-            var soundPrefab = B.Go<AudioSource>("Sound");
-            soundPrefab.gameObject.AddComponent<SoundSource>().source = soundPrefab;
-            sound.prefabSound = B.Prefab(soundPrefab.gameObject);
-            // One blank clip per entry of the Sounds enum, indexed by it.
-            sound.sounds = Enum.GetNames(typeof(Sounds)).Select(n => new Sound { name = n, clips = new[] { B.Clip(n) } }).ToArray();
-
-            var music = B.Go<MusicController>("MusicController");
-            music.sourceMusic = music.gameObject.AddComponent<AudioSource>();
-            music.sourceMusic.loop = true;
-            music.tracks = new[] { B.Clip("MainTheme") };
-            music.jumper = B.Clip("JumperTheme");
-            music.basketball = new[] { B.Clip("Basketball1"), B.Clip("Basketball2") };
-            music.basketballOther = new[] { B.Clip("BasketballOther1"), B.Clip("BasketballOther2") };
-            music.football = new[] { B.Clip("Football1"), B.Clip("Football2"), B.Clip("Football3") };
-            world.musicController = music;
+            B.SoundController();
+            world.musicController = B.MusicController();
             world.mixer = B.Asset<AudioMixer>("Mixer");
 
             gameCanvas = B.Canvas("GameCanvas");
