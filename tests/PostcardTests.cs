@@ -41,7 +41,7 @@ public class PostcardTests
     }
 
     // J61: a hat costs its price once chosen; too few coins opens the watch-ad-for-coins popup, whose video pays 60
-    // on a fresh day; a video-locked hat does nothing on this (non-mobile) platform.
+    // on a fresh day; a video-locked hat is put on after its reward video.
     [Fact]
     public void A_hat_takes_its_price_and_too_few_coins_offers_coins_for_a_video()
     {
@@ -63,8 +63,9 @@ public class PostcardTests
         Play.Do("tap BtnBackToHats", "tap Hat3");
         Assert.Equal(25, SavedData.GetInt("Coins"));
 
-        Play.Do("tap BtnBackToHats", "tap Hat8", "wait 2");
-        Assert.False(p.gamePlayObj.activeSelf);
+        Play.Do("tap BtnBackToHats", "tap Hat8", "wait 3");
+        Assert.True(p.gamePlayObj.activeSelf);
+        Assert.Equal("Hat8", p.displayHat.sprite.name);
         Assert.Empty(Engine.errors);
     }
 
@@ -78,8 +79,8 @@ public class PostcardTests
     static int Stamps() => GameObject.Find("StampHolder").transform.childCount;
 
     // J61: a tap on a sticker stamps it mid-hat, an upward drag stamps it under the finger, a sideways drag only
-    // scrolls the list; a stamp dropped off the hat goes; a locked sticker gives none (its video is mobile-only);
-    // back to the hats clears the stamps.
+    // scrolls the list; a stamp dropped off the hat goes; a locked sticker gives none until its reward video unlocks
+    // it; back to the hats clears the stamps.
     [Fact]
     public void Stickers_stamp_on_the_hat_and_a_stamp_dropped_off_it_is_removed()
     {
@@ -102,9 +103,11 @@ public class PostcardTests
         Assert.Equal(1, Stamps());
         var locked = p.stickerButtons[11];
         Assert.True(locked.adLock.activeSelf);
-        Play.Do("tap " + (int)locked.transform.position.x + " 130", "wait 2");
+        Play.Do("tap " + (int)locked.transform.position.x + " 130", "wait 3");
         Assert.Equal(1, Stamps());
-        Assert.True(locked.adLock.activeSelf);
+        Assert.False(locked.adLock.activeSelf);
+        Play.Do("tap " + (int)locked.transform.position.x + " 130", "wait 0.2");
+        Assert.Equal(2, Stamps());
 
         Play.Do("tap BtnBackToHats", "wait 0.2");
         Assert.Equal(0, Stamps());
