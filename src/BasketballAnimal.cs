@@ -192,6 +192,7 @@ public class BasketballAnimal : MonoBehaviour
     {
         collisionStayTimer = 0f;
         stuckStayTimer = 0f;
+        canSwitchState = false;
 
         if (state == BasketballAnimalState.InAir)
         {

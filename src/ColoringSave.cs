@@ -46,6 +46,7 @@ public class ColoringSave : MonoBehaviour
         string path = Application.persistentDataPath + "/Picture" + ColoringController.instance.pictureIndex + ".png";
         byte[] imgBytes = image.EncodeToPNG();
         File.WriteAllBytes(path, imgBytes);
+        Destroy(image);
         Debug.Log("Saved image "+ imageName);
     }
 }

@@ -54,6 +54,9 @@ public class DissolveEffect : MonoBehaviour
 
     private void OnDestroy()
     {
-        StopCoroutine(mCoroutineID);
+        if (mCoroutineID != null)
+        {
+            StopCoroutine(mCoroutineID);
+        }
     }
 }

@@ -226,8 +226,9 @@ public class Enemy : MonoBehaviour, IPositioner
 
                     if (Ball.instance.taken || FootballController.instance.gameState != FootballGameState.Playing)
                     {
+                        direction = new Vector3(-20, transform.position.y, transform.position.z);
                         CheckForJump();
-                        transform.position = Vector3.MoveTowards(transform.position, new Vector3(-20, transform.position.y, transform.position.z), delta);
+                        transform.position = Vector3.MoveTowards(transform.position, direction, delta);
                     }
                     else
                     {

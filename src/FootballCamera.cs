@@ -28,7 +28,7 @@ public class FootballCamera : MonoBehaviour
         startPos = transform.position;
         audio.volume = 0.05f;
         cam = GetComponent<Camera>();
-        float size = Remap((float)Screen.width / Screen.height, minAspect, maxAspect, maxSize, minSize);
+        float size = Mathf.Clamp(Remap((float)Screen.width / Screen.height, minAspect, maxAspect, maxSize, minSize), minSize, maxSize);
         cam.orthographicSize = size;
         width = size * 2 * cam.aspect;
         halfWidth = size * cam.aspect;

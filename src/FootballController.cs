@@ -93,6 +93,9 @@ public class FootballController : MonoBehaviour
     {
         int _index = 0;
 
+        if (animalSkinNames.Count == 0)
+            return;
+
         for (int i = 0; i < players.Count; i++)
         {
             if (_index == animalSkinNames.Count)

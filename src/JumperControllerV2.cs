@@ -201,6 +201,7 @@ public class JumperControllerV2 : MonoBehaviour {
         for (int i = 0; i < spawnedObstacles.Count; i++) {
             if (spawnedObstacles[i] == null) {
                 spawnedObstacles.RemoveAt(i);
+                i--;
             }
         }
     }

@@ -62,5 +62,6 @@ public class PostcardSave : MonoBehaviour
         string path = Application.persistentDataPath + "/Hat" + animalID + ".png";
         var bytes = result.EncodeToPNG();
         System.IO.File.WriteAllBytes(path, bytes);
+        Destroy(result);
     }
 }

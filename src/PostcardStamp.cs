@@ -36,13 +36,16 @@ public class PostcardStamp : MonoBehaviour
     bool IsOnHat()
     {
         bool _isOnHat = false;
-        // The stamp's own collider is switched off so the overlap box only finds other colliders,
-        // such as the hat's PolygonCollider2D.
+        // The stamp's own collider is switched off so the overlap box only finds other colliders;
+        // only the hat's PolygonCollider2D counts.
         myCollider.enabled = false;
         Vector2 overLapBox = new Vector2(myCollider.bounds.size.x, myCollider.bounds.size.y);
-        if (Physics2D.OverlapBox(new Vector2(transform.position.x, transform.position.y), overLapBox, 0) != null)
+        foreach (Collider2D _collider in Physics2D.OverlapBoxAll(new Vector2(transform.position.x, transform.position.y), overLapBox, 0))
         {
-            _isOnHat = true;
+            if (_collider.gameObject == PostcardController.instance.displayHat.gameObject)
+            {
+                _isOnHat = true;
+            }
         }
         myCollider.enabled = true;
         return _isOnHat;
@@ -52,7 +55,7 @@ public class PostcardStamp : MonoBehaviour
     {
         if (touch != null)
         {
-            Vector3 newPos = PostcardController.instance.gameCam.ScreenToWorldPoint(touch.screenPos + touchOffset);
+            Vector3 newPos = PostcardController.instance.gameCam.ScreenToWorldPoint(touch.screenPos);
             newPos.z = forceZ;
             transform.position = newPos + touchOffset;
 

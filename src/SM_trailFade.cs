@@ -46,12 +46,12 @@ public class SM_trailFade : BaseRecycleAbleEffect
         }
 
         // With the defaults, the trail fades in over 0–0.1 s, holds until 1.1 s and fades out
-        // until 1.8 s. After that no branch runs, so the last alpha stays.
-        if (mTimeElapsed >= (FadeInTime + StayTime) && mTimeElapsed < (FadeInTime + StayTime + FadeOutTime))
+        // over 0.7 s to zero. After that no branch runs, so the zero alpha stays.
+        if (mTimeElapsed >= (FadeInTime + StayTime) && mTimeElapsedLast < FadeOutTime)
         {
             // A separate counter measures time within the fade-out phase only.
             mTimeElapsedLast += Time.deltaTime;
-            mPercent = 1 - (mTimeElapsedLast / FadeOutTime);
+            mPercent = Mathf.Max(0, 1 - (mTimeElapsedLast / FadeOutTime));
             ThisTrail.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, mPercent));
         }
     }

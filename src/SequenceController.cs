@@ -336,6 +336,7 @@ public class SequenceController : MonoBehaviour
                     }
 
                     PlaySequence();
+                    return;
                 }
                 else
                 {

@@ -69,6 +69,11 @@ public class FootballTests
         var text = Direct().levelText.text;
         Assert.NotEqual("Level 15", text);
         Assert.Equal(text, "Level " + (SavedData.GetInt("LastFootballRandomLevel") + 1));
+
+        // With no adult to lend a skin, the players keep their own.
+        Play.Launch();
+        Play.Do("scene Football", "wait 1");
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]
