@@ -63,8 +63,11 @@ public class CoinSpawner : MonoBehaviour
 			CalneNor.SavedData.SetInt("GiftCoinCapacity", coinCapacity);
 		}
 		spawnedCoins[_index] = component;
-		globalId++;
-		CalneNor.SavedData.SetInt("GlobalCoinId", globalId);
+		if (_index >= globalId)
+		{
+			globalId++;
+			CalneNor.SavedData.SetInt("GlobalCoinId", globalId);
+		}
 	}
 
 	private float GetRandom(float _start)

@@ -21,6 +21,7 @@ public class Hint : MonoBehaviour {
 
     public void Init(HintType _type, float _repeatInterval = 0 ,float _waitTime = 0) {
         if (_repeatInterval != 0) {
+            repeatInterval = _repeatInterval;
             finalRepeatInterval = _repeatInterval + 
                 UnityEngine.Random.Range(-2, 2);
         }

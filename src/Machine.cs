@@ -68,9 +68,9 @@ public class Machine : MonoBehaviour
         transformClouds.gameObject.SetActive(false);
 
         if(CalneNor.SavedData.GetInt("MatchingMachineActive",0) == 1) {
-            working = true;
             animal1 = World.instance.FindAnimalByID(CalneNor.SavedData.GetInt("MatchingAnimal1", 0));
             animal2 = World.instance.FindAnimalByID(CalneNor.SavedData.GetInt("MatchingAnimal2", 0));
+            working = animal1 != null && animal2 != null;
             if (animal1 != null)
             {
                 putAnimalInPod1(animal1);
@@ -87,7 +87,14 @@ public class Machine : MonoBehaviour
             timer.Hide();
         }
 
-        SetMachineIdleAnim();
+        if (working)
+        {
+            animator.PlayAni(machineProcessingAni, true);
+        }
+        else
+        {
+            SetMachineIdleAnim();
+        }
     }
     void InitAnimations() {
         animator = new SpineAnimationsController(machineSpineObj);

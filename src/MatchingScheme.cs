@@ -53,13 +53,13 @@ public class MatchingScheme : MonoBehaviour {
             bool match1 = false;
             bool match2 = false;
 
-            if (combineArray[i].type1 == type1 || combineArray[i].type2 == type1)
+            if (combineArray[i].type1 == type1 && combineArray[i].type2 == type2)
                 match1 = true;
 
-            if (combineArray[i].type1 == type2 || combineArray[i].type2 == type2)
+            if (combineArray[i].type1 == type2 && combineArray[i].type2 == type1)
                 match2 = true;
 
-            if (match1 && match2)
+            if (match1 || match2)
             {
                 result = combineArray[i].resultType;
                 break;

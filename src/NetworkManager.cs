@@ -21,7 +21,7 @@ public class NetworkManager : MonoBehaviour {
         string _log = _message;
 
         UnityWebRequest _request = new UnityWebRequest();
-        _request.url = NetworkManager.ERROR_LOG_URI + "&param1=" + _p1 + "&param2=" + _p2 + "&event_data=" + _log;
+        _request.url = NetworkManager.ERROR_LOG_URI + "&param1=" + System.Uri.EscapeDataString(_p1) + "&param2=" + _p2 + "&event_data=" + System.Uri.EscapeDataString(_log);
 
         _request.SendWebRequest();
     }

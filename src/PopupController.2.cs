@@ -377,7 +377,7 @@ public partial class PopupController : MonoBehaviour
 				_min = distance.TotalMinutes / 2;
 				abb.SubDoubleSkipTime();
 			}
-			if (distance.TotalMinutes >= 67)
+			else if (distance.TotalMinutes >= 67)
 			{
 				_min = distance.TotalMinutes * 0.3;
 			}

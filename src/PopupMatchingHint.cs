@@ -82,7 +82,10 @@ public class PopupMatchingHint : PopupBase
                 {
                     possibleMatch = true;
                 }
-                break;
+                if (possibleMatch)
+                {
+                    break;
+                }
             }
         }
 

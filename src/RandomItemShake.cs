@@ -59,7 +59,7 @@ public class RandomItemShake : MonoBehaviour {
             }
 
             Vector3 temp = objList[itemIndex].localPosition;
-            temp.x = Mathf.Sin(Time.time * speed) * amount;
+            temp.x = beginPos[itemIndex].x + Mathf.Sin(Time.time * speed) * amount;
             objList[itemIndex].localPosition = temp;
         }     
     }

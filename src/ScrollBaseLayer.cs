@@ -475,7 +475,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
         item.setItemState(state);
 
-        if (ScrollItemsConfig.Tem(itemKey) == null)
+        if (ScrollCategoryConfig.Tem(itemKey) == null)
         {
             return;
         }
@@ -1648,7 +1648,7 @@ public class ScrollBaseLayer : MonoBehaviour
         List<string> selectedIcons = new List<string>();
 
         string category = bigcategory + "_" + usertag;
-        if (cfg.multiSelect && selectedIcons.Count > 0 && m_selectedIconList.ContainsKey(bigcategory))
+        if (cfg.multiSelect && m_selectedIconList.ContainsKey(bigcategory))
         {
             selectedIcons = m_selectedIconList[bigcategory];
 

@@ -10,10 +10,10 @@ public class UIAnimatedButtonEventTrigger : EventTrigger {
         // If it has Button component - press the component button
 		base.OnPointerClick (eventData);
 		UnityEngine.UI.Button btn = transform.parent.GetComponent<UnityEngine.UI.Button>();
-		if (btn != null) btn.onClick.Invoke();
+		if (btn != null && btn.IsInteractable()) btn.onClick.Invoke();
         // If it has Toggle component - toggle switch
         Toggle toggle = transform.parent.GetComponent<Toggle>();
-        if (toggle != null) toggle.isOn = !toggle.isOn;
+        if (toggle != null && toggle.IsInteractable()) toggle.isOn = !toggle.isOn;
     }
 
 	// Play down animation

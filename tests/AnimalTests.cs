@@ -482,7 +482,8 @@ public class AnimalTests
     }
 
     // J10: an egg that ran out while the game was closed hatches at load; with 67 minutes or more left the video
-    // skips 30% of the rest; in A/B group D the popup also sells the egg, and the unpaid answer leaves it counting.
+    // skips 30% of the rest (half with a double skip left); in A/B group D the popup also sells the egg, and the
+    // unpaid answer leaves it counting.
     [Fact]
     public void A_saved_egg_past_its_end_hatches_at_load_a_long_wait_loses_30_percent_and_buying_the_egg_answers_unpaid()
     {
@@ -493,6 +494,7 @@ public class AnimalTests
         SavedData.SetString("EggStart3", DateTime.Now.AddMinutes(-26).ToString());
         SavedData.SetString("Egg3", DateTime.Now.AddMinutes(-1).ToString());
         Egg("bunny", 6, 2);
+        Egg("horse", 7, 4);
         Play.EnterRoom();
         Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState3"));
         Assert.False(Baby("puppy").timer.showing);
@@ -502,6 +504,13 @@ public class AnimalTests
         Play.Do("tap ButtonWatch", "wait 2");
         Assert.InRange(SavedData.GetDouble("EggSkipMinutes6"), 23.9, 24);
         Assert.False(Baby("bunny").timer.IsDone());
+
+        // An egg with a double skip left (the eighth, 7200 s) loses half of the rest instead.
+        Baby("horse").doubleSkipTime = 1;
+        Tap(Baby("horse"));
+        Play.Do("tap ButtonWatch", "wait 2");
+        Assert.InRange(SavedData.GetDouble("EggSkipMinutes7"), 59.9, 60);
+        Assert.Equal(0, SavedData.GetInt("doubleSkip7", -1));
 
         var old = Environment.GetEnvironmentVariable("GAME_CHANNEL");
         Environment.SetEnvironmentVariable("GAME_CHANNEL", "TOUTIAO");

@@ -328,6 +328,27 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
+    // J39: a saved matching whose partner is not found leaves the machine free, so a wrong pair makes nothing
+    [Fact]
+    public void A_saved_matching_without_its_partner_leaves_the_machine_free()
+    {
+        Play.Launch();
+        SavedAdult(AnimalTypes.cat, 0, -6);
+        SavedAdult(AnimalTypes.cow, 1, 6);
+        SavedData.SetInt("MatchingMachineUnlocked", 1);
+        SavedData.SetInt("MatchingMachine", 1);
+        SavedData.SetInt("MatchingMachineActive", 1);
+        SavedData.SetInt("MatchingAnimal2", 5);
+        EnterRoom();
+        var machine = World.instance.machine;
+
+        Play.Do("drag Animal(Clone)#2 pod2_snap", "wait 3");
+        Assert.Equal(MachineResults.Wrong, machine.result);
+        Assert.False(machine.working);
+        Assert.Empty(World.instance.babyAnimals);
+        Assert.Empty(Engine.errors);
+    }
+
     // J40
     [Fact]
     public void The_scheme_popup_lists_the_pairs_greying_the_kinds_not_owned_and_closes()
