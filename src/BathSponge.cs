@@ -87,7 +87,7 @@ public class BathSponge : MonoBehaviour
             return;
 
         transform.position = new Vector3(touch.pos.x, touch.pos.y, transform.position.z) + touchOffset;
-        if (touch.touch.phase == TouchPhase.Ended)
+        if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
         {
             spongeParticles.Stop();
             hasTouch = false;
@@ -98,7 +98,7 @@ public class BathSponge : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.tag == "Toy" && bathTouchable == null)
+        if (collision.tag == "Toy" && bathTouchable == null && collision.GetComponent<Touchable>() != null && collision.GetComponent<Touchable>().toy == bath)
         {
             bath.OnInteractionEnd();
             bathTouchable = collision.GetComponent<Touchable>();
@@ -128,7 +128,7 @@ public class BathSponge : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        if (collision.tag == "Toy" && bathTouchable != null && bathTouchable.type == TouchableTypes.Toy && bathTouchable.toy == bath)
+        if (collision.tag == "Toy" && bathTouchable != null && bathTouchable.type == TouchableTypes.Toy && bathTouchable.toy == bath && collision.GetComponent<Touchable>() == bathTouchable)
         {
             bathTouchable = null;
             spongeParticles.Stop();

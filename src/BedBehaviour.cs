@@ -21,16 +21,11 @@ public class BedBehaviour : MonoBehaviour
     public int bedType;
     public float jumpHeight;
 
-    /// <summary>
-    /// Shared by all seats: each BeginEquip or BeginRemove overwrites it, and every animal that is
-    /// Equipping jumps from the latest value.
-    /// </summary>
-    private Vector3 startPos;
     private bool beginEquip;
     public float smoothTime = 0.1F;
     private Vector3 smoothVelocity = Vector3.zero;
     /// <summary>
-    /// Velocity state for SmoothDampAngle, also shared by every animal this bed animates.
+    /// Velocity state for SmoothDampAngle, shared by every animal this bed animates.
     /// </summary>
     private float smoothAngleVelocity = 0;
 
@@ -63,7 +58,7 @@ public class BedBehaviour : MonoBehaviour
 
                     if (animal == null)
                     {
-                        yield break;
+                        continue;
                     }
 
                     animal.selfSleep = CalneNor.SavedData.GetInt("BedSeat" + i + "Self" + bedType, 0) == 1;
@@ -76,6 +71,13 @@ public class BedBehaviour : MonoBehaviour
                     // one.
                     timers[i].SetTime(endTime, true, "BedSeatStart" + i + bedType);
                     AnimalBehaviour animal = World.instance.FindAnimalByID(CalneNor.SavedData.GetInt("BedSeat" + i + "Animal" + bedType, 0));
+
+                    // The saved animal is gone, so nobody lies in this seat.
+                    if (animal == null)
+                    {
+                        timers[i].Hide();
+                        continue;
+                    }
 
                     for (int j = 0; j < timers.Length; j++)
                     {
@@ -259,7 +261,8 @@ public class BedBehaviour : MonoBehaviour
         // with y taken from the floor height at that z.
         _animal.beginPos = _animal.transform.position + new Vector3(0.5f, 0, -1);
         _animal.beginPos.y = World.instance.GetYFromZ(_animal.beginPos.z);
-        startPos = _animal.transform.position;
+        // Each animal keeps its own start, so another animal entering or leaving doesn't move it.
+        _animal.startPos = _animal.transform.position;
         // Keeps the world position while parenting, so the jump starts where the animal stands.
         _animal.transform.SetParent(transform, true);
 
@@ -288,7 +291,7 @@ public class BedBehaviour : MonoBehaviour
     void BeginRemove(AnimalBehaviour _animal)
     {
         _animal.jumpTime = 0;
-        startPos = _animal.transform.position;
+        _animal.startPos = _animal.transform.position;
 
         // The cooldown starts at take-off, so landing next to the bed can't seat the animal again.
         _animal.coolDownTimer.StartTimer(gameObject, 60);
@@ -418,7 +421,7 @@ public class BedBehaviour : MonoBehaviour
             switch (animal.animalBedState)
             {
                 case AnimalBedState.Equipping:
-                    PerformJump(animal, startPos, animalPositions[animal.bedSeat].position, AnimalBedState.Equipped);
+                    PerformJump(animal, animal.startPos, animalPositions[animal.bedSeat].position, AnimalBedState.Equipped);
                     break;
                 case AnimalBedState.Equipped:
                     UpdateEquiped(animal);

@@ -9,7 +9,8 @@ public class DragThreshold : MonoBehaviour
 
 	private void Awake()
 	{
-		UpdatePixelDrag(Screen.dpi);
+		// Screen.dpi is 0 where the platform cannot tell it; the reference dpi stands in for it then.
+		UpdatePixelDrag(Screen.dpi > 0 ? Screen.dpi : referenceDPI);
 	}
 
 	public void UpdatePixelDrag(float screenDpi)

@@ -28,7 +28,7 @@ public class HoverFeedback : MonoBehaviour {
 	}
 
 	void Update() {
-		if (hoveringTouch && hoverTouch.touch.phase == TouchPhase.Ended) {
+		if (hoveringTouch && (hoverTouch.touch.phase == TouchPhase.Ended || hoverTouch.touch.phase == TouchPhase.Canceled)) {
 			//IF IT CAN BE DRAGGED, CHECK FOR RELEASE
 			hovering = false;
 			hoveringTouch = false;
@@ -69,11 +69,12 @@ public class HoverFeedback : MonoBehaviour {
 			animationTime += Time.deltaTime*4.0f;
 			target = World.instance.animationCurves[0].Evaluate(animationTime);
 		} else {
-			eventTriggeredStart = false;
 			animationTime -= Time.deltaTime*4.0f;
 			target = 1-World.instance.animationCurves[0].Evaluate(1-animationTime);
-			if (eventTriggeredEnd == false)
+			// With canScale false the hover still goes on: the end event (and a new start) wait until it ends.
+			if (!hovering && eventTriggeredEnd == false)
 			{
+				eventTriggeredStart = false;
 				if (OnHoverEnd != null)
 				{
 					OnHoverEnd.Invoke();

@@ -116,7 +116,7 @@ public class InputManager : MonoBehaviour
             }
             else
             {
-                if (dorvaraTouch.touch.phase == TouchPhase.Ended)
+                if (dorvaraTouch.touch.phase == TouchPhase.Ended || dorvaraTouch.touch.phase == TouchPhase.Canceled)
                 {
                     dorvaraTouch.active = false;
                 }

@@ -11,7 +11,7 @@ public class NavBtn : MonoBehaviour
         if (touch != null)
         {
             World.instance.camMovement.MovePosition(speed * Time.deltaTime);
-            if (touch.touch.phase == TouchPhase.Ended)
+            if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
                 touch = null;
         }
     }

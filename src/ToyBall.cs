@@ -99,7 +99,7 @@ public class ToyBall : MonoBehaviour
                 World.instance.camMovement.MovePosition(-Time.deltaTime * 16f * mult);
             }
 
-            if (touch.touch.phase == TouchPhase.Ended)
+            if (touch.touch.phase == TouchPhase.Ended || touch.touch.phase == TouchPhase.Canceled)
             {
                 touch = null;
                 dragging = false;

@@ -63,7 +63,7 @@ public class ToyBallPit : ToyBase
     public override void OnTouch(DorvaraTouch _touch)
     {
         base.OnTouch(_touch);
-        if (animal == null)
+        if (animal == null || state != ToyState.Equipped)
             return;
 
         if (!midair)

@@ -111,7 +111,7 @@ public class ToyBox : MonoBehaviour
 						position.z -= 0.15f;
 					}
 					position.y = World.instance.GetYFromZ(position.z);
-					if (this.AnimateFromTo(base.transform.position, position, new UnityAction(this.PlayRemoveSound), 0f)) {
+					if (this.AnimateFromTo(this.startPos, position, new UnityAction(this.PlayRemoveSound), 0f)) {
 						this.onAnimal = false;
 						this.snap = false;
 						this.rb.isKinematic = false;
@@ -130,7 +130,7 @@ public class ToyBox : MonoBehaviour
 			float d2 = (128f - this.touch.touch.position.x) / 128f;
 			World.instance.camMovement.MovePosition(-Time.deltaTime * 16f * d2);
 		}
-		if (this.touch.touch.phase == TouchPhase.Ended) {
+		if (this.touch.touch.phase == TouchPhase.Ended || this.touch.touch.phase == TouchPhase.Canceled) {
 			this.touch = null;
 			this.dragging = false;
 			this.rb.useGravity = true;

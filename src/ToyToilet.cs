@@ -88,6 +88,11 @@ public class ToyToilet : ToyBase
 	private void EquipSequenceStart()
 	{
 		DoorStatus doorStatus = this.doorStatus;
+		// While the door still moves, the animal waits; Update calls this again each frame.
+		if (doorStatus == DoorStatus.Transition)
+		{
+			return;
+		}
 		if (doorStatus != DoorStatus.Open)
 		{
 			if (doorStatus == DoorStatus.Closed)

@@ -63,14 +63,17 @@ public class ToyTreadmill : ToyBase
 	{
 		this.animal.animController.PlayAni(this.animal.animList.WalkRight, true);
 		this.animController.PlayAni(this.animList.RunNormal, true);
-		this.animController.skeletonAnimation.AnimationState.Complete += delegate(Spine.TrackEntry trackEntry)
-		{
-			if (this.equipedTimer >= this.timeInToy)
-			{
-				this.canRemove = true;
-			}
-		};
+		this.animController.skeletonAnimation.AnimationState.Complete -= this.OnRunComplete;
+		this.animController.skeletonAnimation.AnimationState.Complete += this.OnRunComplete;
 		this.animList.TrackMovement.setTimeScale(1f);
+	}
+
+	private void OnRunComplete(Spine.TrackEntry trackEntry)
+	{
+		if (this.equipedTimer >= this.timeInToy)
+		{
+			this.canRemove = true;
+		}
 	}
 
 	public override void StopToyAnimation()

@@ -306,6 +306,11 @@ public class AnimalTests
         // Restarted with the seat's end a few seconds ahead, the cat lies in its seat again.
         var end = DateTime.Now.AddSeconds(3);
         SavedData.SetString("BedSeat00", end.ToString());
+        // The other seat's saved animal (9) is gone: that seat stays empty.
+        SavedData.SetInt("BedSeat1Active0", 1);
+        SavedData.SetInt("BedSeat1Animal0", 9);
+        SavedData.SetString("BedSeat10", end.ToString());
+        SavedData.SetString("BedSeatStart10", DateTime.Now.ToString());
         SavedData.Save();
         Play.Launch(Play.DataDir);
         Play.EnterRoom();
@@ -314,6 +319,7 @@ public class AnimalTests
         Assert.Same(cat, Bed.animals[0]);
         Assert.True(Bed.animalPositions[0].position == cat.transform.position);
         Assert.True(Bed.timers[0].showing);
+        Assert.False(Bed.timers[1].showing);
 
         while (DateTime.Now <= end) System.Threading.Thread.Sleep(50);
         Play.Do("wait 4");
@@ -367,6 +373,12 @@ public class AnimalTests
         Assert.False(water.isPlaying);
         Play.Do("tap FlushButton");
         Assert.True(water.isPlaying);
+
+        // Dropped while the door still opens, the cat waits for it before the toilet counts as in use.
+        Play.Do("tap Toilet", "drag Animal(Clone) Toilet");
+        Assert.Equal(DoorStatus.Transition, toilet.doorStatus);
+        Assert.Equal(ToiletStatus.UseStart, toilet.status);
+        Until(() => toilet.animal == cat, 3);
         Assert.Empty(Engine.errors);
     }
 
@@ -377,6 +389,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0, -17);
         SavedData.SetInt("Item_Bath_claimed", 1);
+        SavedData.SetInt("Item_Slide_claimed", 1);
         Play.EnterRoom();
         var cat = Animal("cat");
         var bath = World.instance.toys.Select(t => t.GetComponent<ToyBath>()).First(t => t != null);
@@ -387,6 +400,9 @@ public class AnimalTests
         Assert.True(bath.sponge.gameObject.activeSelf);
 
         Pointer.Press(Pointer.ScreenPointOf(bath.sponge.gameObject));
+        // First over the slide next to the bath, which the sponge leaves alone.
+        Pointer.Move(Pointer.ScreenPointOf(GameObject.Find("Slide")));
+        Engine.RunSeconds(0.3f);
         Pointer.Move(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.5f));
         Engine.RunSeconds(2);
         Pointer.Release();
@@ -468,7 +484,7 @@ public class AnimalTests
         Play.Launch();
         Adult("cat", 0, -7);
         Adult("puppy", 1, -5);
-        SavedData.SetDouble("catHungerValue", 0.3);
+        SavedData.SetDouble("catHungerValue", 0);
         SavedData.SetDouble("puppyHungerValue", 0.9);
         SavedData.SetInt("Item_Toilet_claimed", 1);
         SavedData.SetDouble("ToiletTimeout", 1);
@@ -478,6 +494,17 @@ public class AnimalTests
         Assert.Same(Animal("puppy"), toilet.animal);
         Until(() => toilet.status == ToiletStatus.Ready, 20);
         Assert.Contains(Animal("puppy").state, new[] { AnimalState.Walking, AnimalState.Waiting });
+
+        // Held over the toilet, the cat (its food meter empty, so the toilet doesn't grow) starts one hover, not one
+        // every other frame.
+        int starts = 0;
+        toilet.hoverFeedback.OnHoverStart.AddListener(() => starts++);
+        var cat = Animal("cat");
+        World.instance.camMovement.MovePosition(toilet.transform.position.x - Camera.main.transform.position.x);
+        cat.transform.position = new Vector3(toilet.transform.position.x + 3, 0, 0.5f);
+        Pointer.Drag(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.6f), Pointer.ScreenPointOf(toilet.gameObject), 10, 40);
+        Engine.RunSeconds(1.2f);
+        Assert.Equal(1, starts);
         Assert.Empty(Engine.errors);
     }
 
@@ -561,13 +588,17 @@ public class AnimalTests
     }
 
     // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
-    // the game was closed is freed at load.
+    // the game was closed is freed at load, also after one whose animal is gone; two animals dropped one just after
+    // the other each jump in from where they were dropped.
     [Fact]
     public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()
     {
         Play.Launch();
         string[] types = { "cat", "puppy", "bunny", "cow" };
         for (int i = 0; i < types.Length; i++) Adult(types[i], i, -3 + 2 * i);
+        SavedData.SetInt("BedSeat0Active0", 1);
+        SavedData.SetInt("BedSeat0Animal0", 9);
+        SavedData.SetString("BedSeat00", DateTime.Now.AddSeconds(-5).ToString());
         SavedData.SetInt("BedSeat1Active0", 1);
         SavedData.SetInt("BedSeat1Animal0", 3);
         SavedData.SetString("BedSeat10", DateTime.Now.AddSeconds(-5).ToString());
@@ -578,7 +609,20 @@ public class AnimalTests
         Assert.Same(Bed.gameObject, cow.coolDownTimer.timerObject);
 
         // Four animals: 16 s rounds up to 20 s.
-        Play.Do("drag Animal(Clone) Bed", "wait 2");
+        var cat = Animal("cat");
+        Pointer.Drag(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.6f), Camera.main.WorldToScreenPoint(Bed.transform.position + new Vector3(-1.1f, 0.2f, 0)));
+        Engine.RunFrames(12);
+        Pointer.Drag(Camera.main.WorldToScreenPoint(Animal("puppy").transform.position + Vector3.up * 0.6f), Camera.main.WorldToScreenPoint(Bed.transform.position + new Vector3(1.1f, 0.2f, 0)));
+        float step = 0;
+        for (int i = 0; i < 100; i++)
+        {
+            var last = cat.transform.position;
+            Engine.Frame();
+            step = Mathf.Max(step, (cat.transform.position - last).magnitude);
+        }
+        Assert.InRange(step, 0, 0.5f);
+        Assert.Same(cat, Bed.animals[0]);
+        Assert.Same(Animal("puppy"), Bed.animals[1]);
         var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
         Assert.Equal(20, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
         Assert.Empty(Engine.errors);

@@ -223,8 +223,15 @@ public class ToyTests
         Assert.True(Until(() => cat.transform.position.y > 1.2f, 2));
         Play.Do("wait 3");
         Assert.Equal(ToyState.Equipped, toy.state);
-        Assert.True(Until(() => toy.state == ToyState.Empty, 4));
+        Assert.True(Until(() => toy.state == ToyState.Removing, 4));
+        // A tap while it gets out doesn't make it jump at once when it comes back (it first walks 1-3 s).
+        Play.Do("tap BallPit");
+        Assert.True(Until(() => toy.state == ToyState.Empty, 1.2f));
         Assert.Equal(AnimalState.Walking, cat.state);
+        Play.Do("wait 2.6");
+        DropOn<ToyBallPit>("BallPit");
+        Assert.True(Until(() => toy.state == ToyState.Equipped, 3));
+        Assert.False(Until(() => cat.transform.position.y > toy.toySnapPosition.position.y + 0.1f, 0.9f));
         Assert.Empty(Engine.errors);
     }
 
@@ -295,7 +302,10 @@ public class ToyTests
         Assert.True(box.transform.position.y > cat.transform.position.y + 0.5f);
         Play.Do($"tap {At(box.transform.position)}");
         Assert.True(cat.runForce > cat.moveForce);
-        Play.Do("wait 4.5");
+        // It falls off in one arc, at most its jump height (1) above the head it rode.
+        float ride = box.transform.position.y, top = ride;
+        for (int i = 0; i < 225; i++) { Play.Do("frames 1"); top = Mathf.Max(top, box.transform.position.y); }
+        Assert.InRange(top, ride, ride + 1.1f);
         Assert.False(box.rb.isKinematic);
         Assert.False(cat.coolDownTimer.IsCoolDownCompleteForObject(box.gameObject));
         Assert.Empty(Engine.errors);
