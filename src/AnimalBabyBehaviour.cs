@@ -285,6 +285,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
 
     public void ChangeStatus(AnimalBabyStatus _status)
     {
+        bool restored = status == _status;
         status = _status;
         SavedData.SetInt("babyStatus" + animalData.id, (int)status);
 
@@ -307,8 +308,12 @@ public class AnimalBabyBehaviour : MonoBehaviour
                 {
                     mindBubble.Show(6);
                     SoundController.instance.PlaySound(Sounds.BabyEating, 1f, true, transform.position.x); 
-                    feedToGrowCounter++;
-                    SavedData.SetInt("feedToGrowCounter" + animalData.id, feedToGrowCounter);
+                    // A meal restored at load was counted when it began.
+                    if (!restored)
+                    {
+                        feedToGrowCounter++;
+                        SavedData.SetInt("feedToGrowCounter" + animalData.id, feedToGrowCounter);
+                    }
 
                     newbornAnimator.PlayAni(newbornEatAni, true);
                     eatState = AnimalBabyEatState.Eating;
@@ -554,7 +559,8 @@ public class AnimalBabyBehaviour : MonoBehaviour
                             SavedData.SetInt("PetEggHatchFinish" + animalData.id, 1);
                         }
                         timer.Hide();
-                        tips.SetActive(false);
+                        if (tips != null)
+                            tips.SetActive(false);
                         eggJump = eggAnimator.PlayAni(eggHatchAni, false);
                         ChangeState(AnimalBabyState.CanGrow);
                     }

@@ -448,8 +448,8 @@ public class AnimalBehaviour : MonoBehaviour
     {
         bool interactable = true;
         if (mindBubble.IsShowing()
-            && state == AnimalState.PhysicsTakeOver
-            && state == AnimalState.Talking)
+            && (state == AnimalState.PhysicsTakeOver
+            || state == AnimalState.Talking))
         {
             interactable = false;
         }
@@ -679,9 +679,9 @@ public class AnimalBehaviour : MonoBehaviour
             if (babyHungerTimer >= babyHungerTime)
             {
                 if (state != AnimalState.InPod
-                    || state != AnimalState.InToy
-                    || state != AnimalState.PhysicsTakeOver
-                    || state != AnimalState.Sleeping)
+                    && state != AnimalState.InToy
+                    && state != AnimalState.PhysicsTakeOver
+                    && state != AnimalState.Sleeping)
                 {
                     mindBubble.Show((int)MindBubbleState.BabyEat);
                     babyHungerTimer = 0f;
@@ -927,7 +927,7 @@ public class AnimalBehaviour : MonoBehaviour
                     rb.angularVelocity = Vector3.zero;
                     transform.eulerAngles = new Vector3(0, 0,
                         Mathf.SmoothDampAngle(transform.eulerAngles.z, 0f, ref rotVal, 0.01f));
-                    if (Mathf.DeltaAngle(transform.eulerAngles.z, 0f) < 1)
+                    if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, 0f)) < 1)
                     {
                         DisableRotation();
                         transform.rotation = Quaternion.identity;
@@ -954,7 +954,7 @@ public class AnimalBehaviour : MonoBehaviour
         {
             return;
         }
-        animController.PlayRandomAni(ani);
+        animController.PlayRandomAni(ani, loop);
     }
 
     public void PlayAnimation(SpineAni ani, bool loop = false)
@@ -963,7 +963,7 @@ public class AnimalBehaviour : MonoBehaviour
         {
             return;
         }
-        animController.PlayAni(ani);
+        animController.PlayAni(ani, loop);
     }
 
     public void ResetTrack(SpineTrack track)
@@ -1013,10 +1013,6 @@ public class AnimalBehaviour : MonoBehaviour
                         mindBubble.Show((int)MindBubbleState.Growup, 0f, false);
                     }
                 }
-                else
-                {
-                    animalAI.IncreaseMeter(AIInteractionType.Food);
-                }
                 trashFeedTimes++;
                 break;
             case AnimalState.InPod:
@@ -1030,29 +1026,32 @@ public class AnimalBehaviour : MonoBehaviour
 
     private void onStateStart(AnimalState newState, AnimalState oldState, bool _customDir = false)
     {
-        animList.TrackMovement.setTimeScale(1f);
+        if (!isAnimationBaked)
+        {
+            animList.TrackMovement.setTimeScale(1f);
+        }
         switch (newState)
         {
             case AnimalState.StopForFood:
                 timer = 0f;
-                animController.PlayAni(animList.Idle, true);
-                animController.PlayAni(animList.Neutral, true);
+                PlayAnimation(animList.Idle, true);
+                PlayAnimation(animList.Neutral, true);
                 rb.isKinematic = true;
                 break;
             case AnimalState.Sing:
                 timer = 0f;
-                animController.PlayAni(animList.Idle, true);
-                animController.PlayAni(animList.Talk, true);
+                PlayAnimation(animList.Idle, true);
+                PlayAnimation(animList.Talk, true);
                 rb.isKinematic = true;
                 break;
             case AnimalState.WaitingForFood:
-                animController.PlayAni(animList.Idle, true);
-                animController.PlayAni(animList.Neutral, true);
+                PlayAnimation(animList.Idle, true);
+                PlayAnimation(animList.Neutral, true);
                 hungryWaitTimer = hungryWaitTime + hungerDisplayTime;
                 rb.isKinematic = true;
                 break;
             case AnimalState.ShowAffection:
-                animController.PlayAni(animList.InLove, false);
+                PlayAnimation(animList.InLove, false);
                 rb.isKinematic = true;
                 break;
             case AnimalState.Talking:
@@ -1076,7 +1075,10 @@ public class AnimalBehaviour : MonoBehaviour
                 timer = 0f;
                 float speed = UnityEngine.Random.Range(1f, 2f);
                 runForce = moveForce * speed;
-                animList.TrackMovement.setTimeScale(speed * 1.5f);
+                if (!isAnimationBaked)
+                {
+                    animList.TrackMovement.setTimeScale(speed * 1.5f);
+                }
                 Toggle2DPhysics(false);
                 rb.isKinematic = false;
 
@@ -1103,7 +1105,10 @@ public class AnimalBehaviour : MonoBehaviour
             case AnimalState.Dragging:
                 SoundController.instance.PlaySound(Sounds.AnimalPickup, 2f);
                 PlayAnimation(animList.Surprise);
-                animController.AddToPlaySequence(animList.Neutral, false);
+                if (!isAnimationBaked)
+                {
+                    animController.AddToPlaySequence(animList.Neutral, false);
+                }
 
                 ignoreCollisionTimer = 0;
                 PlayAnimation(animList.InTheAir, true);
@@ -1124,8 +1129,8 @@ public class AnimalBehaviour : MonoBehaviour
                 }
                 adultHungerTimer = 0f;
                 mindBubble.Show((int)MindBubbleState.AdultEat);
-                animController.ResetTrack(animList.TrackEmotion);
-                animController.ResetTrack(animList.TrackMovement);
+                ResetTrack(animList.TrackEmotion);
+                ResetTrack(animList.TrackMovement);
                 PlayAnimation(animList.EatStart);
                 PlayAnimation(animList.Chew, true);
                 SoundController.instance.PlaySound(Sounds.AnimalChewing, 1f, true, transform.position.x, 0f);
@@ -1142,8 +1147,11 @@ public class AnimalBehaviour : MonoBehaviour
             case AnimalState.InPod:
                 ResetTrack(animList.TrackMovement);
                 ResetTrack(animList.TrackEmotion);
-                animController.AddToPlaySequence(animList.Neutral, true);
-                animController.PlayAni(animList.Idle, true);
+                if (!isAnimationBaked)
+                {
+                    animController.AddToPlaySequence(animList.Neutral, true);
+                }
+                PlayAnimation(animList.Idle, true);
                 break;
             case AnimalState.Sleeping:
                 PlayAnimation(animList.Lay, true);
@@ -1339,14 +1347,20 @@ public class AnimalBehaviour : MonoBehaviour
     public void AnimalCollision()
     {
         PlayRandomAnimation(animList.actionOnCollisionEmotions);
-        animController.AddToPlaySequence(animList.Neutral, true);
+        if (!isAnimationBaked)
+        {
+            animController.AddToPlaySequence(animList.Neutral, true);
+        }
     }
 
     public void CommunicateEmoji(AnimalBehaviour _animal)
     {
         _animal.ResetTrack(animList.TrackMovement);
-        _animal.animController.PlayRandomAni(animList.actionCommunicationEmotions, false);
-        _animal.animController.AddToPlaySequence(animList.Neutral, true);
+        _animal.PlayRandomAnimation(animList.actionCommunicationEmotions, false);
+        if (!_animal.isAnimationBaked)
+        {
+            _animal.animController.AddToPlaySequence(animList.Neutral, true);
+        }
     }
 
     public void interactWithOtherAnimal(AnimalBehaviour other)

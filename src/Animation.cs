@@ -50,7 +50,7 @@ public class SpineAnimationsController {
         if (!result){
             //CREATE TRACK, 0 DURATION
             SpineTrack track = new SpineTrack(ind);
-            track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(0, 0, 0));
+            track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
             tracks.Add(trackInd, track);
 
             return track;
@@ -64,8 +64,9 @@ public class SpineAnimationsController {
     {
         //ADDS THIS ANIMATION TO AN EXISTING PLAY SEQUENCE ON THE TRACK
         SpineTrack track = GetTrack(ani.ind);
-        track.setTimeScale(timeScale);
-        return skeletonAnimation.AnimationState.AddAnimation(track.index, ani.refAni, loop, delay);
+        TrackEntry entry = ani.refAni != null ? skeletonAnimation.AnimationState.AddAnimation(track.index, ani.refAni, loop, delay) : skeletonAnimation.AnimationState.AddAnimation(track.index, ani.refAniName, loop, delay);
+        entry.TimeScale = timeScale;
+        return entry;
     }
 
     public void TrackEntry(TrackEntry _entry) {
@@ -81,7 +82,7 @@ public class SpineAnimationsController {
     {
         //PLAYS AN ANIMATION ON ITS ASSIGNED INDEX, DELETES THE CURRENT ANIMATION IF NEEDED
         SpineTrack tr = GetTrack(ani.ind);
-        TrackEntry track = skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop);
+        TrackEntry track = ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop);
         tr.setAnimation(track);
         return track;
     }
@@ -92,7 +93,7 @@ public class SpineAnimationsController {
         int _ind = UnityEngine.Random.Range(0, anis.Count);
         SpineAni ani = anis[_ind];
         SpineTrack tr = GetTrack(ani.ind);
-        tr.setAnimation(skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop));
+        tr.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
     }
 
     public void ClearTrack(SpineTrack track)

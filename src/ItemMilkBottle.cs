@@ -145,6 +145,7 @@ public class ItemMilkBottle : ItemBehaviour
                             animalBaby.ChangeStatus(AnimalBabyStatus.Eat);
                         }
                     }
+                    holdTimer = 0;
                     ReturnToOriginalPos();
 
                 }

@@ -1001,8 +1001,8 @@ public class World : MonoBehaviour {
 			if(id >= 0)
 			{
 				Vector3 pos = GetPosition( ((AnimalTypes)i2).ToString());
+				pos.z = Random.Range(0, 200) / 100f;
 				pos.y = GetYFromZ(pos.z);
-				pos.z = Random.Range(0, 200) / 100;
 				if(id>1)
 				{
 					GameObject go = GameObject.Instantiate(prefabAnimal, pos, Quaternion.identity, gameParent);
@@ -1540,7 +1540,7 @@ null
 
     public float limit_Top;//上边缘限制
     public float limit_Bottom;//下边缘限制
-    Vector2 GetLimit(Vector3 pos)
+    Vector3 GetLimit(Vector3 pos)
     {
         if (pos.x > roomWidthRight-2)
         {

@@ -131,6 +131,8 @@ public class AnimalTests
         Until(() => cat.state == AnimalState.Talking, 30);
         Assert.Equal(AnimalState.Talking, puppy.state);
         Assert.NotNull(cat.dialog);
+        cat.mindBubble.Show((int)MindBubbleState.AdultEat); // with a bubble up, a talking animal takes no toy or bed
+        Assert.False(cat.CanInteract());
         Until(() => cat.state != AnimalState.Talking && puppy.state != AnimalState.Talking, 30);
 
         // Waiting with its trash timer (60-120 s here) run out, an animal leaves trash, which is saved.
@@ -191,6 +193,9 @@ public class AnimalTests
         Assert.Equal("BubbleAdultEat", Bubble(cat.mindBubble));
         Play.Do("wait 1");
         Assert.Equal(ItemState.None, box.state);
+        // The meal counts once: the meter stays where the feeding put it when the eating ends.
+        Until(() => cat.state != AnimalState.Eating, 10);
+        Assert.Equal(0.5f, cat.GetAIComponent().GetHungerMeter(), 2);
         Assert.Empty(Engine.errors);
     }
 
@@ -212,6 +217,8 @@ public class AnimalTests
         Assert.Equal(20, SavedData.GetDouble("EggSkipMinutes1"));
         Assert.Equal((int)AnimalBabyState.CanGrow, SavedData.GetInt("babyState1"));
         Assert.Null(GameObject.Find("PopupAdSkipEggHatching(Clone)"));
+        // The hatch jumps play on their own track over the idle, which goes on.
+        Assert.Contains("playing=egg_idle+egg_jump", Play.Do("show AnimalBaby(Clone)"));
 
         Play.Do("tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.6", "tap AnimalBaby(Clone)", "wait 0.5");
         Assert.Equal(3, SavedData.GetInt("tapToHatchCounter1"));
@@ -285,6 +292,23 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
+    // J12: a baby whose hunger comes due while it plays in a toy shows no hunger bubble there.
+    [Fact]
+    public void A_baby_animal_in_a_toy_shows_no_hunger_bubble()
+    {
+        Play.Launch();
+        Adult("cat", 0, 0, (int)AnimalLifeTypes.Baby);
+        SavedData.SetInt("Item_Trampoline_claimed", 1);
+        Play.EnterRoom();
+        var cat = Animal("cat");
+        Play.Do("drag Animal(Clone) Trampoline", "wait 1");
+        Assert.Equal(AnimalState.InToy, cat.state);
+        typeof(AnimalBehaviour).GetField("babyHungerTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(cat, 90f);
+        Play.Do("wait 0.5");
+        Assert.Equal("none", Bubble(cat.mindBubble));
+        Assert.Empty(Engine.errors);
+    }
+
     // J13
     [Fact]
     public void An_animal_dropped_on_the_bed_sleeps_for_the_seat_time_lies_there_again_after_a_restart_and_jumps_out_rested()
@@ -347,7 +371,10 @@ public class AnimalTests
         Assert.Equal(DoorStatus.Closed, toilet.doorStatus);
         Assert.Equal(0, SavedData.GetInt("ToiletDoor"));
 
-        // Dropped on the toilet, the cat goes in behind the door, comes out 5 s later a meal lighter, and says so.
+        // Dropped on the toilet, the cat goes in behind the door, comes out 5 s later a meal lighter, and says so. It
+        // stands at depth 1 (animals load at a depth up to 2), before the toilet's body, which stops one dragged behind it.
+        var p = cat.transform.position;
+        cat.transform.position = cat.rb.position = new Vector3(p.x, p.y, 1);
         Play.Do("drag Animal(Clone) Toilet", "wait 4");
         Assert.Equal(ToiletStatus.InUse, toilet.status);
         Assert.Equal(AnimalState.InToy, cat.state);
@@ -540,7 +567,15 @@ public class AnimalTests
         var baby = Baby("puppy");
         Assert.Equal("BubbleBabyEat", Bubble(baby.mindBubble));
 
-        Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 8.5");
+        Play.Do("drag MilkBottle AnimalBaby(Clone)");
+        // Restarted while it eats, it eats on and the meal counts once.
+        Engine.Quit();
+        Play.Launch(Play.DataDir);
+        Play.EnterRoom();
+        baby = Baby("puppy");
+        Assert.Equal(AnimalBabyStatus.Eat, baby.status);
+        Assert.Equal(1, SavedData.GetInt("feedToGrowCounter1"));
+        Play.Do("wait 8");
         Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
         Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 1");
         Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
