@@ -143,7 +143,7 @@ public class P001Scene : MonoBehaviour
             if (usertag == 0)
             {
                 //reset
-                if (curState == ModelState.Human)
+                if (modelstate == ModelState.Human)
                 {
                     m_curModel.resetCloth(category);
                     int index =  m_curModel.getClothByName(category);
@@ -152,7 +152,7 @@ public class P001Scene : MonoBehaviour
                         m_scroll.setItemIsSelected(category, index, true);
                     }
                 }
-                else if (curState == ModelState.Fish)
+                else if (modelstate == ModelState.Fish)
                 {
                     m_curModel_m.resetCloth(category);
                     int index =  m_curModel_m.getClothByName(category);
@@ -170,11 +170,11 @@ public class P001Scene : MonoBehaviour
             }
             else
             {
-                if (curState == ModelState.Human)
+                if (modelstate == ModelState.Human)
                 {
                     m_curModel.changeDressUp(category, usertag, false);
                 }
-                else if (curState == ModelState.Fish)
+                else if (modelstate == ModelState.Fish)
                 {
                     m_curModel_m.changeDressUp(category, usertag, false);
                 }
@@ -273,11 +273,11 @@ public class P001Scene : MonoBehaviour
             particleFish.SetActive(false);
             if (curState == ModelState.Fish)
             {
-                particleFish.transform.localPosition = DataManagerShortcuts.GetSavedLocalPositon(particleFinish);
+                particleFish.transform.localPosition = DataManagerShortcuts.GetSavedLocalPositon(particleFish);
             }
             else
             {
-                particleFish.transform.localPosition = DataManagerShortcuts.GetSavedLocalPositon(particleFinish);
+                particleFish.transform.localPosition = DataManagerShortcuts.GetSavedLocalPositon(particleFish);
             }
             particleFish.SetActive(true);
             particleFish.GetComponent<ParticleSystem>().Play();

@@ -62,6 +62,19 @@ public class DressUpTests
     }
 
     [Fact]
+    public void A_hat_put_on_the_mermaid_stays_on_when_a_dress_turns_her_into_the_girl()
+    {
+        Play.Launch();
+        Direct();
+        Play.Do("tap p001_hat", "wait 2", "tap p001_hat_2", "wait 1");
+        Play.Do("drag p001_tail 1771 1050", "wait 1", "tap p001_dress", "wait 2", "tap p001_dress_2", "wait 1");
+        var girl = ModelIn("fenrefen");
+        Assert.Equal(2, girl.getCategorySelectedIndex("p001_dress"));
+        Assert.Equal(2, girl.getCategorySelectedIndex("p001_hat"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void A_cell_is_locked_in_every_state_but_enabled_and_shows_how_it_opens_which_unpaid_or_without_coins_it_does_not()
     {
         Play.Launch();
