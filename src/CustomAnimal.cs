@@ -33,7 +33,7 @@ public class CustomAnimal : MonoBehaviour
         combineAnimal.skeleton.SetSlotsToSetupPose();
         combineAnimal.Update(0);
 
-        combineAnimalText.text = "Base Animal: " + kind;
+        combineAnimalText.text = "Combine Animal: " + kind;
         combineAnimalNum++;
     }
 
@@ -115,9 +115,9 @@ public class CustomAnimal : MonoBehaviour
     public void ChangeBaseAnimal()
     {
         string kind = GetAnimalKindByIndex(UnityEngine.Random.Range(0, 18));
-        combineAnimal.skeleton.SetSkin(kind);
-        combineAnimal.skeleton.SetSlotsToSetupPose();
-        combineAnimal.Update(0);
+        baseAnimal.skeleton.SetSkin(kind);
+        baseAnimal.skeleton.SetSlotsToSetupPose();
+        baseAnimal.Update(0);
 
         baseAnimalText.text = "Change Base To: " + kind;
     }

@@ -2,6 +2,7 @@ using DG.Tweening;
 using LBLibraryUnityContainerCore.ContainerCoreMain.Runtime.I18N;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -283,17 +284,18 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 				//这里直接杀死对象的动作,防止冲突
 				DOTween.Kill(obj);
 
-				float initRotation_ang = DataManagerShortcuts.GetSavedRotation(obj).z;
+				obj.transform.rotation = DataManagerShortcuts.GetSavedRotation(obj);
 				Sequence s = DOTween.Sequence();
-				s.Append(obj.transform.DORotate(new Vector3(0, 0, initRotation_ang - 16), 0.11f, RotateMode.LocalAxisAdd));
-				s.Append(obj.transform.DORotate(new Vector3(0, 0, initRotation_ang + 16), 0.11f, RotateMode.LocalAxisAdd));
+				s.Append(obj.transform.DORotate(new Vector3(0, 0, -16), 0.11f, RotateMode.LocalAxisAdd));
+				s.Append(obj.transform.DORotate(new Vector3(0, 0, 16), 0.11f, RotateMode.LocalAxisAdd));
 				s.SetLoops(4);
 				s.SetEase(Ease.Linear);
 
 				Sequence tipAction = DOTween.Sequence();
-				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, initRotation_ang + 8), 0.11f, RotateMode.LocalAxisAdd));
+				tipAction.SetId(obj);
+				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, 8), 0.11f, RotateMode.LocalAxisAdd));
 				tipAction.Append(s);
-				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, initRotation_ang - 8), 0.11f, RotateMode.LocalAxisAdd));
+				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, -8), 0.11f, RotateMode.LocalAxisAdd));
 				tipAction.SetEase(Ease.Linear);
 				if (repeat)
 				{
@@ -490,9 +492,9 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 		{
 				vector3Str = vector3Str.Replace("{", "").Replace("}", "");
 				string[] sArray = vector3Str.Split(',');
-				var x = float.Parse(sArray[0]);
-				var y = float.Parse(sArray[1]);
-				var z = float.Parse(sArray[2]);
+				var x = float.Parse(sArray[0], CultureInfo.InvariantCulture);
+				var y = float.Parse(sArray[1], CultureInfo.InvariantCulture);
+				var z = float.Parse(sArray[2], CultureInfo.InvariantCulture);
 				return new Vector3(x, y, z);
 		}
 
@@ -503,8 +505,8 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 		{
 				vector2Str = vector2Str.Replace("{", "").Replace("}", "");
 				string[] sArray = vector2Str.Split(',');
-				var x = float.Parse(sArray[0]);
-				var y = float.Parse(sArray[1]);
+				var x = float.Parse(sArray[0], CultureInfo.InvariantCulture);
+				var y = float.Parse(sArray[1], CultureInfo.InvariantCulture);
 				return new Vector2(x, y);
 		}
 
@@ -736,10 +738,10 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 				swingAction.Append(node.transform.DORotate(new Vector3(0, 0, angle + 10), duration / 4.0f, RotateMode.LocalAxisAdd));
 
 				//左摆
-				swingAction.Append(node.transform.DORotate(new Vector3(0, 0, angle - 10), duration / 2.0f, RotateMode.LocalAxisAdd));
+				swingAction.Append(node.transform.DORotate(new Vector3(0, 0, angle - 20), duration / 2.0f, RotateMode.LocalAxisAdd));
 
 				//右摆一半
-				swingAction.Append(node.transform.DORotate(new Vector3(0, 0, angle), duration / 4.0f, RotateMode.LocalAxisAdd));
+				swingAction.Append(node.transform.DORotate(new Vector3(0, 0, angle + 10), duration / 4.0f, RotateMode.LocalAxisAdd));
 				swingAction.SetLoops(repeatTimes);
 		}
 		

@@ -86,10 +86,10 @@ public class GoToTarget : MonoBehaviour
                         break;
                 }
 
-                if ((target.position - transform.position).sqrMagnitude < distanceThreshold) //Are we close enough?
+                if ((targetPos - transform.position).sqrMagnitude < distanceThreshold) //Are we close enough?
                 {
                     completed = true;
-                    if (snapToPosOnComplete) { transform.position = target.position; }
+                    if (snapToPosOnComplete) { transform.position = targetPos; }
 
                     if (action != null)
                     {

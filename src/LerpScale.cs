@@ -41,6 +41,7 @@ public class LerpScale : MonoBehaviour
     // Custom scaling settings
     public Vector3 customStartScale, customEndScale;
     public float customSpeed = 0f;
+    private Vector3 customVelocity;
 
     private void Awake()
     {
@@ -125,6 +126,7 @@ public class LerpScale : MonoBehaviour
     public void StartCustomlerp(Vector3 _start, Vector3 _end, float _delay)
     {
         delayTime = _delay;
+        delayTimer = 0;
         startScale = _start;
         endScale = _end;
         lerpState = LerpState.CustomScale;
@@ -251,9 +253,7 @@ public class LerpScale : MonoBehaviour
 
                 if (delayTimer >= delayTime)
                 {
-                    Vector3 speedVec = Vector3.one * customSpeed;
-
-                    transform.localScale = Vector3.SmoothDamp(transform.localScale, endScale, ref speedVec, customSpeed);
+                    transform.localScale = Vector3.SmoothDamp(transform.localScale, endScale, ref customVelocity, customSpeed);
 
                     if(transform.localScale == endScale)
                     {
@@ -268,7 +268,7 @@ public class LerpScale : MonoBehaviour
 
                 if (delayTimer >= delayTime)
                 {
-                    StartRandomScaleLerp();
+                    StartLerp();
                 }
 
                 break;
@@ -301,7 +301,7 @@ public class LerpScale : MonoBehaviour
                 {
                     lerpTimer = defaultTimer;
 
-                    endScale = new Vector3(startScale.x + scaleIncrease, startScale.y + scaleIncrease, startScale.z + scaleIncrease) * UnityEngine.Random.Range(-0.2f, 0.2f);
+                    endScale = new Vector3(startScale.x + scaleIncrease, startScale.y + scaleIncrease, startScale.z + scaleIncrease) * (1f + UnityEngine.Random.Range(-0.2f, 0.2f));
                     lerpCounter++;
                 }
 

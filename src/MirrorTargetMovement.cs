@@ -15,6 +15,11 @@ public class MirrorTargetMovement : MonoBehaviour
             m_lastTargetPosition = target.position;
     }
  
+    private void Start()
+    {
+        OnValidate();
+    }
+ 
     private void LateUpdate()
     {
         if (target)

@@ -516,13 +516,13 @@ public class Model : ModelBase
 
     public void setAutoAnimationEnable(bool isEnable, float delay = 0.0f, long interval = 13)
     {
+        string id = m_modelName + "_setAutoAnimationEnable";
+        DOTween.Kill(id);
         if (m_autoAniEnable == isEnable)
         {
             return;
         }
-        string id = m_modelName + "_setAutoAnimationEnable";
         m_minInterval = interval;
-        DOTween.Kill(id);
         if (delay < 0.01f)
         {
             m_autoAniEnable = isEnable;
@@ -540,12 +540,12 @@ public class Model : ModelBase
 
     public void setClickAnimationEnable(bool isEnable, float delay = 0.0f)
     {
+        string id = m_modelName + "_setClickAnimationEnable";
+        DOTween.Kill(id);
         if (m_clickAniEnable == isEnable)
         {
             return;
         }
-        string id = m_modelName + "_setClickAnimationEnable";
-        DOTween.Kill(id);
         Sequence seq = DOTween.Sequence();
         seq.SetId(id);
         seq.AppendInterval(delay);

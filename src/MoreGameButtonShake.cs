@@ -43,17 +43,16 @@ public class MoreGameButtonShake : MonoBehaviour
         // rotations.
         DOTween.Kill(gameObject.GetHashCode() + "PlayTipEx", false);
         Sequence AttractSequence = DOTween.Sequence().SetId(gameObject.GetHashCode() + "PlayTipEx");
-        float starRotationz = transform.localRotation.z;
-        AttractSequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, starRotationz - (16 * amount)), (0.11f) * speed, RotateMode.LocalAxisAdd));
-        AttractSequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, starRotationz + (16 * amount)), (0.11f) * speed, RotateMode.LocalAxisAdd));
+        AttractSequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, -(16 * amount)), (0.11f) * speed, RotateMode.LocalAxisAdd));
+        AttractSequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, 16 * amount), (0.11f) * speed, RotateMode.LocalAxisAdd));
         AttractSequence.SetLoops(times);
         Sequence mySequence = DOTween.Sequence();
-        mySequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, starRotationz + (8 * amount)), (0.06f) * speed, RotateMode.LocalAxisAdd));
+        mySequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, 8 * amount), (0.06f) * speed, RotateMode.LocalAxisAdd));
         mySequence.Append(AttractSequence);
-        mySequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, starRotationz - (8 * amount)), (0.06f) * speed, RotateMode.LocalAxisAdd));
+        mySequence.Append(transform.DOLocalRotate(new Vector3(0f, 0f, -(8 * amount)), (0.06f) * speed, RotateMode.LocalAxisAdd));
         // One cycle is a 0.06 s tilt, four 0.22 s swings, a 0.06 s return and a 5 s pause, six
-        // seconds in all. With no starting rotation, the added angles (+8, four pairs of -16/+16,
-        // then -8) cancel out, leaving no net turn.
+        // seconds in all. The added angles (+8, four pairs of -16/+16, then -8) cancel out, leaving
+        // no net turn from whatever rotation the button starts with.
         mySequence.AppendInterval(interval);
         mySequence.SetId(gameObject);
         if (recycle != 0)

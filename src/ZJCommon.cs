@@ -75,7 +75,8 @@ public class ZJCommon
             return;
         }
 
-        PlaySoundEffect3D(go, soundKey, audioSourceIndex);
+        // The template has no distances, so Unity's AudioSource defaults (1 and 500) are used.
+        PlaySoundEffect3D(go, soundKey, st.IsLoop, 1f, 500f, st.Volume, st.Delay, audioSourceIndex);
     }
 
     // 停止3d声音
