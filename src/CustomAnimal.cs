@@ -54,7 +54,7 @@ public class CustomAnimal : MonoBehaviour
     public void Combine()
     {
         generatedSkin = new Skin("generatedSkin");
-        generatedSkin = donorA.skeleton.Skin;
+        generatedSkin.AddSkin(donorA.skeleton.Skin);
 
         slotFilter = new List<string>();
         foreach (var toggle in slotFilterToggle)

@@ -46,6 +46,8 @@ namespace Spine
         public Skin(string name) { Name = name; }
         internal string Name { get; }
         public void SetAttachment(int slotIndex, string name, Attachment attachment) => attachments[(slotIndex, name)] = attachment;
+        /// Adds the other skin's attachments to this one (the other skin is left as it is).
+        public void AddSkin(Skin skin) { foreach (var a in skin.attachments) attachments[a.Key] = a.Value; }
         internal Attachment GetAttachment(int slotIndex, string name) => attachments.TryGetValue((slotIndex, name), out var a) ? a : null;
         public override string ToString() => Name;
     }
