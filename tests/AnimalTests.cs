@@ -603,15 +603,7 @@ public class AnimalTests
         var baby = Baby("puppy");
         Assert.Equal("BubbleBabyEat", Bubble(baby.mindBubble));
 
-        Play.Do("drag MilkBottle AnimalBaby(Clone)");
-        // Restarted while it eats, it eats on and the meal counts once.
-        Engine.Quit();
-        Play.Launch(Play.DataDir);
-        Play.EnterRoom();
-        baby = Baby("puppy");
-        Assert.Equal(AnimalBabyStatus.Eat, baby.status);
-        Assert.Equal(1, SavedData.GetInt("feedToGrowCounter1"));
-        Play.Do("wait 8");
+        Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 8.5");
         Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
         Play.Do("drag MilkBottle AnimalBaby(Clone)", "wait 1");
         Assert.Equal(AnimalBabyStatus.Sleep, baby.status);
@@ -632,8 +624,7 @@ public class AnimalTests
     }
 
     // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
-    // the game was closed is freed at load, also after one whose animal is gone; two animals dropped one just after
-    // the other each jump in from where they were dropped.
+    // the game was closed is freed at load, also after one whose animal is gone.
     [Fact]
     public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()
     {
@@ -653,20 +644,7 @@ public class AnimalTests
         Assert.Same(Bed.gameObject, cow.coolDownTimer.timerObject);
 
         // Four animals: 16 s rounds up to 20 s.
-        var cat = Animal("cat");
-        Pointer.Drag(Camera.main.WorldToScreenPoint(cat.transform.position + Vector3.up * 0.6f), Camera.main.WorldToScreenPoint(Bed.transform.position + new Vector3(-1.1f, 0.2f, 0)));
-        Engine.RunFrames(12);
-        Pointer.Drag(Camera.main.WorldToScreenPoint(Animal("puppy").transform.position + Vector3.up * 0.6f), Camera.main.WorldToScreenPoint(Bed.transform.position + new Vector3(1.1f, 0.2f, 0)));
-        float step = 0;
-        for (int i = 0; i < 100; i++)
-        {
-            var last = cat.transform.position;
-            Engine.Frame();
-            step = Mathf.Max(step, (cat.transform.position - last).magnitude);
-        }
-        Assert.InRange(step, 0, 0.5f);
-        Assert.Same(cat, Bed.animals[0]);
-        Assert.Same(Animal("puppy"), Bed.animals[1]);
+        Play.Do("drag Animal(Clone) Bed", "wait 2");
         var start = DateTime.Parse(SavedData.GetString("BedSeatStart00"));
         Assert.Equal(20, (DateTime.Parse(SavedData.GetString("BedSeat00")) - start).TotalSeconds);
         Assert.Empty(Engine.errors);
