@@ -54,7 +54,6 @@ public class AnimalTests
     /// How far the bath's foam has grown on the animal (0 to 2.5 s of its animation).
     static float Foam(ToyBath bath) => (float)typeof(ToyBath).GetField("bubbleTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(bath);
 
-    // J06
     [Fact]
     public void A_dragged_animal_is_thrown_lands_and_walks_and_one_dropped_on_a_toy_or_the_bed_goes_in()
     {
@@ -85,7 +84,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J07
     [Fact]
     public void Animals_go_to_a_touched_ball_wander_talk_when_they_meet_and_leave_trash_in_time()
     {
@@ -143,7 +141,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J08
     [Fact]
     public void Meters_fall_offline_and_with_play_show_their_bubbles_and_a_tired_animal_walks_to_bed()
     {
@@ -176,7 +173,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J09
     [Fact]
     public void Dragging_the_food_box_onto_an_adult_feeds_it()
     {
@@ -199,7 +195,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J10
     [Fact]
     public void An_egg_counts_down_the_video_skips_twenty_minutes_and_taps_then_crack_it_into_a_newborn()
     {
@@ -227,7 +222,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J11
     [Fact]
     public void The_milk_bottle_raises_the_first_newborn_and_a_tap_grows_it_into_an_adult_with_its_gifts()
     {
@@ -267,7 +261,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J12
     [Fact]
     public void A_saved_baby_animal_fed_three_times_grows_into_an_adult_when_tapped_under_its_grow_bubble()
     {
@@ -292,7 +285,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J12: a baby whose hunger comes due while it plays in a toy shows no hunger bubble there.
+    // A baby whose hunger comes due while it plays in a toy shows no hunger bubble there.
     [Fact]
     public void A_baby_animal_in_a_toy_shows_no_hunger_bubble()
     {
@@ -309,7 +302,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J13
     [Fact]
     public void An_animal_dropped_on_the_bed_sleeps_for_the_seat_time_lies_there_again_after_a_restart_and_jumps_out_rested()
     {
@@ -357,7 +349,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J14
     [Fact]
     public void The_toilet_door_opens_and_closes_on_a_tap_an_animal_dropped_on_it_uses_it_and_the_button_flushes()
     {
@@ -409,7 +400,6 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J15
     [Fact]
     public void In_the_bath_the_sponge_lathers_the_animal_taps_make_it_happy_and_jump_and_the_shower_rinses_it()
     {
@@ -460,7 +450,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J07: every third meal ends in a poop.
+    // Every third meal ends in a poop.
     [Fact]
     public void Every_third_meal_ends_in_a_poop()
     {
@@ -480,7 +470,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J08: time spent in a mini-game counts as awake time (1/60 a minute); asleep in bed only the food meter falls.
+    // Time spent in a mini-game counts as awake time (1/60 a minute); asleep in bed only the food meter falls.
     [Fact]
     public void Mini_game_time_counts_as_awake_time_and_asleep_only_the_food_meter_falls()
     {
@@ -504,7 +494,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J08: when the toilet countdown runs out, the animal with the fullest food meter walks to the toilet and uses it.
+    // When the toilet countdown runs out, the animal with the fullest food meter walks to the toilet and uses it.
     [Fact]
     public void When_the_toilet_countdown_runs_out_the_fullest_animal_walks_to_the_toilet()
     {
@@ -535,7 +525,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J10: an egg that ran out while the game was closed hatches at load; with 67 minutes or more left the video
+    // An egg that ran out while the game was closed hatches at load; with 67 minutes or more left the video
     // skips 30% of the rest (half with a double skip left); in A/B group D the popup also sells the egg, and the
     // unpaid answer leaves it counting.
     [Fact]
@@ -586,7 +576,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J11: after the tutorial a newborn eats (6 s), finishes (2 s) and sleeps (30 s here) between meals and takes the
+    // After the tutorial a newborn eats (6 s), finishes (2 s) and sleeps (30 s here) between meals and takes the
     // bottle only while hungry; holding the bottle 0.5 s over its bubble feeds it too; after its last meal it can grow.
     [Fact]
     public void A_newborn_sleeps_between_meals_takes_the_bottle_only_when_hungry_and_can_grow_after_its_meals()
@@ -623,7 +613,7 @@ public class AnimalTests
         Assert.Empty(Engine.errors);
     }
 
-    // J13: the seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
+    // The seat time is the square of the animal count, rounded up to the next 10 s; a seat that ran out while
     // the game was closed is freed at load, also after one whose animal is gone.
     [Fact]
     public void The_seat_time_grows_with_the_square_of_the_animals_and_a_seat_that_ran_out_offline_is_freed()

@@ -33,7 +33,6 @@ public class ColoringTests
     /// Reward coins spawned in the room so far (CoinSpawner numbers each).
     static int CoinsSpawned() => SavedData.GetInt("GlobalCoinId", 0);
 
-    // J59
     [Fact]
     public void A_locked_picture_opens_through_the_video_and_Done_hangs_the_painting_in_the_room_with_its_coin()
     {
@@ -54,7 +53,7 @@ public class ColoringTests
         Assert.Empty(Engine.errors);
     }
 
-    // J59: the bucket fills a part with the chosen colour, Clear whitens them; leaving through back-to-room pays a
+    // The bucket fills a part with the chosen colour, Clear whitens them; leaving through back-to-room pays a
     // coin per 30 s spent painting (at most 10), plus the one every new painting brings.
     [Fact]
     public void The_bucket_fills_with_the_chosen_colour_and_time_spent_pays_coins_up_to_ten()

@@ -19,7 +19,6 @@ public class DressUpTests
     /// Drags the tail items up, so that the last two, which are locked, come into view.
     static void ScrollToTheLastTails() => Play.Do("drag p001_tail_10 1432 1000", "wait 1");
 
-    // J63
     [Fact]
     public void The_mermaid_is_dressed_by_tap_drag_and_video_through_both_bars_and_the_room_keeps_the_dress()
     {

@@ -34,7 +34,6 @@ public class EconomyTests
         SavedData.SetDouble("RewardCoin" + id + "z", z);
     }
 
-    // J32
     [Fact]
     public void Tapping_trash_pays_its_coins_and_saves_the_list_without_it_and_a_reward_coin_is_marked_taken()
     {
@@ -56,7 +55,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J33
     [Fact]
     public void The_coins_bar_counts_a_coin_when_it_arrives_takes_a_price_and_shows_when_coins_are_not_enough()
     {
@@ -86,7 +84,7 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J33: the daily double reward
+    // The daily double reward
     [Fact]
     public void A_new_day_brings_back_three_double_rewards_and_the_tip_goes_when_they_are_used()
     {
@@ -110,7 +108,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J34
     [Fact]
     public void A_coin_gift_launches_five_coins_saved_where_they_start_and_a_restart_brings_them_back()
     {
@@ -138,7 +135,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J35
     [Fact]
     public void Each_gift_kind_gives_what_it_says_when_tapped_and_leaves_the_saved_list()
     {
@@ -167,7 +163,7 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J35: which item an item gift brings
+    // Which item an item gift brings
     [Fact]
     public void Item_gifts_bring_the_locked_items_in_line_skipping_those_already_claimed()
     {
@@ -184,7 +180,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J36
     [Fact]
     public void A_decoration_is_dragged_along_the_floor_and_stays_within_the_room()
     {
@@ -208,7 +203,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J37
     [Fact]
     public void A_painting_from_coloring_hangs_in_its_frame_and_pays_its_coins_once()
     {
@@ -233,7 +227,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J38
     [Fact]
     public void Trophies_and_the_shirt_show_from_saved_progress_and_a_new_trophy_is_scrolled_to()
     {
@@ -268,7 +261,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J39
     [Fact]
     public void Two_adults_unlock_the_machine_a_wrong_pair_shows_the_hint_and_a_right_pair_makes_the_missing_egg()
     {
@@ -302,7 +294,7 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J39: the matching rule
+    // The matching rule
     [Fact]
     public void A_pair_matches_in_either_order_but_not_once_its_kind_is_owned()
     {
@@ -328,7 +320,7 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J39: a saved matching whose partner is not found leaves the machine free, so a wrong pair makes nothing
+    // A saved matching whose partner is not found leaves the machine free, so a wrong pair makes nothing
     [Fact]
     public void A_saved_matching_without_its_partner_leaves_the_machine_free()
     {
@@ -349,7 +341,6 @@ public class EconomyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J40
     [Fact]
     public void The_scheme_popup_lists_the_pairs_greying_the_kinds_not_owned_and_closes()
     {

@@ -23,7 +23,6 @@ public class FootballTests
         return FootballController.instance;
     }
 
-    // J62
     [Fact]
     public void A_pass_and_a_shot_into_the_goal_win_the_shirt_which_the_room_then_shows_with_a_reward()
     {

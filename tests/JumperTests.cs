@@ -46,7 +46,6 @@ public class JumperTests
 
     static bool OnPath(JumperPlatformV2 p) => p != null && p.isCorrectPath && !p.isCollapsing;
 
-    // J58
     [Fact]
     public void Hopping_up_the_path_collects_coins_and_the_checkpoint_gift_then_home_returns_to_the_room()
     {
@@ -82,7 +81,7 @@ public class JumperTests
         Assert.True(g.watchAdPopUp.gameObject.activeSelf);
     }
 
-    // J58: falling offers the continue; the video puts the animal back on the path, with its score; refusing shows
+    // Falling offers the continue; the video puts the animal back on the path, with its score; refusing shows
     // the score and the best, which only a higher score raises.
     [Fact]
     public void A_fall_offers_the_video_continue_and_refusing_it_ends_the_run_keeping_the_best_score()
@@ -117,7 +116,7 @@ public class JumperTests
         Assert.Empty(Engine.errors);
     }
 
-    // J58: once every kind is in (SD "JumperPlatforms" 3), a fake platform, a collapsing one and an obstacle each end
+    // Once every kind is in (SD "JumperPlatforms" 3), a fake platform, a collapsing one and an obstacle each end
     // the run with the continue offer; back leaves for the room.
     [Fact]
     public void A_fake_or_collapsing_platform_or_an_obstacle_ends_the_run_and_back_leaves()

@@ -9,7 +9,6 @@ public class MountainTests
     /// The hills are random: the timings below were read from the hills this seed lays.
     const int Seed = 12345;
 
-    // J66
     [Fact]
     public void The_runner_runs_and_a_held_dive_into_flat_ground_ends_the_run_then_a_tap_loads_the_splash()
     {

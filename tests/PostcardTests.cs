@@ -19,7 +19,6 @@ public class PostcardTests
         return PostcardController.instance;
     }
 
-    // J61
     [Fact]
     public void A_hat_bought_with_coins_and_stickered_is_sent_to_the_elephant_who_wears_it_in_the_room()
     {
@@ -40,7 +39,7 @@ public class PostcardTests
         Assert.Empty(Engine.errors);
     }
 
-    // J61: a hat costs its price once chosen; too few coins opens the watch-ad-for-coins popup, whose video pays 60
+    // A hat costs its price once chosen; too few coins opens the watch-ad-for-coins popup, whose video pays 60
     // on a fresh day; a video-locked hat is put on after its reward video.
     [Fact]
     public void A_hat_takes_its_price_and_too_few_coins_offers_coins_for_a_video()
@@ -78,7 +77,7 @@ public class PostcardTests
 
     static int Stamps() => GameObject.Find("StampHolder").transform.childCount;
 
-    // J61: a tap on a sticker stamps it mid-hat, an upward drag stamps it under the finger, a sideways drag only
+    // A tap on a sticker stamps it mid-hat, an upward drag stamps it under the finger, a sideways drag only
     // scrolls the list; a stamp dropped off the hat goes; a locked sticker gives none until its reward video unlocks
     // it; back to the hats clears the stamps.
     [Fact]

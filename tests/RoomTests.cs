@@ -19,7 +19,6 @@ public class RoomTests
 
     static Touchable[] Trash() => Object.FindObjectsOfType<Touchable>().Where(t => t.type == TouchableTypes.Trash && t.trashData != null).ToArray();
 
-    // J01
     [Fact]
     public void The_splash_fills_its_bar_and_loads_the_room_after_three_seconds()
     {
@@ -32,7 +31,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J02
     [Fact]
     public void A_new_player_gets_the_cat_egg_in_tutorial_mode()
     {
@@ -61,7 +59,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J03
     [Fact]
     public void Starting_again_restores_the_cat_coins_trash_and_gift_and_an_hour_away_makes_trash_up_to_the_cap()
     {
@@ -124,7 +121,6 @@ public class RoomTests
         return Trash().Length;
     }
 
-    // J04
     [Fact]
     public void The_camera_follows_a_floor_drag_and_the_arrows_within_the_room()
     {
@@ -147,7 +143,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J05
     [Fact]
     public void The_back_key_calls_the_native_exit_and_leaving_the_room_saves_and_shows_the_menu()
     {
@@ -165,7 +160,6 @@ public class RoomTests
         Assert.Equal(1, SavedData.GetInt("tapToHatchCounter0"));
     }
 
-    // J53
     [Fact]
     public void The_egg_hint_plays_between_13_and_16_seconds_after_the_egg_appears()
     {
@@ -195,7 +189,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J55
     [Fact]
     public void Quitting_with_an_egg_counting_schedules_egg_is_ready_for_the_time_left()
     {
@@ -233,7 +226,6 @@ public class RoomTests
         Assert.Empty(LocalNotification.Scheduled);
     }
 
-    // J57
     [Fact]
     public void The_npc_comes_from_its_box_stays_where_dragged_opens_its_scene_and_draws_the_camera_back_to_it()
     {
@@ -265,7 +257,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J49
     [Fact]
     public void In_the_games_list_a_game_without_its_adult_shakes_and_one_with_it_starts()
     {
@@ -282,7 +273,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J50
     [Fact]
     public void For_parents_opens_the_bridges_parent_dialog_with_the_apps_id_and_page()
     {
@@ -292,7 +282,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J51
     [Fact]
     public void The_privacy_popup_opens_its_page_in_the_players_language_and_closes()
     {
@@ -308,7 +297,6 @@ public class RoomTests
         Assert.Empty(Engine.errors);
     }
 
-    // J52
     [Fact]
     public void Music_and_sounds_turned_off_mute_the_mixer_and_stay_off_after_a_restart()
     {
@@ -334,7 +322,6 @@ public class RoomTests
         return (music, sfx);
     }
 
-    // J54
     [Fact]
     public void Rating_gives_30_coins_once_and_youtube_opens_the_channel()
     {
@@ -373,7 +360,6 @@ public class RoomTests
         Assert.Contains("WJUtils.CallAction_Void 7000 \"\"", log);
     }
 
-    // J56
     [Fact]
     public void An_empty_password_opens_debug_mode_whose_console_pages_open_and_close()
     {

@@ -22,7 +22,6 @@ public class SequenceTests
         foreach (int index in sequence) Play.Do("tap Button" + index);
     }
 
-    // J64
     [Fact]
     public void Repeating_the_animals_sequence_wins_the_level_and_a_wrong_tap_ends_the_game()
     {

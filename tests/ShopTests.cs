@@ -1,4 +1,4 @@
-// The shop, the stores, purchases and ads (J41-J48), played from the start. The store and bridge stand-ins answer
+// The shop, the stores, purchases and ads, played from the start. The store and bridge stand-ins answer
 // unpaid; the tests that check what a purchase grants set them to paid.
 using System;
 using System.Collections.Generic;
@@ -54,7 +54,6 @@ public class ShopTests
         Play.Do("wait 1");
     }
 
-    // J41
     [Fact]
     public void An_egg_bought_with_enough_coins_appears_and_is_saved_too_few_coins_open_the_coins_popup()
     {
@@ -78,7 +77,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J42
     [Fact]
     public void A_watched_ad_pays_60_coins_while_the_days_double_rewards_last_then_30()
     {
@@ -97,7 +95,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J43
     [Fact]
     public void A_popup_closes_the_shop_and_holds_room_taps_until_it_closes_and_the_bonus_popup_pays_10_once()
     {
@@ -128,7 +125,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J44
     [Fact]
     public void The_HUAWEI_egg_pack_store_offers_its_pack_and_an_unpaid_answer_gives_no_eggs() => OnChannel("HUAWEI", () =>
     {
@@ -147,7 +143,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     });
 
-    // J45
     [Fact]
     public void The_pack_store_opens_on_a_later_days_entry_for_group_D_and_unpaid_answers_grant_nothing() => OnChannel("TOUTIAO", () =>
     {
@@ -171,7 +166,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     });
 
-    // J46
     [Fact]
     public void Unlock_all_and_no_ads_show_the_stores_price_and_an_unpaid_purchase_unlocks_nothing()
     {
@@ -191,7 +185,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J47
     [Fact]
     public void The_banner_shows_in_the_room_and_hides_on_leaving_and_an_interstitial_shows_on_leaving_a_mini_game()
     {
@@ -216,7 +209,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J47
     [Fact]
     public void The_ad_wrapper_loads_and_shows_through_ElmeTo_and_reports_the_native_answers()
     {
@@ -252,7 +244,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J48
     [Fact]
     public void Play_time_adds_up_over_launches_and_every_five_minutes_and_a_mini_games_time_are_tracked()
     {
@@ -277,7 +268,6 @@ public class ShopTests
         Assert.Empty(Engine.errors);
     }
 
-    // J48
     [Fact]
     public void On_TOUTIAO_a_device_keeps_its_saved_AB_group_an_old_user_is_in_A_and_a_new_one_is_placed_by_its_id()
     {

@@ -4,7 +4,6 @@ using Xunit;
 
 public class SpaceTests
 {
-    // J65
     [Fact]
     public void The_joystick_moves_the_ship_which_fires_by_itself_and_its_shots_kill_enemies()
     {

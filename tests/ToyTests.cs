@@ -57,7 +57,6 @@ public class ToyTests
         return done();
     }
 
-    // J16
     [Fact]
     public void An_animal_dropped_on_a_toy_plays_leaves_after_its_time_and_the_toy_cools_down()
     {
@@ -76,7 +75,7 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J16: ToyBase's shared rules
+    // ToyBase's shared rules
     [Fact]
     public void A_ridden_toy_takes_no_second_animal_shows_a_tap_and_its_rider_does_not_come_back_before_the_cooldown()
     {
@@ -103,7 +102,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J27
     [Fact]
     public void The_trampoline_bounces_the_animal_and_a_tap_queues_a_flip()
     {
@@ -117,7 +115,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J28
     [Fact]
     public void Tapping_the_treadmill_animal_raises_the_speed_and_the_tap_at_top_speed_throws_it_off()
     {
@@ -137,7 +134,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J20
     [Fact]
     public void Dragging_on_the_cannon_aims_it_and_the_release_shoots_the_animal()
     {
@@ -155,7 +151,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J17
     [Fact]
     public void The_ball_and_the_owl_are_thrown_and_the_ball_draws_the_animal_to_kick_it_for_five_seconds()
     {
@@ -176,7 +171,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J21
     [Fact]
     public void The_plane_flies_a_dropped_animal_for_ten_seconds()
     {
@@ -191,7 +185,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J25
     [Fact]
     public void The_slide_takes_the_animal_down_to_the_ground_past_the_last_rider()
     {
@@ -208,7 +201,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J19
     [Fact]
     public void The_ball_pit_fills_with_balls_and_a_tap_makes_the_animal_jump()
     {
@@ -235,7 +227,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J22
     [Fact]
     public void The_rocking_horse_rocks_for_five_seconds_and_a_tap_starts_them_again()
     {
@@ -249,7 +240,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J29
     [Theory]
     [InlineData("Xylophone", -42, "Note5", "XylophoneNote5")]
     [InlineData("Drums", 33, "Note3", "DrumsNote3")]
@@ -268,7 +258,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J31
     [Fact]
     public void The_speaker_plays_its_easter_egg_tracks_on_the_tenth_and_hundredth_tap()
     {
@@ -288,7 +277,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J18
     [Fact]
     public void The_box_dropped_on_a_walking_animal_rides_its_head_for_five_seconds_then_falls()
     {
@@ -311,7 +299,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J24
     [Fact]
     public void The_skate_rides_five_cycles_a_tap_plays_a_trick_then_the_animal_gets_off()
     {
@@ -329,7 +316,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J23
     [Fact]
     public void The_seesaw_takes_two_animals_that_rock_and_leave()
     {
@@ -347,7 +333,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J26
     [Fact]
     public void The_swing_swings_for_five_seconds_and_a_tap_starts_them_again()
     {
@@ -364,7 +349,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J30
     [Fact]
     public void The_clothes_rack_takes_the_hat_of_a_dropped_animal_and_pays_a_coin()
     {
@@ -383,7 +367,6 @@ public class ToyTests
         Assert.Empty(Engine.errors);
     }
 
-    // J16, J21
     [Fact]
     public void An_animal_walking_into_the_plane_jumps_on_by_itself_for_five_seconds()
     {
