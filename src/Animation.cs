@@ -43,15 +43,13 @@ public class SpineAnimationsController {
 
     public SpineTrack GetTrack(int ind)
     {
-        int trackInd = ind;
         SpineTrack _track;
-        bool result = tracks.TryGetValue(trackInd, out _track);
 
-        if (!result){
+        if (!tracks.TryGetValue(ind, out _track)){
             //CREATE TRACK, 0 DURATION
             SpineTrack track = new SpineTrack(ind);
             track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
-            tracks.Add(trackInd, track);
+            tracks.Add(ind, track);
 
             return track;
         }
@@ -90,8 +88,7 @@ public class SpineAnimationsController {
    public void PlayRandomAni(List<SpineAni> anis, bool loop=false)
     {
         //PLAYS A RANDOM ANIMATION FROM THE GIVEN LIST
-        int _ind = UnityEngine.Random.Range(0, anis.Count);
-        SpineAni ani = anis[_ind];
+        SpineAni ani = anis[UnityEngine.Random.Range(0, anis.Count)];
         SpineTrack tr = GetTrack(ani.ind);
         tr.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
     }
@@ -125,9 +122,9 @@ public class SpineAnimationsController {
     {
         //manual animation index increment if you want to create a SpineAni and access it
         //at a later time
-        SpineAni game = new SpineAni(refAni, aniInd);
+        SpineAni ani = new SpineAni(refAni, aniInd);
         aniInd++; //array to jump to next time
-        return game;
+        return ani;
     }
     public SpineAni AddRef(AnimationReferenceAsset refAni, int _trackInd)
     {
