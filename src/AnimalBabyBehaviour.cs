@@ -130,17 +130,9 @@ public class AnimalBabyBehaviour : MonoBehaviour
         tapToHatchCounter = SavedData.GetInt("tapToHatchCounter" + animalData.id, 0);
         feedToGrowCounter = SavedData.GetInt("feedToGrowCounter" + animalData.id, 0);
 
-        int defaultState = (int)AnimalBabyState.ShowAffection;
+        state = (AnimalBabyState)SavedData.GetInt("babyState" + animalData.id, (int)AnimalBabyState.ShowAffection);
 
-
-
-        int savedBabyState = SavedData.GetInt("babyState", 0);
-
-
-        state = (AnimalBabyState)SavedData.GetInt("babyState" + animalData.id, defaultState);
-
-        int defaultStatus = (int)AnimalBabyStatus.Eat;
-        status = (AnimalBabyStatus)SavedData.GetInt("babyStatus" + animalData.id, defaultStatus);
+        status = (AnimalBabyStatus)SavedData.GetInt("babyStatus" + animalData.id, (int)AnimalBabyStatus.Eat);
 
         Init(animalData);
 
@@ -155,8 +147,8 @@ public class AnimalBabyBehaviour : MonoBehaviour
 
     public void PlaySound(Sounds sound)
     {
-        AudioClip[] clip = SoundController.instance.sounds[(int)sound].clips;
-        source.PlayOneShot(clip[UnityEngine.Random.Range(0, clip.Length)]);
+        AudioClip[] clips = SoundController.instance.sounds[(int)sound].clips;
+        source.PlayOneShot(clips[UnityEngine.Random.Range(0, clips.Length)]);
     }
     void InitEggAnimations()
     {
@@ -199,11 +191,9 @@ public class AnimalBabyBehaviour : MonoBehaviour
                     eggAnimator.PlayAni(eggIdleAni, true);
 
 
-                    string attach = "";
                     if (tapToHatchCounter > 0 && tapToHatchCounter <= tapToHatchCount)
                     {
-                        attach = "crack" + tapToHatchCounter;
-                        currentSpineObj.Skeleton.SetAttachment("crack", attach);
+                        currentSpineObj.Skeleton.SetAttachment("crack", "crack" + tapToHatchCounter);
                     }
 
                     break;
@@ -219,7 +209,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                     if (SavedData.GetString("babyType" + animalData.id, AnimalLifeTypes.Egg.ToString()) != AnimalLifeTypes.Newborn.ToString())
                     {
                         ChangeState(AnimalBabyState.ShowAffection);
-                        mindBubble.Show(5, 1.5f, false);
+                        mindBubble.Show((int)MindBubbleState.Heart, 1.5f, false);
                         PlayStarEffect();
                         ChangeStatus(AnimalBabyStatus.Idle);
                     }
@@ -262,7 +252,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                     adult.InitStart();
 
                     SoundController.instance.PlaySound(Sounds.AnimalBirthday);
-                    World.AddNewAnimal(adult.GetComponent<AnimalBehaviour>());
+                    World.AddNewAnimal(adult);
                     World.instance.newborns.Remove(this);
                     World.instance.newbornsHatched.Remove(this);
                     World.instance.ActivateMilkBottleUI();
@@ -306,7 +296,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                 }
             case AnimalBabyStatus.Eat:
                 {
-                    mindBubble.Show(6);
+                    mindBubble.Show((int)MindBubbleState.Happy);
                     SoundController.instance.PlaySound(Sounds.BabyEating, 1f, true, transform.position.x); 
                     // A meal restored at load was counted when it began.
                     if (!restored)
@@ -333,7 +323,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
             case AnimalBabyStatus.Hungry:
                 {
 
-                    mindBubble.Show(0);
+                    mindBubble.Show((int)MindBubbleState.BabyEat);
                     newbornAnimator.PlayAni(newbornAwakeAni, true);
                     World.instance.ActivateMilkBottleUI();
                     break;
@@ -462,7 +452,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                     {                        
                         case AnimalBabyState.CanGrow:
                             {
-                                mindBubble.Show(3);
+                                mindBubble.Show((int)MindBubbleState.Growup);
                                 break;
                             }
                     }
@@ -604,11 +594,9 @@ public class AnimalBabyBehaviour : MonoBehaviour
                                         eggJump = eggAnimator.PlayAni(eggHatchAni, false);
                                     }
                                 }
-                                string attach = "";
                                 if (tapToHatchCounter > 0 && tapToHatchCounter <= tapToHatchCount)
                                 {
-                                    attach = "crack" + tapToHatchCounter;
-                                    currentSpineObj.Skeleton.SetAttachment("crack", attach);
+                                    currentSpineObj.Skeleton.SetAttachment("crack", "crack" + tapToHatchCounter);
                                 }
                                 if (tapToHatchCounter >= tapToHatchCount)
                                 {
