@@ -1138,8 +1138,7 @@ public class AnimalBehaviour : MonoBehaviour
                 if (!isAnimationBaked)
                 {
                     animController.AddToPlaySequence(animList.Eat);
-                    TrackEntry nextTrack = animController.AddToPlaySequence(animList.EatEnd);
-                    animController.TrackEntry(nextTrack);
+                    animController.TrackEntry(animController.AddToPlaySequence(animList.EatEnd));
                 }
 
                 rb.isKinematic = true;
@@ -1174,8 +1173,7 @@ public class AnimalBehaviour : MonoBehaviour
 
     public void selectRandomState(params AnimalState[] states)
     {
-        int index = UnityEngine.Random.Range(0, states.Length);
-        SetState(states[index]);
+        SetState(states[UnityEngine.Random.Range(0, states.Length)]);
     }
 
     private void OnCollisionStay(Collision collision)
@@ -1302,7 +1300,7 @@ public class AnimalBehaviour : MonoBehaviour
         {
             if (World.ObjIsInCameraArea(gameObject) && World.ObjIsInCameraArea(hit.gameObject))
             {
-                AnimalBehaviour ab = (AnimalBehaviour)hit.gameObject.GetComponent(typeof(AnimalBehaviour));
+                AnimalBehaviour ab = hit.gameObject.GetComponent<AnimalBehaviour>();
                 if (state == AnimalState.Waiting || state == AnimalState.Walking)
                 {
                     if (ab.state == AnimalState.Waiting || ab.state == AnimalState.Walking)
@@ -1433,13 +1431,13 @@ public class AnimalBehaviour : MonoBehaviour
 
     private bool CanGrowUp()
     {
-        bool kind = false;
+        bool canGrowUp = false;
         if (mindBubble != null && mindBubble.IsShowing() && mindBubble.CanGrowUp())
         {
-            kind = true;
+            canGrowUp = true;
         }
 
-        return kind;
+        return canGrowUp;
     }
     #endregion
 }
