@@ -134,14 +134,14 @@ public class AnimalDialog
 
                         if (_animal == animalLeft)
                         {
-                            var useAnimationAnimation = animalLeft.animList.GetAnimByDirection(Direction.Right);
-                            animalLeft.PlayAnimation(useAnimationAnimation, false);
+                            var animLeft = animalLeft.animList.GetAnimByDirection(Direction.Right);
+                            animalLeft.PlayAnimation(animLeft, false);
 
                         }
                         else
                         {
-                            var useAnimalRightAnimationAnimation = animalRight.animList.GetAnimByDirection(Direction.Left);
-                            animalRight.PlayAnimation(useAnimalRightAnimationAnimation, false);
+                            var animRight = animalRight.animList.GetAnimByDirection(Direction.Left);
+                            animalRight.PlayAnimation(animRight, false);
                         }
 
                        
@@ -183,13 +183,13 @@ public class AnimalDialog
 
                         if (_animal == animalLeft)
                         {
-                            var useAnimationAnimation = animalLeft.animList.GetAnimByDirection(Direction.Right);
-                            animalLeft.PlayAnimation(useAnimationAnimation, true);
+                            var animLeft = animalLeft.animList.GetAnimByDirection(Direction.Right);
+                            animalLeft.PlayAnimation(animLeft, true);
                         }
                         else
                         {
-                            var useAnimalRightAnimationAnimation = animalRight.animList.GetAnimByDirection(Direction.Left);
-                            animalRight.PlayAnimation(useAnimalRightAnimationAnimation, true);
+                            var animRight = animalRight.animList.GetAnimByDirection(Direction.Left);
+                            animalRight.PlayAnimation(animRight, true);
                         }
 
                         _animal.PlayRandomAnimation(_animal.animList.actionCommunicationEmotions, true);
