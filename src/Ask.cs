@@ -6,8 +6,7 @@ public class Ask : MonoBehaviour
     public System.Action OnClickYes;
     public static Ask showDialog()
     {
-        GameObject temp = ZJCommon.InstantiateDump("Prefabs/ask", GameObject.Find("PopupUI"));
-        return temp.GetComponent<Ask>();
+        return ZJCommon.InstantiateDump("Prefabs/ask", GameObject.Find("PopupUI")).GetComponent<Ask>();
     }
     void hide()
 	{
