@@ -21,14 +21,14 @@ public class BackgroundChunk : MonoBehaviour {
 
     void Update () {
 
-        JumperControllerV2 drop = JumperControllerV2.instance;
-        Camera cam = drop.gameCamera;
+        JumperControllerV2 jumper = JumperControllerV2.instance;
+        Camera cam = jumper.gameCamera;
 
         int layersCount = layers.Length;
 
         if (!handOverHand)
         {
-            if (chunkIndex >= drop.chunkIndex - visibilityDistance && chunkIndex <= drop.chunkIndex + visibilityDistance)
+            if (chunkIndex >= jumper.chunkIndex - visibilityDistance && chunkIndex <= jumper.chunkIndex + visibilityDistance)
             {
                 if (!active)
                 {
@@ -50,7 +50,7 @@ public class BackgroundChunk : MonoBehaviour {
         }
         else
         {
-            if (chunkIndex >= drop.chunkIndex - visibilityDistance)
+            if (chunkIndex >= jumper.chunkIndex - visibilityDistance)
             {
                 if (!active)
                 {
@@ -62,7 +62,7 @@ public class BackgroundChunk : MonoBehaviour {
                 }
             }
 
-            if (chunkIndex <= drop.chunkIndex - visibilityDistance)
+            if (chunkIndex <= jumper.chunkIndex - visibilityDistance)
             {
                 chunkIndex += visibilityDistance * 2;
             }
@@ -73,7 +73,7 @@ public class BackgroundChunk : MonoBehaviour {
             for (int i = 0; i < layersCount; ++i)
             {
                 Transform child = transform.GetChild(i);
-                float childY = (cam.transform.position.y + (drop.chunkIndex - chunkIndex) * drop.repositionDistance) * layers[i].distance;
+                float childY = (cam.transform.position.y + (jumper.chunkIndex - chunkIndex) * jumper.repositionDistance) * layers[i].distance;
                 child.localPosition = new Vector3(0, childY, layers[i].distanceFromCam);
             }
         }
