@@ -9,7 +9,7 @@ public class BackgroundUI : MonoBehaviour
 
     private void Update()
     {
-        rectTransform.sizeDelta = new Vector2(canvasTransform.sizeDelta.y * ((float)img.sprite.texture.width / (float)img.sprite.texture.height), canvasTransform.sizeDelta.y);
+        rectTransform.sizeDelta = new Vector2(canvasTransform.sizeDelta.y * ((float)img.sprite.texture.width / img.sprite.texture.height), canvasTransform.sizeDelta.y);
 
         if (canvasTransform.sizeDelta.x > rectTransform.sizeDelta.x)
         {
