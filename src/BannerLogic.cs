@@ -10,7 +10,7 @@ public class BannerLogic : MonoBehaviour
 
 	public Common.AdsPosition adPos;
 
-	private List<Vector3> _pos = new List<Vector3>();
+	private List<Vector3> startPositions = new List<Vector3>();
 
 	private void Start()
 	{
@@ -19,7 +19,7 @@ public class BannerLogic : MonoBehaviour
 			for(int i = 0;i< moveObjs.Count;i++)
 			{
 
-				_pos.Add(moveObjs[i].anchoredPosition);
+				startPositions.Add(moveObjs[i].anchoredPosition);
 
 			}
 		}
@@ -35,36 +35,36 @@ public class BannerLogic : MonoBehaviour
 			{
 				for (int j = 0; j < moveObjs.Count; j++)
 				{
-					moveObjs[j].anchoredPosition = _pos[j];
+					moveObjs[j].anchoredPosition = startPositions[j];
 				}
 				return;
 			}
 
 			for (int i = 0; i < moveObjs.Count; i++)
 			{
-				CanvasScaler cs = moveObjs[i].GetComponentInParent<CanvasScaler>();
-				float sss = (float)adsSize.y / Screen.height * cs.referenceResolution.y;
+				CanvasScaler canvasScaler = moveObjs[i].GetComponentInParent<CanvasScaler>();
+				float adHeight = adsSize.y / Screen.height * canvasScaler.referenceResolution.y;
                
 				if(adPos ==Common.AdsPosition.Bottom)
 				{
-					if(moveObjs[i].anchoredPosition.y < _pos[i].y +sss)
+					if(moveObjs[i].anchoredPosition.y < startPositions[i].y +adHeight)
 					{
 						if (moveObjs[i].GetComponent<ItemBehaviour>() != null && moveObjs[i].GetComponent<ItemBehaviour>().state == ItemState.Dragging)
 						{
 							return;
 						}
-						moveObjs[i].anchoredPosition = new Vector3(moveObjs[i].anchoredPosition.x, moveObjs[i].anchoredPosition.y + 0.06f * sss);
+						moveObjs[i].anchoredPosition = new Vector3(moveObjs[i].anchoredPosition.x, moveObjs[i].anchoredPosition.y + 0.06f * adHeight);
 					}
 				}
 				else if(adPos == Common.AdsPosition.Top)
 				{
-					if (moveObjs[i].anchoredPosition.y > _pos[i].y - sss)
+					if (moveObjs[i].anchoredPosition.y > startPositions[i].y - adHeight)
 					{
 						if (moveObjs[i].GetComponent<ItemBehaviour>() != null && moveObjs[i].GetComponent<ItemBehaviour>().state == ItemState.Dragging)
 						{
 							return;
 						}
-						moveObjs[i].anchoredPosition = new Vector3(moveObjs[i].anchoredPosition.x, moveObjs[i].anchoredPosition.y - 0.06f * sss);
+						moveObjs[i].anchoredPosition = new Vector3(moveObjs[i].anchoredPosition.x, moveObjs[i].anchoredPosition.y - 0.06f * adHeight);
 					}
 				}
 			}
@@ -73,8 +73,8 @@ public class BannerLogic : MonoBehaviour
 
 	public static void ShowBanner(Common.AdsPosition adsPosition, bool resetMoveObj = false,bool isHideAds =false)
 	{
-		BannerLogic tmpLogic = FindObjectOfType<BannerLogic>();
-		if(tmpLogic!=null)
+		BannerLogic bannerLogic = FindObjectOfType<BannerLogic>();
+		if(bannerLogic!=null)
 		{
 			
 			if (isHideAds)
@@ -88,12 +88,12 @@ public class BannerLogic : MonoBehaviour
 			Debug.LogError(adsPosition + "------->>");
 			if (resetMoveObj || isHideAds)
 			{
-				tmpLogic.ResetMoveObj();
+				bannerLogic.ResetMoveObj();
 			}
 			else
 			{
 				
-				tmpLogic.showAds = true;
+				bannerLogic.showAds = true;
 			}
 		}
 	}
@@ -103,7 +103,7 @@ public class BannerLogic : MonoBehaviour
 		showAds = false;
 		for (int j = 0; j < moveObjs.Count; j++)
 		{
-			moveObjs[j].anchoredPosition = _pos[j];
+			moveObjs[j].anchoredPosition = startPositions[j];
 		}
 	}
 
