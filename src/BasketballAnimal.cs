@@ -49,7 +49,7 @@ public class BasketballAnimal : MonoBehaviour
         float cameraEdge = Camera.main.orthographicSize * Camera.main.aspect;
 
         screenLeftPos = transform.position;
-        screenLeftPos.x = -1f - cameraEdge - ((float)_index * 1.8f);
+        screenLeftPos.x = -1f - cameraEdge - (_index * 1.8f);
         screenLeftPos.z = 0;
 
         screenRightPos = transform.position;
@@ -63,7 +63,7 @@ public class BasketballAnimal : MonoBehaviour
     public void SetTarget(Transform _target)
     {
         target = _target;
-        targetPos = new Vector3(target.position.x, target.position.y, target.position.z);
+        targetPos = target.position;
 
         SetAnimalMaterial();
         WalkMode();
@@ -174,7 +174,7 @@ public class BasketballAnimal : MonoBehaviour
         rb.interpolation = RigidbodyInterpolation.None;
         rb.isKinematic = true;
         rb.useGravity = false;
-        rb.velocity = new Vector3(0f, 0f, 0f);
+        rb.velocity = Vector3.zero;
         transform.position = beginPos;
 
         BasketballGameController.instance.CheckGameState();
