@@ -16,7 +16,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
     AnimalBabyEatState eatState;
 
     public AnimalData animalData;
-    AnimalLifeTypes type;
+    AnimalLifeTypes lifeType;
 
     public AudioSource source;
 
@@ -172,7 +172,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
     }
     public void Init(AnimalData _animalData)
     {
-        type = _animalData.lifeType;
+        lifeType = _animalData.lifeType;
         eggSpine.gameObject.SetActive(false);
         newbornSpine.gameObject.SetActive(false);
         
@@ -181,9 +181,9 @@ public class AnimalBabyBehaviour : MonoBehaviour
             GameObject.Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
             SoundController.instance.PlaySound(Sounds.AnimalEggAppear);
         }
-        SavedData.SetInt(animalData.type.ToString(), (int)type);
+        SavedData.SetInt(animalData.type.ToString(), (int)lifeType);
         World.instance.SavePosition(animalData.type.ToString(), transform.position);
-        switch (type)
+        switch (lifeType)
         {
             case AnimalLifeTypes.Egg:
                 {
@@ -269,7 +269,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
         currentSpineObj.AnimationState.Apply(currentSpineObj.Skeleton);
 
 
-        ChangeType(type);
+        ChangeType(lifeType);
 
     }
 
@@ -283,7 +283,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
         {
             case AnimalBabyStatus.Idle:
                 {
-                    switch (type)
+                    switch (lifeType)
                     {
                         case AnimalLifeTypes.Egg:
                             eggAnimator.PlayAni(eggIdleAni, true);
@@ -332,7 +332,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
     }
     void ChangeType(AnimalLifeTypes _type)
     {
-		SavedData.SetString("babyType" + animalData.id, type.ToString());
+		SavedData.SetString("babyType" + animalData.id, lifeType.ToString());
         switch (_type)
         {
             case AnimalLifeTypes.Egg:
@@ -444,7 +444,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
         state = _state;
         SavedData.SetInt("babyState" + animalData.id, (int)state);
 
-        switch (type)
+        switch (lifeType)
         {
             case AnimalLifeTypes.Newborn:
                 {
@@ -465,7 +465,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
     public void OnTouch(DorvaraTouch _touch)
     {
 
-        switch (type)
+        switch (lifeType)
         {
             case AnimalLifeTypes.Egg:
                 {
@@ -537,7 +537,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
             tapToHatchCooldown -= Time.deltaTime;
         }
 
-        switch (type)
+        switch (lifeType)
         {
             case AnimalLifeTypes.Egg:
                 {
