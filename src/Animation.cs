@@ -79,18 +79,18 @@ public class SpineAnimationsController {
     public TrackEntry PlayAni(SpineAni ani, bool loop=false)
     {
         //PLAYS AN ANIMATION ON ITS ASSIGNED INDEX, DELETES THE CURRENT ANIMATION IF NEEDED
-        SpineTrack tr = GetTrack(ani.ind);
-        TrackEntry track = ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop);
-        tr.setAnimation(track);
-        return track;
+        SpineTrack track = GetTrack(ani.ind);
+        TrackEntry entry = ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop);
+        track.setAnimation(entry);
+        return entry;
     }
 
    public void PlayRandomAni(List<SpineAni> anis, bool loop=false)
     {
         //PLAYS A RANDOM ANIMATION FROM THE GIVEN LIST
         SpineAni ani = anis[UnityEngine.Random.Range(0, anis.Count)];
-        SpineTrack tr = GetTrack(ani.ind);
-        tr.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
+        SpineTrack track = GetTrack(ani.ind);
+        track.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
     }
 
     public void ClearTrack(SpineTrack track)
