@@ -1415,18 +1415,18 @@ public class AnimalBehaviour : MonoBehaviour
 
     private bool IsMachineWorking()
     {
-        bool iswork = false;
+        bool isWorking = false;
         if (World.instance.machine == null)
         {
-            return iswork;
+            return isWorking;
         }
 
         if (state == AnimalState.InPod && World.instance.machine.working == true)
         {
-            iswork = true;
+            isWorking = true;
         }
 
-        return iswork;
+        return isWorking;
     }
 
     private bool CanGrowUp()
