@@ -43,15 +43,13 @@ public class SpineAnimationsController {
 
     public SpineTrack GetTrack(int ind)
     {
-        int trackInd = ind;
         SpineTrack _track;
-        bool result = tracks.TryGetValue(trackInd, out _track);
 
-        if (!result){
+        if (!tracks.TryGetValue(ind, out _track)){
             //CREATE TRACK, 0 DURATION
             SpineTrack track = new SpineTrack(ind);
             track.setAnimation(skeletonAnimation.AnimationState.AddEmptyAnimation(ind, 0, 0));
-            tracks.Add(trackInd, track);
+            tracks.Add(ind, track);
 
             return track;
         }
@@ -81,19 +79,18 @@ public class SpineAnimationsController {
     public TrackEntry PlayAni(SpineAni ani, bool loop=false)
     {
         //PLAYS AN ANIMATION ON ITS ASSIGNED INDEX, DELETES THE CURRENT ANIMATION IF NEEDED
-        SpineTrack tr = GetTrack(ani.ind);
-        TrackEntry track = ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop);
-        tr.setAnimation(track);
-        return track;
+        SpineTrack track = GetTrack(ani.ind);
+        TrackEntry entry = ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop);
+        track.setAnimation(entry);
+        return entry;
     }
 
    public void PlayRandomAni(List<SpineAni> anis, bool loop=false)
     {
         //PLAYS A RANDOM ANIMATION FROM THE GIVEN LIST
-        int _ind = UnityEngine.Random.Range(0, anis.Count);
-        SpineAni ani = anis[_ind];
-        SpineTrack tr = GetTrack(ani.ind);
-        tr.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
+        SpineAni ani = anis[UnityEngine.Random.Range(0, anis.Count)];
+        SpineTrack track = GetTrack(ani.ind);
+        track.setAnimation(ani.refAni != null ? skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAni, loop) : skeletonAnimation.AnimationState.SetAnimation(ani.ind, ani.refAniName, loop));
     }
 
     public void ClearTrack(SpineTrack track)
@@ -125,9 +122,9 @@ public class SpineAnimationsController {
     {
         //manual animation index increment if you want to create a SpineAni and access it
         //at a later time
-        SpineAni game = new SpineAni(refAni, aniInd);
+        SpineAni ani = new SpineAni(refAni, aniInd);
         aniInd++; //array to jump to next time
-        return game;
+        return ani;
     }
     public SpineAni AddRef(AnimationReferenceAsset refAni, int _trackInd)
     {
