@@ -36,31 +36,31 @@ public class CoinsBar : MonoBehaviour
 		{
 			SetActiveRetTip(IsDoubleReward());
 			Vector3 localScale = Tip.transform.localScale;
-			Sequence s = DOTween.Sequence();
-			s.Append(Tip.transform.DOScale(localScale * 1.1f, 0.2f).SetEase(Ease.InBounce));
-			s.Append(Tip.transform.DOScale(localScale, 0.2f).SetEase(Ease.InBounce));
-			s.SetLoops(-1);
+			Sequence pulse = DOTween.Sequence();
+			pulse.Append(Tip.transform.DOScale(localScale * 1.1f, 0.2f).SetEase(Ease.InBounce));
+			pulse.Append(Tip.transform.DOScale(localScale, 0.2f).SetEase(Ease.InBounce));
+			pulse.SetLoops(-1);
 		}
 	}
 
 	private void Start()
 	{
 		coins = new List<Coin>();
-		endPoint = new Vector3(-7f, 0f, 0f) + base.transform.position;
+		endPoint = new Vector3(-7f, 0f, 0f) + transform.position;
 	}
 
 	private void Update()
 	{
-		endPoint = new Vector3(-7f, 0f, 0f) + base.transform.position;
+		endPoint = new Vector3(-7f, 0f, 0f) + transform.position;
 		if (JumperControllerV2.instance != null || P001Controller.instance != null)
 		{
-			endPoint = base.transform.position;
+			endPoint = transform.position;
 		}
 		for (int i = 0; i < coins.Count; i++)
 		{
-			float num = Time.time - coins[i].time;
-			coins[i].gameObject.transform.position = Vector3.Lerp(coins[i].origin, endPoint, num / 0.5f);
-			if (!(num >= 0.5f))
+			float elapsed = Time.time - coins[i].time;
+			coins[i].gameObject.transform.position = Vector3.Lerp(coins[i].origin, endPoint, elapsed / 0.5f);
+			if (!(elapsed >= 0.5f))
 			{
 				continue;
 			}
@@ -108,17 +108,17 @@ public class CoinsBar : MonoBehaviour
 
 	public void AddDoubleRewardTimes()
 	{
-		int num = SavedData.GetInt(saveDoubleReward, 0);
-		num++;
-		if (num >= DoubleRewardTimes)
+		int times = SavedData.GetInt(saveDoubleReward, 0);
+		times++;
+		if (times >= DoubleRewardTimes)
 		{
 			SetActiveRetTip(active: false);
 		}
-		if (num > DoubleRewardTimes)
+		if (times > DoubleRewardTimes)
 		{
 			return;
 		}
-		SavedData.SetInt(saveDoubleReward, num);
+		SavedData.SetInt(saveDoubleReward, times);
 	}
 
 	public void AddCoinsWithDelay(float _delay, int _count, Vector3 _pos)
@@ -180,14 +180,14 @@ public class CoinsBar : MonoBehaviour
 
 	public void AddCoins(int amount, Vector3 pos)
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(pos);
+		Vector3 spawnPos = Camera.main.WorldToScreenPoint(pos);
 
 		if (JumperControllerV2.instance != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(JumperControllerV2.instance.prefabFXCoin, pos, Quaternion.identity);
-			gameObject.transform.SetParent(JumperControllerV2.instance.canvas.transform);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin = (Coin)gameObject.GetComponent(typeof(Coin));
+			GameObject coinObject = Instantiate(JumperControllerV2.instance.prefabFXCoin, pos, Quaternion.identity);
+			coinObject.transform.SetParent(JumperControllerV2.instance.canvas.transform);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
 			coin.amount = amount;
 			coin.origin = pos;
 			coin.time = Time.time;
@@ -196,68 +196,68 @@ public class CoinsBar : MonoBehaviour
 		}
 		if (SequenceController.instance != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(SequenceController.instance.prefabCoin, vector, Quaternion.identity);
-			gameObject2.transform.SetParent(SequenceController.instance.canvas.transform);
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin2 = (Coin)gameObject2.GetComponent(typeof(Coin));
-			coin2.amount = amount;
-			coin2.origin = gameObject2.transform.position;
-			coin2.time = Time.time;
-			coins.Add(coin2);
+			GameObject coinObject = Instantiate(SequenceController.instance.prefabCoin, spawnPos, Quaternion.identity);
+			coinObject.transform.SetParent(SequenceController.instance.canvas.transform);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
+			coin.amount = amount;
+			coin.origin = coinObject.transform.position;
+			coin.time = Time.time;
+			coins.Add(coin);
 			return;
 		}
 		if (World.instance != null)
 		{
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(World.instance.prefabCoin, vector,
+			GameObject coinObject = Instantiate(World.instance.prefabCoin, spawnPos,
 				Quaternion.identity);
-			gameObject3.transform.SetParent(World.uiContainer.transform);
-			gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin3 = (Coin)gameObject3.GetComponent(typeof(Coin));
-			coin3.amount = amount;
-			coin3.origin = gameObject3.transform.position;
-			coin3.time = Time.time;
-			coins.Add(coin3);
+			coinObject.transform.SetParent(World.uiContainer.transform);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
+			coin.amount = amount;
+			coin.origin = coinObject.transform.position;
+			coin.time = Time.time;
+			coins.Add(coin);
 		}
 		if (BasketballGameController.instance != null)
 		{
-			endPoint = new Vector3(0, 0, 0) + base.transform.position;
-			vector = pos;
-			GameObject gameObject4 = UnityEngine.Object.Instantiate(BasketballGameController.instance.prefabCoin, vector,
+			endPoint = Vector3.zero + transform.position;
+			spawnPos = pos;
+			GameObject coinObject = Instantiate(BasketballGameController.instance.prefabCoin, spawnPos,
 				Quaternion.identity);
-			gameObject4.transform.SetParent(BasketballGameController.instance.canvas.transform, true);
-			gameObject4.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin4 = (Coin)gameObject4.GetComponent(typeof(Coin));
-			coin4.amount = amount;
-			coin4.origin = gameObject4.transform.position;
-			coin4.time = Time.time;
-			coins.Add(coin4);
+			coinObject.transform.SetParent(BasketballGameController.instance.canvas.transform, true);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
+			coin.amount = amount;
+			coin.origin = coinObject.transform.position;
+			coin.time = Time.time;
+			coins.Add(coin);
 		}
 		if (P001Controller.instance != null)
 		{
-			vector = pos;
-			GameObject gameObject5 = UnityEngine.Object.Instantiate(P001Controller.instance.prefabCoin, vector,
+			spawnPos = pos;
+			GameObject coinObject = Instantiate(P001Controller.instance.prefabCoin, spawnPos,
 				Quaternion.identity);
-			gameObject5.transform.SetParent(P001Controller.instance.canvas.transform);
-			gameObject5.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin5 = (Coin)gameObject5.GetComponent(typeof(Coin));
-			coin5.amount = amount;
-			coin5.origin = gameObject5.transform.position;
-			coin5.time = Time.time;
-			coins.Add(coin5);
+			coinObject.transform.SetParent(P001Controller.instance.canvas.transform);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
+			coin.amount = amount;
+			coin.origin = coinObject.transform.position;
+			coin.time = Time.time;
+			coins.Add(coin);
 		}
 
 		if (PostcardController.instance != null)
 		{
-			vector = pos;
-			GameObject gameObject6 = UnityEngine.Object.Instantiate(PostcardController.instance.prefabCoin, vector,
+			spawnPos = pos;
+			GameObject coinObject = Instantiate(PostcardController.instance.prefabCoin, spawnPos,
 				Quaternion.identity);
-			gameObject6.transform.SetParent(PostcardController.instance.canvas.transform);
-			gameObject6.transform.localScale = new Vector3(1f, 1f, 1f);
-			Coin coin6 = (Coin)gameObject6.GetComponent(typeof(Coin));
-			coin6.amount = amount;
-			coin6.origin = gameObject6.transform.position;
-			coin6.time = Time.time;
-			coins.Add(coin6);
+			coinObject.transform.SetParent(PostcardController.instance.canvas.transform);
+			coinObject.transform.localScale = Vector3.one;
+			Coin coin = coinObject.GetComponent<Coin>();
+			coin.amount = amount;
+			coin.origin = coinObject.transform.position;
+			coin.time = Time.time;
+			coins.Add(coin);
 		}
 	}
 }
