@@ -31,30 +31,30 @@ public class CoinSpawner : MonoBehaviour
 
 	public void SpawnCoins(Vector3 _spawn, float _bouncyness, int _count)
 	{
-		int num = globalId;
-		int num2 = globalId + _count;
+		int firstId = globalId;
+		int endId = globalId + _count;
 		coinPrefab.GetComponent<SphereCollider>().material.bounciness = _bouncyness;
-		for (int i = num; i < num2; i++)
+		for (int i = firstId; i < endId; i++)
 		{
-			Vector3 _pos = new Vector3(GetRandom(_spawn.x), _spawn.y, GetRandom(_spawn.z));
+			Vector3 coinPos = new Vector3(GetRandom(_spawn.x), _spawn.y, GetRandom(_spawn.z));
 			CalneNor.SavedData.SetInt("RewardCoin" + globalId, 0);
-			CalneNor.SavedData.SetDouble("RewardCoin" + globalId + "x", _pos.x);
-			CalneNor.SavedData.SetDouble("RewardCoin" + globalId + "z", _pos.z);
-			SpawnCoin(_pos, globalId, _spawn);
+			CalneNor.SavedData.SetDouble("RewardCoin" + globalId + "x", coinPos.x);
+			CalneNor.SavedData.SetDouble("RewardCoin" + globalId + "z", coinPos.z);
+			SpawnCoin(coinPos, globalId, _spawn);
 		}
 	}
 
 	private void SpawnCoin(Vector3 _pos, int _index, Vector3 _spawnOrigin)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(coinPrefab, _pos, Quaternion.identity, World.instance.gameParent);
-		CoinReward component = gameObject.transform.GetChild(0).GetComponent<CoinReward>();
-		component.id = _index;
-		component.worldPos = _pos;
-		component.originX = _spawnOrigin.x;
-		component.Launch();
-		Touchable component2 = gameObject.transform.GetChild(0).GetComponent<Touchable>();
-		component2.trashData.coinAmount = 1;
-		component2.trashData.type = 3;
+		GameObject coinObject = Instantiate(coinPrefab, _pos, Quaternion.identity, World.instance.gameParent);
+		CoinReward coin = coinObject.transform.GetChild(0).GetComponent<CoinReward>();
+		coin.id = _index;
+		coin.worldPos = _pos;
+		coin.originX = _spawnOrigin.x;
+		coin.Launch();
+		Touchable touchable = coinObject.transform.GetChild(0).GetComponent<Touchable>();
+		touchable.trashData.coinAmount = 1;
+		touchable.trashData.type = 3;
 		if (_index > coinCapacity - 10)
 		{
 			print("Resized array from " + coinCapacity + " to " + coinCapacity * 2);
@@ -62,7 +62,7 @@ public class CoinSpawner : MonoBehaviour
 			coinCapacity *= 2;
 			CalneNor.SavedData.SetInt("GiftCoinCapacity", coinCapacity);
 		}
-		spawnedCoins[_index] = component;
+		spawnedCoins[_index] = coin;
 		if (_index >= globalId)
 		{
 			globalId++;
@@ -81,11 +81,11 @@ public class CoinSpawner : MonoBehaviour
 		{
 			if (CalneNor.SavedData.GetInt("RewardCoin" + i, 1) == 0)
 			{
-				Vector3 zero = new Vector3(0f, 0f, 0f);
-				zero.x = Convert.ToSingle(CalneNor.SavedData.GetDouble("RewardCoin" + i + "x", 0.0));
-				zero.z = Convert.ToSingle(CalneNor.SavedData.GetDouble("RewardCoin" + i + "z", 0.0));
-				zero.y = World.instance.GetYFromZ(zero.z);
-				SpawnCoin(zero, i, zero);
+				Vector3 coinPos = Vector3.zero;
+				coinPos.x = Convert.ToSingle(CalneNor.SavedData.GetDouble("RewardCoin" + i + "x", 0.0));
+				coinPos.z = Convert.ToSingle(CalneNor.SavedData.GetDouble("RewardCoin" + i + "z", 0.0));
+				coinPos.y = World.instance.GetYFromZ(coinPos.z);
+				SpawnCoin(coinPos, i, coinPos);
 			}
 		}
 	}
