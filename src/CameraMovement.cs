@@ -53,12 +53,12 @@ public class CameraMovement : MonoBehaviour
     {
         var cam = World.instance.gameCamera;
         float newPosX = cam.transform.position.x + _x;
-        // Despite its name, this is half the visible width: orthographicSize times aspect.
-        float newPosY = 2f * cam.orthographicSize * cam.aspect / 2f;
+        // Half the visible width: orthographicSize times aspect.
+        float halfWidth = 2f * cam.orthographicSize * cam.aspect / 2f;
 
         // Keeps the view's edges inside the room. With size 5, aspect 1.6 and room bounds of 20 to
         // the left and 30 to the right, the camera x stays between -12 and 22.
-        newPosX = Mathf.Clamp(newPosX, -World.instance.roomWidthLeft + newPosY, World.instance.roomWidthRight - newPosY);
+        newPosX = Mathf.Clamp(newPosX, -World.instance.roomWidthLeft + halfWidth, World.instance.roomWidthRight - halfWidth);
 
         cam.transform.position = new Vector3(newPosX,
                 cam.transform.position.y,

@@ -31,8 +31,8 @@ public class CollisionDetector : MonoBehaviour
 		}
 		if (bed != null)
 		{
-			AnimalAI component = collision.gameObject.GetComponent<AnimalAI>();
-			if (component != null && component.GetSleepMeter() == 0f)
+			AnimalAI animalAI = collision.gameObject.GetComponent<AnimalAI>();
+			if (animalAI != null && animalAI.GetSleepMeter() == 0f)
 			{
 				bed.OnCollisionEnter(collision);
 			}

@@ -7,12 +7,12 @@ public class ColoringBackground : MonoBehaviour
 
 	private void Update()
 	{
-		float num = gameCam.orthographicSize * 2f * gameCam.aspect;
-		base.transform.localScale = new Vector3(num * ((float)tex.width / (float)tex.height) / 100f, gameCam.orthographicSize * 2f, 1f);
-		if (num > base.transform.localScale.x)
+		float viewWidth = gameCam.orthographicSize * 2f * gameCam.aspect;
+		transform.localScale = new Vector3(viewWidth * ((float)tex.width / tex.height) / 100f, gameCam.orthographicSize * 2f, 1f);
+		if (viewWidth > transform.localScale.x)
 		{
-			float num2 = num - base.transform.localScale.x;
-			base.transform.localScale = new Vector3(base.transform.localScale.x + num2, base.transform.localScale.y, 1f);
+			float missingWidth = viewWidth - transform.localScale.x;
+			transform.localScale = new Vector3(transform.localScale.x + missingWidth, transform.localScale.y, 1f);
 		}
 	}
 }
