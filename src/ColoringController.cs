@@ -112,9 +112,9 @@ public class ColoringController : MonoBehaviour
         int lenght = colorsList.Length;
         for (int i = 0; i < lenght; i++)
         {
-            ColoringPalette col = Instantiate(prefabColor, colors).GetComponent<ColoringPalette>();
-            col.color = colorsList[i];
-            col.index = i;
+            ColoringPalette palette = Instantiate(prefabColor, colors).GetComponent<ColoringPalette>();
+            palette.color = colorsList[i];
+            palette.index = i;
         }
 
 
@@ -348,11 +348,11 @@ public class ColoringController : MonoBehaviour
             if (wasDrawing)
             {
                 float lineDistance = (1F / drawTextureSize) * Vector2.Distance(mousePos, lastDrawPos) * 100f;
-                GameObject drawObj2 = Instantiate(prefabDrawRect, lastDrawPos, Quaternion.identity);
-                drawObj2.transform.localScale = new Vector3(lineDistance, brushSize, 1);
-                drawObj2.transform.right = (mousePos - lastDrawPos).normalized;
-                drawObj2.GetComponent<SpriteRenderer>().color = currentColor;
-                Destroy(drawObj2, 0.1f);
+                GameObject lineObj = Instantiate(prefabDrawRect, lastDrawPos, Quaternion.identity);
+                lineObj.transform.localScale = new Vector3(lineDistance, brushSize, 1);
+                lineObj.transform.right = (mousePos - lastDrawPos).normalized;
+                lineObj.GetComponent<SpriteRenderer>().color = currentColor;
+                Destroy(lineObj, 0.1f);
                 
             }
 
@@ -429,7 +429,7 @@ public class ColoringController : MonoBehaviour
             // Setup new position for calculations
             origin.z = gameCamera.transform.position.z;
 
-            RaycastHit2D hit = Physics2D.GetRayIntersection(new Ray(origin, new Vector3(0, 0, 1.0f)));
+            RaycastHit2D hit = Physics2D.GetRayIntersection(new Ray(origin, Vector3.forward));
             hit = Physics2D.Raycast(origin, Vector2.zero, 20);
             if (hit.collider != null)
             {

@@ -25,9 +25,9 @@ public class ColoringSave : MonoBehaviour
 
     public void CameraSetup()
     {
-        int lenght = imageWidth;
+        int width = imageWidth;
         int height = imageHeight;
-        RenderTexture rt = new RenderTexture(lenght, height, 0);
+        RenderTexture rt = new RenderTexture(width, height, 0);
         cam.targetTexture = rt;
 
         cam.transform.position = drawCanvas.position;
@@ -37,11 +37,11 @@ public class ColoringSave : MonoBehaviour
 
     void ConvertToImage()
     {
-        int lenght = imageWidth;
+        int width = imageWidth;
         int height = imageHeight;
         cam.Render();
-        Texture2D image = new Texture2D(lenght, height, TextureFormat.ARGB32, false);
-        image.ReadPixels(new Rect(0, 0, lenght, height), 0, 0, false);
+        Texture2D image = new Texture2D(width, height, TextureFormat.ARGB32, false);
+        image.ReadPixels(new Rect(0, 0, width, height), 0, 0, false);
         image.Apply();
         string path = Application.persistentDataPath + "/Picture" + ColoringController.instance.pictureIndex + ".png";
         byte[] imgBytes = image.EncodeToPNG();
