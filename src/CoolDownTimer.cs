@@ -72,13 +72,13 @@ public class CoolDownTimer : MonoBehaviour
             return cdComplete;
         }
 
-        var tarbaseObj = timerObject.GetComponent<ToyBase>();
-        if (tarbaseObj != null)
+        var timerToy = timerObject.GetComponent<ToyBase>();
+        if (timerToy != null)
         {
-            var objBase = _obj.GetComponent<ToyBase>();
-            if (objBase != null)
+            var otherToy = _obj.GetComponent<ToyBase>();
+            if (otherToy != null)
             {
-                if (tarbaseObj.toy_type == objBase.toy_type)
+                if (timerToy.toy_type == otherToy.toy_type)
                 {
                     cdComplete = false;
                 }

@@ -69,16 +69,16 @@ public class CustomAnimal : MonoBehaviour
         {
             if (slot.Attachment != null)
             {
-                bool check = false;
-                foreach (string s in slotFilter)
+                bool filtered = false;
+                foreach (string slotName in slotFilter)
                 {
-                    if (s == slot.Data.Name)
+                    if (slotName == slot.Data.Name)
                     {
-                        check = true;
+                        filtered = true;
                         break;
                     }
                 }
-                if (!check)
+                if (!filtered)
                 {
                     int index = baseAnimal.skeleton.FindSlotIndex(slot.Data.Name);
                     Attachment attachment = baseAnimal.skeleton.GetAttachment(index, slot.Data.Name);

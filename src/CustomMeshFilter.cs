@@ -10,15 +10,15 @@ public class CustomMeshFilter : MonoBehaviour
     void Start()
     {
         //Create new mesh
-        Mesh holder = new Mesh();
+        Mesh mesh = new Mesh();
 
         //Add Vertices, UV's , Triangles
-        holder.vertices = verts;
-        holder.triangles = tris;
-        holder.uv = uvs;
+        mesh.vertices = verts;
+        mesh.triangles = tris;
+        mesh.uv = uvs;
 
         //Assign mesh
-        meshFilter.sharedMesh = holder;
+        meshFilter.sharedMesh = mesh;
 
         //Recalculations
         meshFilter.sharedMesh.RecalculateBounds();

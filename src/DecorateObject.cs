@@ -13,13 +13,13 @@ public class DecorateObject : MonoBehaviour
     {
         if (dragging)
         {
-            Vector3 clampedPos;
+            Vector3 mousePos;
 
-            clampedPos = World.instance.gameCamera.ScreenToWorldPoint(Input.mousePosition);
-            clampedPos.z = clampedPos.y;
-            clampedPos.y = 0;
+            mousePos = World.instance.gameCamera.ScreenToWorldPoint(Input.mousePosition);
+            mousePos.z = mousePos.y;
+            mousePos.y = 0;
 
-            Vector3 nextPos = startPos + (clampedPos - startMousePos);
+            Vector3 nextPos = startPos + (mousePos - startMousePos);
             nextPos.x = Mathf.Clamp(nextPos.x, -World.instance.roomWidthLeft, World.instance.roomWidthRight);
             nextPos.z = Mathf.Clamp(nextPos.z, 0.4f, 2.8f);
             nextPos.y = World.instance.GetYFromZ(nextPos.z); // get y constrained y position
