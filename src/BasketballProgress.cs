@@ -131,7 +131,7 @@ public class BasketballProgress : MonoBehaviour
         trophyImage.sprite = _image;
         trophyImage.SetNativeSize();
 
-        trophyImage.rectTransform.localScale = new Vector3(1, 1, 1);
+        trophyImage.rectTransform.localScale = Vector3.one;
         trophyImage.rectTransform.localScale = new Vector3(trophyImage.rectTransform.localScale.x * scale + 0.2f, trophyImage.rectTransform.localScale.y * scale + 0.2f, trophyImage.rectTransform.localScale.z * scale);
     }
 

@@ -72,8 +72,7 @@ public class BathSponge : MonoBehaviour
 
     public void ScaleIn()
     {
-        Vector3 scale = new Vector3(0, 0, 0);
-        iTween.ScaleFrom(gameObject, iTween.Hash("scale", scale, "speed", 4f, "easetype", iTween.EaseType.easeOutElastic));
+        iTween.ScaleFrom(gameObject, iTween.Hash("scale", Vector3.zero, "speed", 4f, "easetype", iTween.EaseType.easeOutElastic));
     }
 
     private void EnableInteraction()
