@@ -122,7 +122,7 @@ public class DeerCSUtils
         {
             return;
         }
-        int result = PlayerPrefs.GetInt(SAVE_ABCONFVERSION_KEY, -1);
+        int savedType = PlayerPrefs.GetInt(SAVE_ABCONFVERSION_KEY, -1);
 
         if (IsOldUser())
         {
@@ -134,9 +134,9 @@ public class DeerCSUtils
             Debug.Log("<color=yellow>当前项目的AB测试版本为：</color><color=#69d7f7>" + sABType.ToString() + "</color>");
             return;
         }
-        if (result != -1)
+        if (savedType != -1)
         {
-            sABType = (ABConfVersionType)result;
+            sABType = (ABConfVersionType)savedType;
 
 
             Debug.Log("<color=yellow>当前项目的AB测试版本为：</color><color=#69d7f7>" + sABType.ToString() + "</color>");
@@ -176,18 +176,18 @@ public class DeerCSUtils
             return false;
         }
 
-        bool IsTualOldUser = false;
+        bool isOldUser = false;
 
         if (PlayerPrefs.GetInt(oldUser_ABTESTSIGN, 0) == 1)
         {
-            IsTualOldUser = true;
+            isOldUser = true;
         }
         if (PlayerPrefs.GetInt("2.0.3", 0) == 1)
         {
-            IsTualOldUser = true;
+            isOldUser = true;
         }
 
-        return IsTualOldUser;
+        return isOldUser;
     }
 
 
@@ -338,8 +338,7 @@ public class DeerCSUtils
     /// <returns></returns>
     public static Vector3 GetPositionWithTextFile(string path, int posNum)
     {
-        List<Vector3> ourPosList = GetPositionListByPath(path);
-        return ourPosList[posNum];
+        return GetPositionListByPath(path)[posNum];
     }
 
 
@@ -353,9 +352,9 @@ public class DeerCSUtils
             {
                 string[] posS = s.Split(new char[] { ',' });
                 Vector3 pos = new Vector3();
-                pos.x = float.Parse((string)posS[0]);
-                pos.y = float.Parse((string)posS[1]);
-                pos.z = float.Parse((string)posS[2]);
+                pos.x = float.Parse(posS[0]);
+                pos.y = float.Parse(posS[1]);
+                pos.z = float.Parse(posS[2]);
                 outPosList.Add(pos);
             }
         }
