@@ -39,12 +39,12 @@ public class DelayOperate : MonoBehaviour
             // their recycleDelay is passed along with them.
             if (op.spawnDelay > 0f && op.obj != null)
             {
-                Delay d = delayObj.AddComponent<Delay>();
-                d.obj = op.obj;
-                d.spawnDelay = op.spawnDelay;
-                d.recycleDelay = op.recycleDelay;
+                Delay delay = delayObj.AddComponent<Delay>();
+                delay.obj = op.obj;
+                delay.spawnDelay = op.spawnDelay;
+                delay.recycleDelay = op.recycleDelay;
 
-                d.StartOperate();
+                delay.StartOperate();
             }
         }
     }

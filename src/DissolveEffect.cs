@@ -31,10 +31,10 @@ public class DissolveEffect : MonoBehaviour
     void onDissovlve()
     {
         mDissolving = true;
-        mCoroutineID = StartCoroutine(onCoroutine());
+        mCoroutineID = StartCoroutine(dissolveRoutine());
     }
 
-    IEnumerator onCoroutine()
+    IEnumerator dissolveRoutine()
     {
         while (mDissolving)
         {
