@@ -12,15 +12,15 @@ public class DressConfig
 	public static List<DressConfig> Lis(params object[] keys)
 	{
 		DressConfig.Dic();
-		string text = "";
+		string keyPrefix = "";
 		foreach (object obj in keys)
 		{
-			text = text + obj.ToString() + ":";
+			keyPrefix = keyPrefix + obj.ToString() + ":";
 		}
 		List<DressConfig> list = new List<DressConfig>();
 		foreach (KeyValuePair<string, DressConfig> keyValuePair in DressConfig.msData)
 		{
-			if ((keyValuePair.Key.ToString() + ":").StartsWith(text))
+			if ((keyValuePair.Key.ToString() + ":").StartsWith(keyPrefix))
 			{
 				list.Add(keyValuePair.Value);
 			}
@@ -166,16 +166,16 @@ public class DressConfig
 	public static DressConfig Tem(params object[] keys)
 	{
 		DressConfig.Dic();
-		string text = keys[0].ToString();
+		string fullKey = keys[0].ToString();
 		if (keys.Length > 1)
 		{
 			for (int i = 1; i < keys.Length; i++)
 			{
-				text = text + ":" + keys[i].ToString();
+				fullKey = fullKey + ":" + keys[i].ToString();
 			}
 		}
 		DressConfig result;
-		if (DressConfig.msData.TryGetValue(text, out result))
+		if (DressConfig.msData.TryGetValue(fullKey, out result))
 		{
 			return result;
 		}

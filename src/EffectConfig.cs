@@ -13,15 +13,15 @@ public class EffectConfig
 	public static List<EffectConfig> Lis(params object[] keys)
 	{
 		EffectConfig.Dic();
-		string text = "";
+		string keyPrefix = "";
 		foreach (object obj in keys)
 		{
-			text = text + obj.ToString() + ":";
+			keyPrefix = keyPrefix + obj.ToString() + ":";
 		}
 		List<EffectConfig> list = new List<EffectConfig>();
 		foreach (KeyValuePair<string, EffectConfig> keyValuePair in EffectConfig.msData)
 		{
-			if ((keyValuePair.Key.ToString() + ":").StartsWith(text))
+			if ((keyValuePair.Key.ToString() + ":").StartsWith(keyPrefix))
 			{
 				list.Add(keyValuePair.Value);
 			}
@@ -161,16 +161,16 @@ public class EffectConfig
 	public static EffectConfig Tem(params object[] keys)
 	{
 		EffectConfig.Dic();
-		string text = keys[0].ToString();
+		string fullKey = keys[0].ToString();
 		if (keys.Length > 1)
 		{
 			for (int i = 1; i < keys.Length; i++)
 			{
-				text = text + ":" + keys[i].ToString();
+				fullKey = fullKey + ":" + keys[i].ToString();
 			}
 		}
 		EffectConfig result;
-		if (EffectConfig.msData.TryGetValue(text, out result))
+		if (EffectConfig.msData.TryGetValue(fullKey, out result))
 		{
 			return result;
 		}

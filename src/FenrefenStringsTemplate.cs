@@ -9,15 +9,15 @@ public class FenrefenStringsTemplate
 	public static List<FenrefenStringsTemplate> Lis(params object[] keys)
 	{
 		FenrefenStringsTemplate.Dic();
-		string text = "";
+		string keyPrefix = "";
 		foreach (object obj in keys)
 		{
-			text = text + obj.ToString() + ":";
+			keyPrefix = keyPrefix + obj.ToString() + ":";
 		}
 		List<FenrefenStringsTemplate> list = new List<FenrefenStringsTemplate>();
 		foreach (KeyValuePair<string, FenrefenStringsTemplate> keyValuePair in FenrefenStringsTemplate.msData)
 		{
-			if ((keyValuePair.Key.ToString() + ":").StartsWith(text))
+			if ((keyValuePair.Key.ToString() + ":").StartsWith(keyPrefix))
 			{
 				list.Add(keyValuePair.Value);
 			}
@@ -51,16 +51,16 @@ public class FenrefenStringsTemplate
 	public static FenrefenStringsTemplate Tem(params object[] keys)
 	{
 		FenrefenStringsTemplate.Dic();
-		string text = keys[0].ToString();
+		string fullKey = keys[0].ToString();
 		if (keys.Length > 1)
 		{
 			for (int i = 1; i < keys.Length; i++)
 			{
-				text = text + ":" + keys[i].ToString();
+				fullKey = fullKey + ":" + keys[i].ToString();
 			}
 		}
 		FenrefenStringsTemplate result;
-		if (FenrefenStringsTemplate.msData.TryGetValue(text, out result))
+		if (FenrefenStringsTemplate.msData.TryGetValue(fullKey, out result))
 		{
 			return result;
 		}
