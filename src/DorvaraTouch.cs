@@ -40,18 +40,18 @@ public class DorvaraTouch {
 		startTime = Time.time;
 	}
 
-	public DorvaraTouch(Vector2 pos, Camera _camSpace)
+	public DorvaraTouch(Vector2 _screenPos, Camera _camSpace)
 	{
         //MAKE A TOUCH AT THE HAPPENING POS
         touch = new Touch();
-        touch.position = pos;
+        touch.position = _screenPos;
         
 		camSpace = _camSpace;
 		active = true;
 		updatePos ();
 
         //OBTAIN WORLD POSITION
-        startPos = camSpace.ScreenToWorldPoint( pos);
+        startPos = camSpace.ScreenToWorldPoint( _screenPos);
 
         startTime = Time.time;
     }
