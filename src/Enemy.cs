@@ -36,7 +36,7 @@ public class Enemy : MonoBehaviour, IPositioner
     public AnimalSorter sorter;
     public GnomeAnimationsList animationsList;
 
-    Vector3 direction;
+    Vector3 targetPos;
     float moveSpeed;
     bool right = false;
     Vector3 startPosition;
@@ -119,7 +119,7 @@ public class Enemy : MonoBehaviour, IPositioner
         controller.PlayAni(animationsList.RunLeft);
 
         type = FootballEnemyType.Horizontal;
-        direction = new Vector3(-10, transform.position.y, transform.position.z);
+        targetPos = new Vector3(-10, transform.position.y, transform.position.z);
 
         if (_speed == 0)
         {
@@ -130,20 +130,20 @@ public class Enemy : MonoBehaviour, IPositioner
             moveSpeed = _speed;
         }
 
-        iTween.MoveTo(gameObject, iTween.Hash("position", direction, "speed", moveSpeed, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "Destroy"));
+        iTween.MoveTo(gameObject, iTween.Hash("position", targetPos, "speed", moveSpeed, "easetype", iTween.EaseType.easeOutSine, "oncomplete", "Destroy"));
     }
 
     public void SetUpVertical()
     {
-        direction = new Vector3(transform.position.x, transform.position.y + verticalAmplitude, transform.position.z);
+        targetPos = new Vector3(transform.position.x, transform.position.y + verticalAmplitude, transform.position.z);
         moveSpeed = verticalSpeed;
-        iTween.MoveTo(gameObject, iTween.Hash("position", direction, "speed", moveSpeed, "easetype", easeType, "looptype", iTween.LoopType.pingPong));
+        iTween.MoveTo(gameObject, iTween.Hash("position", targetPos, "speed", moveSpeed, "easetype", easeType, "looptype", iTween.LoopType.pingPong));
         controller.AddToPlaySequence(animationsList.RunLeft);
     }
 
     public void SetUpFollower()
 	{
-        direction = Ball.instance.transform.position + new Vector3(0, follwerOffset, 0);
+        targetPos = Ball.instance.transform.position + new Vector3(0, follwerOffset, 0);
         moveSpeed = followerSpeed;
         StartCoroutine(CheckForDirection());
 
@@ -226,14 +226,14 @@ public class Enemy : MonoBehaviour, IPositioner
 
                     if (Ball.instance.taken || FootballController.instance.gameState != FootballGameState.Playing)
                     {
-                        direction = new Vector3(-20, transform.position.y, transform.position.z);
+                        targetPos = new Vector3(-20, transform.position.y, transform.position.z);
                         CheckForJump();
-                        transform.position = Vector3.MoveTowards(transform.position, direction, delta);
+                        transform.position = Vector3.MoveTowards(transform.position, targetPos, delta);
                     }
                     else
                     {
                         CheckForJump();
-                        transform.position = Vector3.MoveTowards(transform.position, direction, delta);
+                        transform.position = Vector3.MoveTowards(transform.position, targetPos, delta);
                     }
 
                     if (Camera.main.transform.position.x - transform.position.x > FootballCamera.instance.GetCamWidth())
@@ -292,7 +292,7 @@ public class Enemy : MonoBehaviour, IPositioner
 
     void CheckForJump()
     {
-        rayCollisions = Physics2D.RaycastAll(transform.position, direction - transform.position, 1f);
+        rayCollisions = Physics2D.RaycastAll(transform.position, targetPos - transform.position, 1f);
 
         RaycastHit2D obstacleHit = new RaycastHit2D();
 
@@ -305,7 +305,7 @@ public class Enemy : MonoBehaviour, IPositioner
             }
         }
 
-        Debug.DrawRay(transform.position, direction - transform.position, Color.red);
+        Debug.DrawRay(transform.position, targetPos - transform.position, Color.red);
 
         if (obstacleHit.collider && !jumpAnimInProgress)
         {
@@ -331,9 +331,9 @@ public class Enemy : MonoBehaviour, IPositioner
         }
     }
 
-    void CheckForJump(Vector2 _customDirection)
+    void CheckForJump(Vector2 _customTarget)
     {
-        rayCollisions = Physics2D.RaycastAll(transform.position, _customDirection - (Vector2)transform.position, 1f);
+        rayCollisions = Physics2D.RaycastAll(transform.position, _customTarget - (Vector2)transform.position, 1f);
 
         RaycastHit2D obstacleHit = new RaycastHit2D();
 
@@ -346,7 +346,7 @@ public class Enemy : MonoBehaviour, IPositioner
             }
         }
 
-        Debug.DrawRay(transform.position, _customDirection - (Vector2)transform.position, Color.red);
+        Debug.DrawRay(transform.position, _customTarget - (Vector2)transform.position, Color.red);
 
         if (obstacleHit.collider && !jumpAnimInProgress)
         {
@@ -399,11 +399,11 @@ public class Enemy : MonoBehaviour, IPositioner
                 {
                     if (type == FootballEnemyType.Follower)
                     {
-                        direction = Ball.instance.transform.position + new Vector3(0, follwerOffset, 0);
+                        targetPos = Ball.instance.transform.position + new Vector3(0, follwerOffset, 0);
                     }
                     else
                     {
-                        direction = Ball.instance.transform.position;
+                        targetPos = Ball.instance.transform.position;
                     }
 
                     float angle = GetAngleToBall();
