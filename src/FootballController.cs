@@ -129,10 +129,10 @@ public class FootballController : MonoBehaviour
     {
         print("Selecting from: " + _rangeStart + " to " + allLevels.Count);
 
-        int rndIndex = SavedData.GetInt("LastFootballRandomLevel", 0);
+        int lastLevel = SavedData.GetInt("LastFootballRandomLevel", 0);
         int rnd = Random.Range(_rangeStart, allLevels.Count);
 
-        while (rnd == rndIndex)
+        while (rnd == lastLevel)
         {
             rnd = Random.Range(_rangeStart, allLevels.Count);
         }
@@ -140,7 +140,7 @@ public class FootballController : MonoBehaviour
         levelToPlay = allLevels[rnd];
         levelIndex = rnd;
 
-        SavedData.SetInt("LastFootballRandomLevel", rnd); ;
+        SavedData.SetInt("LastFootballRandomLevel", rnd);
     }
 
     public void LoadLevel()
@@ -253,9 +253,9 @@ public class FootballController : MonoBehaviour
     void CheckForMainInput(Vector3 _pos)
     {
         Ray ray = mainCam.ScreenPointToRay(_pos);
-        RaycastHit2D[] hit = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
 
-        foreach (var item in hit)
+        foreach (var item in hits)
         {
             if (item.collider != null)
             {
@@ -289,9 +289,9 @@ public class FootballController : MonoBehaviour
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
                     Ray ray = mainCam.ScreenPointToRay(Input.GetTouch(0).position);
-                    RaycastHit2D[] hit = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
+                    RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
 
-                    foreach (var item in hit)
+                    foreach (var item in hits)
                     {
                         if (item.collider != null)
                         {
@@ -561,21 +561,21 @@ public class FootballController : MonoBehaviour
         }
     }
 
-    void PassBall(Transform _t)
+    void PassBall(Transform _target)
     {
         canControl = false;
-        Ball.instance.MoveTowards(_t);
+        Ball.instance.MoveTowards(_target);
     }
 
-    void PassBall(Vector2 _t, Goal _goal)
+    void PassBall(Vector2 _point, Goal _goal)
     {
-        float distPercent = Remap(_t.y, _goal.minBotPos.position.y, _goal.maxTopPos.position.y, 0, 1);
-        Vector3 target = new Vector3(Vector3.Lerp(_goal.minBotPos.position, _goal.maxTopPos.position, distPercent).x, _t.y, activePlayer.transform.position.z);
+        float distPercent = Remap(_point.y, _goal.minBotPos.position.y, _goal.maxTopPos.position.y, 0, 1);
+        Vector3 target = new Vector3(Vector3.Lerp(_goal.minBotPos.position, _goal.maxTopPos.position, distPercent).x, _point.y, activePlayer.transform.position.z);
 
-        if (_t.y > _goal.maxTopPos.position.y)
+        if (_point.y > _goal.maxTopPos.position.y)
             target.y = _goal.maxTopPos.position.y;
 
-        if (_t.y < _goal.minBotPos.position.y)
+        if (_point.y < _goal.minBotPos.position.y)
             target.y = _goal.minBotPos.position.y;
 
         canControl = false;
@@ -587,10 +587,10 @@ public class FootballController : MonoBehaviour
         yield return new WaitForSeconds(_delay);
 
         Vector3 spawnOffset = new Vector3(Camera.main.orthographicSize * 3f, -0.5f, 0);
-        Enemy temp = Instantiate(enemyPrefab, _target.position + spawnOffset, Quaternion.identity).GetComponent<Enemy>();
-        temp.SetUpHorizontal(_speed);
+        Enemy enemy = Instantiate(enemyPrefab, _target.position + spawnOffset, Quaternion.identity).GetComponent<Enemy>();
+        enemy.SetUpHorizontal(_speed);
 
-        spawnedEnemies.Add(temp);
+        spawnedEnemies.Add(enemy);
     }
 
     public void MoveForward(Player _newPlayer)
