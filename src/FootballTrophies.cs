@@ -133,11 +133,11 @@ public class FootballTrophies : MonoBehaviour
 
     int GetRewardIdFromCountry(string _country)
     {
-        int _returnValue = 0;
+        int rewardId = 0;
 
-        if (countryRewards.TryGetValue(_country, out _returnValue))
+        if (countryRewards.TryGetValue(_country, out rewardId))
         {
-            return _returnValue;
+            return rewardId;
         }
 
 
