@@ -43,18 +43,12 @@ public class FakeAnimal : MonoBehaviour
         }
 
         anims = new List<SpineAni>();
-        SpineAni ani1 = animController.AddRef(animsRef[0]);
-        SpineAni ani2 = animController.AddRef(animsRef[1]);
-        SpineAni ani3 = animController.AddRef(animsRef[2]);
-
-        anims.Add(ani1);
-        anims.Add(ani2);
-        anims.Add(ani3);
+        anims.Add(animController.AddRef(animsRef[0]));
+        anims.Add(animController.AddRef(animsRef[1]));
+        anims.Add(animController.AddRef(animsRef[2]));
 
         idleAnims = new List<SpineAni>();
-        SpineAni idleAni = animController.AddRef(idleAnimsRef[0]);
-
-        idleAnims.Add(idleAni);
+        idleAnims.Add(animController.AddRef(idleAnimsRef[0]));
 
     }
 
