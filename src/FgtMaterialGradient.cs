@@ -14,7 +14,7 @@ public class FgtMaterialGradient : BaseRecycleAbleEffect
 
     protected override void doEffect()
     {
-        GetComponent<Renderer>().material.SetColor("_TintColor", new Color(0, 0, 0, 0));
+        GetComponent<Renderer>().material.SetColor("_TintColor", Color.clear);
     }
 
     private void Update()

@@ -8,9 +8,9 @@ public class Foreground : MonoBehaviour
     public float sceneDepth = 0.5f;
     public float backWallHeight = 0.5f;
 
-    public Vector2 backWallTiling = new Vector2(1.0f, 1.0f);
-    public Vector2 floorTiling = new Vector2(1.0f, 1.0f);
-    public Vector2 sideWallTiling = new Vector2(1.0f, 1.0f);
+    public Vector2 backWallTiling = Vector2.one;
+    public Vector2 floorTiling = Vector2.one;
+    public Vector2 sideWallTiling = Vector2.one;
     [Range(0.5f, 89.5f)]
     public float sideWallAngle = 10.0f;
 
@@ -163,7 +163,7 @@ public class Foreground : MonoBehaviour
         mesh.triangles = tris;
 
         Vector2[] uvs = new Vector2[2 + stackHeight * 2];
-        uvs[0] = new Vector2(0, 0);
+        uvs[0] = Vector2.zero;
         uvs[1] = new Vector2(1, 0);
 
         for (int i = 0; i < stackHeight; i++)
