@@ -15,7 +15,6 @@ public class DragThreshold : MonoBehaviour
 
 	public void UpdatePixelDrag(float screenDpi)
 	{
-		float newDraggingValue = (screenDpi / referenceDPI) * referencePixelDrag;
-		eventSystem.pixelDragThreshold = Mathf.RoundToInt(newDraggingValue);
+		eventSystem.pixelDragThreshold = Mathf.RoundToInt((screenDpi / referenceDPI) * referencePixelDrag);
 	}
 }
