@@ -9,14 +9,14 @@ public partial class JumperPlatformV2 : MonoBehaviour
 			this.collapseTime -= Time.deltaTime;
 			for (int i = 0; i < this.brokenParts.Length; i++)
 			{
-				if (!this.isPartBroken[i] && this.collapseTime < (float)(this.brokenParts.Length - 1 - i) * this.collapseTimeStart / (float)this.brokenParts.Length)
+				if (!this.isPartBroken[i] && this.collapseTime < (this.brokenParts.Length - 1 - i) * this.collapseTimeStart / this.brokenParts.Length)
 				{
 					this.BreakPart(i);
 				}
 			}
 			if (this.collapseTime <= 0f)
 			{
-				if (JumperControllerV2.instance.currentPlatform.gameObject.GetInstanceID() == base.gameObject.GetInstanceID() && !JumperControllerV2.instance.jumping)
+				if (JumperControllerV2.instance.currentPlatform.gameObject.GetInstanceID() == gameObject.GetInstanceID() && !JumperControllerV2.instance.jumping)
 				{
 					JumperControllerV2.instance.Failed(true);
 					this.hasAnimal = false;
@@ -35,7 +35,7 @@ public partial class JumperPlatformV2 : MonoBehaviour
 		this.isPartBroken[index] = true;
 		this.brokenParts[index].isKinematic = false;
 		this.brokenParts[index].AddForce(Vector2.down * this.breakImpulse, ForceMode2D.Impulse);
-		this.brokenParts[index].AddTorque(this.breakTorque * (float)((index % 2 != 0) ? 1 : -1), ForceMode2D.Impulse);
+		this.brokenParts[index].AddTorque(this.breakTorque * ((index % 2 != 0) ? 1 : -1), ForceMode2D.Impulse);
 	}
 
 	public void Break()

@@ -8,22 +8,22 @@ public partial class JumperPlatformV2 : MonoBehaviour
         this.isPartBroken = new bool[this.brokenParts.Length];
         this.collapseTimeStart = this.collapseTime;
         if ((this.isBroken || this.isFake) || this.isCorrectPath) return;
-        Transform transform = this.transform.GetChild(0);
-        FixedJoint2D component = transform.GetComponent<FixedJoint2D>();
-        if (component != null) GameObject.Destroy(component);
-        transform.tag = "Untagged";
-        transform.GetComponent<Collider2D>().isTrigger = true;
-        Rigidbody2D orAddComponent = transform.GetComponent<Rigidbody2D>();
-        if (orAddComponent == null) orAddComponent = transform.gameObject.AddComponent<Rigidbody2D>();
-        orAddComponent.gravityScale = 0.001f;
-        orAddComponent.angularDrag = 0.1f;
+        Transform child = this.transform.GetChild(0);
+        FixedJoint2D joint = child.GetComponent<FixedJoint2D>();
+        if (joint != null) GameObject.Destroy(joint);
+        child.tag = "Untagged";
+        child.GetComponent<Collider2D>().isTrigger = true;
+        Rigidbody2D childBody = child.GetComponent<Rigidbody2D>();
+        if (childBody == null) childBody = child.gameObject.AddComponent<Rigidbody2D>();
+        childBody.gravityScale = 0.001f;
+        childBody.angularDrag = 0.1f;
         if (UnityEngine.Random.value > 0.5f)
         {
-            orAddComponent.AddTorque(this.GetRandom(), ForceMode2D.Impulse);
+            childBody.AddTorque(this.GetRandom(), ForceMode2D.Impulse);
         }
         else
         {
-            orAddComponent.AddTorque(-this.GetRandom(), ForceMode2D.Impulse);
+            childBody.AddTorque(-this.GetRandom(), ForceMode2D.Impulse);
         }
     }
 
