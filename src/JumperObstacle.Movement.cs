@@ -12,8 +12,7 @@ public partial class JumperObstacle : MonoBehaviour
 			material.SetFloat("_Curves", UnityEngine.Random.Range(2f, 3.2f));
 		}
 		this.cosTime = 0f;
-		int num = UnityEngine.Random.Range(0, 2);
-		if (num == 0)
+		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
 			this.direction = Direction.Left;
 		}
@@ -22,40 +21,38 @@ public partial class JumperObstacle : MonoBehaviour
 			this.direction = Direction.Right;
 		}
 		this.rotationSpeed = UnityEngine.Random.Range(0.5f, 1.5f);
-		float num2 = JumperControllerV2.instance.leftObstacleSpawn;
-		float num3 = JumperControllerV2.instance.rightObstacleSpawn;
-		float d;
+		float speed;
 		switch (this.moveSpeed)
 		{
 		case JumperMoveSpeeds.Slow:
-			d = this.slowSpeed;
+			speed = this.slowSpeed;
 			break;
 		case JumperMoveSpeeds.Normal:
-			d = this.normalSpeed;
+			speed = this.normalSpeed;
 			break;
 		case JumperMoveSpeeds.Fast:
-			d = this.fastSpeed;
+			speed = this.fastSpeed;
 			break;
 		default:
-			d = this.normalSpeed;
+			speed = this.normalSpeed;
 			break;
 		}
 		Vector3 amount;
-		if (base.transform.position.x > 0f)
+		if (transform.position.x > 0f)
 		{
-			amount = new Vector3(num2 * 2f, 0f, 0f);
+			amount = new Vector3(JumperControllerV2.instance.leftObstacleSpawn * 2f, 0f, 0f);
 		}
 		else
 		{
-			amount = new Vector3(num3 * 2f, 0f, 0f);
-			base.transform.localScale = new Vector3(-base.transform.localScale.x, base.transform.localScale.y);
+			amount = new Vector3(JumperControllerV2.instance.rightObstacleSpawn * 2f, 0f, 0f);
+			transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y);
 		}
-		iTween.MoveBy(base.gameObject, iTween.Hash(new object[]
+		iTween.MoveBy(gameObject, iTween.Hash(new object[]
 		{
 			"amount",
 			amount,
 			"speed",
-			d,
+			speed,
 			"easetype",
 			iTween.EaseType.easeInSine,
 			"looptype",
@@ -70,7 +67,7 @@ public partial class JumperObstacle : MonoBehaviour
 		switch (this.obstacleType)
 		{
 		case JumperObstacleType.Balloon:
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + Mathf.Cos(this.cosTime) * 0.0075f, base.transform.position.z);
+			transform.position = new Vector3(transform.position.x, transform.position.y + Mathf.Cos(this.cosTime) * 0.0075f, transform.position.z);
 			this.cosTime += Time.deltaTime;
 			break;
 		case JumperObstacleType.Meteor:
@@ -89,7 +86,7 @@ public partial class JumperObstacle : MonoBehaviour
 
 	private void FlipObject()
 	{
-		base.transform.localScale = new Vector3(-base.transform.localScale.x, base.transform.localScale.y);
+		transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y);
 	}
 
 	public GameObject particlePrefab;
