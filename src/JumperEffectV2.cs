@@ -5,11 +5,11 @@ public class JumperEffectV2 : MonoBehaviour
 {
 	private void OnEnable()
 	{
-		JumperControllerV2.instance.transformsToReposition.Add(base.transform);
+		JumperControllerV2.instance.transformsToReposition.Add(transform);
 		if (JumperControllerV2.instance.jumperLevel == 0)
 		{
-			base.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
-			iTween.ScaleTo(base.gameObject, iTween.Hash(new object[]
+			transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
+			iTween.ScaleTo(gameObject, iTween.Hash(new object[]
 			{
 				"scale",
 				new Vector3(0.85f, 0.85f, 0.85f),
@@ -25,6 +25,6 @@ public class JumperEffectV2 : MonoBehaviour
 
 	private void OnDisable()
 	{
-		JumperControllerV2.instance.transformsToReposition.Remove(base.transform);
+		JumperControllerV2.instance.transformsToReposition.Remove(transform);
 	}
 }

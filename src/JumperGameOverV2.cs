@@ -7,20 +7,20 @@ public class JumperGameOverV2 : MonoBehaviour
 {
 	private void Awake()
 	{
-		base.transform.localScale = Vector3.one * this.scale;
+		transform.localScale = Vector3.one * this.scale;
 	}
 
 	private void Start()
 	{
 		this.textCoins.text = JumperControllerV2.instance.coinsCollected.ToString();
-		int num = JumperControllerV2.instance.gridTotalIndex - 7;
-		this.textScore.text = num.ToString();
+		int score = JumperControllerV2.instance.gridTotalIndex - 7;
+		this.textScore.text = score.ToString();
 		this.textBestScore.text = "Best: " + CalneNor.SavedData.GetInt("JumperHighscoreV2", 0);
 		this.giftGO.SetActive(JumperControllerV2.instance.giftCollected);
 		this.purpleLight.gameObject.SetActive(JumperControllerV2.instance.giftCollected);
-		if (num > CalneNor.SavedData.GetInt("JumperHighscoreV2", 0))
+		if (score > CalneNor.SavedData.GetInt("JumperHighscoreV2", 0))
 		{
-			CalneNor.SavedData.SetInt("JumperHighscoreV2", num);
+			CalneNor.SavedData.SetInt("JumperHighscoreV2", score);
 		}
 	}
 
@@ -28,19 +28,19 @@ public class JumperGameOverV2 : MonoBehaviour
 	{
 		this.purpleLight.eulerAngles = new Vector3(0f, 0f, this.purpleLight.eulerAngles.z + Time.deltaTime * this.purpleLightSpeed);
 		this.scale = Mathf.SmoothDamp(this.scale, 1f, ref this.velocity, this.smoothTime);
-		base.transform.localScale = Vector3.one * this.scale;
+		transform.localScale = Vector3.one * this.scale;
 	}
 
 	public void Back()
 	{
 		JumperControllerV2.instance.goBack = true;
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	public void Retry()
 	{
 		JumperControllerV2.instance.retry = true;
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 
 	private float scale;
