@@ -249,21 +249,21 @@ public class JumperControllerV2 : MonoBehaviour {
                 (i == 2 || i == 4) && gridTotalIndex == 1) {
                 bool checkpointInRow = checkpointIndex > 0 && gridTotalIndex == checkpointIndex;
 
-                int num = 0;
+                int platformType = 0;
                 // Enough distance for advanced platforms
                 if (gridTotalIndex - 7 > difficultyIncreaseThreshold) {
-                    num = checkpointInRow ? 0 : (i == pathX) ? Random.Range(0, 3) == 0 ? Random.Range(1, prefabsPlatform.Length - 1) : 0 : Random.Range(1, prefabsPlatform.Length);
+                    platformType = checkpointInRow ? 0 : (i == pathX) ? Random.Range(0, 3) == 0 ? Random.Range(1, prefabsPlatform.Length - 1) : 0 : Random.Range(1, prefabsPlatform.Length);
                 }
                 // Not enough distance for advanced platforms
                 else {
-                    num = checkpointInRow ? 0 : (i == pathX) ? Random.Range(0, 4) == 0 ? Random.Range(0, prefabsPlatform.Length - 1) : 0 : Random.Range(1, prefabsPlatform.Length);
+                    platformType = checkpointInRow ? 0 : (i == pathX) ? Random.Range(0, 4) == 0 ? Random.Range(0, prefabsPlatform.Length - 1) : 0 : Random.Range(1, prefabsPlatform.Length);
                 }
                 // If we have a checkpoint, spawn it and don't spawn anything else in the row
-                num = Mathf.Min(introducedPlatforms, num);
+                platformType = Mathf.Min(introducedPlatforms, platformType);
                 if (!checkpointInRow || i == pathX) {
                     // Spawn platform and decide if we spawn the gift, normal coin, or none
                     if (i == pathX || Random.Range(0, 4) != 0) {
-                        gridPlatforms[y][i] = Instantiate(prefabsPlatform[num], new Vector3(GridX(i), gridIndex * platformSpacing, 0), Quaternion.identity).transform;
+                        gridPlatforms[y][i] = Instantiate(prefabsPlatform[platformType], new Vector3(GridX(i), gridIndex * platformSpacing, 0), Quaternion.identity).transform;
                         JumperPlatformV2 jp = gridPlatforms[y][i].GetComponent<JumperPlatformV2>();
                         if (i == pathX) {
                             jp.isCorrectPath = true;
@@ -272,7 +272,7 @@ public class JumperControllerV2 : MonoBehaviour {
                         if (checkpointInRow && i == pathX) {
                             jp.gift = Instantiate(prefabGiftBox, new Vector3(GridX(i), gridIndex * platformSpacing + 0.5f, 0.01f), Quaternion.identity);
                         }
-                        else if (num != 3 && Random.value < this.coinChance) {
+                        else if (platformType != 3 && Random.value < this.coinChance) {
                             jp.coin = Instantiate(prefabCoin, new Vector3(GridX(i), gridIndex * platformSpacing + 0.5f, 0.01f), Quaternion.identity);
                         }
                     }
@@ -318,11 +318,11 @@ public class JumperControllerV2 : MonoBehaviour {
             // we generate obstacles only before the end
             int distanceIndex = jumperLevel == levelDistances.Length ? jumperLevel - 1 : jumperLevel;
             if (levelDistances[distanceIndex] - gridTotalIndex > 0) {
-                float num = Random.Range(0f, 1f);
+                float obstacleRoll = Random.Range(0f, 1f);
                 float chanceComplement = 1f - obstacleSpawnChance;
-                if (num > chanceComplement) {
+                if (obstacleRoll > chanceComplement) {
                     JumperObstacle spawnedObstacle;
-                    if (num > chanceComplement + (1f - chanceComplement) / 2f) {
+                    if (obstacleRoll > chanceComplement + (1f - chanceComplement) / 2f) {
                         spawnedObstacle = Instantiate(GetObstaclePrefab(), new Vector3(leftObstacleSpawn, gridIndex * platformSpacing - platformSpacing / 2f, 0), Quaternion.identity).GetComponent<JumperObstacle>();
 
                         if (animal.position.x > 5f) {
@@ -387,7 +387,7 @@ public class JumperControllerV2 : MonoBehaviour {
             checkpointIndex = levelDistances[jumperLevel];
             
             // Update target position
-            rectGiftBox.anchoredPosition = new Vector2(0f, (float)checkpointIndex / (float)levelDistances[levelDistances.Length - 1] * rectProgress.sizeDelta.y);
+            rectGiftBox.anchoredPosition = new Vector2(0f, (float)checkpointIndex / levelDistances[levelDistances.Length - 1] * rectProgress.sizeDelta.y);
         }
         else {
             uiProgress.SetActive(false);
@@ -497,13 +497,12 @@ public class JumperControllerV2 : MonoBehaviour {
     public int coinsCollected;
 
     void AddGift () {
-        string s = SavedData.GetJSON("GiftList", null);
-        if (s != null) {
-            GiftList giftList = JsonUtility.FromJson<GiftList>(s);
+        string giftListJson = SavedData.GetJSON("GiftList", null);
+        if (giftListJson != null) {
+            GiftList giftList = JsonUtility.FromJson<GiftList>(giftListJson);
             GiftData gift = new GiftData(0f, 0f, 1, 0, SavedData.GetString("ToyGiftName", ""));
             giftList.list.Add(gift);
-            string sNew = JsonUtility.ToJson(giftList);
-            SavedData.SetJSON("GiftList", sNew);
+            SavedData.SetJSON("GiftList", JsonUtility.ToJson(giftList));
             SavedData.SetInt("MinigameLevel", SavedData.GetInt("MinigameLevel", 0) + 1);
 
             giftCollected = true;
@@ -677,7 +676,7 @@ public class JumperControllerV2 : MonoBehaviour {
 
         switch (jumperState) {
             case JumperState.GAMEPLAY: {
-                rectAnimal.anchoredPosition = new Vector2(0f, Mathf.MoveTowards(rectAnimal.anchoredPosition.y, Mathf.Min(rectProgress.sizeDelta.y, (float)(gridTotalIndex - 7) / (float)levelDistances[levelDistances.Length - 1] * rectProgress.sizeDelta.y), Time.deltaTime * 100f));
+                rectAnimal.anchoredPosition = new Vector2(0f, Mathf.MoveTowards(rectAnimal.anchoredPosition.y, Mathf.Min(rectProgress.sizeDelta.y, (float)(gridTotalIndex - 7) / levelDistances[levelDistances.Length - 1] * rectProgress.sizeDelta.y), Time.deltaTime * 100f));
 
                 for (int i = 0; i < 2; i++) {
                     if (checkpoints[i].position.y < 0) {
@@ -891,7 +890,6 @@ public class JumperControllerV2 : MonoBehaviour {
 
         int _score = gridTotalIndex - 7;
         int jumperHighscore = SavedData.GetInt("JumperHighscoreV2", 0);
-        int collectedCoins = this.coinsCollected;
         if (_score > jumperHighscore) {
             SavedData.SetInt("JumperHighscoreV2", _score);
             jumperHighscore = _score;
@@ -899,7 +897,7 @@ public class JumperControllerV2 : MonoBehaviour {
 
         rewardData.score = _score;
         rewardData.highscore = jumperHighscore;
-        rewardData.coinsCollected = collectedCoins;
+        rewardData.coinsCollected = this.coinsCollected;
         return rewardData;
     }
 
