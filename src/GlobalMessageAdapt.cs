@@ -7,13 +7,13 @@ using UnityEngine.UI;
 
 public class GlobalMessageAdapt : MonoBehaviour
 {
-    RectTransform Rect;
+    RectTransform rectTransform;
     Vector2 anchorPos;
 
     void Awake()
     {
-        Rect = gameObject.GetComponent<RectTransform>();
-        anchorPos = Rect.anchoredPosition;
+        rectTransform = gameObject.GetComponent<RectTransform>();
+        anchorPos = rectTransform.anchoredPosition;
     }
 
     void Start()
@@ -23,18 +23,18 @@ public class GlobalMessageAdapt : MonoBehaviour
 
     void Update()
     {
-        Vector2 widthin = Common.GetAdsRealSize();
-        if (widthin.y == 0 || Common.s_lastAdPos == Common.AdsPosition.Bottom || !Common.IsAdsReallyVisible())
+        Vector2 adSize = Common.GetAdsRealSize();
+        if (adSize.y == 0 || Common.s_lastAdPos == Common.AdsPosition.Bottom || !Common.IsAdsReallyVisible())
         {
-            Rect.anchoredPosition = anchorPos;
+            rectTransform.anchoredPosition = anchorPos;
         }
         else
         {
-            CanvasScaler ca = gameObject.GetComponentInParent<CanvasScaler>();
+            CanvasScaler canvasScaler = gameObject.GetComponentInParent<CanvasScaler>();
             // Converts the ad height from screen pixels to canvas reference units: 150 px on a
             // 1920 px screen with a 1334 reference height gives about 104.
-            float height = (widthin.y / Screen.height) * ca.referenceResolution.y;
-            Rect.anchoredPosition = anchorPos - new Vector2(0, height);
+            float height = (adSize.y / Screen.height) * canvasScaler.referenceResolution.y;
+            rectTransform.anchoredPosition = anchorPos - new Vector2(0, height);
         }
     }
 }
