@@ -40,11 +40,11 @@ public class HoverFeedback : MonoBehaviour {
 		{
             Vector3 pos = World.instance.draggingObject.transform.position;
             int id = gameObject.GetInstanceID();
-            Collider2D[] res = Physics2D.OverlapBoxAll(
+            Collider2D[] overlaps = Physics2D.OverlapBoxAll(
 				pos, Vector3.one *0.5f, 0);
             hovering = false;
-			for (int i = 0; i < res.Length; i++) {
-				if (res[i].gameObject.GetInstanceID()==id) {
+			for (int i = 0; i < overlaps.Length; i++) {
+				if (overlaps[i].gameObject.GetInstanceID()==id) {
 					if (eventTriggeredStart == false) {
 						if (OnHoverStart != null)
 						{

@@ -21,7 +21,7 @@ public class InputManager : MonoBehaviour
         touches = new List<DorvaraTouch>();
         uiRaycaster = canvas.GetComponent<GraphicRaycaster>();
         uiEventSystem = canvas.GetComponent<EventSystem>();
-        camMov = (CameraMovement)Camera.main.GetComponent(typeof(CameraMovement));
+        camMov = Camera.main.GetComponent<CameraMovement>();
     }
 
     void Update()
@@ -125,23 +125,23 @@ public class InputManager : MonoBehaviour
     }
     bool matchObject(GameObject obj, DorvaraTouch touch)
     {
-        Touchable t = obj.GetComponent<Touchable>();
-        if (t != null)
+        Touchable touchable = obj.GetComponent<Touchable>();
+        if (touchable != null)
         {
-            t.Touch(touch);
+            touchable.Touch(touch);
             return true;
         }
         return false;
     }
     public Touchable raycastAll(Vector3 pos)
     {
-        Touchable t;
+        Touchable touchable;
         foreach (Collider2D coll in Physics2D.OverlapPointAll(gameCamera.ScreenToWorldPoint(pos)))
         {
-            t = coll.gameObject.GetComponent<Touchable>();
-            if (t != null)
+            touchable = coll.gameObject.GetComponent<Touchable>();
+            if (touchable != null)
             {
-                return t;
+                return touchable;
             }
         }
         return null;
@@ -149,8 +149,7 @@ public class InputManager : MonoBehaviour
 
     public bool raycast(Vector3 pos, out Collider2D coll)
     {
-        Vector3 tPos = gameCamera.ScreenToWorldPoint(pos);
-        coll = Physics2D.OverlapPoint(tPos);
+        coll = Physics2D.OverlapPoint(gameCamera.ScreenToWorldPoint(pos));
         return coll != null;
     }
 }
