@@ -8,7 +8,7 @@ public class JumperFlyingBall : MonoBehaviour
 
     private void Awake()
     {
-        transform.localScale = new Vector3(0,0,0);
+        transform.localScale = Vector3.zero;
     }
 
     private void Update()

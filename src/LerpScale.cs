@@ -5,7 +5,7 @@ using UnityEngine.Events;
 public class LerpScale : MonoBehaviour
 {
     Vector3 endScale;
-    Vector3 startScale = new Vector3(1.0f, 1.0f, 1.0f);
+    Vector3 startScale = Vector3.one;
 
     public float scaleIncrease = 0.05f;
 
@@ -115,7 +115,7 @@ public class LerpScale : MonoBehaviour
 
     private void OnDisable()
     {
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
     }
 
     // Use this for initialization
