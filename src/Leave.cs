@@ -22,13 +22,13 @@ public class Leave : MonoBehaviour {
 
 	public static Leave showDialog()
 	{
-		GameObject go = GameObject.Find ("PopupUI");
-		GameObject prefab = ZJCommon.InstantiateDump ("Prefabs/leave", go, true);
+		GameObject popupUI = GameObject.Find ("PopupUI");
+		GameObject dialogObject = ZJCommon.InstantiateDump ("Prefabs/leave", popupUI, true);
 
-		Leave l = prefab.GetComponent<Leave> ();
-		l.show();
+		Leave dialog = dialogObject.GetComponent<Leave> ();
+		dialog.show();
 
-		return l;
+		return dialog;
 	}
 
 	void FadeOutMask(float duration)
