@@ -37,17 +37,17 @@ public class GameUtils : MonoBehaviour
 						return;
 				}
 		 
-				foreach (Transform ss in parent.transform)
+				foreach (Transform child in parent.transform)
 				{
-						if (ss != null)
+						if (child != null)
 						{
-								var everyTransform = ss.gameObject;
-								BoxCollider boxCollider = everyTransform.gameObject.GetComponent<BoxCollider>();
+								var childObject = child.gameObject;
+								BoxCollider boxCollider = childObject.GetComponent<BoxCollider>();
 								if (boxCollider != null)
 								{
 										boxCollider.enabled = _isEnable;
 								}
-								setAllBoxcollidderEnable(everyTransform.gameObject , _isEnable);
+								setAllBoxcollidderEnable(childObject , _isEnable);
 						}
 				}      
 		}
@@ -59,17 +59,17 @@ public class GameUtils : MonoBehaviour
 						return;
 				}
 		
-				foreach (Transform ss in parent.transform)
+				foreach (Transform child in parent.transform)
 				{
-						if (ss != null)
+						if (child != null)
 						{
-								var everyTransform = ss.gameObject;
-								var particleSystem = everyTransform.gameObject.GetComponent<ParticleSystem>();
+								var childObject = child.gameObject;
+								var particleSystem = childObject.GetComponent<ParticleSystem>();
 								if (particleSystem != null)
 								{
 										particleSystem.Play();
 								}
-								playChildParticleSystem(everyTransform.gameObject);
+								playChildParticleSystem(childObject);
 						}
 				}
 		}
@@ -201,7 +201,7 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 				{
 						return null;
 				}
-				GameObject newObj = GameObject.Instantiate(oriObject) as GameObject;
+				GameObject newObj = GameObject.Instantiate(oriObject);
 				//继承 oriObject的缩放
 				newObj.transform.localScale = oriObject.transform.localScale;
 				//设置父类对象
@@ -236,14 +236,14 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 
 				float initScale_X = DataManagerShortcuts.GetSavedLocalScale(obj).x;
 				float initScale_Y = DataManagerShortcuts.GetSavedLocalScale(obj).y;
-				Sequence ss = DOTween.Sequence();
-				ss.SetId(obj.GetHashCode() + "playBreathAction");
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.03f, initScale_Y * 1.03f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 0.97f, initScale_Y * 0.97f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.SetLoops(-1);
-				ss.SetEase(Ease.Linear);
+				Sequence sequence = DOTween.Sequence();
+				sequence.SetId(obj.GetHashCode() + "playBreathAction");
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.03f, initScale_Y * 1.03f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 0.97f, initScale_Y * 0.97f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.SetLoops(-1);
+				sequence.SetEase(Ease.Linear);
 		}
 
 		public static void playBreathAction2(GameObject obj)
@@ -261,14 +261,14 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 
 				float initScale_X = DataManagerShortcuts.GetSavedLocalScale(obj).x;
 				float initScale_Y = DataManagerShortcuts.GetSavedLocalScale(obj).y;
-				Sequence ss = DOTween.Sequence();
-				ss.SetId(obj.GetHashCode() + "playBreathAction");
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.03f, initScale_Y * 1.03f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 0.97f, initScale_Y * 0.97f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
-				ss.SetLoops(-1);
-				ss.SetEase(Ease.Linear);
+				Sequence sequence = DOTween.Sequence();
+				sequence.SetId(obj.GetHashCode() + "playBreathAction");
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.03f, initScale_Y * 1.03f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 0.97f, initScale_Y * 0.97f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.Append(obj.transform.DOScale(new Vector3(initScale_X * 1.0f, initScale_Y * 1.0f, 1.0f), 0.5f).SetEase(Ease.Linear));
+				sequence.SetLoops(-1);
+				sequence.SetEase(Ease.Linear);
 		}
 		// 运用动画让模型来回旋转.
 		public static void playTipAction(GameObject obj, bool repeat = true)
@@ -285,16 +285,16 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 				DOTween.Kill(obj);
 
 				obj.transform.rotation = DataManagerShortcuts.GetSavedRotation(obj);
-				Sequence s = DOTween.Sequence();
-				s.Append(obj.transform.DORotate(new Vector3(0, 0, -16), 0.11f, RotateMode.LocalAxisAdd));
-				s.Append(obj.transform.DORotate(new Vector3(0, 0, 16), 0.11f, RotateMode.LocalAxisAdd));
-				s.SetLoops(4);
-				s.SetEase(Ease.Linear);
+				Sequence swing = DOTween.Sequence();
+				swing.Append(obj.transform.DORotate(new Vector3(0, 0, -16), 0.11f, RotateMode.LocalAxisAdd));
+				swing.Append(obj.transform.DORotate(new Vector3(0, 0, 16), 0.11f, RotateMode.LocalAxisAdd));
+				swing.SetLoops(4);
+				swing.SetEase(Ease.Linear);
 
 				Sequence tipAction = DOTween.Sequence();
 				tipAction.SetId(obj);
 				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, 8), 0.11f, RotateMode.LocalAxisAdd));
-				tipAction.Append(s);
+				tipAction.Append(swing);
 				tipAction.Append(obj.transform.DORotate(new Vector3(0, 0, -8), 0.11f, RotateMode.LocalAxisAdd));
 				tipAction.SetEase(Ease.Linear);
 				if (repeat)
@@ -409,8 +409,7 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 
 				if (tf.parent)
 				{
-						var localPosition = tf.localPosition;
-						return tf.parent.localToWorldMatrix.MultiplyPoint(localPosition);
+						return tf.parent.localToWorldMatrix.MultiplyPoint(tf.localPosition);
 				}
 				else
 				{
@@ -425,10 +424,10 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 						return;
 				}
 				DOTween.Kill(bar);
-				Sequence s = DOTween.Sequence();
-				s.AppendInterval(delayTime);
-				s.Append(DOTween.To(() => bar.value, x => bar.value = x, fValue, time));
-				s.AppendCallback(() =>
+				Sequence sequence = DOTween.Sequence();
+				sequence.AppendInterval(delayTime);
+				sequence.Append(DOTween.To(() => bar.value, x => bar.value = x, fValue, time));
+				sequence.AppendCallback(() =>
 				{
 						if (callback != null)
 						{
@@ -471,8 +470,8 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 		/// <param name="obj">模型</param>
 		public static void MoveIn(GameObject obj, Vector3 objPos)
 		{
-				Sequence ss = DOTween.Sequence();
-				ss.Append(obj.transform.DOMove(objPos, 1f, false).SetEase(Ease.OutBack));
+				Sequence sequence = DOTween.Sequence();
+				sequence.Append(obj.transform.DOMove(objPos, 1f, false).SetEase(Ease.OutBack));
 		}
 
 		/// <summary>
@@ -481,8 +480,8 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 		/// <param name="obj">模型</param>
 		public static void MoveOut(GameObject obj, Vector3 objPos)
 		{
-				Sequence ss = DOTween.Sequence();
-				ss.Append(obj.transform.DOMove(objPos, 1.0f, false).SetEase(Ease.InBack));
+				Sequence sequence = DOTween.Sequence();
+				sequence.Append(obj.transform.DOMove(objPos, 1.0f, false).SetEase(Ease.InBack));
 		}
 
 		/// <summary>
@@ -706,14 +705,14 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 			DOTween.Kill(node.GetHashCode()+"playBounceAction");
 
 			node.SetActive(true);
-			var ss = DOTween.Sequence();
-			ss.SetId(node.GetHashCode()+ "playBounceAction");
-			ss.Append(node.transform.DOScale(new Vector3(init_x * 1.05f, init_y * 1.05f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 0.25f * timeScale));
-			ss.Append(node.transform.DOScale(new Vector3(init_x * 0.95f, init_y * 0.95f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 100.0f / 1000.0f * timeScale));
-			ss.Append(node.transform.DOScale(new Vector3(init_x * 1.05f, init_y * 1.05f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 120.0f / 1000.0f * timeScale));
-			ss.Append(node.transform.DOScale(new Vector3(init_x * 1.0f, init_y * 1.0f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 100.0f / 1000.0f * timeScale));
+			var sequence = DOTween.Sequence();
+			sequence.SetId(node.GetHashCode()+ "playBounceAction");
+			sequence.Append(node.transform.DOScale(new Vector3(init_x * 1.05f, init_y * 1.05f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 0.25f * timeScale));
+			sequence.Append(node.transform.DOScale(new Vector3(init_x * 0.95f, init_y * 0.95f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 100.0f / 1000.0f * timeScale));
+			sequence.Append(node.transform.DOScale(new Vector3(init_x * 1.05f, init_y * 1.05f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 120.0f / 1000.0f * timeScale));
+			sequence.Append(node.transform.DOScale(new Vector3(init_x * 1.0f, init_y * 1.0f, (DataManagerShortcuts.GetSavedLocalScale(node)).z), 100.0f / 1000.0f * timeScale));
 			
-			return ss.Duration();
+			return sequence.Duration();
 		}
 		
 		/// <summary>
@@ -752,16 +751,16 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 				List<T> all = new List<T>();
 				all.AddRange(dts);
 
-				List<T> random1 = new List<T>();
-				Random rd = new Random(DateTime.Now.Millisecond);
+				List<T> shuffled = new List<T>();
+				Random random = new Random(DateTime.Now.Millisecond);
 				while (all.Count > 0)
 				{
-						int index = rd.Next(0, all.Count);
-						T d = all[index];
-						all.Remove(d);
-						random1.Add(d);
+						int index = random.Next(0, all.Count);
+						T item = all[index];
+						all.Remove(item);
+						shuffled.Add(item);
 				}
-				return random1;
+				return shuffled;
 		}
 		
 		//更新动态Image图片资源-给Spring适配中用
@@ -785,15 +784,15 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 						{
 								path = path + "/";
 						}
-						Texture2D t = Resources.Load<Texture2D>(path+spritename);
+						Texture2D texture = Resources.Load<Texture2D>(path+spritename);
 						
-						if (t==null)
+						if (texture==null)
 						{
 							Debug.LogError(path + spritename);
 							return;
 						}
 			
-						image.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+						image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 						image.SetNativeSize();
 						image.sprite.name = spritename;
 				}
@@ -820,14 +819,14 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 						{
 								path = path + "/";
 						}
-						Texture2D t = Resources.Load<Texture2D>(path + spritename);
-						if (t == null)
+						Texture2D texture = Resources.Load<Texture2D>(path + spritename);
+						if (texture == null)
 						{
 								Debug.LogError(path + spritename);
 								return;
 						}
 						
-						image.sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+						image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 						image.SetNativeSize();
 						image.sprite.name = spritename;
 				}
@@ -847,23 +846,23 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 					return;
 			}
 
-			EventTriggerListener Trigger = EventTriggerListener.Get(go);
+			EventTriggerListener trigger = EventTriggerListener.Get(go);
 
-			Trigger.OnDown += (o, data) =>
+			trigger.OnDown += (o, data) =>
 			{
 					if (TouchDown != null)
 					{
 							TouchDown(o, data);
 					}
 			};
-			Trigger.OnBeginDragging += (o, data) =>
+			trigger.OnBeginDragging += (o, data) =>
 			{
 					if (DragBegin != null)
 					{
 							DragBegin(o, data);
 					}
 			};
-			Trigger.OnDragging += (o, data) =>
+			trigger.OnDragging += (o, data) =>
 			{
 				
 					if (DragMove != null)
@@ -871,7 +870,7 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 							DragMove(o, data);
 					}
 			};
-			Trigger.OnEndDragging += (o, data) =>
+			trigger.OnEndDragging += (o, data) =>
 			{
 				
 					if (DragEnd != null)
@@ -879,7 +878,7 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 							DragEnd(o, data);
 					}
 			};
-			Trigger.OnUp += (o, data) =>
+			trigger.OnUp += (o, data) =>
 			{
 				
 					if (TouchUp != null)
