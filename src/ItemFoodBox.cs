@@ -51,10 +51,10 @@ public class ItemFoodBox : ItemBehaviour
                 int length = colliders.Length;
                 for (int i = 0; i < length; i++)
                 {
-                    Collider2D c = colliders[i];
-                    if (c != null && c.gameObject.CompareTag(TagFilter))
+                    Collider2D hit = colliders[i];
+                    if (hit != null && hit.gameObject.CompareTag(TagFilter))
                     {
-                        animal = c.GetComponent<Touchable>().animalBehaviour;
+                        animal = hit.GetComponent<Touchable>().animalBehaviour;
                         if (animal.AbleToEat() && animal.state == AnimalState.Walking)
                         {
                             animal.SetState(AnimalState.StopForFood);
@@ -67,10 +67,10 @@ public class ItemFoodBox : ItemBehaviour
                     length = colliders.Length;
                     for (int i = 0; i < length; i++)
                     {
-                        Collider2D c = colliders[i];
-                        if (c != null && c.gameObject.CompareTag(TagFilter))
+                        Collider2D hit = colliders[i];
+                        if (hit != null && hit.gameObject.CompareTag(TagFilter))
                         {
-                            animal = c.GetComponent<Touchable>().animalBehaviour;
+                            animal = hit.GetComponent<Touchable>().animalBehaviour;
                             if (animal.AbleToEat())
                             {
                                 animal.TryEat();

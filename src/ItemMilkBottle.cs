@@ -112,20 +112,20 @@ public class ItemMilkBottle : ItemBehaviour
                 int length = colliders.Length;
                 for (int i = 0; i < length; i++)
                 {
-                    Collider2D c = colliders[i];
-                    if (c != null)
+                    Collider2D hit = colliders[i];
+                    if (hit != null)
                     {
-                        if (c.gameObject.CompareTag(TagFilter))
+                        if (hit.gameObject.CompareTag(TagFilter))
                         {
-                            animalBaby = c.GetComponent<AnimalBabyBehaviour>();
+                            animalBaby = hit.GetComponent<AnimalBabyBehaviour>();
                             if (animalBaby != null)
                                 break;
-                            animalBaby = c.GetComponent<Touchable>().animalBabyBehaviour;
+                            animalBaby = hit.GetComponent<Touchable>().animalBabyBehaviour;
                             break;
                         }
-                        else if (c.gameObject.CompareTag("MindBubble"))
+                        else if (hit.gameObject.CompareTag("MindBubble"))
                         {
-                            animalBaby = c.GetComponent<MindBubble>().animalBaby;
+                            animalBaby = hit.GetComponent<MindBubble>().animalBaby;
                             if (animalBaby != null)
                                 break;
                         }
