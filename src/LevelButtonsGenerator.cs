@@ -48,16 +48,16 @@ public class LevelButtonsGenerator : MonoBehaviour
 
     List<string> GetAllLevelNames()
     {
-        List<string> _tempList = new List<string>();
+        List<string> _levelNames = new List<string>();
 
         object[] _loadedLevels = Resources.LoadAll(generatedPath, typeof(GameObject));
 
         foreach (var item in GetLevelNames(_loadedLevels))
         {
-            _tempList.Add(item);
+            _levelNames.Add(item);
         }
 
-        return _tempList;
+        return _levelNames;
     }
 
     string[] GetLevelNames(object[] _levels)
@@ -66,9 +66,9 @@ public class LevelButtonsGenerator : MonoBehaviour
 
         for (int i = 0; i < _levels.Length; i++)
         {
-            GameObject _tempFile = _levels[i] as GameObject;
+            GameObject _levelObject = _levels[i] as GameObject;
           
-            _names[i] = _tempFile.name;
+            _names[i] = _levelObject.name;
         }
 
         return _names;
