@@ -537,7 +537,7 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 		public static List<int> getIntList(string value)
 		{
 				char[] sArray = value.ToCharArray();
-				var arry = new List<int>();
+				var digits = new List<int>();
 				for (int i = 0; i < sArray.Length; i++)
 				{
 						string s = sArray[i].ToString();
@@ -545,10 +545,10 @@ public static void SetBoxcolliderEnable(GameObject btn, bool _isable)
 						{
 								s = "0";
 						}
-						int j = int.Parse(s);
-						arry.Add(j);
+						int digit = int.Parse(s);
+						digits.Add(digit);
 				}
-				return arry;
+				return digits;
 		}
 
 		/// <summary>
