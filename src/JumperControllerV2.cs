@@ -444,8 +444,8 @@ public class JumperControllerV2 : MonoBehaviour {
             gridIndex -= gridHeight;
 
             // Reposition our gifts
-            int c = transformsToReposition.Count;
-            for (int i = 0; i < c; i++) {
+            int count = transformsToReposition.Count;
+            for (int i = 0; i < count; i++) {
                 if (transformsToReposition[i] != null) {
                     transformsToReposition[i].position += Vector3.down * repositionDistance;   
                 }
@@ -611,8 +611,8 @@ public class JumperControllerV2 : MonoBehaviour {
                 gridIndex -= gridHeight;
 
                 // Reposition our gifts
-                int c = transformsToReposition.Count;
-                for (int i = 0; i < c; i++) {
+                int count = transformsToReposition.Count;
+                for (int i = 0; i < count; i++) {
                     if (transformsToReposition[i] != null) {
                         transformsToReposition[i].position += Vector3.down * repositionDistance;   
                     }
