@@ -89,8 +89,8 @@ public class MTUtils : MonoSingleton<MTUtils>
     /// <returns></returns>
     public int GetNetworkStyle()
     {
-        bool netState = WJUtils.IsNetworkAvailable();;
-        bool wifiState = WJUtils.IsWifiNetworkAvailable();;
+        bool netState = WJUtils.IsNetworkAvailable();
+        bool wifiState = WJUtils.IsWifiNetworkAvailable();
         if (wifiState == true)
         {
             return 1;
@@ -107,8 +107,8 @@ public class MTUtils : MonoSingleton<MTUtils>
 
     public string GetMTAdsNetState()
     {
-        bool netState = WJUtils.IsNetworkAvailable();;
-        bool wifiState = WJUtils.IsWifiNetworkAvailable();;
+        bool netState = WJUtils.IsNetworkAvailable();
+        bool wifiState = WJUtils.IsWifiNetworkAvailable();
         if (wifiState == true)
         {
             return "ReachableViaLocalAreaNetwork";
@@ -195,7 +195,7 @@ public class MTUtils : MonoSingleton<MTUtils>
             }
         };
 
-        WJUtils.OnGetFreeRewardVideoStart += delegate (string a, int b) {
+        WJUtils.OnGetFreeRewardVideoStart += delegate (string lockKey, int rewarded) {
             if (m_GameName != "")
             {
                 SettlePlayTime();
@@ -210,7 +210,7 @@ public class MTUtils : MonoSingleton<MTUtils>
             MagicTavernHelper.Track("rewardedVideo", 1, (int)CalneNor.CalneNor.instance.getFreeType, "", GetMTAdsNetState());
         };
         //激励视频关闭时，重设本轮会话游戏时长计数
-        WJUtils.OnGetFreeRewardVideoClose += delegate (string a, int b) {
+        WJUtils.OnGetFreeRewardVideoClose += delegate (string lockKey, int rewarded) {
             if (m_GameName != "")
             {
                 m_SessionStartTime = GetServerDateTimeNow();
@@ -275,11 +275,11 @@ public class MTUtils : MonoSingleton<MTUtils>
         }
         m_SessionStartTime = GetServerDateTimeNow();
 
-        System.TimeSpan ts1 = GetServerDateTimeNow() - m_SessionMiniGameStartTime;
-        if (ts1.TotalSeconds > 0)
+        System.TimeSpan miniGameSpan = GetServerDateTimeNow() - m_SessionMiniGameStartTime;
+        if (miniGameSpan.TotalSeconds > 0)
         {
-            Debug.LogError("curTime = " + GetServerDateTimeNow() + ",lastTime = " + m_SessionMiniGameStartTime + "," + ts1.TotalSeconds);
-            m_PlayMiniGametime += ts1.TotalSeconds;
+            Debug.LogError("curTime = " + GetServerDateTimeNow() + ",lastTime = " + m_SessionMiniGameStartTime + "," + miniGameSpan.TotalSeconds);
+            m_PlayMiniGametime += miniGameSpan.TotalSeconds;
         }
         m_SessionMiniGameStartTime = GetServerDateTimeNow();
 
