@@ -109,7 +109,7 @@ public class Machine : MonoBehaviour
 
     public Vector3 getPod1Pos()
     {
-        return pod1Snap.transform.position; ;
+        return pod1Snap.transform.position;
     }
 
     public Vector3 getPod2Pos()
@@ -373,7 +373,7 @@ public class Machine : MonoBehaviour
             CalneNor.SavedData.SetInt("ShopUnicat", 1);
         }
 
-        GameObject animalObject = Instantiate(World.instance.prefabAnimalBaby, pos, Quaternion.identity, World.instance.gameParent) as GameObject;
+        GameObject animalObject = Instantiate(World.instance.prefabAnimalBaby, pos, Quaternion.identity, World.instance.gameParent);
         AnimalBabyBehaviour animal = animalObject.GetComponent<AnimalBabyBehaviour>();
         animal.SetAnimalData(data);
 

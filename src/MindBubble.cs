@@ -70,7 +70,7 @@ public class MindBubble : MonoBehaviour {
         }
 
         iconPlaceholder.sprite = _sprite;
-        iconPlaceholder.transform.localScale = new Vector2(1, 1);
+        iconPlaceholder.transform.localScale = Vector2.one;
 
         iconPlaceholder.transform.localScale = new Vector2(iconPlaceholder.transform.localScale.x * newScale, iconPlaceholder.transform.localScale.y * newScale);
 
