@@ -7,11 +7,11 @@ public class MiniStoreStarter : MonoBehaviour {
 
 	public static MiniStoreStarter showDialog()
 	{
-		GameObject go = GameObject.Find ("PopupUI");
+		GameObject popupUI = GameObject.Find ("PopupUI");
 
-		GameObject prefab = ZJCommon.InstantiateDump ("Prefabs/MiniStore_Starter", go, true);
+		GameObject dialog = ZJCommon.InstantiateDump ("Prefabs/MiniStore_Starter", popupUI, true);
 
-		return prefab.GetComponent<MiniStoreStarter> ();
+		return dialog.GetComponent<MiniStoreStarter> ();
 	}
 
 	public void showParticles()
