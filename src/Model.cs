@@ -47,12 +47,12 @@ public class Model : ModelBase
 
     // Use this for initialization
     void Start(){
-        ModelConfig mo = ModelConfig.Tem(m_modelName);
-        if (mo.defaultAnimation.Length > 2 && m_modelName == ModelBase.kModelFenrefen) {
-            m_skeletonAnimation.state.SetAnimation (0, mo.defaultAnimation, true);
+        ModelConfig mc = ModelConfig.Tem(m_modelName);
+        if (mc.defaultAnimation.Length > 2 && m_modelName == ModelBase.kModelFenrefen) {
+            m_skeletonAnimation.state.SetAnimation (0, mc.defaultAnimation, true);
         }
-        if (mo.defaultAnimation.Length > 2 && m_modelName == ModelBase.kModelFenrefenM) {
-            m_skeletonAnimation.state.SetAnimation (0, mo.defaultAnimation, true);
+        if (mc.defaultAnimation.Length > 2 && m_modelName == ModelBase.kModelFenrefenM) {
+            m_skeletonAnimation.state.SetAnimation (0, mc.defaultAnimation, true);
         }
         updataEffectOrder ();
     }
@@ -66,16 +66,16 @@ public class Model : ModelBase
         // get skeletonAnimation core component
         m_skeletonAnimation = m_modelGameObject.GetComponent<SkeletonAnimation>();
 
-        ModelConfig mo = ModelConfig.Tem(m_modelName);
-        m_idleAniName = mo.idleAnimation;
+        ModelConfig mc = ModelConfig.Tem(m_modelName);
+        m_idleAniName = mc.idleAnimation;
 
         m_lastSpecialTime = DateTime.Now;
         m_minInterval = 13;
                 
         m_skeletonAnimation.Initialize(false);
         
-        if (mo.defaultAnimation.Length > 2) {
-            m_skeletonAnimation.state.SetAnimation (0, mo.defaultAnimation, true);
+        if (mc.defaultAnimation.Length > 2) {
+            m_skeletonAnimation.state.SetAnimation (0, mc.defaultAnimation, true);
         }
 
         string dressString = PlayerPrefs.GetString ("wirtedress_" + m_modelName, "");
@@ -238,7 +238,7 @@ public class Model : ModelBase
         string saveValue = "";
 
         foreach (KeyValuePair<string, int> kv in m_savedDataMap) {
-            string eachKey = kv.Key.ToString ();
+            string eachKey = kv.Key;
             string eachValue = kv.Value.ToString ();
             PlayerPrefs.SetString (saveKeyBeforeOneItem + "_" + eachKey, eachValue);
             saveValue += "#" + saveKeyBeforeOneItem + "_" + eachKey;
@@ -338,7 +338,7 @@ public class Model : ModelBase
     {
         foreach (KeyValuePair<string, int> kv in dataMap)
         {
-            string eachKey = kv.Key.ToString();
+            string eachKey = kv.Key;
             string eachValue = kv.Value.ToString();
             if (eachValue == "")
             {
@@ -448,8 +448,8 @@ public class Model : ModelBase
                     elapsedSpan.TotalSeconds >= m_minInterval)
                 {
                     string aniName = m_autoAniNames[WJUtils.RandomInt(m_autoAniNames.Count)];
-                    TrackEntry te = m_skeletonAnimation.state.SetAnimation(0, aniName, false);
-                    m_skeletonAnimation.state.AddAnimation(0, m_idleAniName, true, te.Animation.Duration);
+                    TrackEntry entry = m_skeletonAnimation.state.SetAnimation(0, aniName, false);
+                    m_skeletonAnimation.state.AddAnimation(0, m_idleAniName, true, entry.Animation.Duration);
                     if (m_autoSoundEnable)
                     {
                         GameUtils.playVoice(m_autoSound, 0, 0);
@@ -499,8 +499,8 @@ public class Model : ModelBase
         }
 
         string aniName = m_clickAniNames[m_aniIdx];
-        TrackEntry te = m_skeletonAnimation.state.SetAnimation(0, aniName, false);
-        m_skeletonAnimation.state.AddAnimation(0, m_idleAniName, true, te.Animation.Duration);
+        TrackEntry entry = m_skeletonAnimation.state.SetAnimation(0, aniName, false);
+        m_skeletonAnimation.state.AddAnimation(0, m_idleAniName, true, entry.Animation.Duration);
         if (m_clickSoundEnable)
         {
             GameUtils.playVoice(m_clickSound, 0, 0);
@@ -628,9 +628,7 @@ public class Model : ModelBase
             GameUtils.setUGUISortLayerNameAndOrder(go, m_modelGameObject, order);
             DataManagerShortcuts.SaveUserData(go, "effectOrder", order);
 
-            List<GameObject> tempList = m_effectList[category];
-            tempList.Add(go);
-            m_effectList[category] = tempList;
+            m_effectList[category].Add(go);
 
             BoneFollowerEx boneFollower = go.AddComponent<BoneFollowerEx>();
             boneFollower.SkeletonRenderer = this.m_skeletonAnimation;
