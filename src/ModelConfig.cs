@@ -14,15 +14,15 @@ public class ModelConfig
 	public static List<ModelConfig> Lis(params object[] keys)
 	{
 		ModelConfig.Dic();
-		string text = "";
-		foreach (object obj in keys)
+		string prefix = "";
+		foreach (object key in keys)
 		{
-			text = text + obj.ToString() + ":";
+			prefix = prefix + key.ToString() + ":";
 		}
 		List<ModelConfig> list = new List<ModelConfig>();
 		foreach (KeyValuePair<string, ModelConfig> keyValuePair in ModelConfig.msData)
 		{
-			if ((keyValuePair.Key.ToString() + ":").StartsWith(text))
+			if ((keyValuePair.Key + ":").StartsWith(prefix))
 			{
 				list.Add(keyValuePair.Value);
 			}
@@ -60,16 +60,16 @@ public class ModelConfig
 	public static ModelConfig Tem(params object[] keys)
 	{
 		ModelConfig.Dic();
-		string text = keys[0].ToString();
+		string key = keys[0].ToString();
 		if (keys.Length > 1)
 		{
 			for (int i = 1; i < keys.Length; i++)
 			{
-				text = text + ":" + keys[i].ToString();
+				key = key + ":" + keys[i].ToString();
 			}
 		}
 		ModelConfig result;
-		if (ModelConfig.msData.TryGetValue(text, out result))
+		if (ModelConfig.msData.TryGetValue(key, out result))
 		{
 			return result;
 		}
