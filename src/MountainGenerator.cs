@@ -84,7 +84,7 @@ public class MountainGenerator : MonoBehaviour {
 	}
 
 	void GenerateChunk() {
-		float take = Random.Range(0, 2) == 0 ? -turnSpeed : turnSpeed;
+		float turnStep = Random.Range(0, 2) == 0 ? -turnSpeed : turnSpeed;
 
 		Vector3[] vertices = new Vector3[resolution * 2];
 		int[] triangles = new int[resolution * 6];
@@ -94,11 +94,11 @@ public class MountainGenerator : MonoBehaviour {
 		for (int i = 0; i < resolution; ++i) {
 			if (i > 0) {
 				--turnLength;
-				if (turnLength <= 0 || (take < 0f && angle < angleLimit.x) || (take > 0f && angle > angleLimit.y)) {
+				if (turnLength <= 0 || (turnStep < 0f && angle < angleLimit.x) || (turnStep > 0f && angle > angleLimit.y)) {
 					turnLength = Random.Range(turnMinLength, turnMaxLength);
-					take = -take;
+					turnStep = -turnStep;
 				}
-				angle += take;
+				angle += turnStep;
 				pos += (Vector2)(Quaternion.Euler(0f, 0f, angle) * Vector3.up) * vertSize;
 			}
 			points[chunkIndex][i] = pos;
