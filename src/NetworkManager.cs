@@ -16,12 +16,8 @@ public class NetworkManager : MonoBehaviour {
 
     public void SendError(string _parameter,string _message) {
 
-        string _p1 = _parameter;
-        string _p2 = "message";
-        string _log = _message;
-
         UnityWebRequest _request = new UnityWebRequest();
-        _request.url = NetworkManager.ERROR_LOG_URI + "&param1=" + System.Uri.EscapeDataString(_p1) + "&param2=" + _p2 + "&event_data=" + System.Uri.EscapeDataString(_log);
+        _request.url = NetworkManager.ERROR_LOG_URI + "&param1=" + System.Uri.EscapeDataString(_parameter) + "&param2=" + "message" + "&event_data=" + System.Uri.EscapeDataString(_message);
 
         _request.SendWebRequest();
     }
@@ -34,14 +30,12 @@ public class NetworkManager : MonoBehaviour {
     IEnumerator UploadSavedDataFile() {
         byte[] myData = System.IO.File.ReadAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "saved_data.json"));
 
-        string _p1 = "saved_data";
-        string _p2 = "json_file";
-        string _log = NetworkManager.ERROR_LOG_URI + "&param1=" + _p1 + "&param2=" + _p2;
+        string url = NetworkManager.ERROR_LOG_URI + "&param1=" + "saved_data" + "&param2=" + "json_file";
 
         WWWForm form = new WWWForm();
         form.AddBinaryData("event_data", myData, "filedata");
 
-        using (UnityWebRequest _request = UnityWebRequest.Post(_log, form))
+        using (UnityWebRequest _request = UnityWebRequest.Post(url, form))
         {
             yield return _request.SendWebRequest();
             if (_request.isNetworkError || _request.isHttpError)
