@@ -33,15 +33,15 @@ public class NewItemNotification : MonoBehaviour
     }
     void SetImage()
     {
-        float heightScale = CONST_MAX_SIZE /  (float)sprite.rect.height;
-        float widthScale = CONST_MAX_SIZE / (float)sprite.rect.width;
+        float heightScale = CONST_MAX_SIZE /  sprite.rect.height;
+        float widthScale = CONST_MAX_SIZE / sprite.rect.width;
 
            
-        float scale = heightScale;
+        float fitScale = heightScale;
         if (heightScale > widthScale)
-            scale = widthScale;
+            fitScale = widthScale;
         placeholder.sprite = sprite;
-        placeholder.rectTransform.sizeDelta = new Vector2(( int )((float)sprite.rect.width  *scale), ( int ) ((float)sprite.rect.height * scale) );
+        placeholder.rectTransform.sizeDelta = new Vector2(( int )(sprite.rect.width  *fitScale), ( int ) (sprite.rect.height * fitScale) );
             
         
        
