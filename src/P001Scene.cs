@@ -14,8 +14,8 @@ public class P001Scene : MonoBehaviour
     Model m_curModel_m;
     private void initScrollMenu()
     {
-        GameObject temp_gameObject = ZJCommon.InstantiateDump("Prefabs/ScrollUI", GameObject.Find("GameUI"));
-        m_scroll = temp_gameObject.GetComponent<ScrollBaseLayer>();
+        GameObject scrollUI = ZJCommon.InstantiateDump("Prefabs/ScrollUI", GameObject.Find("GameUI"));
+        m_scroll = scrollUI.GetComponent<ScrollBaseLayer>();
 
         if (m_scroll != null)
         {
@@ -44,9 +44,9 @@ public class P001Scene : MonoBehaviour
                     var mermaid = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "npc_p001");
                     if (mermaid != null)
                     {
-                        ParticleSystem temp_partical = mermaid.GetComponent<ParticleSystem>();
+                        ParticleSystem mermaidParticles = mermaid.GetComponent<ParticleSystem>();
                         mermaid.SetActive(true);
-                        temp_partical.Play();
+                        mermaidParticles.Play();
                     }
                 };
             };
@@ -80,16 +80,16 @@ public class P001Scene : MonoBehaviour
         Vector3 worldPointCenter = Vector3.zero;
         RectTransformUtility.ScreenPointToWorldPointInRectangle(item.gameObject.GetComponent<RectTransform>(), Input.mousePosition, Camera.main, out worldPointCenter);
 
-        PolygonCollider2D collider0 = null;
+        PolygonCollider2D modelCollider = null;
         if (curState == ModelState.Fish)
         {
-            collider0 = m_curModel_m.getSkeletonGameObject().GetComponent<PolygonCollider2D>();
+            modelCollider = m_curModel_m.getSkeletonGameObject().GetComponent<PolygonCollider2D>();
         }
         else
         {
-            collider0 = m_curModel.getSkeletonGameObject().GetComponent<PolygonCollider2D>();
+            modelCollider = m_curModel.getSkeletonGameObject().GetComponent<PolygonCollider2D>();
         }
-        if (collider0.OverlapPoint(new Vector2(worldPointCenter.x, worldPointCenter.y)))
+        if (modelCollider.OverlapPoint(new Vector2(worldPointCenter.x, worldPointCenter.y)))
         {
             m_scroll.setItemIsSelected(category, usertag, true);
             changeDressUp(category, usertag);
@@ -476,7 +476,7 @@ public class P001Scene : MonoBehaviour
         home = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("GameUI"), "home");
         if (home != null)
         {
-            GameUtils.AddClickEvent(home, (o, temp_Data) =>
+            GameUtils.AddClickEvent(home, (o, data) =>
             {
                 ZJCommon.PlaySoundEffect("Common:button");
                 GameUtils.playBounceAction(home);
@@ -491,7 +491,7 @@ public class P001Scene : MonoBehaviour
                         GameObject.Find("SmolsiesCanvas").SetActive(false);
                     }
                     Loading_bg.gameObject.SetActive(true);
-                    Loading_bg.DOColor(new Color(0, 0, 0, 1), 1f).OnComplete(() => {
+                    Loading_bg.DOColor(Color.black, 1f).OnComplete(() => {
                         WJUtils.HideAds();
                         ZJCommon.stopBackgroundMusic();
                         ZJCommon.stopAllEffect();
@@ -507,7 +507,7 @@ public class P001Scene : MonoBehaviour
         next = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("GameUI"), "next");
         if (next != null)
         {
-            GameUtils.AddClickEvent(next, (o, temp_Data) =>
+            GameUtils.AddClickEvent(next, (o, data) =>
             {
                 ZJCommon.PlaySoundEffect("Common:button");
                 GameObject.Find("EventSystem").SetActive(false);
@@ -550,7 +550,7 @@ public class P001Scene : MonoBehaviour
                             GameObject.Find("SmolsiesCanvas").SetActive(false);
                         }
                         Loading_bg.gameObject.SetActive(true);
-                        Loading_bg.DOColor(new Color(0, 0, 0, 1), 1f).OnComplete(() => {
+                        Loading_bg.DOColor(Color.black, 1f).OnComplete(() => {
                             CalneNor.SavedData.SetInt("Return_from_Torvilor",1);
                             WJUtils.HideAds();
                             ZJCommon.stopBackgroundMusic();
@@ -570,32 +570,32 @@ public class P001Scene : MonoBehaviour
     {
         if (PlayerPrefs.GetString("NpcState_" + npcName) == "Human")
         {
-            curState = ModelState.Human; ;
+            curState = ModelState.Human;
         }
         else
         {
             curState = ModelState.Fish;
         }
-        GameObject temp_gameObject = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "fenrefen");
-        GameObject temp_gameObject_m = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "fenrefen_m");
-        npc = ZJCommon.InstantiateDump(string.Format("Prefabs/Npc/{0}", ModelBase.kModelFenrefen), temp_gameObject.transform.parent.gameObject);
-        npc.transform.localPosition = temp_gameObject.transform.localPosition;
-        npc.transform.localScale = temp_gameObject.transform.localScale;
+        GameObject placeholder = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "fenrefen");
+        GameObject placeholderM = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "fenrefen_m");
+        npc = ZJCommon.InstantiateDump(string.Format("Prefabs/Npc/{0}", ModelBase.kModelFenrefen), placeholder.transform.parent.gameObject);
+        npc.transform.localPosition = placeholder.transform.localPosition;
+        npc.transform.localScale = placeholder.transform.localScale;
         npc.name = ModelBase.kModelFenrefen;
         m_curModel = npc.GetComponent<Model>();
         npc.SetActive(false);
-        GameUtils.setUGUISortLayerNameAndOrder(npc, temp_gameObject);
+        GameUtils.setUGUISortLayerNameAndOrder(npc, placeholder);
 
-        npc_m = ZJCommon.InstantiateDump(string.Format("Prefabs/Npc/{0}", ModelBase.kModelFenrefenM), temp_gameObject_m.transform.parent.gameObject);
-        npc_m.transform.localPosition = temp_gameObject_m.transform.localPosition;
-        npc_m.transform.localScale = temp_gameObject_m.transform.localScale;
+        npc_m = ZJCommon.InstantiateDump(string.Format("Prefabs/Npc/{0}", ModelBase.kModelFenrefenM), placeholderM.transform.parent.gameObject);
+        npc_m.transform.localPosition = placeholderM.transform.localPosition;
+        npc_m.transform.localScale = placeholderM.transform.localScale;
         npc_m.name = ModelBase.kModelFenrefenM;
         m_curModel_m = npc_m.GetComponent<Model>();
         npc_m.SetActive(false);
-        GameUtils.setUGUISortLayerNameAndOrder(npc_m, temp_gameObject_m);
+        GameUtils.setUGUISortLayerNameAndOrder(npc_m, placeholderM);
 
-        DestroyImmediate(temp_gameObject);
-        DestroyImmediate(temp_gameObject_m);
+        DestroyImmediate(placeholder);
+        DestroyImmediate(placeholderM);
     }
     void showModel()
     {
@@ -640,11 +640,11 @@ public class P001Scene : MonoBehaviour
         TORVILOR.MagicTavernHelper.Track("gameStart", "p001_dress");
         mGameView = GameObject.Find("GameView");
         
-        GameObject temp_gameObject = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("GameUI"), "Loading_bg");
-        if (temp_gameObject != null)
+        GameObject loadingBgObject = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("GameUI"), "Loading_bg");
+        if (loadingBgObject != null)
         {
-            temp_gameObject.SetActive(false);
-            Loading_bg = temp_gameObject.GetComponent<Image>();
+            loadingBgObject.SetActive(false);
+            Loading_bg = loadingBgObject.GetComponent<Image>();
         }
         initModel();
         initScrollMenu();
@@ -661,18 +661,18 @@ public class P001Scene : MonoBehaviour
     }
     void OnFinishLoading()
     {
-        var time = m_scroll.show();
-        var time2 = m_scroll.playCategoryScrollBarDemoAction(time, "P001_Fenrefen", -1f); // outside 0..1: no move back
+        var showTime = m_scroll.show();
+        var demoTime = m_scroll.playCategoryScrollBarDemoAction(showTime, "P001_Fenrefen", -1f); // outside 0..1: no move back
         GameUtils.DelayToInvokeDo(()=> {
             m_scroll.clickedCategoryByKey("p001_tail");
-        }, time2);
+        }, demoTime);
         showModel();
         var mermaid = WJUtils.FindGameObjectByNameInAllChildren(mGameView, "npc_p001");
         if (mermaid != null)
         {
-            ParticleSystem temp_partical = mermaid.GetComponent<ParticleSystem>();
+            ParticleSystem mermaidParticles = mermaid.GetComponent<ParticleSystem>();
             mermaid.SetActive(true);
-            temp_partical.Play();
+            mermaidParticles.Play();
         }
 		ZJCommon.PlaySoundEffect("Common:028");
     }
