@@ -274,8 +274,6 @@ public class Machine : MonoBehaviour
         {
             animator.PlayAni(machineProcessingAni, true);
         
-            int totalMatchings = CalneNor.SavedData.GetInt("MatchingCount", 0);
-
             CalneNor.SavedData.SetInt("MatchingMachineActive", 1);
             CalneNor.SavedData.SetInt("MatchingAnimal1", animal1.animalData.id);
             CalneNor.SavedData.SetInt("MatchingAnimal2", animal2.animalData.id);
