@@ -147,11 +147,7 @@ public partial class PopupController : MonoBehaviour
 		{
 			CalneNor.CalneNor.instance.getFreeType = CalneNor.GetFreeType.SkipHatching;
 
-			TORVILOR.MagicTavernHelper.Track("petEgg", new object[]
-			{
-                abb.animalData.id,
-                2
-			});
+			TORVILOR.MagicTavernHelper.Track("petEgg", abb.animalData.id, 2);
 		}
 		else
 		{
@@ -328,11 +324,7 @@ public partial class PopupController : MonoBehaviour
 					{
 						CalneNor.CalneNor.instance.currentGetFreeKey = "";
 						adState = AdState.Complete;
-						TORVILOR.MagicTavernHelper.Track("petEgg", new object[]
-						{
-					abb.animalData.id,
-					3
-						});
+						TORVILOR.MagicTavernHelper.Track("petEgg", abb.animalData.id, 3);
 						SkipEggHatchTimer(20);
 					}
 					else if (CalneNor.CalneNor.instance.currentGetFreeKey == "GetFreeFailed")
@@ -349,11 +341,7 @@ public partial class PopupController : MonoBehaviour
 					{
 						CalneNor.CalneNor.instance.currentGetFreeKey = "";
 						adState = AdState.Complete;
-						TORVILOR.MagicTavernHelper.Track("petEgg", new object[]
-						{
-					abb.animalData.id,
-					3
-						});
+						TORVILOR.MagicTavernHelper.Track("petEgg", abb.animalData.id, 3);
 						SkipEggHatchTimer(20);
 					}
 					else if (CalneNor.CalneNor.instance.currentGetFreeKey == "GetFreeFailed")
@@ -397,8 +385,7 @@ public partial class PopupController : MonoBehaviour
 
 	void ActiveDiscountIcon()
 	{
-		TimeSpan distance = new TimeSpan();
-		distance = abb.timer.targetTime - DateTime.Now.AddMinutes(abb.timer.skipMinutes);
+		TimeSpan distance = abb.timer.targetTime - DateTime.Now.AddMinutes(abb.timer.skipMinutes);
 		if (distance.TotalMinutes >= 67)
 		{
 			discount.SetActive(true);
