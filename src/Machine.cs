@@ -109,7 +109,7 @@ public class Machine : MonoBehaviour
 
     public Vector3 getPod1Pos()
     {
-        return pod1Snap.transform.position; ;
+        return pod1Snap.transform.position;
     }
 
     public Vector3 getPod2Pos()
@@ -274,8 +274,6 @@ public class Machine : MonoBehaviour
         {
             animator.PlayAni(machineProcessingAni, true);
         
-            int totalMatchings = CalneNor.SavedData.GetInt("MatchingCount", 0);
-
             CalneNor.SavedData.SetInt("MatchingMachineActive", 1);
             CalneNor.SavedData.SetInt("MatchingAnimal1", animal1.animalData.id);
             CalneNor.SavedData.SetInt("MatchingAnimal2", animal2.animalData.id);
@@ -373,7 +371,7 @@ public class Machine : MonoBehaviour
             CalneNor.SavedData.SetInt("ShopUnicat", 1);
         }
 
-        GameObject animalObject = Instantiate(World.instance.prefabAnimalBaby, pos, Quaternion.identity, World.instance.gameParent) as GameObject;
+        GameObject animalObject = Instantiate(World.instance.prefabAnimalBaby, pos, Quaternion.identity, World.instance.gameParent);
         AnimalBabyBehaviour animal = animalObject.GetComponent<AnimalBabyBehaviour>();
         animal.SetAnimalData(data);
 
