@@ -150,7 +150,7 @@ public class PostcardController : MonoBehaviour
         var polyCol = displayHat.gameObject.GetComponent<PolygonCollider2D>();
         if (polyCol != null)
             Destroy(polyCol);
-        displayHat.gameObject.AddComponent(typeof(PolygonCollider2D));
+        displayHat.gameObject.AddComponent<PolygonCollider2D>();
         GameplayStart();
     }
     public void SelectHat(int _type)
@@ -202,7 +202,7 @@ public class PostcardController : MonoBehaviour
                     var polyCol = displayHat.gameObject.GetComponent<PolygonCollider2D>();
                     if (polyCol != null)
                         Destroy(polyCol);
-                    displayHat.gameObject.AddComponent(typeof(PolygonCollider2D));
+                    displayHat.gameObject.AddComponent<PolygonCollider2D>();
                     GameplayStart();
                 }
                 break;
@@ -367,15 +367,14 @@ public class PostcardController : MonoBehaviour
 
     public void CreateStamp(int index, Vector3 _pos)
     {
-        Vector3 stampPos = Vector3.zero;
-        stampPos = gameCam.ScreenToWorldPoint(_pos);
+        Vector3 stampPos = gameCam.ScreenToWorldPoint(_pos);
         stampPos.z = -6;
-        var tGO = Instantiate(prefabStickerStamp, stampPos, Quaternion.identity, stickersHolder.transform);
-        var stamp = tGO.GetComponent<PostcardStamp>();
-        tGO.GetComponent<SpriteRenderer>().sprite = stickerSprites[index];
-        tGO.GetComponent<SpriteRenderer>().sortingOrder = decorationSortingOrder;
-        tGO.AddComponent(typeof(PolygonCollider2D));
-        stamp.myCollider = tGO.GetComponent<PolygonCollider2D>();
+        var stampObject = Instantiate(prefabStickerStamp, stampPos, Quaternion.identity, stickersHolder.transform);
+        var stamp = stampObject.GetComponent<PostcardStamp>();
+        stampObject.GetComponent<SpriteRenderer>().sprite = stickerSprites[index];
+        stampObject.GetComponent<SpriteRenderer>().sortingOrder = decorationSortingOrder;
+        stampObject.AddComponent<PolygonCollider2D>();
+        stamp.myCollider = stampObject.GetComponent<PolygonCollider2D>();
         activeStickers.Add(stamp);
         SortStamps(stamp);
         DisableScroll();
@@ -387,15 +386,14 @@ public class PostcardController : MonoBehaviour
 
     public void CreateStamp(int index, DorvaraTouch _touch)
     {
-        Vector3 stampPos = Vector3.zero;
-        stampPos = gameCam.ScreenToWorldPoint(_touch.screenPos);
+        Vector3 stampPos = gameCam.ScreenToWorldPoint(_touch.screenPos);
         stampPos.z = -6;
-        var tGO = Instantiate(prefabStickerStamp, stampPos, Quaternion.identity, stickersHolder.transform);
-        var stamp = tGO.GetComponent<PostcardStamp>();
-        tGO.GetComponent<SpriteRenderer>().sprite = stickerSprites[index];
-        tGO.GetComponent<SpriteRenderer>().sortingOrder = decorationSortingOrder;
-        tGO.AddComponent(typeof(PolygonCollider2D));
-        stamp.myCollider = tGO.GetComponent<PolygonCollider2D>();
+        var stampObject = Instantiate(prefabStickerStamp, stampPos, Quaternion.identity, stickersHolder.transform);
+        var stamp = stampObject.GetComponent<PostcardStamp>();
+        stampObject.GetComponent<SpriteRenderer>().sprite = stickerSprites[index];
+        stampObject.GetComponent<SpriteRenderer>().sortingOrder = decorationSortingOrder;
+        stampObject.AddComponent<PolygonCollider2D>();
+        stamp.myCollider = stampObject.GetComponent<PolygonCollider2D>();
         activeStickers.Add(stamp);
         stamp.OnTouch(_touch);
         DisableScroll();
@@ -462,8 +460,8 @@ public class PostcardController : MonoBehaviour
 
         for (int i = 0; i < childCount; i++)
         {
-            var tGO = Instantiate(prefabSticker, stickers);
-            PostcardSticker _sticker = tGO.GetComponent<PostcardSticker>();
+            var stickerObject = Instantiate(prefabSticker, stickers);
+            PostcardSticker _sticker = stickerObject.GetComponent<PostcardSticker>();
             _sticker.index = i;
             _sticker.img.sprite = stickerSprites[i];
             _sticker.img.SetNativeSize();
