@@ -32,8 +32,8 @@ public class PostcardRecipient : MonoBehaviour
         // Enabled only when the int saved under the type name is above 1; the -1 default keeps a
         // pet that was never saved disabled.
         button.interactable = SavedData.GetInt(type.ToString(), -1) > 1;
-        string _id = type.ToString();
+        string typeName = type.ToString();
 
-        button.onClick.AddListener(() => PostcardController.instance.SendTo(_id, id));
+        button.onClick.AddListener(() => PostcardController.instance.SendTo(typeName, id));
     }
 }

@@ -39,8 +39,8 @@ public class PostcardStamp : MonoBehaviour
         // The stamp's own collider is switched off so the overlap box only finds other colliders;
         // only the hat's PolygonCollider2D counts.
         myCollider.enabled = false;
-        Vector2 overLapBox = new Vector2(myCollider.bounds.size.x, myCollider.bounds.size.y);
-        foreach (Collider2D _collider in Physics2D.OverlapBoxAll(new Vector2(transform.position.x, transform.position.y), overLapBox, 0))
+        Vector2 boxSize = new Vector2(myCollider.bounds.size.x, myCollider.bounds.size.y);
+        foreach (Collider2D _collider in Physics2D.OverlapBoxAll(new Vector2(transform.position.x, transform.position.y), boxSize, 0))
         {
             if (_collider.gameObject == PostcardController.instance.displayHat.gameObject)
             {

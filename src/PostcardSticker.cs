@@ -21,8 +21,7 @@ public class PostcardSticker : MonoBehaviour
 
     private void Start()
     {
-        gameObject.AddComponent(typeof(BoxCollider2D));
-        maxDiff = 40;
+        gameObject.AddComponent<BoxCollider2D>();
         maxDiff = 40;
     }
 
