@@ -174,7 +174,7 @@ public class PopupMatchingHint : PopupBase
 
     public bool CanMatch()
     {
-        bool CanMatch = false;
+        bool canMatch = false;
 
         foreach (var item in selectedHintData)
         {
@@ -183,7 +183,7 @@ public class PopupMatchingHint : PopupBase
                
                  if (World.instance.IsSkinActive(item.type1.ToString()) && World.instance.IsSkinActive(item.type2.ToString()))
                     {
-                        CanMatch = true;
+                        canMatch = true;
                         break;
                     }
                 
@@ -192,12 +192,12 @@ public class PopupMatchingHint : PopupBase
         }
 
 
-        return CanMatch;
+        return canMatch;
     }
 
     public bool CanMatchOptional()
     {
-        bool CanMatch = false;
+        bool canMatch = false;
 
         foreach (var item in selectedHintData)
         {
@@ -206,7 +206,7 @@ public class PopupMatchingHint : PopupBase
 
                 if (World.instance.IsSkinActive(item.type1.ToString()) || World.instance.IsSkinActive(item.type2.ToString()))
                 {
-                    CanMatch = true;
+                    canMatch = true;
                     break;
                 }
 
@@ -215,7 +215,7 @@ public class PopupMatchingHint : PopupBase
         }
 
 
-        return CanMatch;
+        return canMatch;
     }
     public void TryShowHint()
     {

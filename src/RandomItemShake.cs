@@ -28,10 +28,9 @@ public class RandomItemShake : MonoBehaviour {
         beginPos = new Vector3[objList.Length];
 
         int iter = 0;
-        foreach(RectTransform obj in objList)
+        foreach(RectTransform item in objList)
         {
-            Vector3 pos = obj.localPosition;
-            beginPos[iter] = pos;
+            beginPos[iter] = item.localPosition;
             iter++;
         }
 
@@ -58,9 +57,9 @@ public class RandomItemShake : MonoBehaviour {
                 StartShake();
             }
 
-            Vector3 temp = objList[itemIndex].localPosition;
-            temp.x = beginPos[itemIndex].x + Mathf.Sin(Time.time * speed) * amount;
-            objList[itemIndex].localPosition = temp;
+            Vector3 shakePos = objList[itemIndex].localPosition;
+            shakePos.x = beginPos[itemIndex].x + Mathf.Sin(Time.time * speed) * amount;
+            objList[itemIndex].localPosition = shakePos;
         }     
     }
 }

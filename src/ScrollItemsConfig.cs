@@ -23,14 +23,14 @@ public partial class ScrollItemsConfig
     public static List<ScrollItemsConfig> Lis(params object[] keys)
 		{
 			Dic();
-			string str="";
-			foreach( object obj in keys ){
-				str=str+obj.ToString()+":";
+			string prefix="";
+			foreach( object key in keys ){
+				prefix=prefix+key.ToString()+":";
 			}
 			List<ScrollItemsConfig> result=new List<ScrollItemsConfig>();
 			foreach(KeyValuePair<string,ScrollItemsConfig> kv in msData)
 			{
-				if( (((System.Object)kv.Key).ToString()+":").StartsWith(str) ){
+				if( (kv.Key+":").StartsWith(prefix) ){
 					result.Add( kv.Value );
 				}
 
