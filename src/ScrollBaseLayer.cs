@@ -89,15 +89,15 @@ public class ScrollBaseLayer : MonoBehaviour
     {
 
         float displayValue = isShow ? 1f : 0f;
-        DG.Tweening.ShortcutExtensions.DOKill(this.m_itemsBar.transform);
+        m_itemsBar.transform.DOKill();
 
         if (animate)
         {
-            DG.Tweening.ShortcutExtensions.DOScale(m_itemsBar.transform, m_itemsBar.transform.localScale * displayValue, 0.2f);
+            m_itemsBar.transform.DOScale(m_itemsBar.transform.localScale * displayValue, 0.2f);
         }
         else
         {
-            DG.Tweening.ShortcutExtensions.DOScale(m_itemsBar.transform, m_itemsBar.transform.localScale * displayValue, 0f);
+            m_itemsBar.transform.DOScale(m_itemsBar.transform.localScale * displayValue, 0f);
         }
     }
 
@@ -606,11 +606,11 @@ public class ScrollBaseLayer : MonoBehaviour
         if (m_categoryScroll != null)
         {
 
-            GridLayoutGroup gridcategory = m_categoryScroll.GetComponent<GridLayoutGroup>();
+            GridLayoutGroup grid = m_categoryScroll.GetComponent<GridLayoutGroup>();
 
-            if (gridcategory != null)
+            if (grid != null)
             {
-                gridcategory.spacing = new Vector2(gridcategory.spacing.x, dis);
+                grid.spacing = new Vector2(grid.spacing.x, dis);
             }
         }
     }
@@ -620,11 +620,11 @@ public class ScrollBaseLayer : MonoBehaviour
         if (m_itemsScroll != null)
         {
 
-            GridLayoutGroup gridcategory = m_itemsScroll.GetComponent<GridLayoutGroup>();
+            GridLayoutGroup grid = m_itemsScroll.GetComponent<GridLayoutGroup>();
 
-            if (gridcategory != null)
+            if (grid != null)
             {
-                gridcategory.spacing = new Vector2(gridcategory.spacing.x, dis);
+                grid.spacing = new Vector2(grid.spacing.x, dis);
             }
         }
     }
@@ -662,7 +662,7 @@ public class ScrollBaseLayer : MonoBehaviour
                 GameUtils.AddClickEvent(node, OnCategoryIconClick);
             }
 
-            ((GameObject)node).SaveCurrentLocalScale();
+            node.SaveCurrentLocalScale();
             this.m_CategoryItemList.Add(node);
         }
         for (int i = 0; i < m_CategoryItemList.Count; i++)
@@ -968,7 +968,7 @@ public class ScrollBaseLayer : MonoBehaviour
             OnItemCustomBegin(icon);
         }
 
-        Vector3 world = new Vector3(0, 0, 0);
+        Vector3 world = Vector3.zero;
         RectTransformUtility.ScreenPointToWorldPointInRectangle(sender.GetComponent<RectTransform>(), data.position, data.pressEventCamera, out world);
         m_LastTouchPos = RectTransformUtility.WorldToScreenPoint(Camera.main, world);
 
@@ -989,7 +989,7 @@ public class ScrollBaseLayer : MonoBehaviour
             return;
         }
 
-        Vector3 world = new Vector3(0, 0, 0);
+        Vector3 world = Vector3.zero;
         RectTransformUtility.ScreenPointToWorldPointInRectangle(sender.GetComponent<RectTransform>(), data.position, data.pressEventCamera, out world);
         Vector2 currentPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, world);
 
@@ -998,7 +998,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
         ScrollItemUtil icon = sender.GetComponent<ScrollItemUtil>();
 
-        float subValue = m_direction == eDirection.eDirectionLeft ? 20 : -20;
+        float dragOutDistance = m_direction == eDirection.eDirectionLeft ? 20 : -20;
 
         if (!icon.getIsCanDrag())
         {
@@ -1006,7 +1006,7 @@ public class ScrollBaseLayer : MonoBehaviour
             return;
         }
 
-        if (GameUtils.CompareAbs(horizontalDistance, subValue) && verticalDistance <= 30f && !icon.getIsMoved())
+        if (GameUtils.CompareAbs(horizontalDistance, dragOutDistance) && verticalDistance <= 30f && !icon.getIsMoved())
         {
             if (!icon.CheckItemLock())
             {
@@ -1047,7 +1047,6 @@ public class ScrollBaseLayer : MonoBehaviour
                         }
                     }
 
-                    bool b = ZJGameManagerCSharp.isClickItem(icon.getItemKey());
                     icon.setCloneNode(clone);
 
                     if (OnItemCustomFirstDragOut != null)
@@ -1114,9 +1113,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
     private GameObject createScrollItem(string subcategory, string iconFile, int usertag, int offsetIndex, bool isNotLoadBg = false, string iconPrefab = "")
     {
-        GameObject node = null;
-
-        node = ZJCommon.InstantiateDump("Prefabs/ScrollItemUtil02", m_itemsScroll, true);
+        GameObject node = ZJCommon.InstantiateDump("Prefabs/ScrollItemUtil02", m_itemsScroll, true);
         node.transform.localScale = Vector3.one;
         node.SaveCurrentLocalScale();
         node.SetActive(true);
@@ -1352,9 +1349,9 @@ public class ScrollBaseLayer : MonoBehaviour
         for (int i = 0; i < m_allItems.Count; i++)
         {
             ScrollItemUtil icon = m_allItems[i].GetComponent<ScrollItemUtil>();
-            string category = icon.getItemKey();
+            string itemKey = icon.getItemKey();
 
-            m_itemsState.Add(category, icon.getItemState());
+            m_itemsState.Add(itemKey, icon.getItemState());
         }
         refreshItems();
     }
@@ -1371,7 +1368,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
     public float show(bool animate = true, float delay = 0f, bool playSound = true)
     {
-        float s = 0f;
+        float duration = 0f;
 
         m_uiLayer.transform.DOKill();
 
@@ -1388,21 +1385,21 @@ public class ScrollBaseLayer : MonoBehaviour
 
             m_shrinkBtn.transform.localScale = m_shrinkBtn.GetSavedLocalScale();
 
-            EventTriggerListener eve = EventTriggerListener.Get(m_shrinkBtn);
+            EventTriggerListener listener = EventTriggerListener.Get(m_shrinkBtn);
 
-            if (eve != null)
+            if (listener != null)
             {
-                eve.enabled = true;
+                listener.enabled = true;
             }
         }
 
         DOTween.Kill(this.gameObject);
         if (animate)
         {
-            Sequence s1 = DOTween.Sequence();
+            Sequence s = DOTween.Sequence();
 
-            s1.AppendInterval(delay);
-            s1.AppendCallback(() => {
+            s.AppendInterval(delay);
+            s.AppendCallback(() => {
 
                 this.gameObject.SetActive(true);
 
@@ -1413,10 +1410,10 @@ public class ScrollBaseLayer : MonoBehaviour
                     
             });
 
-            s1.Append(m_uiLayer.transform.DOLocalMove(m_uiLayer.GetSavedLocalPositon(), 0.6f)).SetEase(Ease.InOutBack);
-            s1.SetId(this.gameObject);
+            s.Append(m_uiLayer.transform.DOLocalMove(m_uiLayer.GetSavedLocalPositon(), 0.6f)).SetEase(Ease.InOutBack);
+            s.SetId(this.gameObject);
 
-            s = s1.Duration();
+            duration = s.Duration();
             
         }
         else
@@ -1428,9 +1425,9 @@ public class ScrollBaseLayer : MonoBehaviour
         {
             GameObject itemsScrollbarNode = WJUtils.FindGameObjectByNameInAllChildren(m_itemsBar, "Scrollbar");
             Scrollbar scrollbarUI = itemsScrollbarNode.GetComponent<Scrollbar>();
-            playScrollBarDemoAction(scrollbarUI, s + 0.5f, m_selectedCategory);
+            playScrollBarDemoAction(scrollbarUI, duration + 0.5f, m_selectedCategory);
         }
-        return s;
+        return duration;
     }
 
     public void hide(bool animate = false, bool hideAll = false, float delay = 0f, bool playSound = true)
@@ -1459,11 +1456,11 @@ public class ScrollBaseLayer : MonoBehaviour
 
             m_shrinkBtn.transform.localScale = m_shrinkBtn.GetSavedLocalScale();
 
-            EventTriggerListener eve = EventTriggerListener.Get(m_shrinkBtn);
+            EventTriggerListener listener = EventTriggerListener.Get(m_shrinkBtn);
 
-            if (eve != null)
+            if (listener != null)
             {
-                eve.enabled = false;
+                listener.enabled = false;
             }
         }
 
@@ -1497,11 +1494,11 @@ public class ScrollBaseLayer : MonoBehaviour
                 {
                     m_shrinkBtn.transform.localScale = m_shrinkBtn.GetSavedLocalScale();
 
-                    EventTriggerListener eve = EventTriggerListener.Get(m_shrinkBtn);
+                    EventTriggerListener listener = EventTriggerListener.Get(m_shrinkBtn);
 
-                    if (eve != null)
+                    if (listener != null)
                     {
-                        eve.enabled = true;
+                        listener.enabled = true;
                     }
                 }
 
@@ -1511,10 +1508,10 @@ public class ScrollBaseLayer : MonoBehaviour
         {
             m_uiLayer.transform.localPosition = target;
 
-            EventTriggerListener eve = EventTriggerListener.Get(m_shrinkBtn);
-            if (eve != null)
+            EventTriggerListener listener = EventTriggerListener.Get(m_shrinkBtn);
+            if (listener != null)
             {
-                eve.enabled = true;
+                listener.enabled = true;
             }
             if (hideAll)
             {
@@ -1647,7 +1644,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
         List<string> selectedIcons = new List<string>();
 
-        string category = bigcategory + "_" + usertag;
+        string itemKey = bigcategory + "_" + usertag;
         if (cfg.multiSelect && m_selectedIconList.ContainsKey(bigcategory))
         {
             selectedIcons = m_selectedIconList[bigcategory];
@@ -1656,7 +1653,7 @@ public class ScrollBaseLayer : MonoBehaviour
 
             for (int i = 0; i < selectedIcons.Count; i++)
             {
-                if (selectedIcons[i] == category)
+                if (selectedIcons[i] == itemKey)
                 {
                     itemIndex = i;
                     break;
@@ -1670,14 +1667,14 @@ public class ScrollBaseLayer : MonoBehaviour
 
             if (isSelected && itemIndex < 0)
             {
-                selectedIcons.Add(category);
+                selectedIcons.Add(itemKey);
             }
         }
         else
         {
             if (isSelected)
             {
-                selectedIcons.Add(category);
+                selectedIcons.Add(itemKey);
             }
         }
         m_selectedIconList.Remove(bigcategory);
@@ -1744,11 +1741,11 @@ public class ScrollBaseLayer : MonoBehaviour
 
     public float playCategoryScrollBarDemoAction(float delay, string demoKey, float backValue)
     {
-        GameObject itemsScrollbarNode = WJUtils.FindGameObjectByNameInAllChildren(m_categoryBar, "Scrollbar");
-        Scrollbar scrollbarUI = itemsScrollbarNode.GetComponent<Scrollbar>();
+        GameObject categoryScrollbarNode = WJUtils.FindGameObjectByNameInAllChildren(m_categoryBar, "Scrollbar");
+        Scrollbar scrollbarUI = categoryScrollbarNode.GetComponent<Scrollbar>();
         
-        float delay1 = playScrollBarDemoAction(scrollbarUI, delay, demoKey);
-        return moveCategoryScrollToValue(scrollbarUI, backValue, delay1, demoKey);
+        float backDelay = playScrollBarDemoAction(scrollbarUI, delay, demoKey);
+        return moveCategoryScrollToValue(scrollbarUI, backValue, backDelay, demoKey);
     }
 
 
