@@ -36,7 +36,7 @@ public string getTypeValue;
         List<ScrollCategoryConfig> list = new List<ScrollCategoryConfig>();
         foreach (var item in msData)
         {
-            if ((item.Key.ToString() + ":").StartsWith(key))
+            if ((item.Key + ":").StartsWith(key))
             {
                 list.Add(item.Value);
             }
