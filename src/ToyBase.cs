@@ -94,7 +94,7 @@ public class ToyBase : MonoBehaviour
 		if (!animal.CanInteract()) {
 			return;
 		}
-		if (!animal.CanUseObject(base.gameObject)) {
+		if (!animal.CanUseObject(gameObject)) {
 			return;
 		}
 		this.animal = animal;
@@ -175,21 +175,20 @@ public class ToyBase : MonoBehaviour
 			rotation = 0f;
 		}
 		if (this.jumpTime <= 0f) {
-			SoundController.instance.PlaySound(Sounds.AnimalJump, 2f, true, base.transform.position.x, 0f);
+			SoundController.instance.PlaySound(Sounds.AnimalJump, 2f, true, transform.position.x, 0f);
 		}
 		this.jumpTime += Time.deltaTime * 1.5f;
 		this.animalGameObject.transform.position = World.Parabola(this.startPos, _endPos, this.jumpHeight, this.jumpTime);
 		this.animalGameObject.transform.eulerAngles = new Vector3(0f, 0f, Mathf.SmoothDampAngle(this.animalGameObject.transform.eulerAngles.z, rotation, ref this.smoothAngleVelocity, this.smoothTime));
 		if (this.jumpTime >= 1f) {
-			SoundController.instance.PlaySound(Sounds.AnimalDrop, 1f, true, base.transform.position.x, 0f);
+			SoundController.instance.PlaySound(Sounds.AnimalDrop, 1f, true, transform.position.x, 0f);
 		}
 		return this.jumpTime >= 1f;
 	}
 
 	public virtual void EndEquip() {
 		if (this.useHoverFeedback) {
-			Collider2D component = this.hoverFeedback.GetComponent<Collider2D>();
-			component.enabled = false;
+			this.hoverFeedback.GetComponent<Collider2D>().enabled = false;
 		}
 		this.animal.animController.PlayRandomAni(this.animal.animList.actionClickEmotions, false);
 		this.animal.animController.AddToPlaySequence(this.animal.animList.Neutral, true, 0f, 1f);
@@ -251,16 +250,15 @@ public class ToyBase : MonoBehaviour
 
 	public virtual void EndRemove() {
 		if (this.useHoverFeedback) {
-			Collider2D component = this.hoverFeedback.GetComponent<Collider2D>();
-			component.enabled = true;
+			this.hoverFeedback.GetComponent<Collider2D>().enabled = true;
 		}
 		this.jump = false;
 		this.state = ToyState.Removed;
 		this.animal = this.animalGameObject.GetComponent<AnimalBehaviour>();
-		this.animalGameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+		this.animalGameObject.transform.eulerAngles = Vector3.zero;
 		if (this.animal != null) {
 			this.animal.SetState(AnimalState.Walking, false);
-			this.animal.coolDownTimer.StartTimer(base.gameObject, float.NaN);
+			this.animal.coolDownTimer.StartTimer(gameObject, float.NaN);
 		}
 		this.animalGameObject.GetComponent<SphereCollider>().enabled = true;
 		this.animalGameObject.GetComponent<Rigidbody>().useGravity = true;
@@ -307,10 +305,10 @@ public class ToyBase : MonoBehaviour
 
 	public virtual void OnTouch(DorvaraTouch _touch) {
 		if (this.animal != null) {
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(World.instance.toyInteractFX);
+			GameObject interactFX = Instantiate(World.instance.toyInteractFX);
 			Vector3 position = this.animal.transform.position;
 			position.y += 0.6f;
-			gameObject.transform.position = position;
+			interactFX.transform.position = position;
 		} else if (this.useHoverFeedback) {
 			this.hoverFeedback.hoverTouch = _touch;
 			this.hoverFeedback.hovering = true;
@@ -319,60 +317,60 @@ public class ToyBase : MonoBehaviour
 	}
 
 	public virtual void OnCollisionEnter(Collision other) {
-		AnimalBehaviour component = other.gameObject.GetComponent<AnimalBehaviour>();
-		if (component == null) {
+		AnimalBehaviour otherAnimal = other.gameObject.GetComponent<AnimalBehaviour>();
+		if (otherAnimal == null) {
 			return;
 		}
-		if (component.state == AnimalState.InToy) {
+		if (otherAnimal.state == AnimalState.InToy) {
 			return;
 		}
-		if (component.state == AnimalState.InPod) {
+		if (otherAnimal.state == AnimalState.InPod) {
 			return;
 		}
-		if (component.state == AnimalState.WaitingForFood) {
+		if (otherAnimal.state == AnimalState.WaitingForFood) {
 			return;
 		}
-		if (component.interact_type == InteractionTypes.StrongSwipe) {
+		if (otherAnimal.interact_type == InteractionTypes.StrongSwipe) {
 			return;
 		}
-		if (component.state == AnimalState.Dragging) {
+		if (otherAnimal.state == AnimalState.Dragging) {
 			return;
 		}
 		if (this.state != ToyState.Empty) {
 			return;
 		}
-		if (component.state == AnimalState.GetBackUp) {
+		if (otherAnimal.state == AnimalState.GetBackUp) {
 			this.jump = false;
 		} else {
 			this.jump = true;
 		}
-		this.EquipToy(component, true);
+		this.EquipToy(otherAnimal, true);
 	}
 
 	public virtual void OnCollisionStay(Collision collision) {
-		AnimalBehaviour component = collision.gameObject.GetComponent<AnimalBehaviour>();
-		if (component == null) {
+		AnimalBehaviour otherAnimal = collision.gameObject.GetComponent<AnimalBehaviour>();
+		if (otherAnimal == null) {
 			return;
 		}
-		if (component.state == AnimalState.InToy) {
+		if (otherAnimal.state == AnimalState.InToy) {
 			return;
 		}
-		if (component.state == AnimalState.InPod) {
+		if (otherAnimal.state == AnimalState.InPod) {
 			return;
 		}
-		if (component.state == AnimalState.WaitingForFood) {
+		if (otherAnimal.state == AnimalState.WaitingForFood) {
 			return;
 		}
-		if (component.state == AnimalState.Dragging) {
+		if (otherAnimal.state == AnimalState.Dragging) {
 			return;
 		}
-		if (component.interact_type == InteractionTypes.StrongSwipe) {
+		if (otherAnimal.interact_type == InteractionTypes.StrongSwipe) {
 			return;
 		}
 		if (this.state != ToyState.Empty) {
 			return;
 		}
 		this.jump = true;
-		this.EquipToy(component, true);
+		this.EquipToy(otherAnimal, true);
 	}
 }
