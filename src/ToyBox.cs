@@ -38,9 +38,9 @@ public class ToyBox : MonoBehaviour
 
 	public virtual void OnTouch(DorvaraTouch _touch) {
 		if (this.onAnimal) {
-			float num = UnityEngine.Random.Range(1.5f, 2.5f);
-			this.animal.runForce = this.animal.moveForce * num;
-			this.animal.animList.TrackMovement.setTimeScale(num * 1.2f);
+			float speedFactor = UnityEngine.Random.Range(1.5f, 2.5f);
+			this.animal.runForce = this.animal.moveForce * speedFactor;
+			this.animal.animList.TrackMovement.setTimeScale(speedFactor * 1.2f);
 		} else {
 			this.touch = _touch;
 			this.dragging = true;
@@ -51,8 +51,8 @@ public class ToyBox : MonoBehaviour
 
 	public bool AnimateFromTo(Vector3 _startPos, Vector3 _endPos, UnityAction _callback, float rotation = 0f) {
 		this.jumpTime += Time.deltaTime * 1.5f;
-		base.transform.position = World.Parabola(_startPos, _endPos, this.jumpHeight, this.jumpTime);
-		base.transform.eulerAngles = new Vector3(0f, 0f, Mathf.SmoothDampAngle(base.transform.eulerAngles.z, rotation, ref this.smoothAngleVelocity, this.smoothTime));
+		transform.position = World.Parabola(_startPos, _endPos, this.jumpHeight, this.jumpTime);
+		transform.eulerAngles = new Vector3(0f, 0f, Mathf.SmoothDampAngle(transform.eulerAngles.z, rotation, ref this.smoothAngleVelocity, this.smoothTime));
 		if (this.jumpTime >= 0.6f && _callback != null && !this.playedRemoveSound) {
 			this.playedRemoveSound = true;
 			_callback();
@@ -71,20 +71,20 @@ public class ToyBox : MonoBehaviour
 		}
 		SoundController.instance.PlaySound(Sounds.BoxDrop, collision.relativeVelocity.magnitude / 40f, false, 0f, 0f);
 		if (collision.gameObject.CompareTag("Animal")) {
-			AnimalBehaviour component = collision.gameObject.GetComponent<AnimalBehaviour>();
-			if (!component.CanUseObject(base.gameObject)) {
+			AnimalBehaviour otherAnimal = collision.gameObject.GetComponent<AnimalBehaviour>();
+			if (!otherAnimal.CanUseObject(gameObject)) {
 				return;
 			}
-			if (component.state == AnimalState.Walking) {
-				SoundController.instance.PlaySound(Sounds.ToyBoxPickup, 1f, true, base.transform.position.x, 0f);
+			if (otherAnimal.state == AnimalState.Walking) {
+				SoundController.instance.PlaySound(Sounds.ToyBoxPickup, 1f, true, transform.position.x, 0f);
 				this.onAnimal = true;
-				this.animal = component;
+				this.animal = otherAnimal;
 				this.onTimer = 5f;
 				this.rb.isKinematic = true;
 				this.rb.useGravity = false;
 				this.myCollider.enabled = false;
-				component.coolDownTimer.StartTimer(base.gameObject, 60f);
-				this.startPos = base.transform.position;
+				otherAnimal.coolDownTimer.StartTimer(gameObject, 60f);
+				this.startPos = transform.position;
 			}
 		}
 	}
@@ -95,40 +95,40 @@ public class ToyBox : MonoBehaviour
 				if (this.onTimer > 0f) {
 					this.onTimer -= Time.deltaTime;
 					if (this.onTimer <= 0f) {
-						this.startPos = base.transform.position;
+						this.startPos = transform.position;
 					}
 				}
 				if (this.onTimer > 0f) {
 					if (this.snap) {
-						base.transform.position = this.animal.transform.position + this.offset;
-						base.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+						transform.position = this.animal.transform.position + this.offset;
+						transform.rotation = Quaternion.Euler(0f, 0f, 180f);
 					} else if (this.AnimateFromTo(this.startPos, this.animal.transform.position + this.offset, null, 180f)) {
 						this.snap = true;
 					}
 				} else {
-					Vector3 position = base.transform.position;
+					Vector3 position = transform.position;
 					if (this.animal.state == AnimalState.InToy) {
 						position.z -= 0.15f;
 					}
 					position.y = World.instance.GetYFromZ(position.z);
-					if (this.AnimateFromTo(this.startPos, position, new UnityAction(this.PlayRemoveSound), 0f)) {
+					if (this.AnimateFromTo(this.startPos, position, this.PlayRemoveSound, 0f)) {
 						this.onAnimal = false;
 						this.snap = false;
 						this.rb.isKinematic = false;
 						this.rb.useGravity = true;
 						this.myCollider.enabled = true;
-						base.transform.rotation = Quaternion.identity;
+						transform.rotation = Quaternion.identity;
 					}
 				}
 			}
 			return;
 		}
-		if (this.touch.touch.position.x > (float)Screen.width - 128f) {
-			float d = (this.touch.touch.position.x - ((float)Screen.width - 128f)) / 128f;
-			World.instance.camMovement.MovePosition(Time.deltaTime * 16f * d);
+		if (this.touch.touch.position.x > Screen.width - 128f) {
+			float mult = (this.touch.touch.position.x - (Screen.width - 128f)) / 128f;
+			World.instance.camMovement.MovePosition(Time.deltaTime * 16f * mult);
 		} else if (this.touch.touch.position.x < 128f) {
-			float d2 = (128f - this.touch.touch.position.x) / 128f;
-			World.instance.camMovement.MovePosition(-Time.deltaTime * 16f * d2);
+			float mult = (128f - this.touch.touch.position.x) / 128f;
+			World.instance.camMovement.MovePosition(-Time.deltaTime * 16f * mult);
 		}
 		if (this.touch.touch.phase == TouchPhase.Ended || this.touch.touch.phase == TouchPhase.Canceled) {
 			this.touch = null;
@@ -138,16 +138,16 @@ public class ToyBox : MonoBehaviour
 	}
 
 	private void PlayRemoveSound() {
-		SoundController.instance.PlaySound(Sounds.ToyBoxDrop, 1f, true, base.transform.position.x, 0f);
+		SoundController.instance.PlaySound(Sounds.ToyBoxDrop, 1f, true, transform.position.x, 0f);
 	}
 
 	private void FixedUpdate() {
 		if (!this.dragging) {
 			return;
 		}
-		Vector3 a = this.touch.pos;
-		a.z = base.transform.position.z;
-		Vector3 a2 = a - base.transform.position;
-		this.rb.velocity = a2 * 20f;
+		Vector3 pos = this.touch.pos;
+		pos.z = transform.position.z;
+		Vector3 dif = pos - transform.position;
+		this.rb.velocity = dif * 20f;
 	}
 }
