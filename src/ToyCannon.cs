@@ -40,30 +40,29 @@ public class ToyCannon : ToyBase
 
 	public override void EndRemove() {
 		if (this.shootFx != null) {
-			UnityEngine.Object.Instantiate<GameObject>(this.shootFx, this.toySnapPosition);
+			Instantiate(this.shootFx, this.toySnapPosition);
 		}
 		if (this.useHoverFeedback) {
 			this.hoverFeedback.canHover = true;
-			Collider2D component = this.hoverFeedback.GetComponent<Collider2D>();
-			component.enabled = true;
+			this.hoverFeedback.GetComponent<Collider2D>().enabled = true;
 		}
 		this.cannonState = CannonStates.Idle;
 		this.state = ToyState.Removed;
 		this.animal = this.animalGameObject.GetComponent<AnimalBehaviour>();
 		this.animalGameObject.transform.SetParent(World.instance.gameParent, true);
-		this.animalGameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+		this.animalGameObject.transform.eulerAngles = Vector3.zero;
 		if (this.animal != null) {
 			this.animal.SetState(AnimalState.MidAir, false);
-			this.animal.coolDownTimer.StartTimer(base.gameObject, float.NaN);
+			this.animal.coolDownTimer.StartTimer(gameObject, float.NaN);
 		}
 		this.animalGameObject.GetComponent<SphereCollider>().enabled = true;
-		Rigidbody component2 = this.animalGameObject.GetComponent<Rigidbody>();
-		component2.useGravity = true;
-		component2.isKinematic = false;
+		Rigidbody animalBody = this.animalGameObject.GetComponent<Rigidbody>();
+		animalBody.useGravity = true;
+		animalBody.isKinematic = false;
 		if (this.pivotRotTransform.eulerAngles.z == 0f) {
 			this.pivotRotTransform.eulerAngles = new Vector3(0f, 0f, 0.5f);
 		}
-		component2.AddForce(this.pivotRotTransform.up * this.shootForce, ForceMode.Impulse);
+		animalBody.AddForce(this.pivotRotTransform.up * this.shootForce, ForceMode.Impulse);
 		this.animalGameObject = null;
 		this.animal = null;
 		SoundController.instance.PlaySound(Sounds.CannonShoot, 1f, false, 0f, 0f);
@@ -74,7 +73,7 @@ public class ToyCannon : ToyBase
 
 	public override void BeginEquip(GameObject obj) {
 		base.BeginEquip(obj);
-		this.animalGameObject.transform.SetParent(base.transform, true);
+		this.animalGameObject.transform.SetParent(transform, true);
 	}
 
 	public override void OnTouch(DorvaraTouch _touch) {
@@ -103,9 +102,9 @@ public class ToyCannon : ToyBase
 				this.dragging = false;
 				this.EndRemove();
 			} else {
-				Vector2 vector = new Vector2(this.touch.pos.x - this.pivotRotTransform.position.x, this.touch.pos.y - this.pivotRotTransform.position.y);
-				Vector2 vector2 = new Vector2(Mathf.Clamp(vector.x, -1f, 1f), Mathf.Clamp(vector.y, 0.8f, 5f));
-				this.fakePivot.up = vector2;
+				Vector2 dragOffset = new Vector2(this.touch.pos.x - this.pivotRotTransform.position.x, this.touch.pos.y - this.pivotRotTransform.position.y);
+				Vector2 aimDirection = new Vector2(Mathf.Clamp(dragOffset.x, -1f, 1f), Mathf.Clamp(dragOffset.y, 0.8f, 5f));
+				this.fakePivot.up = aimDirection;
 				this.pivotRotTransform.eulerAngles = new Vector3(0f, 0f, Mathf.SmoothDampAngle(this.pivotRotTransform.eulerAngles.z, this.fakePivot.eulerAngles.z, ref this.rotationVelocity, this.smoothTime));
 				this.animalGameObject.transform.position = this.toySnapPosition.position;
 				this.animalGameObject.transform.rotation = this.toySnapPosition.rotation;
