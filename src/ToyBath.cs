@@ -47,7 +47,7 @@ public class ToyBath : ToyBase
 	public override void BeginEquip(GameObject obj) {
 		this.ResetBubblesToSponge();
 		base.BeginEquip(obj);
-		this.animalGameObject.transform.SetParent(base.transform, true);
+		this.animalGameObject.transform.SetParent(transform, true);
 		StartCoroutine(PlayBathEquipSound(0.7f));
 	}
 
@@ -58,7 +58,7 @@ public class ToyBath : ToyBase
 
 	public override void EndRemove() {
 		this.animalGameObject.transform.SetParent(World.instance.gameParent, true);
-		this.animalGameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+		this.animalGameObject.transform.eulerAngles = Vector3.zero;
 		this.animal.mindBubble.Show(5, 1.5f, false);
 		base.EndRemove();
 	}
@@ -81,7 +81,7 @@ public class ToyBath : ToyBase
 			this.showerParticles.Stop();
 			this.EndBathBubbles();
 			SoundController.instance.StopLoopSound(Sounds.BathLoop);
-			SoundController.instance.PlaySound(SoundController.instance.sounds[76].clips, true, base.transform.position.x);
+			SoundController.instance.PlaySound(SoundController.instance.sounds[76].clips, true, transform.position.x);
 		}
 	}
 
@@ -110,7 +110,7 @@ public class ToyBath : ToyBase
 					"position", this.jumpLocation,
 					"time", this.jumpUpDuration,
 					"easetype", iTween.EaseType.easeOutCubic));
-				base.StartCoroutine(this.ReturnFromJump());
+				StartCoroutine(this.ReturnFromJump());
 				this.animal.PlayAnimation(this.animal.animList.InTheAir, false);
 				this.animal.PlayAnimation(this.animal.animList.Neutral, false);
 				this.playingHappyAnim = false;
@@ -120,7 +120,7 @@ public class ToyBath : ToyBase
 
 	public void PlayShowerParticles() {
 		if (!this.showerParticles.isEmitting) {
-			SoundController.instance.PlayLoopSound(Sounds.BathLoop, true, base.transform.position.x, 1f);
+			SoundController.instance.PlayLoopSound(Sounds.BathLoop, true, transform.position.x, 1f);
 			this.showerParticles.Play();
 		}
 	}
@@ -145,7 +145,7 @@ public class ToyBath : ToyBase
 				"position", this.toySnapPosition,
 				"time", this.jumpDownDuration,
 				"easetype", iTween.EaseType.easeInCubic));
-			base.StartCoroutine(this.OnJumpEnd());
+			StartCoroutine(this.OnJumpEnd());
 		}
 	}
 
@@ -169,7 +169,7 @@ public class ToyBath : ToyBase
 	public void OnInteractionEnd() {
 		this.showerParticles.Stop();
 		SoundController.instance.StopLoopSound(Sounds.BathLoop);
-		if ((bool)this.animal) {
+		if (this.animal) {
 			this.animal.PlayAnimation(this.animal.animList.Neutral, false);
 			this.animal.PlayAnimation(this.animal.animList.Idle, false);
 		}
