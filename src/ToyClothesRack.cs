@@ -86,9 +86,9 @@ public class ToyClothesRack : ToyBase {
                 if (hatActive) {
                     wigleTimer += Time.deltaTime;
                     Vector3 pos = toySnapPosition.localPosition;
-                    float x_1 = ((0.1f + wigleTimer) / 10 * -1);
-                    float x_2 = ((0.1f + wigleTimer) / 10);
-                    pos.x = toySnapPosition.localPosition.x + Random.Range(x_1, x_2) * wigleTimer * shakeSpeed * shakeAmount;
+                    float minShake = ((0.1f + wigleTimer) / 10 * -1);
+                    float maxShake = ((0.1f + wigleTimer) / 10);
+                    pos.x = toySnapPosition.localPosition.x + Random.Range(minShake, maxShake) * wigleTimer * shakeSpeed * shakeAmount;
                     hat.gameObject.transform.localPosition = pos;
 
                     if (wigleTimer >= wigleTime) {

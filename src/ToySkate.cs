@@ -21,7 +21,7 @@ public class ToySkate : ToyBase {
     }
 
     void Start() {
-        animList = (AnimationListSkate)(GetComponent(typeof(AnimationListSkate)));
+        animList = GetComponent<AnimationListSkate>();
         animList.skeleton.Initialize(false);
         animController = animList.Init();
         animController.PlayAni(animList.Idle, false);
