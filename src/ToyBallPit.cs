@@ -40,15 +40,13 @@ public class ToyBallPit : ToyBase
         int x = 0;
         int y = 0;
         float size = 0.3f;
-        GameObject ball;
         for (int i = 0; i < ballCount; i++)
         {
             Vector3 ballPos = transform.position;
             ballPos.x += x * size - 1f;
             ballPos.y += y * size * 2f;
             ballPos.z += 0.6f;
-            ball = Instantiate(prefabBall, ballPos, Quaternion.identity, ballParent);
-            balls[i] = ball.GetComponent<BallPitBall>();
+            balls[i] = Instantiate(prefabBall, ballPos, Quaternion.identity, ballParent).GetComponent<BallPitBall>();
             balls[i].pit = transform;
             x++;
 
@@ -89,8 +87,7 @@ public class ToyBallPit : ToyBase
 
     public override void JumpEnded()
     {
-        int bCount = balls.Length;
-        for (int i = 0; i < bCount; i+= UnityEngine.Random.Range(1, 3))
+        for (int i = 0; i < balls.Length; i+= UnityEngine.Random.Range(1, 3))
         {
             if (Vector3.Distance(balls[i].transform.position, transform.position) < 1f)
                 balls[i].rb.AddForce(new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(0.5f, 1f), 0).normalized * ballForce * (isLowJump? 0.5f : 1f), ForceMode.Impulse);

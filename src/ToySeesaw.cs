@@ -66,8 +66,8 @@ public class ToySeesaw : MonoBehaviour {
             }
         }
 
-        var yourSide = side > 0 ? 1 : 0;
-        if (seats[yourSide].state != ToyState.Equipped) {
+        var activeSeat = side > 0 ? 1 : 0;
+        if (seats[activeSeat].state != ToyState.Equipped) {
             return;
         }
 
@@ -82,7 +82,7 @@ public class ToySeesaw : MonoBehaviour {
                 midairY = 0;
                 midair = false;
                 side = -side;
-                seats[yourSide].animal.animController.PlayAni(seats[yourSide].animal.animList.Idle, true);
+                seats[activeSeat].animal.animController.PlayAni(seats[activeSeat].animal.animList.Idle, true);
             }
         }
 
@@ -98,7 +98,7 @@ public class ToySeesaw : MonoBehaviour {
                 jumpTimer = 0;
                 trickRotation = queuedTrickRotation;
                 queuedTrickRotation = 0;
-                seats[yourSide].animal.animController.PlayAni(seats[yourSide].animal.animList.InTheAir, true);
+                seats[activeSeat].animal.animController.PlayAni(seats[activeSeat].animal.animList.InTheAir, true);
                 SoundController.instance.PlaySound(Sounds.AnimalJump, 2,true,this.transform.position.x);
                 SoundController.instance.PlaySound(Sounds.SeesawSwings, 2,true,this.transform.position.x);
             }
@@ -106,8 +106,8 @@ public class ToySeesaw : MonoBehaviour {
 
         for (int i = 0; i < 2; i++) {
             if (seats[i].state == ToyState.Equipped) {
-                seats[i].animal.transform.position = seats[i].transform.position + ((yourSide == i ? Vector3.up * midairY : Vector3.zero)) + Vector3.up * 0.6f;
-                seats[i].animal.transform.rotation = yourSide == i ? Quaternion.Euler(0f, 0f, animalRotation) : Quaternion.identity;
+                seats[i].animal.transform.position = seats[i].transform.position + ((activeSeat == i ? Vector3.up * midairY : Vector3.zero)) + Vector3.up * 0.6f;
+                seats[i].animal.transform.rotation = activeSeat == i ? Quaternion.Euler(0f, 0f, animalRotation) : Quaternion.identity;
             }
         }
     }
