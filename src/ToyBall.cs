@@ -48,12 +48,12 @@ public class ToyBall : MonoBehaviour
 
         if (collision.gameObject.CompareTag("Bottom"))
         {
-            Vector3 v = rb.velocity;
-            v.z = 0;
-            rb.velocity = v;
-            Vector3 p = rb.position;
-            p.z = lastZ;
-            rb.position = p;
+            Vector3 vel = rb.velocity;
+            vel.z = 0;
+            rb.velocity = vel;
+            Vector3 pos = rb.position;
+            pos.z = lastZ;
+            rb.position = pos;
         }
     }
 
@@ -64,21 +64,21 @@ public class ToyBall : MonoBehaviour
         SoundController.instance.PlaySound(Sounds.BallHit, collision.relativeVelocity.magnitude / 15f, false, 0, 0);
         if (collision.gameObject.CompareTag("Bottom"))
         {
-            Vector3 v = rb.velocity;
-            v.z = 0;
-            rb.velocity = v;
-            Vector3 p = rb.position;
-            p.z = lastZ;
+            Vector3 vel = rb.velocity;
+            vel.z = 0;
+            rb.velocity = vel;
+            Vector3 pos = rb.position;
+            pos.z = lastZ;
             
-            rb.position = p;
+            rb.position = pos;
 
         }
         else if (collision.gameObject.CompareTag("Animal"))
         {
-            AnimalBehaviour _animal = collision.gameObject.GetComponent<AnimalBehaviour>();
-            _animal.AnimalCollision();
+            AnimalBehaviour otherAnimal = collision.gameObject.GetComponent<AnimalBehaviour>();
+            otherAnimal.AnimalCollision();
 
-            if (_animal.interestedInBall)
+            if (otherAnimal.interestedInBall)
                 rb.AddForce(collision.contacts[0].normal * impulse + Vector3.up * (impulse * 0.5f), ForceMode.Impulse);
         }
     }
