@@ -55,8 +55,7 @@ public class ToyPlane : ToyBase {
     }
 
     public override void BeginToyAnimation() {
-        var currAni = animController.AddRef(spinePlaneEquiped, 0);
-        animController.PlayAni(currAni, true);
+        animController.PlayAni(animController.AddRef(spinePlaneEquiped, 0), true);
         this.animator.Play(planeEquiped.name);
 
         SoundController.instance.PlaySound(Sounds.Plane, 0.5f);
@@ -64,8 +63,7 @@ public class ToyPlane : ToyBase {
     }
 
     public override void StopToyAnimation() {
-        var currAni = animController.AddRef(spinePlaneIdle, 0);
-        animController.PlayAni(currAni, true);
+        animController.PlayAni(animController.AddRef(spinePlaneIdle, 0), true);
         this.animator.Play("empty");
         StopFx();
     }
