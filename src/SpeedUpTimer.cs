@@ -16,7 +16,7 @@ public class SpeedUpTimer : MonoBehaviour
         var targetTime = _timer.targetTime;
         // Time left, with the skipped minutes treated as already passed.
         var timeCalc = targetTime - DateTime.Now.AddMinutes(_timer.skipMinutes);
-        var mins = 0;
+        var hours = 0;
 
         int min = (int)(timeCalc.TotalSeconds / 60);
         // Ceiling rounds partial seconds up; a remainder above 59 becomes 60, which the next block
@@ -29,18 +29,18 @@ public class SpeedUpTimer : MonoBehaviour
             min += 1;
         }
 
-        // mins counts whole 60-minute blocks taken out of min: 3725.4 seconds gives min 62 and
-        // secs 6, then mins 1 and min 2, shown as "01:02:06"; when mins is 0 the first field is
+        // hours counts whole 60-minute blocks taken out of min: 3725.4 seconds gives min 62 and
+        // secs 6, then hours 1 and min 2, shown as "01:02:06"; when hours is 0 the first field is
         // dropped, as in "02:06".
         while (min >= 60)
         {
             min -= 60;
-            mins++;
+            hours++;
         }
 
-        string prefix = mins <= 9 ? "0" : "";
-        string ss = prefix + mins.ToString("0")+":";
-        timer.timeLeft.text = (mins > 0? ss:"") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
+        string prefix = hours <= 9 ? "0" : "";
+        string hoursText = prefix + hours.ToString("0")+":";
+        timer.timeLeft.text = (hours > 0? hoursText:"") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
 
         var targetTimeSpan = _timer.targetTime - _timer.startTime;
         if (targetTimeSpan.TotalSeconds > 0)

@@ -33,7 +33,7 @@ public class Timer : MonoBehaviour
     void Start()
     {
         // The net scale is 1.1, whatever scale was set before.
-        transform.localScale = Vector3.one * 1f;
+        transform.localScale = Vector3.one;
         transform.localScale *= 1.1f;
         timerText.transform.localScale *= .9f;
         // The collider and Touchable are added at runtime, so taps reach Touchable.Touch with type
@@ -41,9 +41,9 @@ public class Timer : MonoBehaviour
         myCollider = gameObject.AddComponent<BoxCollider2D>();
         myCollider.isTrigger = true;
         myCollider.size = new Vector2(1.25f, .8f);
-        Touchable t = gameObject.AddComponent<Touchable>();
-        t.type = TouchableTypes.Timer;
-        t.timer = this;
+        Touchable touchable = gameObject.AddComponent<Touchable>();
+        touchable.type = TouchableTypes.Timer;
+        touchable.timer = this;
     }
 
     void Update()
@@ -56,7 +56,7 @@ public class Timer : MonoBehaviour
     void UpdateText()
     {
         var timeCalc = targetTime - DateTime.Now.AddMinutes(skipMinutes);
-        var mins = 0;
+        var hours = 0;
 
         int min = (int)(timeCalc.TotalSeconds / 60);
         // Same ceiling and carry as in SpeedUpTimer: a remainder of 59.4 seconds becomes 60 and is
@@ -72,14 +72,14 @@ public class Timer : MonoBehaviour
         while (min >= 60)
         {
             min -= 60;
-            mins++;
+            hours++;
         }
 
-        string prefix = mins <= 9 ? "0" : "";
-        string ss = prefix + mins.ToString("0") + ":";
+        string prefix = hours <= 9 ? "0" : "";
+        string hoursText = prefix + hours.ToString("0") + ":";
         // The TextMesh Pro mspace tag gives every character a fixed width, so the text does not
         // jitter as it counts down.
-        timerText.text = "<mspace=0.6em>" + (mins>0 ? ss : "") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
+        timerText.text = "<mspace=0.6em>" + (hours>0 ? hoursText : "") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
         if (showing)
         {
             if ((targetTime - startTime).TotalSeconds > 0)
