@@ -255,8 +255,8 @@ public class SequenceController : MonoBehaviour
 
         if(giftLevel < giftLevels.Length - 1)
         {
-            rectAnimal.anchoredPosition = new Vector2(0.0f, Mathf.MoveTowards(rectAnimal.anchoredPosition.y, Mathf.Min(rectProgress.sizeDelta.y, ((float)levelIndex / (float)giftLevels[giftLevel]) * rectProgress.sizeDelta.y), Time.deltaTime * 100.0f));
-            imgProgress.fillAmount = Mathf.MoveTowards(imgProgress.fillAmount, ((float)levelIndex / (float)giftLevels[giftLevel]), Time.deltaTime * .1f);
+            rectAnimal.anchoredPosition = new Vector2(0.0f, Mathf.MoveTowards(rectAnimal.anchoredPosition.y, Mathf.Min(rectProgress.sizeDelta.y, ((float)levelIndex / giftLevels[giftLevel]) * rectProgress.sizeDelta.y), Time.deltaTime * 100.0f));
+            imgProgress.fillAmount = Mathf.MoveTowards(imgProgress.fillAmount, ((float)levelIndex / giftLevels[giftLevel]), Time.deltaTime * .1f);
         }
 
         if (state == SequenceState.PlayingSequence)
@@ -297,8 +297,7 @@ public class SequenceController : MonoBehaviour
             {
                 bool win = true;
 
-                int length = inputSequence.Length;
-                for(int i = 0; i < length; i++)
+                for(int i = 0; i < inputSequence.Length; i++)
                 {
                     if(inputSequence[i] != sequence[i])
                     {
@@ -383,7 +382,7 @@ public class SequenceController : MonoBehaviour
                     animalsSpine[2].AnimationState.TimeScale = 1.0f;
                 }
 
-                animals[1].position = Vector3.Lerp(new Vector3(0.0f, 0.0f, 0.0f), new Vector3(-1.3333334f, 0.0f, 0.0f), animalReorderTime);
+                animals[1].position = Vector3.Lerp(Vector3.zero, new Vector3(-1.3333334f, 0.0f, 0.0f), animalReorderTime);
                 animals[2].position = Vector3.Lerp(new Vector3(4.0f, 0.0f, 0.0f), new Vector3(1.3333334f, 0.0f, 0.0f), animalReorderTime);
             }
 
@@ -474,9 +473,9 @@ public class SequenceController : MonoBehaviour
 
     void LateUpdate()
     {
-        float h = 2.0f * gameCamera.orthographicSize;
-        float w = h * gameCamera.aspect;
+        float height = 2.0f * gameCamera.orthographicSize;
+        float width = height * gameCamera.aspect;
 
-        transformSky.localScale = new Vector3(w, h, 1.0f);
+        transformSky.localScale = new Vector3(width, height, 1.0f);
     }
 }

@@ -36,7 +36,7 @@ public class ShopItemData
     {
         active = uiGO.transform.GetChild(0).transform.GetChild(0).GetComponent<Image>();
         active.overrideSprite = egg;
-        active.color = new Color(1, 1, 1, 1);
+        active.color = Color.white;
         active.SetNativeSize();
 
         active.rectTransform.sizeDelta = new Vector2(active.rectTransform.sizeDelta.x * 1.8f, active.rectTransform.sizeDelta.y * 1.8f);
@@ -103,7 +103,7 @@ public class ShopItemData
                 active.SetNativeSize();
             }
 
-            active.color = new Color(1, 1, 1, 1);
+            active.color = Color.white;
         }
     }
 

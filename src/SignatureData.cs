@@ -6,22 +6,22 @@ public class SignatureData : MonoBehaviour
     public Color signatureColor = Color.black;
     public Vector3 localPos;
 
-    private SpriteRenderer sp;
-    private Image im;
+    private SpriteRenderer spriteRenderer;
+    private Image image;
 
     public void Init()
     {
-        sp = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
 
-        if (!sp)
+        if (!spriteRenderer)
         {
-            im = GetComponent<Image>();
-            im.color = signatureColor;
+            image = GetComponent<Image>();
+            image.color = signatureColor;
             GetComponent<RectTransform>().localPosition = localPos * 124;
         }
         else
         {
-            sp.color = signatureColor;
+            spriteRenderer.color = signatureColor;
             transform.localPosition = localPos;
         }
     }
