@@ -33,7 +33,7 @@ public class ToySwing : ToyBase {
 
         rb.centerOfMass = Vector2.down * 2.5f;
         var offset = swingSeat.transform.position - swingSeat.transform.up * 2.5f;
-        rb.AddForceAtPosition(initialForce * force, (Vector2)offset, ForceMode2D.Impulse);
+        rb.AddForceAtPosition(initialForce * force, offset, ForceMode2D.Impulse);
         lastRot = rb.rotation;
         lastDir = rb.velocity.normalized;
     }
@@ -84,7 +84,7 @@ public class ToySwing : ToyBase {
                     currentPos = touch.pos;
                     Vector2 direction = lastPos - currentPos;
                     var offset = swingSeat.transform.position - swingSeat.transform.up * 2.5f;
-                    rb.AddForceAtPosition(-(direction * force), (Vector2)offset, ForceMode2D.Impulse);
+                    rb.AddForceAtPosition(-(direction * force), offset, ForceMode2D.Impulse);
                 }
 
                 touch = null;
@@ -100,7 +100,7 @@ public class ToySwing : ToyBase {
                     }
                     var direction = swingSeat.transform.rotation *  touch.swipeDirection * swipeDistance * force;
                     var offset = swingSeat.transform.position - swingSeat.transform.up * 2.5f;
-                    rb.AddForceAtPosition(-direction, (Vector2)offset, ForceMode2D.Impulse);
+                    rb.AddForceAtPosition(-direction, offset, ForceMode2D.Impulse);
 
                     touch = null;
 
