@@ -105,26 +105,26 @@ public class Timer : MonoBehaviour
         skipMinutes = _skipMinutes;
     }
 
-    public void SetTime(DateTime time, bool load, string str)
+    public void SetTime(DateTime time, bool load, string saveKey)
     {
         targetTime = time;
         started = true;
         showing = true;
 
-        // With load set, startTime is parsed from the string saved under str, so progress carries
+        // With load set, startTime is parsed from the string saved under saveKey, so progress carries
         // over between sessions; otherwise the current time is saved under that key.
         if (load)
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(saveKey, null));
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(saveKey, startTime.ToString());
         }
 
         UpdateText();
     }
 
-    public void SetTime(TimeSpan time, bool load, string str)
+    public void SetTime(TimeSpan time, bool load, string saveKey)
     {
         // The target is counted from now, while startTime may still be loaded from an earlier
         // save.
@@ -133,11 +133,11 @@ public class Timer : MonoBehaviour
         showing = true;
 
         if (load)
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(saveKey, null));
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(saveKey, startTime.ToString());
         }
         UpdateText();
     }
