@@ -33,7 +33,7 @@ public class Timer : MonoBehaviour
     void Start()
     {
         // The net scale is 1.1, whatever scale was set before.
-        transform.localScale = Vector3.one * 1f;
+        transform.localScale = Vector3.one;
         transform.localScale *= 1.1f;
         timerText.transform.localScale *= .9f;
         // The collider and Touchable are added at runtime, so taps reach Touchable.Touch with type
@@ -41,9 +41,9 @@ public class Timer : MonoBehaviour
         myCollider = gameObject.AddComponent<BoxCollider2D>();
         myCollider.isTrigger = true;
         myCollider.size = new Vector2(1.25f, .8f);
-        Touchable t = gameObject.AddComponent<Touchable>();
-        t.type = TouchableTypes.Timer;
-        t.timer = this;
+        Touchable touchable = gameObject.AddComponent<Touchable>();
+        touchable.type = TouchableTypes.Timer;
+        touchable.timer = this;
     }
 
     void Update()
@@ -56,7 +56,7 @@ public class Timer : MonoBehaviour
     void UpdateText()
     {
         var timeCalc = targetTime - DateTime.Now.AddMinutes(skipMinutes);
-        var mins = 0;
+        var hours = 0;
 
         int min = (int)(timeCalc.TotalSeconds / 60);
         // Same ceiling and carry as in SpeedUpTimer: a remainder of 59.4 seconds becomes 60 and is
@@ -72,14 +72,14 @@ public class Timer : MonoBehaviour
         while (min >= 60)
         {
             min -= 60;
-            mins++;
+            hours++;
         }
 
-        string prefix = mins <= 9 ? "0" : "";
-        string ss = prefix + mins.ToString("0") + ":";
+        string prefix = hours <= 9 ? "0" : "";
+        string hoursText = prefix + hours.ToString("0") + ":";
         // The TextMesh Pro mspace tag gives every character a fixed width, so the text does not
         // jitter as it counts down.
-        timerText.text = "<mspace=0.6em>" + (mins>0 ? ss : "") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
+        timerText.text = "<mspace=0.6em>" + (hours>0 ? hoursText : "") + (min <= 9 ? "0" : "") + min.ToString("0") + ":" + (secs < 10 ? "0" : "") + secs;
         if (showing)
         {
             if ((targetTime - startTime).TotalSeconds > 0)
@@ -105,26 +105,26 @@ public class Timer : MonoBehaviour
         skipMinutes = _skipMinutes;
     }
 
-    public void SetTime(DateTime time, bool load, string str)
+    public void SetTime(DateTime time, bool load, string saveKey)
     {
         targetTime = time;
         started = true;
         showing = true;
 
-        // With load set, startTime is parsed from the string saved under str, so progress carries
+        // With load set, startTime is parsed from the string saved under saveKey, so progress carries
         // over between sessions; otherwise the current time is saved under that key.
         if (load)
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(saveKey, null));
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(saveKey, startTime.ToString());
         }
 
         UpdateText();
     }
 
-    public void SetTime(TimeSpan time, bool load, string str)
+    public void SetTime(TimeSpan time, bool load, string saveKey)
     {
         // The target is counted from now, while startTime may still be loaded from an earlier
         // save.
@@ -133,11 +133,11 @@ public class Timer : MonoBehaviour
         showing = true;
 
         if (load)
-            startTime = DateTime.Parse(SavedData.GetString(str, null));
+            startTime = DateTime.Parse(SavedData.GetString(saveKey, null));
         else
         {
             startTime = DateTime.Now;
-            SavedData.SetString(str, startTime.ToString());
+            SavedData.SetString(saveKey, startTime.ToString());
         }
         UpdateText();
     }
