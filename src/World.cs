@@ -259,7 +259,7 @@ public class World : MonoBehaviour {
 
     public BedBehaviour ClosestEmptyBed(AnimalBehaviour _animal)
     {
-        bool euqipBedCreated = false;
+        bool emptyBedFound = false;
         Vector3 closestPos = new Vector3(1000, 1000, 1000);
         int bedIndex = 0;
         for (int i = 0; i < bedBehaviours.Count; i++)
@@ -275,12 +275,12 @@ public class World : MonoBehaviour {
                             closestPos = bedBehaviours[i].transform.position;
                             bedIndex = i;
                         }
-                        euqipBedCreated = true;
+                        emptyBedFound = true;
                     }
                 }
             }
         }
-        if (euqipBedCreated)
+        if (emptyBedFound)
         {
             return bedBehaviours[bedIndex];
         }
@@ -353,8 +353,8 @@ public class World : MonoBehaviour {
 		}
 		else
 		{
-			int p = eggPositions.Length;
-			for(int i = 0; i < p; i ++)
+			int positionCount = eggPositions.Length;
+			for(int i = 0; i < positionCount; i ++)
 			{
 				bool available = true;
 				int l = newborns.Count;
@@ -769,9 +769,9 @@ public class World : MonoBehaviour {
 	public void ExtendRoom()
 	{
 		float margin = 4;
-		Vector2 mm = GetRoomWidth();
-		roomWidthLeft = mm.x + margin;
-		roomWidthRight = mm.y + margin;
+		Vector2 roomWidth = GetRoomWidth();
+		roomWidthLeft = roomWidth.x + margin;
+		roomWidthRight = roomWidth.y + margin;
 		leftWall.localPosition = new Vector3(-roomWidthLeft + 1, 2.1f, 5);
 		rightWall.localPosition = new Vector3(roomWidthRight - 1, 2.1f, 5);
 	}
@@ -837,16 +837,16 @@ public class World : MonoBehaviour {
 
 	private Vector2 GetRoomWidth()
 	{
-		Vector2 mm = ItemsDisplay.instance.GetMinMax();
-		Vector2 mm2 = trophies.GetMinMax();
-        Vector2 mm3;
+		Vector2 itemsMinMax = ItemsDisplay.instance.GetMinMax();
+		Vector2 trophiesMinMax = trophies.GetMinMax();
+        Vector2 footballTrophiesMinMax;
         if (footballTrophies.IsActive())
         {
-            mm3 = new Vector2(footballTrophies.transform.position.x + 2.5f, footballTrophies.transform.position.x + 2.5f);
+            footballTrophiesMinMax = new Vector2(footballTrophies.transform.position.x + 2.5f, footballTrophies.transform.position.x + 2.5f);
         }
         else
         {
-            mm3 = new Vector2(0, 0);
+            footballTrophiesMinMax = Vector2.zero;
         }
             
 
@@ -857,21 +857,21 @@ public class World : MonoBehaviour {
 
         Vector2 clothingRackMinMax = GetClothingRackMinMax();
 
-        float[] mins = new float[]{mm.x, mm2.x, paintingsMinMax.x , giftsMinMax.x, clothingRackMinMax.x, mm3.x , -4};
-        float[] maxs = new float[] {mm.y, mm2.y, paintingsMinMax.y, giftsMinMax.y, clothingRackMinMax.y,  mm3.x, 4};
+        float[] mins = new float[]{itemsMinMax.x, trophiesMinMax.x, paintingsMinMax.x , giftsMinMax.x, clothingRackMinMax.x, footballTrophiesMinMax.x , -4};
+        float[] maxs = new float[] {itemsMinMax.y, trophiesMinMax.y, paintingsMinMax.y, giftsMinMax.y, clothingRackMinMax.y,  footballTrophiesMinMax.x, 4};
 
         return new Vector2(Mathf.Abs(mins.Min()), Mathf.Abs(maxs.Max()));
 	}
 
 	void LoadData()
 	{
-		string jsonTrash = CalneNor.SavedData.GetJSON("TrashList", null);
+		string json = CalneNor.SavedData.GetJSON("TrashList", null);
         int l, i;
 
 
-        if (jsonTrash != null)
+        if (json != null)
 		{
-			listTrash = JsonUtility.FromJson<TrashList>(jsonTrash);
+			listTrash = JsonUtility.FromJson<TrashList>(json);
 			int l2 = listTrash.list.Count;
 			for(int i2 = 0; i2 < l2; i2  ++)
 			{
@@ -879,7 +879,7 @@ public class World : MonoBehaviour {
 				pos.x = listTrash.list[i2].x;
 				pos.z = listTrash.list[i2].z;
 				pos.y = GetYFromZ(pos.z);
-				GameObject go = GameObject.Instantiate(prefabsTrash[(int)listTrash.list[i2].type], pos, Quaternion.identity, gameParent);
+				GameObject go = GameObject.Instantiate(prefabsTrash[listTrash.list[i2].type], pos, Quaternion.identity, gameParent);
 				go.GetComponent<Touchable>().trashData = listTrash.list[i2];
 				listTrash.list[i2].go = go;
 			}
@@ -903,10 +903,10 @@ public class World : MonoBehaviour {
             if (decorations[i] != null)
                 decorations[i].Init();
         }
-        jsonTrash = CalneNor.SavedData.GetJSON("GiftList", null);
-        if (jsonTrash != null)
+        json = CalneNor.SavedData.GetJSON("GiftList", null);
+        if (json != null)
         {
-            listGifts = JsonUtility.FromJson<GiftList>(jsonTrash);
+            listGifts = JsonUtility.FromJson<GiftList>(json);
             int l2 = listGifts.list.Count;
             bool makeSound = true;
             for (int i2 = 0; i2 < l2; i2++)
@@ -948,7 +948,7 @@ public class World : MonoBehaviour {
                     SoundController.instance.PlaySound(Sounds.GiftAppear);
                     makeSound = false;
                 }
-                float outCamera = gameCamera.orthographicSize * gameCamera.aspect;
+                float leftMostVisible = gameCamera.orthographicSize * gameCamera.aspect;
 
                 if (i2 != l2 - 1)
                 {
@@ -966,7 +966,7 @@ public class World : MonoBehaviour {
                     StartCoroutine(LateGiftShow(i2, pos));
                 }
                 Vector3 cameraPos = gameCamera.transform.position;
-                cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + outCamera, roomWidthRight - outCamera);
+                cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
                 gameCamera.transform.position = cameraPos;
 
 
@@ -997,22 +997,22 @@ public class World : MonoBehaviour {
 		l = System.Enum.GetNames(typeof(AnimalTypes)).Length;
 		for(int i2 = 0; i2 < l; i2 ++)
 		{
-			int id = SavedData.GetInt( ((AnimalTypes)i2).ToString(), -1);
-			if(id >= 0)
+			int savedLifeType = SavedData.GetInt( ((AnimalTypes)i2).ToString(), -1);
+			if(savedLifeType >= 0)
 			{
 				Vector3 pos = GetPosition( ((AnimalTypes)i2).ToString());
 				pos.z = Random.Range(0, 200) / 100f;
 				pos.y = GetYFromZ(pos.z);
-				if(id>1)
+				if(savedLifeType>1)
 				{
 					GameObject go = GameObject.Instantiate(prefabAnimal, pos, Quaternion.identity, gameParent);
-                    Saveable load = go.AddComponent<Saveable>();
-                    load.key = ((AnimalTypes)i2).ToString();
+                    Saveable saveable = go.AddComponent<Saveable>();
+                    saveable.key = ((AnimalTypes)i2).ToString();
 
 					AnimalBehaviour ab = go.GetComponent<AnimalBehaviour>();
 					ab.forceInit = true;
 					ab.initAs = (AnimalTypes)i2;
-					ab.lifeType = (AnimalLifeTypes)id;
+					ab.lifeType = (AnimalLifeTypes)savedLifeType;
 					ab.InitStart();
                     AddNewAnimal(ab);
 
@@ -1040,12 +1040,12 @@ public class World : MonoBehaviour {
 					}
 
 					AnimalData animalData=new AnimalData();
-					animalData.Init((AnimalTypes)i2, (AnimalLifeTypes)id);
+					animalData.Init((AnimalTypes)i2, (AnimalLifeTypes)savedLifeType);
 					animalData.id = SavedData.GetInt(((AnimalTypes)i2).ToString() + "Number", 0);
 					GameObject go = GameObject.Instantiate(prefabAnimalBaby, pos, Quaternion.identity, gameParent);
 					go.GetComponent<AnimalBabyBehaviour>().SetAnimalData(animalData);
-                    Saveable load = go.AddComponent<Saveable>();
-                    load.key = ((AnimalTypes)i2).ToString();
+                    Saveable saveable = go.AddComponent<Saveable>();
+                    saveable.key = ((AnimalTypes)i2).ToString();
                 }
 			}
 		}
@@ -1060,8 +1060,8 @@ public class World : MonoBehaviour {
 
             machine = go.GetComponent<Machine>();
 
-            Saveable load = go.AddComponent<Saveable>();
-            load.key = "MatchingMachine";
+            Saveable saveable = go.AddComponent<Saveable>();
+            saveable.key = "MatchingMachine";
         }
 
         //On Launch, check the time since exit to spawn new objects.
@@ -1093,9 +1093,9 @@ public class World : MonoBehaviour {
 			Vector3 pos = new Vector3(Random.Range(-roomWidthLeft + 1, roomWidthRight - 1), 0, Random.Range(0f, 2f));
 			pos.y = GetYFromZ(pos.z);
 			GameObject go = GameObject.Instantiate(prefabsTrash[type], pos, Quaternion.identity, gameParent);
-			TrashData t = new TrashData(go.transform.position.x, go.transform.position.z, (byte)type, 1);
-			go.GetComponent<Touchable>().trashData = t;	
-			listTrash.list.Add(t);
+			TrashData trashData = new TrashData(go.transform.position.x, go.transform.position.z, (byte)type, 1);
+			go.GetComponent<Touchable>().trashData = trashData;	
+			listTrash.list.Add(trashData);
 			SaveTrash();
 
 		}
@@ -1145,12 +1145,12 @@ public class World : MonoBehaviour {
 	public GameObject CreateCoinInstance()
 	{
 		int type = 3;
-		Vector3 pos = new Vector3(Random.Range((int)-13, (int)-11), 0, Random.Range(0f, 2f));
+		Vector3 pos = new Vector3(Random.Range(-13, -11), 0, Random.Range(0f, 2f));
 		pos.y = GetYFromZ(pos.z);    
 		GameObject go = GameObject.Instantiate(prefabsTrash[type], pos, Quaternion.identity, gameParent);
-		TrashData t = new TrashData(go.transform.position.x, go.transform.position.z, (byte)type, 1);
-		go.GetComponent<Touchable>().trashData = t;	
-		listTrash.list.Add(t);
+		TrashData trashData = new TrashData(go.transform.position.x, go.transform.position.z, (byte)type, 1);
+		go.GetComponent<Touchable>().trashData = trashData;	
+		listTrash.list.Add(trashData);
 		SaveTrash();
 		return go;
 	}
@@ -1264,8 +1264,8 @@ public class World : MonoBehaviour {
     }
     public void CheckIfGiftExists()
     {
-        int g = gameParent.childCount;
-        for (int i = 0; i < g; i++)
+        int childCount = gameParent.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             if (gameParent.GetChild(i).GetComponent<Giftbox>() != null)
             {
@@ -1364,9 +1364,9 @@ public class World : MonoBehaviour {
 
 		if(SavedData.GetInt("scrollToTrophy", 0) == 1)
 		{
-			Vector3 tempPos = gameCamera.transform.position;
-			tempPos.x = trophies.transform.position.x;
-			gameCamera.transform.position = tempPos;
+			Vector3 cameraPos = gameCamera.transform.position;
+			cameraPos.x = trophies.transform.position.x;
+			gameCamera.transform.position = cameraPos;
 
 			StartCoroutine(GiveBasketballReward());
 		}
@@ -1378,9 +1378,9 @@ public class World : MonoBehaviour {
         if (SavedData.GetInt("ScrollToFootballTrophy", 0) == 1)
         {
             ExtendRoomWidth(footballTrophies.transform.position.x + gameCamera.orthographicSize * gameCamera.aspect);
-            Vector3 tempPos = gameCamera.transform.position;
-            tempPos.x = footballTrophies.transform.position.x;
-            gameCamera.transform.position = tempPos;
+            Vector3 cameraPos = gameCamera.transform.position;
+            cameraPos.x = footballTrophies.transform.position.x;
+            gameCamera.transform.position = cameraPos;
             StartCoroutine(GiveFootballReward());
         }
 		
@@ -1482,7 +1482,7 @@ public class World : MonoBehaviour {
     public GameObject npc_Torvilor;
     public void InitNPC()
     {
-        Vector3 dir = Vector3.zero;
+        Vector3 dragOffset = Vector3.zero;
         npc = ZJCommon.createFenrefenNpc(npc_Torvilor);
         npc.GetComponent<PolygonCollider2D>().enabled = false;
         EventTriggerListener triggerLis = npc.GetComponent<EventTriggerListener>();
@@ -1495,7 +1495,7 @@ public class World : MonoBehaviour {
             }
         });
         GameUtils.AddTouchEvent(npc, (GameObject go, PointerEventData point) => {
-            dir = go.transform.position - Camera.main.ScreenToWorldPoint(point.position);
+            dragOffset = go.transform.position - Camera.main.ScreenToWorldPoint(point.position);
         },
 (GameObject go, PointerEventData point) =>
 {
@@ -1506,8 +1506,8 @@ public class World : MonoBehaviour {
     {
         return;
     }
-    Vector3 temppos = Camera.main.ScreenToWorldPoint(point.position) + dir;
-    Vector3 pos = new Vector3(temppos.x, temppos.y, go.transform.position.z);
+    Vector3 touchPos = Camera.main.ScreenToWorldPoint(point.position) + dragOffset;
+    Vector3 pos = new Vector3(touchPos.x, touchPos.y, go.transform.position.z);
     pos = GetLimit(pos);
     go.transform.position = pos;
     click.gameObject.transform.position = pos + new Vector3(0, 1.5f, 0);
@@ -1726,9 +1726,9 @@ null
 
     public static void SetBabyCollidersActive(bool _value)
     {
-        foreach (AnimalBabyBehaviour _newBorn in instance.babyAnimals)
+        foreach (AnimalBabyBehaviour baby in instance.babyAnimals)
         {
-            CircleCollider2D collider = _newBorn.GetComponentInChildren<CircleCollider2D>();
+            CircleCollider2D collider = baby.GetComponentInChildren<CircleCollider2D>();
             if (collider != null)
             {
                 collider.enabled = _value;
@@ -1745,11 +1745,11 @@ null
         {
             if(newborns[i].timer.showing)
             {
-                TimeSpan timeL = newborns[i].timer.targetTime - DateTime.Now;
-                if(timeL < timeLeft || !hasValue)
+                TimeSpan eggTimeLeft = newborns[i].timer.targetTime - DateTime.Now;
+                if(eggTimeLeft < timeLeft || !hasValue)
                 {
                     hasValue = true;
-                    timeLeft = timeL;
+                    timeLeft = eggTimeLeft;
                 }
             }
         }
@@ -1776,30 +1776,30 @@ null
         {
             if (dragPoint.position.x > Screen.width - 128)
             {
-                dst = (dragPoint.position.x - (Screen.width - 128)) / 128;
-                float dragx = instance.camMovement.MovePosition(Time.deltaTime * 16 * dst);
-                if (lastX != dragx)
+                edgeDepth = (dragPoint.position.x - (Screen.width - 128)) / 128;
+                float cameraX = instance.camMovement.MovePosition(Time.deltaTime * 16 * edgeDepth);
+                if (lastCameraX != cameraX)
                 {
-                    lastX = dragx;
-                    Vector3 pos1 = npc.transform.position + new Vector3(Time.deltaTime *16 * dst, 0, 0);
-                    pos1 = GetLimit(pos1);
-                    npc.transform.position = pos1;
-                    click.gameObject.transform.position = pos1 + new Vector3(0, 1.5f, 0);
-                    back.gameObject.transform.position = pos1 + new Vector3(0, 1.5f, 0);
+                    lastCameraX = cameraX;
+                    Vector3 npcPos = npc.transform.position + new Vector3(Time.deltaTime *16 * edgeDepth, 0, 0);
+                    npcPos = GetLimit(npcPos);
+                    npc.transform.position = npcPos;
+                    click.gameObject.transform.position = npcPos + new Vector3(0, 1.5f, 0);
+                    back.gameObject.transform.position = npcPos + new Vector3(0, 1.5f, 0);
                 }
             }
             else if(dragPoint.position.x < 128)
             {
-                dst = (128 - dragPoint.position.x) / 128;
-                float dragx = instance.camMovement.MovePosition(-Time.deltaTime * 16 * dst);
-                if (lastX != dragx)
+                edgeDepth = (128 - dragPoint.position.x) / 128;
+                float cameraX = instance.camMovement.MovePosition(-Time.deltaTime * 16 * edgeDepth);
+                if (lastCameraX != cameraX)
                 {
-                    lastX = dragx;
-                    Vector3 pos1 = npc.transform.position - new Vector3(Time.deltaTime * 16 * dst, 0, 0);
-                    pos1 = GetLimit(pos1);
-                    npc.transform.position = pos1;
-                    click.gameObject.transform.position = pos1 + new Vector3(0, 1.5f, 0);
-                    back.gameObject.transform.position = pos1 + new Vector3(0, 1.5f, 0);
+                    lastCameraX = cameraX;
+                    Vector3 npcPos = npc.transform.position - new Vector3(Time.deltaTime * 16 * edgeDepth, 0, 0);
+                    npcPos = GetLimit(npcPos);
+                    npc.transform.position = npcPos;
+                    click.gameObject.transform.position = npcPos + new Vector3(0, 1.5f, 0);
+                    back.gameObject.transform.position = npcPos + new Vector3(0, 1.5f, 0);
                 }
             }
         }
@@ -2222,7 +2222,7 @@ null
 
 	
 	private bool isDragging = false;
-	private float dst = 0;
-	private float lastX = 0;
+	private float edgeDepth = 0;
+	private float lastCameraX = 0;
 	PointerEventData dragPoint;
 }
