@@ -27,17 +27,17 @@ public class Trophies : MonoBehaviour
 	{
 		float minX = 0f;
 		float maxX = 0f;
-		foreach (GameObject gameObject in this.trophies)
+		foreach (GameObject trophy in this.trophies)
 		{
-			if (gameObject.active)
+			if (trophy.active)
 			{
-				if (gameObject.transform.position.x < minX)
+				if (trophy.transform.position.x < minX)
 				{
-					minX = gameObject.transform.position.x;
+					minX = trophy.transform.position.x;
 				}
-				if (gameObject.transform.position.x > maxX)
+				if (trophy.transform.position.x > maxX)
 				{
-					maxX = gameObject.transform.position.x;
+					maxX = trophy.transform.position.x;
 				}
 			}
 		}
@@ -51,11 +51,11 @@ public class Trophies : MonoBehaviour
 		{
 			return;
 		}
-		foreach (GameObject gameObject in this.trophies)
+		foreach (GameObject trophy in this.trophies)
 		{
 			if (index < this.trophieLevel - 1)
 			{
-				gameObject.SetActive(true);
+				trophy.SetActive(true);
 			}
 			index++;
 		}
@@ -72,9 +72,9 @@ public class Trophies : MonoBehaviour
 
 	public void HideAll()
 	{
-		foreach (GameObject gameObject in this.trophies)
+		foreach (GameObject trophy in this.trophies)
 		{
-			gameObject.SetActive(false);
+			trophy.SetActive(false);
 		}
 	}
 

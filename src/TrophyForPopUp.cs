@@ -15,7 +15,7 @@ public class TrophyForPopUp : MonoBehaviour
 
     public void SetTrophyImage()
     {
-        int _level = SavedData.GetInt("trophieLevel", 0);
+        int level = SavedData.GetInt("trophieLevel", 0);
 
         if(SavedData.GetInt("AllTrophiesCollected", 0) == 1)
         {
@@ -23,17 +23,17 @@ public class TrophyForPopUp : MonoBehaviour
             return;
         }
 
-        if (_level > trophies.Length || _level == 0)
+        if (level > trophies.Length || level == 0)
         {
             this.gameObject.SetActive(false);
         }
         else
         {
-            trophy.sprite = trophies[_level - 1];
+            trophy.sprite = trophies[level - 1];
             trophy.SetNativeSize();
         }
 
-        if(_level == trophies.Length)
+        if(level == trophies.Length)
         {
             SavedData.SetInt("AllTrophiesCollected", 1);
         }
