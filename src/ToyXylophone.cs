@@ -70,10 +70,10 @@ public class ToyXylophone : ToyBase
 		}
 		if (this.state == ToyState.Equipped)
 		{
-			Collider2D collider2D;
-			if (this.raycast(_touch.touch.position, out collider2D, this.fakeAnimal.myCollider))
+			Collider2D hitCollider;
+			if (this.raycast(_touch.touch.position, out hitCollider, this.fakeAnimal.myCollider))
 			{
-				if (collider2D == this.fakeAnimal.myCollider)
+				if (hitCollider == this.fakeAnimal.myCollider)
 				{
 					this.fakeAnimal.OnTouch(_touch);
 				}
@@ -116,8 +116,8 @@ public class ToyXylophone : ToyBase
 			{
 				if (dorvaraTouch.touch.phase != TouchPhase.Ended)
 				{
-					Collider2D collider2D;
-					if (this.raycast(dorvaraTouch.touch.position, out collider2D, instrumentNote.myCollider))
+					Collider2D hitCollider;
+					if (this.raycast(dorvaraTouch.touch.position, out hitCollider, instrumentNote.myCollider))
 					{
 						if (instrumentNote.touch == null)
 						{
@@ -209,17 +209,17 @@ public class ToyXylophone : ToyBase
 		if (this.state == ToyState.Equipped)
 		{
 			this.UpdateTouch();
-			List<DorvaraTouch> list = new List<DorvaraTouch>();
+			List<DorvaraTouch> endedTouches = new List<DorvaraTouch>();
 			foreach (DorvaraTouch dorvaraTouch in this.touchList)
 			{
 				if (dorvaraTouch != null && dorvaraTouch.touch.phase == TouchPhase.Ended)
 				{
-					list.Add(dorvaraTouch);
+					endedTouches.Add(dorvaraTouch);
 				}
 			}
-			foreach (DorvaraTouch item in list)
+			foreach (DorvaraTouch endedTouch in endedTouches)
 			{
-				this.touchList.Remove(item);
+				this.touchList.Remove(endedTouch);
 			}
 		}
 	}
