@@ -30,18 +30,18 @@ public class ZJCommon
     public static void PlaySoundEffect3D(GameObject go, string soundKey, bool isloop, float minDis, float maxDis, float volume, float delay, int audioSourceIndex = 0)
     {
         AudioSource[] audioSourceList = go.GetComponents<AudioSource>();
-        AudioSource tar = null;
+        AudioSource source = null;
         // When the object has no source at audioSourceIndex, one new AudioSource is added and
         // used; playOnAwake is turned off so it waits for PlayDelayed instead of sounding when
         // created.
         if (audioSourceList.Length <= audioSourceIndex)
         {
-            tar = go.AddComponent<AudioSource>();
-            tar.playOnAwake = false;
+            source = go.AddComponent<AudioSource>();
+            source.playOnAwake = false;
         }
         else
         {
-            tar = audioSourceList[audioSourceIndex];
+            source = audioSourceList[audioSourceIndex];
         }
 
         SoundTemplate st;
@@ -55,15 +55,15 @@ public class ZJCommon
         // two entries, and WJUtils.RandomInt chooses one; the name is loaded as a Resources path
         // directly, without the Audio/ folder prefix used by the 2D path.
         var parts = st.Name.Split(':');
-        tar.clip = Resources.Load<AudioClip>(parts[WJUtils.RandomInt(parts.Length)]);
-        tar.loop = isloop;
-        tar.volume = volume;
+        source.clip = Resources.Load<AudioClip>(parts[WJUtils.RandomInt(parts.Length)]);
+        source.loop = isloop;
+        source.volume = volume;
         // Linear rolloff gives full volume inside minDistance, then fades steadily to nothing at
         // maxDistance.
-        tar.rolloffMode = AudioRolloffMode.Linear;
-        tar.minDistance = minDis;
-        tar.maxDistance = maxDis;
-        tar.PlayDelayed(delay);
+        source.rolloffMode = AudioRolloffMode.Linear;
+        source.minDistance = minDis;
+        source.maxDistance = maxDis;
+        source.PlayDelayed(delay);
     }
 
     public static void PlaySoundEffect3D(GameObject go, string soundKey, int audioSourceIndex = 0)
@@ -97,8 +97,7 @@ public class ZJCommon
 
         if (audioSourceIndex < audioSourceList.Length)
         {
-            AudioSource tar = audioSourceList[audioSourceIndex];
-            tar.Stop();
+            audioSourceList[audioSourceIndex].Stop();
         }
     }
 
@@ -196,10 +195,10 @@ public class ZJCommon
             // MutexSoundID holds comma-separated sound keys; if any of them is playing under its
             // recorded id, this sound is refused. This check runs before the stop list, so a
             // refused sound stops nothing.
-            string[] wkeys = st.MutexSoundID.Split(',');
-            foreach (string k in wkeys)
+            string[] mutexKeys = st.MutexSoundID.Split(',');
+            foreach (string mutexKey in mutexKeys)
             {
-                if (IsPlaySoundEffect(k))
+                if (IsPlaySoundEffect(mutexKey))
                 {
                     Debug.Log("播放声音失败[被互斥掉了!]: " + soundKey);
                     return -1;
@@ -212,10 +211,10 @@ public class ZJCommon
         {
             // Keys listed in MutexAndStopSoundID are stopped before this sound starts; keys never
             // played are skipped by StopSoundEffect.
-            string[] wkeys = st.MutexAndStopSoundID.Split(',');
-            foreach (string k in wkeys)
+            string[] mutexKeys = st.MutexAndStopSoundID.Split(',');
+            foreach (string mutexKey in mutexKeys)
             {
-                StopSoundEffect(k);
+                StopSoundEffect(mutexKey);
             }
         }
 
@@ -298,9 +297,9 @@ public class ZJCommon
     /// </summary>
     public static void stopAllEffect()
     {
-       foreach (KeyValuePair< string,int> _dic in s_soundIds)
+       foreach (KeyValuePair< string,int> entry in s_soundIds)
         {
-            StopSoundEffect(_dic.Key);
+            StopSoundEffect(entry.Key);
         }
     }
 
@@ -315,13 +314,13 @@ public class ZJCommon
     /// </summary>
     public static bool IsPlaySoundEffect(string soundKey)
     {
-        bool re = false;
+        bool isPlaying = false;
         if (s_soundIds.ContainsKey(soundKey))
         {
-            re = IsPlaySoundEffect(s_soundIds[soundKey]);
+            isPlaying = IsPlaySoundEffect(s_soundIds[soundKey]);
         }
 
-        return re;
+        return isPlaying;
     }
 
     public static bool IsPlaySoundEffect(int soundId)
