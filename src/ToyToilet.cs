@@ -8,7 +8,7 @@ public class ToyToilet : ToyBase
 	{
 		this.onDoorClosed = delegate(Spine.TrackEntry trackEntry)
 		{
-			SoundController.instance.PlaySound(Sounds.ToiletDoorLock, 1f, true, base.transform.position.x, 0f);
+			SoundController.instance.PlaySound(Sounds.ToiletDoorLock, 1f, true, transform.position.x, 0f);
 			int soundIndex = UnityEngine.Random.Range(0, 3);
 			if (soundIndex != 0)
 			{
@@ -16,17 +16,17 @@ public class ToyToilet : ToyBase
 				{
 					if (soundIndex == 2)
 					{
-						base.StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPoop2));
+						StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPoop2));
 					}
 				}
 				else
 				{
-					base.StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPoop1));
+					StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPoop1));
 				}
 			}
 			else
 			{
-				base.StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPee));
+				StartCoroutine(this.DelayedPlaySound(0.4f, Sounds.ToiletPee));
 			}
 			this.animController.skeletonAnimation.AnimationState.Complete -= this.onDoorClosed;
 		};
@@ -41,7 +41,7 @@ public class ToyToilet : ToyBase
 	private IEnumerator DelayedPlaySound(float _delay, Sounds _sound)
 	{
 		yield return new WaitForSeconds(_delay);
-		SoundController.instance.PlaySound(_sound, 1f, true, base.transform.position.x, 0f);
+		SoundController.instance.PlaySound(_sound, 1f, true, transform.position.x, 0f);
 		yield break;
 	}
 
@@ -111,7 +111,7 @@ public class ToyToilet : ToyBase
 	{
 		if (this.animal)
 		{
-			SoundController.instance.PlaySound(Sounds.ToiletDoorLocked, 1f, true, base.transform.position.x, 0f);
+			SoundController.instance.PlaySound(Sounds.ToiletDoorLocked, 1f, true, transform.position.x, 0f);
 			return;
 		}
 		DoorStatus doorStatus = this.doorStatus;
@@ -143,7 +143,7 @@ public class ToyToilet : ToyBase
 		}
 		else
 		{
-			base.StartCoroutine(this.DelayedEquip(obj));
+			StartCoroutine(this.DelayedEquip(obj));
 		}
 	}
 
@@ -165,7 +165,7 @@ public class ToyToilet : ToyBase
 	{
 		if (CalneNor.SavedData.GetInt("ToiletDoor", 0) == 0)
 		{
-			base.StartCoroutine(this.DelayedDoorClose());
+			StartCoroutine(this.DelayedDoorClose());
 		}
 		else
 		{
@@ -177,7 +177,7 @@ public class ToyToilet : ToyBase
 			this.manualUse = false;
 		}
 		this.animalGameObject.transform.SetParent(World.instance.gameParent, true);
-		this.animalGameObject.transform.eulerAngles = new Vector3(0f, 0f, 0f);
+		this.animalGameObject.transform.eulerAngles = Vector3.zero;
 		this.animal.mindBubble.Show(6, 1.5f, false);
 		base.EndRemove();
 		this.incommingAnimal = null;
@@ -196,7 +196,7 @@ public class ToyToilet : ToyBase
 	public override void BeginRemove()
 	{
 		this.OpenDoor(true);
-		base.StartCoroutine(this.DelayedRemove());
+		StartCoroutine(this.DelayedRemove());
 	}
 
 	public override void EndEquip()
@@ -230,22 +230,21 @@ public class ToyToilet : ToyBase
 		{
 			CalneNor.SavedData.SetInt("ToiletDoor", 1);
 		}
-		SoundController.instance.PlaySound(Sounds.ToiletDoorOpen, 1f, true, base.transform.position.x, 0f);
+		SoundController.instance.PlaySound(Sounds.ToiletDoorOpen, 1f, true, transform.position.x, 0f);
 		this.doorStatus = DoorStatus.Transition;
 		this.lastDoorStatus = DoorStatus.Closed;
 		this.animController.PlayAni(this.animList.Open, false);
 		this.animController.AddToPlaySequence(this.animList.OpenIdle, true, 0f, 1f);
-		base.StartCoroutine(this.DelayedSetCallback(DoorStatus.Open));
-		this.doorCollider.transform.position += new Vector3(-2.2f, 0f, 0f);
+		StartCoroutine(this.DelayedSetCallback(DoorStatus.Open));
+		this.doorCollider.transform.position += new Vector3(-ToyToilet.DOOR_COLLIDER_OFFSET, 0f, 0f);
 	}
 
 	private IEnumerator DelayedSetCallback(DoorStatus _status)
 	{
 		yield return new WaitForSeconds(0.3f);
-		DoorStatus doorStatus = _status;
-		if (doorStatus != DoorStatus.Open)
+		if (_status != DoorStatus.Open)
 		{
-			if (doorStatus == DoorStatus.Closed)
+			if (_status == DoorStatus.Closed)
 			{
 				this.animList.skeleton.AnimationState.End += this.OnCloseEnd;
 			}
@@ -277,7 +276,7 @@ public class ToyToilet : ToyBase
 		{
 			CalneNor.SavedData.SetInt("ToiletDoor", 0);
 		}
-		SoundController.instance.PlaySound(Sounds.ToiletDoorClose, 1f, true, base.transform.position.x, 0f);
+		SoundController.instance.PlaySound(Sounds.ToiletDoorClose, 1f, true, transform.position.x, 0f);
 		this.doorStatus = DoorStatus.Transition;
 		this.lastDoorStatus = DoorStatus.Open;
 		this.animController.PlayAni(this.animList.Close, false);
@@ -290,7 +289,7 @@ public class ToyToilet : ToyBase
 		{
 			this.animController.AddToPlaySequence(this.animList.Idle, true, 0f, 1f);
 		}
-		base.StartCoroutine(this.DelayedSetCallback(DoorStatus.Closed));
+		StartCoroutine(this.DelayedSetCallback(DoorStatus.Closed));
 		this.doorCollider.transform.position += new Vector3(ToyToilet.DOOR_COLLIDER_OFFSET, 0f, 0f);
 	}
 
@@ -312,8 +311,8 @@ public class ToyToilet : ToyBase
 		{
 			particles[i].Play();
 		}
-		this.flushSourceOpen = SoundController.instance.PlaySound(Sounds.ToiletFlush, 1f, true, base.transform.position.x, 0f);
-		this.flushSourceClosed = SoundController.instance.PlaySound(Sounds.ToiletFlushClosed, 0f, true, base.transform.position.x, 0f);
+		this.flushSourceOpen = SoundController.instance.PlaySound(Sounds.ToiletFlush, 1f, true, transform.position.x, 0f);
+		this.flushSourceClosed = SoundController.instance.PlaySound(Sounds.ToiletFlushClosed, 0f, true, transform.position.x, 0f);
 	}
 
 	public void EnableFlushing()
