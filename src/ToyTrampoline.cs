@@ -37,14 +37,14 @@ public class ToyTrampoline : ToyBase
 		base.EndEquip();
 		Physics.IgnoreCollision(this.animal.myCollider, this.myCollider, true);
 		this.animalGameObject.GetComponent<SphereCollider>().enabled = true;
-		this.animal.transform.position += base.transform.up * 0.6f;
+		this.animal.transform.position += transform.up * 0.6f;
 		this.animal.transform.GetChild(0).localPosition = Vector3.up * -0.6f;
 		this.StartJump();
 	}
 
 	private void StartJump()
 	{
-		SoundController.instance.PlaySound(Sounds.TrampolineHit, 1f, true, base.transform.position.x, 0f);
+		SoundController.instance.PlaySound(Sounds.TrampolineHit, 1f, true, transform.position.x, 0f);
 		this.finalJumpHeight = this.trampolineJumpHeight;
 		this.rotate = false;
 		this.currentRotation = 0f;
@@ -57,7 +57,7 @@ public class ToyTrampoline : ToyBase
 		{
 			if (this.bonusAction == bonusPair.Key)
 			{
-				this.bonusRotation = (float)bonusPair.Value;
+				this.bonusRotation = bonusPair.Value;
 			}
 		}
 		if (this.bonusAction != BonusAction.None)
@@ -95,7 +95,7 @@ public class ToyTrampoline : ToyBase
 	{
 		base.BeginRemove();
 		this.jumpAnimPhase = 0f;
-		this.animal.transform.position -= base.transform.up * 0.6f;
+		this.animal.transform.position -= transform.up * 0.6f;
 		this.animal.transform.GetChild(0).localPosition = Vector3.zero;
 		this.animal.DisableRotation();
 	}

@@ -13,7 +13,7 @@ public class ToyTreadmill : ToyBase
 
 	private void Start()
 	{
-		this.animList = (AnimationListTreadmill)base.GetComponent(typeof(AnimationListTreadmill));
+		this.animList = GetComponent<AnimationListTreadmill>();
 		this.animList.skeleton.Initialize(false);
 		this.animController = this.animList.Init();
 		this.StopToyAnimation();
@@ -56,7 +56,7 @@ public class ToyTreadmill : ToyBase
 		{
 			this.preLoop.Stop();
 		}
-		this.treadmillIdle = SoundController.instance.PlayLoopSound(Sounds.TreadmillRun, true, base.transform.position.x, 1f);
+		this.treadmillIdle = SoundController.instance.PlayLoopSound(Sounds.TreadmillRun, true, transform.position.x, 1f);
 	}
 
 	private void BeginAnimalAnimation()
@@ -150,7 +150,7 @@ public class ToyTreadmill : ToyBase
 		this.clickCounter++;
 		if (this.animList != null && this.animList.TrackMovement != null)
 		{
-			float speedStep = 1.2f / (float)this.clickLimit * (float)this.clickCounter;
+			float speedStep = 1.2f / this.clickLimit * this.clickCounter;
 			this.equipedTimer = 0f;
 			if (this.isMaxSpeed)
 			{
@@ -180,7 +180,7 @@ public class ToyTreadmill : ToyBase
 			}
 			base.animal.animController.PlayAni(base.animal.animList.TongueEyes, true);
 			this.isMaxSpeed = true;
-			this.smokeObj = UnityEngine.Object.Instantiate<ParticleSystem>(this.smoke, base.gameObject.transform);
+			this.smokeObj = UnityEngine.Object.Instantiate<ParticleSystem>(this.smoke, gameObject.transform);
 			Vector3 position = this.smokeObj.transform.position;
 			position.z = 1f;
 			position.y += 0.35f;
@@ -202,7 +202,7 @@ public class ToyTreadmill : ToyBase
 				this.equipedTimer = 0f;
 				this.equipType = EquipType.Force;
 			}
-			float pitchOffset = (float)this.clickCounter / 10f;
+			float pitchOffset = this.clickCounter / 10f;
 			SoundController.instance.PlaySoundCustomPitch(Sounds.TreadmillTurnOn, 1f + pitchOffset);
 			if (this.treadmillIdle != null)
 			{
