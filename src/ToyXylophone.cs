@@ -123,11 +123,11 @@ public class ToyXylophone : ToyBase
 						{
 							this.fakeAnimal.isInteracting = true;
 							Vector3 touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(dorvaraTouch.touch.position.x, dorvaraTouch.touch.position.y, Camera.main.nearClipPlane));
-							if (touchWorldPos.x < base.transform.position.x - 0.3f)
+							if (touchWorldPos.x < transform.position.x - 0.3f)
 							{
 								this.fakeAnimal.PlayAnimation(AnimationDirection.Left);
 							}
-							else if (touchWorldPos.x > base.transform.position.x + 0.3f)
+							else if (touchWorldPos.x > transform.position.x + 0.3f)
 							{
 								this.fakeAnimal.PlayAnimation(AnimationDirection.Right);
 							}
@@ -143,11 +143,11 @@ public class ToyXylophone : ToyBase
 						{
 							this.fakeAnimal.isInteracting = true;
 							Vector3 touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(dorvaraTouch.touch.position.x, dorvaraTouch.touch.position.y, Camera.main.nearClipPlane));
-							if (touchWorldPos.x < base.transform.position.x - 0.3f)
+							if (touchWorldPos.x < transform.position.x - 0.3f)
 							{
 								this.fakeAnimal.PlayAnimation(AnimationDirection.Left);
 							}
-							else if (touchWorldPos.x > base.transform.position.x + 0.3f)
+							else if (touchWorldPos.x > transform.position.x + 0.3f)
 							{
 								this.fakeAnimal.PlayAnimation(AnimationDirection.Right);
 							}
