@@ -780,19 +780,19 @@ public class World : MonoBehaviour {
 	{
 		float min = 0;
 		float max = 0;
-		foreach (Painting p in paintings)
+		foreach (Painting painting in paintings)
 		{
-            if (p != null)
+            if (painting != null)
             {
-                if (!p.willDestroy)
+                if (!painting.willDestroy)
                 {
-                    if (p.transform.position.x < min)
+                    if (painting.transform.position.x < min)
                     {
-                        min = p.transform.position.x;
+                        min = painting.transform.position.x;
                     }
-                    if (p.transform.position.x > max)
+                    if (painting.transform.position.x > max)
                     {
-                        max = p.transform.position.x;
+                        max = painting.transform.position.x;
                     }
                 }
             }
@@ -1009,12 +1009,12 @@ public class World : MonoBehaviour {
                     Saveable saveable = go.AddComponent<Saveable>();
                     saveable.key = ((AnimalTypes)i2).ToString();
 
-					AnimalBehaviour ab = go.GetComponent<AnimalBehaviour>();
-					ab.forceInit = true;
-					ab.initAs = (AnimalTypes)i2;
-					ab.lifeType = (AnimalLifeTypes)savedLifeType;
-					ab.InitStart();
-                    AddNewAnimal(ab);
+					AnimalBehaviour animal = go.GetComponent<AnimalBehaviour>();
+					animal.forceInit = true;
+					animal.initAs = (AnimalTypes)i2;
+					animal.lifeType = (AnimalLifeTypes)savedLifeType;
+					animal.InitStart();
+                    AddNewAnimal(animal);
 
 					if(recipientAnimal == i2)
 					{
@@ -1024,7 +1024,7 @@ public class World : MonoBehaviour {
 						cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
 						gameCamera.transform.position = cameraPos;
 						recipientAnimal = -1;
-						ab.ShowHatReceiveFX();
+						animal.ShowHatReceiveFX();
 					}
 				}
 				else
@@ -1121,9 +1121,9 @@ public class World : MonoBehaviour {
             return;
         }
 
-        foreach(AnimalBehaviour ab in animals)
+        foreach(AnimalBehaviour animal in animals)
         {
-            if(ab.DoesHatExist())
+            if(animal.DoesHatExist())
             {
                 InitClothesRackGift();
                 return;
