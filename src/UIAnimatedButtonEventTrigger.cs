@@ -9,8 +9,8 @@ public class UIAnimatedButtonEventTrigger : EventTrigger {
 	{
         // If it has Button component - press the component button
 		base.OnPointerClick (eventData);
-		UnityEngine.UI.Button btn = transform.parent.GetComponent<UnityEngine.UI.Button>();
-		if (btn != null && btn.IsInteractable()) btn.onClick.Invoke();
+		UnityEngine.UI.Button button = transform.parent.GetComponent<UnityEngine.UI.Button>();
+		if (button != null && button.IsInteractable()) button.onClick.Invoke();
         // If it has Toggle component - toggle switch
         Toggle toggle = transform.parent.GetComponent<Toggle>();
         if (toggle != null && toggle.IsInteractable()) toggle.isOn = !toggle.isOn;

@@ -21,7 +21,7 @@ public class VideoBox : MonoBehaviour
 
     void Awake()
     {
-        gameObject.AddComponent<EventTriggerListener>().OnClick += (gameObject, eventData) =>
+        gameObject.AddComponent<EventTriggerListener>().OnClick += (go, eventData) =>
         {
             PlayAniClicked();
             World.instance.OpenWatchAdGetCoinsPopUp();
