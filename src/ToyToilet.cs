@@ -48,10 +48,9 @@ public class ToyToilet : ToyBase
 	public override void Update()
 	{
 		base.Update();
-		ToiletStatus toiletStatus = this.status;
-		if (toiletStatus != ToiletStatus.HasActiveAnimal)
+		if (this.status != ToiletStatus.HasActiveAnimal)
 		{
-			if (toiletStatus == ToiletStatus.UseStart)
+			if (this.status == ToiletStatus.UseStart)
 			{
 				this.EquipSequenceStart();
 			}
@@ -87,15 +86,14 @@ public class ToyToilet : ToyBase
 
 	private void EquipSequenceStart()
 	{
-		DoorStatus doorStatus = this.doorStatus;
 		// While the door still moves, the animal waits; Update calls this again each frame.
-		if (doorStatus == DoorStatus.Transition)
+		if (this.doorStatus == DoorStatus.Transition)
 		{
 			return;
 		}
-		if (doorStatus != DoorStatus.Open)
+		if (this.doorStatus != DoorStatus.Open)
 		{
-			if (doorStatus == DoorStatus.Closed)
+			if (this.doorStatus == DoorStatus.Closed)
 			{
 				base.EquipToy(this.incommingAnimal, false);
 			}
@@ -114,10 +112,9 @@ public class ToyToilet : ToyBase
 			SoundController.instance.PlaySound(Sounds.ToiletDoorLocked, 1f, true, transform.position.x, 0f);
 			return;
 		}
-		DoorStatus doorStatus = this.doorStatus;
-		if (doorStatus != DoorStatus.Open)
+		if (this.doorStatus != DoorStatus.Open)
 		{
-			if (doorStatus == DoorStatus.Closed)
+			if (this.doorStatus == DoorStatus.Closed)
 			{
 				this.OpenDoor(false);
 			}
