@@ -88,22 +88,22 @@ public class ToyTreadmill : ToyBase
 		this.animalGameObject.GetComponent<AnimalBehaviour>().enabled = true;
 		this.animalGameObject.transform.SetParent(World.instance.gameParent, true);
 		this.animalGameObject.GetComponent<SphereCollider>().enabled = true;
-		base.animal.EnableRagdoll();
-		base.animal.EnableRotation();
-		base.animal.delayFrame = true;
+		this.animal.EnableRagdoll();
+		this.animal.EnableRotation();
+		this.animal.delayFrame = true;
 		Vector3 force = new Vector3(-1.5f, 1.1f, 0f);
 		Vector3 torque = new Vector3(0f, 0f, -1f);
-		base.animal.rb.AddTorque(torque, ForceMode.VelocityChange);
-		base.animal.rb.AddForce(force * 4.5f, ForceMode.VelocityChange);
-		Physics.IgnoreCollision(base.animal.myCollider, this.myCollider);
+		this.animal.rb.AddTorque(torque, ForceMode.VelocityChange);
+		this.animal.rb.AddForce(force * 4.5f, ForceMode.VelocityChange);
+		Physics.IgnoreCollision(this.animal.myCollider, this.myCollider);
 		this.state = ToyState.Removed;
-		base.animal.animList.TrackMovement.setTimeScale(1f);
+		this.animal.animList.TrackMovement.setTimeScale(1f);
 		this.StopToyAnimation();
-		base.animal.animController.PlayAni(base.animal.animList.EyesClose, false);
-		base.animal.animController.PlayAni(base.animal.animList.Idle, true);
+		this.animal.animController.PlayAni(this.animal.animList.EyesClose, false);
+		this.animal.animController.PlayAni(this.animal.animList.Idle, true);
 		this.clickCounter = 0;
 		this.isMaxSpeed = false;
-		base.animal.SetState(AnimalState.PhysicsTakeOver, false);
+		this.animal.SetState(AnimalState.PhysicsTakeOver, false);
 		if (this.smokeObj != null)
 		{
 			this.smokeObj.Stop();
@@ -126,7 +126,7 @@ public class ToyTreadmill : ToyBase
 			this.smokeObj.Stop();
 			this.smokeObj.GetComponent<DestroyTimer>().DestroyIn(1f);
 		}
-		base.animal.animList.TrackMovement.setTimeScale(1f);
+		this.animal.animList.TrackMovement.setTimeScale(1f);
 		this.StopToyAnimation();
 		this.clickCounter = 0;
 		this.equipedTimer = 0f;
@@ -160,25 +160,25 @@ public class ToyTreadmill : ToyBase
 			switch (this.clickCounter)
 			{
 			case 1:
-				base.animal.animList.TrackMovement.setTimeScale(1.5f);
+				this.animal.animList.TrackMovement.setTimeScale(1.5f);
 				return;
 			case 2:
 				this.animList.TrackMovement.setTimeScale(1.5f + speedStep);
-				base.animal.animList.TrackMovement.setTimeScale(1.5f + speedStep);
-				base.animal.animController.PlayAni(base.animal.animList.ToungeOut, true);
+				this.animal.animList.TrackMovement.setTimeScale(1.5f + speedStep);
+				this.animal.animController.PlayAni(this.animal.animList.ToungeOut, true);
 				return;
 			case 3:
 				this.animList.TrackMovement.setTimeScale(2f);
 				this.animController.AddToPlaySequence(this.animList.RunCrazy, true, 0f, 1f);
-				base.animal.animList.TrackMovement.setTimeScale(1f);
-				base.animal.animController.PlayAni(base.animal.animList.GalopRun, true);
+				this.animal.animList.TrackMovement.setTimeScale(1f);
+				this.animal.animController.PlayAni(this.animal.animList.GalopRun, true);
 				return;
 			case 4:
 				break;
 			default:
 				return;
 			}
-			base.animal.animController.PlayAni(base.animal.animList.TongueEyes, true);
+			this.animal.animController.PlayAni(this.animal.animList.TongueEyes, true);
 			this.isMaxSpeed = true;
 			this.smokeObj = UnityEngine.Object.Instantiate<ParticleSystem>(this.smoke, gameObject.transform);
 			Vector3 position = this.smokeObj.transform.position;
