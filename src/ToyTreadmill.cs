@@ -56,7 +56,7 @@ public class ToyTreadmill : ToyBase
 		{
 			this.preLoop.Stop();
 		}
-		this.treadmillIdle = SoundController.instance.PlayLoopSound(Sounds.TreadmillRun, true, transform.position.x, 1f);
+		this.runLoopSound = SoundController.instance.PlayLoopSound(Sounds.TreadmillRun, true, transform.position.x, 1f);
 	}
 
 	private void BeginAnimalAnimation()
@@ -204,9 +204,9 @@ public class ToyTreadmill : ToyBase
 			}
 			float pitchOffset = this.clickCounter / 10f;
 			SoundController.instance.PlaySoundCustomPitch(Sounds.TreadmillTurnOn, 1f + pitchOffset);
-			if (this.treadmillIdle != null)
+			if (this.runLoopSound != null)
 			{
-				this.treadmillIdle.pitch = 1f + pitchOffset;
+				this.runLoopSound.pitch = 1f + pitchOffset;
 			}
 			this.IncreaseSpeed();
 		}
@@ -224,7 +224,7 @@ public class ToyTreadmill : ToyBase
 
 	private ParticleSystem smokeObj;
 
-	private AudioSource treadmillIdle;
+	private AudioSource runLoopSound;
 
 	private AudioSource preLoop;
 }
