@@ -660,9 +660,9 @@ public class World : MonoBehaviour {
                     SavedData.SetInt("AnimalId", animalId);
                 
                     //Move camera to that location
-                    float leftMostVisible = gameCamera.orthographicSize * gameCamera.aspect;
+                    float halfViewWidth = gameCamera.orthographicSize * gameCamera.aspect;
                     Vector3 cameraPos = gameCamera.transform.position;
-                    cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
+                    cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + halfViewWidth, roomWidthRight - halfViewWidth);
                     gameCamera.transform.position = cameraPos;
                 }
 
@@ -948,7 +948,7 @@ public class World : MonoBehaviour {
                     SoundController.instance.PlaySound(Sounds.GiftAppear);
                     makeSound = false;
                 }
-                float leftMostVisible = gameCamera.orthographicSize * gameCamera.aspect;
+                float halfViewWidth = gameCamera.orthographicSize * gameCamera.aspect;
 
                 if (i2 != l2 - 1)
                 {
@@ -966,7 +966,7 @@ public class World : MonoBehaviour {
                     StartCoroutine(LateGiftShow(i2, pos));
                 }
                 Vector3 cameraPos = gameCamera.transform.position;
-                cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
+                cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + halfViewWidth, roomWidthRight - halfViewWidth);
                 gameCamera.transform.position = cameraPos;
 
 
@@ -1019,9 +1019,9 @@ public class World : MonoBehaviour {
 					if(recipientAnimal == i2)
 					{
 						ExtendRoom();
-						float leftMostVisible = gameCamera.orthographicSize * gameCamera.aspect;
+						float halfViewWidth = gameCamera.orthographicSize * gameCamera.aspect;
 						Vector3 cameraPos = gameCamera.transform.position;
-						cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
+						cameraPos.x = Mathf.Clamp(pos.x, -roomWidthLeft + halfViewWidth, roomWidthRight - halfViewWidth);
 						gameCamera.transform.position = cameraPos;
 						recipientAnimal = -1;
 						animal.ShowHatReceiveFX();
@@ -1395,9 +1395,9 @@ public class World : MonoBehaviour {
 		if(newPainting > -1)
 		{
 			//Move camera to that location
-			float leftMostVisible = gameCamera.orthographicSize * gameCamera.aspect;
+			float halfViewWidth = gameCamera.orthographicSize * gameCamera.aspect;
 			Vector3 cameraPos = gameCamera.transform.position;
-			cameraPos.x = Mathf.Clamp(paintings[newPainting].transform.position.x, -roomWidthLeft + leftMostVisible, roomWidthRight - leftMostVisible);
+			cameraPos.x = Mathf.Clamp(paintings[newPainting].transform.position.x, -roomWidthLeft + halfViewWidth, roomWidthRight - halfViewWidth);
 			gameCamera.transform.position = cameraPos;
 
 			StartCoroutine(GivePaintingCoins(newPainting));
@@ -1894,8 +1894,8 @@ null
 
     public static bool ObjIsInCameraArea(GameObject obj)
     {
-        float visibility = (Camera.main.orthographicSize * Camera.main.aspect);
-        return (obj.transform.position.x >= Camera.main.transform.position.x - visibility && obj.transform.position.x <= Camera.main.transform.position.x + visibility);
+        float halfViewWidth = (Camera.main.orthographicSize * Camera.main.aspect);
+        return (obj.transform.position.x >= Camera.main.transform.position.x - halfViewWidth && obj.transform.position.x <= Camera.main.transform.position.x + halfViewWidth);
     }
 
 	public static Vector2 newDestinationForAnimal(AnimalBehaviour animal)
