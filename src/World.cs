@@ -357,8 +357,8 @@ public class World : MonoBehaviour {
 			for(int i = 0; i < positionCount; i ++)
 			{
 				bool available = true;
-				int l = newborns.Count;
-				for(int j = 0; j < l; j ++)
+				int newbornCount = newborns.Count;
+				for(int j = 0; j < newbornCount; j ++)
 				{
 					if( Mathf.Abs(eggPositions[i] - newborns[j].transform.position.x) < 1)
 					{
